@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum FatalKind
+{
+    Boss,
+    Skill,
+    Slide,
+    Black,
+    Red,
+    Gray,
+}
