@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using spine = global::Spine.AnimationState;
-using mm.effect;
 using DAMAGE_KIND = DamageToColor.DAMAGE_KIND;
 using DASH_KIND = AniEventInfo.DASH_KIND;
 

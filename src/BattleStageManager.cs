@@ -1,5 +1,5 @@
 using UnityEngine;
-using CommonNew;
+using static CommonNew;
 using System.Collections.Generic;
 using System;
 using SimpleJSON;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResourceInformation;
 
 public class Cell_CreatureDefailtInfo : Cell_CreatureRarity
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ResourceInformation;
 
 public class Cell_CreatureRarity : Cell_Creature
 {

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using CommonNew;
+using static CommonNew;
 using SimpleJSON;
 
 public class Cell_CreatureRebirth : Common_Init

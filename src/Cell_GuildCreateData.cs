@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DG.Tweening;
 using SimpleJSON;
 
 public class Cell_GuildCreateData : Common_Init

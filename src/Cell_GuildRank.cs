@@ -1,4 +1,5 @@
 using UnityEngine;
+using static CommonNew;
 
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using SimpleJSON;
 using System.Collections;
-using UnityEngine.UI;
 using UnityEngine;
 
 public class Cell_RumbleBattleCreatureThum : Cell_CreatureThum {

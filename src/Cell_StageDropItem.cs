@@ -14,7 +14,7 @@ public class Cell_StageDropItem : Cell_ItemDefaultInfo
             base.UserObj = value;
             if(UserObj != null)
             {
-                if(UserObj.Type == CommonObj.ENUM_COMMON_OBJ_TYPE.ITEM)
+                if(UserObj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
                 {
                     Item target = UserObj as Item;
                     if(target.ItemType == Item.ENUM_ITEM_TYPE.MATERIAL)

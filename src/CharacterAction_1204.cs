@@ -2,14 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using BridaZo;
-using RateUtil;
-using Ability;
 using Spine;
-using Spine.Unity.AnimationTools;
 using Spine.Unity;
-using NetMsg;
 
 public class CharacterAction_1204 : AutoActionDetecter
 {
@@ -378,7 +372,7 @@ public class CharacterAction_1204 : AutoActionDetecter
                     thrObjLocPos.y = SingleInstance<BattleDataManager>.Instance.GroundBasicY;
                     thrObjLocPos.x += 300f * direct;
 
-                    CreatureBasic frontTarget = FindFrontBackOtherTeam();
+                    CreatureBasic frontTarget = FindFrontBackOtherTeam(true);
                     if (frontTarget != null)
                     {
                         thrObjLocPos.x = SingleInstance<BattleDataManager>.Instance.getCreaturePivotPos(frontTarget).x;

@@ -2,14 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using BridaZo;
-using RateUtil;
-using Ability;
 using Spine;
-using Spine.Unity.AnimationTools;
 using Spine.Unity;
-using NetMsg;
 
 /// <summary>
 /// 小静

@@ -100,7 +100,7 @@ public class CharacterAction_18 : AutoActionDetecter
 			break;
 
 		case BattleInfos.EnumAction.Action1:
-			List<DistanceCreature> dcforhp = getTeamList(true, GetEtcTargetCount(actionInfo.action), true, true);
+			List<DistanceCreature> dcforhp = getTeamList(true, GetEtcTargetCount(actionInfo.action, 1), true, true);
 			if (dcforhp != null)
 			{
 				for (int t = 0; t < dcforhp.Count; t++)

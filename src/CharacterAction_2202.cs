@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using BattleInfos;
 
 public class CharacterAction_2202 : AutoActionDetecter
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using SpineJSData;
 
 public class CharacterAction_2205 : AutoActionDetecter
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SpineJSData;
 
 public class CharacterAction_2206 : AutoActionDetecter
 {

@@ -112,7 +112,7 @@ public class CharacterAction_4 :  AutoActionDetecter
 
                 AddBuffDebuffTarget(creatureBasic, actionInfo.action, 1);
 
-                List<DistanceCreature> dcList =  getTeamList(_isFront: true, _searchCount:GetEtcTargetCount(EnumAction.Action1,2), _isDream:true, _isWeakRange:true);
+                List<DistanceCreature> dcList =  getTeamList(true, GetEtcTargetCount(EnumAction.Action1,2), true, true);
                 if (dcList.Count > 0)
                 {
                     for (int i = 0; i < dcList.Count; i++)
@@ -511,7 +511,7 @@ public class CharacterAction_4 :  AutoActionDetecter
             case "action1_1_finish":
                 targetThrow.isPreventAniFinishTriger = true;
                 targetThrow.skeletonAnimation.state.SetAnimation(0, "action1_2", true);
-                targetThrow.setTriggerOn(_isOn: false);
+                targetThrow.setTriggerOn(false);
                 break;
 
             case "action1_2_finish":
@@ -559,6 +559,6 @@ public class CharacterAction_4 :  AutoActionDetecter
     {
         base.SkillTargetSearch();
 
-        return getOtherTeamNearOrderList(_searcCouont: creatureBasic.ability.mAbility.multiAttackToSkill, _weakRange: 0);
+        return getOtherTeamNearOrderList(creatureBasic.ability.mAbility.multiAttackToSkill, 0);
     }
 }

@@ -415,7 +415,7 @@ public class CharacterAction_4001 : AutoActionDetecter
     {
         base.SkillTargetSearch();
 
-        getOtherTeamNearOrderList(_searcCouont: creatureBasic.ability.mAbility.multiAttackToSkill, _weakRange: 0);
+        getOtherTeamNearOrderList(creatureBasic.ability.mAbility.multiAttackToSkill, 0);
 
         return skillRangeTargetList;
     }

@@ -2,13 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BattleInfos;
-using CommonEnums;
-using DamageNumbersPro;
-using BuffInfos;
-using debuff_enum;
-using skill_enum;
-using skill_receiver;
-using DesignedData;
 
 public class CharacterAction_4201 : AutoActionDetecter
 {

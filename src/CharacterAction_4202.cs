@@ -11,11 +11,11 @@ public class CharacterAction_4202 : AutoActionDetecter
 {
 	private int touchAttackControl = 0;
 
-	private static Dictionary<string, int> push_back_EventList = new Dictionary<string, int>(new StringComparer()){
+	private static Dictionary<string, int> push_back_EventList = new Dictionary<string, int>(StringComparer.Ordinal){
 		{"back_1", 1},	
 	};
 
-	private static Dictionary<string, int> detach_EventList = new Dictionary<string, int>(new StringComparer()){
+	private static Dictionary<string, int> detach_EventList = new Dictionary<string, int>(StringComparer.Ordinal){
 		{"detach_1", 2},
 	};
 

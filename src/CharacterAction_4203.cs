@@ -9,13 +9,13 @@ using Spine;
 /// </summary>
 public class CharacterAction_4203 : AutoActionDetecter 
 {
-	private static Dictionary<string, int> throwMarmotEventList = new Dictionary<string, int>(new StringComparer()){
+	private static Dictionary<string, int> throwMarmotEventList = new Dictionary<string, int>(StringComparer.Ordinal){
 		{"MarmotThrow1_1", 1},	
 		{"MarmotThrow2_1", 1},	
 		{"MarmotThrow3_1", 1},	
 	};
 
-	private static Dictionary<string, int> bombEventList = new Dictionary<string, int>(new StringComparer()){
+	private static Dictionary<string, int> bombEventList = new Dictionary<string, int>(StringComparer.Ordinal){
 		{"attDone", 2},	
 	};
 

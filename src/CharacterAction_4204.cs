@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BattleInfos;
-using DataStructs;
 
 public class CharacterAction_4204 : AutoActionDetecter {
 	//-----------------

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BattleInfos;
-using DataStructs;
 
 public class CharacterAction_4301 : AutoActionDetecter {
 	//-----------------

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using Spine;
 public class CharacterAction_5002 : AutoActionDetecter
 {
@@ -19,7 +17,7 @@ public class CharacterAction_5002 : AutoActionDetecter
     void Awake()
     {
         BasicAwake(new Vector2(200, 260), new Vector2(0, 0));
-        BasicAttType(CreatureBasic.ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+        BasicAttType(ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 
         creatureBasic.ability.mAbility.nMoveForce = 20.0f;
         creatureBasic.ability.mAbility.fMaxSpeed = 1.6f;
@@ -328,7 +326,7 @@ public class CharacterAction_5002 : AutoActionDetecter
             case BattleInfos.EnumAction.Action4:
                 break;
             case BattleInfos.EnumAction.ToSkill_1:
-                attInfos.attType = AttackInfos.AttackEffectType.RANGE;
+                attInfos.attType = AttackEffectType.RANGE;
                 attInfos.attForceType = ATTACK_FORCE_KIND.NONE;
                 
                 throwInfos.throwKind = ThrowObject.THROW_KIND.NONE;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using Spine;
 public class CharacterAction_5101 : AutoActionDetecter
 {
@@ -17,7 +15,7 @@ public class CharacterAction_5101 : AutoActionDetecter
     void Awake()
     {
         BasicAwake(new Vector2(250, 320), new Vector2(0, 0));
-        BasicAttType(CreatureBasic.ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+        BasicAttType(ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 
         creatureBasic.ability.mAbility.nMoveForce = 20.0f;
         creatureBasic.ability.mAbility.fMaxSpeed = 1.2f;

@@ -1,12 +1,8 @@
-using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Runtime.CompilerServices;
 using Spine.Unity;
-using CreatureDefine;
-using AutoPowerupCore;
-using CreatureDefine.Ability;
 using Spine;
 
 public class CharacterAction_5303 : AutoActionDetecter

@@ -4,7 +4,6 @@ using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using BattleInfos;
-using CreatureInfos;
 
 public class CharacterAction_7102 : AutoActionDetecter {
 
@@ -31,7 +30,7 @@ public class CharacterAction_7102 : AutoActionDetecter {
         actionDistance.Skill1 = 0;
         actionDistance.SkillMaxRange = 0;
 
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, "ThrowEffect_7102", "Throw_7102.skel", 1);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1);
     }
 
     // Use this for initialization
@@ -53,7 +52,7 @@ public class CharacterAction_7102 : AutoActionDetecter {
         }
     }
 
-    public void setAutoDetecterRange( int nearEnemyRangeX , int nearEnemyRangeY , CreatureInfos.CreatureBasic enemyCreature)
+    public void setAutoDetecterRange( int nearEnemyRangeX , int nearEnemyRangeY , CreatureBasic enemyCreature)
     {
         
     }
@@ -144,7 +143,7 @@ public class CharacterAction_7102 : AutoActionDetecter {
                     targetPos.y = SingleInstance<BattleDataManager>.Instance.GroundBasicY;
                     targetPos.x += 300f * direct;
 
-                    CreatureInfos.CreatureBasic frontBackTargetCreature = FindFrontBackOtherTeam();
+                    CreatureBasic frontBackTargetCreature = FindFrontBackOtherTeam(true);
                     if (frontBackTargetCreature != null) targetPos.x = SingleInstance<BattleDataManager>.Instance.getCreaturePivotPos(frontBackTargetCreature).x;
 
                     targetThrow.SetThrowTypeBasic(targetPos, new Vector3(-1.5f * direct, 1.5f, 1f), new Vector2(0f, 0f), false, 0f);

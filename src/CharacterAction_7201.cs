@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BattleInfos;
-using CreatureInfos;
 
 public class CharacterAction_7201 : AutoActionDetecter
 {
@@ -31,7 +30,7 @@ public class CharacterAction_7201 : AutoActionDetecter
         actionDistance.Skill1 = 0;
         actionDistance.SkillMaxRange = 0;
 
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, "ThrowEffect_7201", "throw_7201.skel", 2);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 2);
 
     }
 
@@ -55,7 +54,7 @@ public class CharacterAction_7201 : AutoActionDetecter
         }
     }
 
-    public void setAutoDetecterRange( int nearEnemyRangeX , int nearEnemyRangeY , CreatureInfos.CreatureBasic enemyCreature)
+    public void setAutoDetecterRange( int nearEnemyRangeX , int nearEnemyRangeY , CreatureBasic enemyCreature)
     {
         
     }

@@ -7,7 +7,7 @@ public class Common_Action : Common_Cached
     IEnumerator actionMoveRator;
     IEnumerator actionScaleRator;
     IEnumerator actionAlphaRator;
-    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale, bool isLocal = true, float speedValue = 1f)
+    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, bool isLocal = true, float speedValue = 1f)
     {
         if(cachedGameObject.activeSelf == false)
         {
@@ -20,7 +20,7 @@ public class Common_Action : Common_Cached
         StartCoroutine(actionMoveRator);
     }
 
-    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale, float speedValue = 1f)
+    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, float speedValue = 1f)
     {
         if (cachedGameObject.activeSelf == false)
         {
@@ -43,7 +43,7 @@ public class Common_Action : Common_Cached
     /// <param name="duration">Duration.</param>
     /// <param name="finishDelefate">Delefate.</param>
     /// <param name="isIgnoreTimeScale">If set to <c>true</c> is ignore time scale.</param>
-    public void ActionAlpha(ActionType type, ActionEaseType easeType, UIWidget targetWiget, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale)
+    public void ActionAlpha(ActionType type, ActionEaseType easeType, UIWidget targetWiget, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false)
     {
         if (cachedGameObject.activeSelf == false)
         {
@@ -66,7 +66,7 @@ public class Common_Action : Common_Cached
     /// <param name="duration">Duration.</param>
     /// <param name="finishDelefate">Delefate.</param>
     /// <param name="isIgnoreTimeScale">If set to <c>true</c> is ignore time scale.</param>
-    public void ActionAlpha(ActionType type, ActionEaseType easeType, SkeletonAnimation targetSkeleton, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale)
+    public void ActionAlpha(ActionType type, ActionEaseType easeType, SkeletonAnimation targetSkeleton, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false)
     {
         if (cachedGameObject.activeSelf == false)
         {

@@ -189,7 +189,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 		this.m_AllCreatureList.Add(obj.CreatureCol, obj);
 	}
 
-	public CreatureBasic GetGiantCreature(bool isAliance)
+	public CreatureBasic GetGiantCreature(bool isAliance = true)
 	{
 		CreatureBasic result = null;
 		for (int i = 0; i < this.m_GiantCreatureList.Count; i++)
@@ -204,7 +204,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 		return result;
 	}
 
-	public GiantMinimi GetGiantMinimi(bool isAliance)
+	public GiantMinimi GetGiantMinimi(bool isAliance = true)
 	{
 		GiantMinimi result = null;
 		for (int i = 0; i < this.m_GiantMinimiList.Count; i++)

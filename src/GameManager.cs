@@ -797,6 +797,12 @@ public class GameManager : SingleInstance<GameManager>
 		GUEST,
 	}
 	
+	//컨텐츠 해금 튜토리얼 번호
+	public enum ENUM_CONTENTS_STEP {
+		MAIN_MODE_GIANT = 11,
+		MAIN_MODE_GATE = 12,
+	}
+
 	public enum ENUM_SERVER_TYPE {
 		NONE = -1,
 		ERASHED,

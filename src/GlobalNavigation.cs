@@ -1,8 +1,4 @@
-using CommonNew;
-using SBDefine;
-using SBEnumDefine;
-using SBGameScene;
-using SBUIDefine;
+using static CommonNew;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using CommonNew;
+using static CommonNew;
 using UnityEngine;using SimpleJSON;
 
 public class GuildLobbyObj : SceneObj 

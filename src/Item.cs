@@ -41,6 +41,7 @@ public class Item : CommonObj, ProductInterface{
         CREATURE_PIECE = 20,
         EQUIP_PIECE = 21,
         CREATURE_PIECE_BOX = 22,
+        GOLD = 23,
     }
     public class ItemInfoData
     {

@@ -4,11 +4,9 @@ using System.Net.Sockets;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using QuaneRex;
 using SimpleJSON;
 using System.IO;
 using System.Threading;
-using UnityEngine.UI;
 
 
 #region global Anonymous Delegate
@@ -29,16 +27,16 @@ public class NetworkManager : SingleInstance<NetworkManager>
         switch (SingleInstance<GameManager>.Instance.DevelopType)
         {
             case GameManager.ENUM_GAME_DEVELOP_TYPE.SERVER_DEV:
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.REAL] = "http://203.0.113.23/";
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.TEST] = "http://203.0.113.23/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.ERASHED] = "http://203.0.113.23/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.GRASHED] = "http://203.0.113.23/";
                 break;
             case GameManager.ENUM_GAME_DEVELOP_TYPE.BALANCE_DEV:
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.REAL] = "http://203.0.113.23/";
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.TEST] = "http://203.0.113.23/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.ERASHED] = "http://203.0.113.23/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.GRASHED] = "http://203.0.113.23/";
                 break;
             case GameManager.ENUM_GAME_DEVELOP_TYPE.RELEASE:
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.REAL] = "http://game-lb.example/";
-                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.TEST] = "http://game-lb.example/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.ERASHED] = "http://game-lb.example/";
+                basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.GRASHED] = "http://game-lb.example/";
                 break;
         }
     }
@@ -48,7 +46,7 @@ public class NetworkManager : SingleInstance<NetworkManager>
         get
         {
             if (SingleInstance<GameManager>.Instance.ServerType == GameManager.ENUM_SERVER_TYPE.NONE)
-                return basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.REAL];
+                return basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.ERASHED];
             else
                 return basicUrlArray[(int)SingleInstance<GameManager>.Instance.ServerType];
         }

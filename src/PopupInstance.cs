@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClassContainer;
 using System.Linq;
 using System;
 using System.Security.Cryptography;

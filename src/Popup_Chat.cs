@@ -3,7 +3,6 @@ using System.Collections;
 
 using System;
 using System.Collections.Generic;
-using BestHTTP;
 using System.Linq;
 using SocketIO;
 
@@ -307,7 +306,7 @@ public class Popup_Chat : Popup_UpDownAnimation<Popup_Chat>
                 SocketMonoInstance<ChatManager>.Instance.ChatFastPreventStatus = true;
 
                 PopupMsgCallBack callback = null;
-                PopupInstance<Popup_Confirm>.Show().setPopupConfirm(callback, Color.white, StringManager.Instance.getString("ChatFastPrevent"), StringManager.Instance.getString("Confirm"));
+                PopupInstance<Popup_Confirm>.Show().setPopupConfirm(null, Color.white, StringManager.Instance.getString("ChatFastPrevent"), StringManager.Instance.getString("Confirm"));
                 SocketMonoInstance<ChatManager>.Instance.ChatFastTextStartTime = Time.realtimeSinceStartup;
                 return;
             }

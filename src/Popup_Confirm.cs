@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using SimpleJSON;
-using CyrifenDesignPattern;
 
 public class Popup_Confirm : PopupInstance<Popup_Confirm>
 {
@@ -245,7 +244,7 @@ public class Popup_Confirm : PopupInstance<Popup_Confirm>
         setPopupMessage(ENUM_POPUPCONFIRM_TYPE.NONE, null, SingleInstance<StringManager>.Instance.getStringColor(StringManager.ENUM_TEXT_COLOR.WHITE), Message, SingleInstance<StringManager>.Instance.getString("Confirm"), null, false, false);
     }
 
-    public void setPopupConfirm(string SpecialMsg, Color specialColor, string Msg, string ConfirmMsg, System.Action _Callback)
+    public void setPopupConfirm(string SpecialMsg, Color specialColor, string Msg, string ConfirmMsg, System.Action _Callback = null)
     {
         setPopupMessage(ENUM_POPUPCONFIRM_TYPE.NONE, SpecialMsg, specialColor, Msg, ConfirmMsg, _Callback, false, false);
     }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using CommonNew;
-using CodeStage.AntiCheat.ObscuredTypes;
+using static CommonNew;
 using SimpleJSON;
 
 public class Popup_CreatureSell : PopupInstance<Popup_CreatureSell>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CommonNew;
+using static CommonNew;
 
 public class Popup_CreatureUpgradeLimitResult : PopupInstance<Popup_CreatureUpgradeLimitResult> {
 

@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using SimpleJSON;
-using UnityEngine.EventSystems;
-using CommonNew;
+using static CommonNew;
 using System.Collections.Generic;
 
 public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>

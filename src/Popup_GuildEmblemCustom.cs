@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NCommon;
 
 public class Popup_GuildEmblemCustom : PopupInstance<Popup_GuildEmblemCustom> 
 {

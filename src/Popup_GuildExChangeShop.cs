@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NCommon;
 
 public class Popup_GuildExChangeShop : Popup_UpDownAnimation<Popup_GuildExChangeShop>
 {

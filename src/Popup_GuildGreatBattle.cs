@@ -471,7 +471,7 @@ public class Popup_GuildGreatBattle : PopupInstance<Popup_GuildGreatBattle>
                 {
                     CommonObj _obj = SingleInstance<GameManager>.Instance.MakeObj(rewardJson[i]);
 
-                    if (_obj.Type == Item.ITEM_TYPE.ITEM)
+                    if (_obj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
                     {
                         Item _item = _obj as Item;
                         if (_item.ItemTypeString.CompareTo("GUILD_COIN") == 0)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNew;
+using static CommonNew;
 
 public class Popup_GuildShop : Popup_UpDownAnimation<Popup_GuildShop> {
 	[SerializeField] UIButton ItemTab;

@@ -59,7 +59,7 @@ public class Popup_Message : PopupInstance<Popup_Message> {
 		setPopupConfirm(Message, null, null);
 	}
 
-	public void setPopupCencel(string Message, Action _ConfirmCallback, string ConfirmString = null) {
+	public void setPopupCencel(string Message, Action _ConfirmCallback = null, string ConfirmString = null) {
 		ConfirmLabel.text = string.IsNullOrEmpty(ConfirmString) ? SingleInstance<StringManager>.Instance.getString("Confirm") : ConfirmString;
 		
 		setMessage(null, Color.white, Message);
@@ -71,7 +71,7 @@ public class Popup_Message : PopupInstance<Popup_Message> {
 		RepositionMessage();
 	}
 
-	public void setPopupConfirm(string Message, Action _ConfirmCallback, Action _CancelCallback, string ConfirmString = null, string CancelString = null) {
+	public void setPopupConfirm(string Message, Action _ConfirmCallback = null, Action _CancelCallback = null, string ConfirmString = null, string CancelString = null) {
 		ConfirmLabel.text = string.IsNullOrEmpty(ConfirmString) ? SingleInstance<StringManager>.Instance.getString("Confirm") : ConfirmString;
         CancelLabel.text = string.IsNullOrEmpty(CancelString) ? SingleInstance<StringManager>.Instance.getString("Cancel") : CancelString;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CommonNew;
+using static CommonNew;
 
 public class Popup_RumbleBattleLeagueResult : PopupInstance<Popup_RumbleBattleLeagueResult>
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using SimpleJSON;
 using UnityEngine;
-using PlatformServices;
 using Selberix;
 
 public class Popup_Setting : Popup_UpDownAnimation<Popup_Setting>

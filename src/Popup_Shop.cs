@@ -123,7 +123,7 @@ public class Popup_Shop : Popup_ShopIndex<Popup_Shop, Item> {
                         return x.ProductBuyPrice.CompareTo(y.ProductBuyPrice);
                     }
 
-                    return x.ProductBuyType == ProductInterface.ENUM_BUY_TYPE.CASH ? -1 : 1;
+                    return x.ProductBuyType == Item.ENUM_ITEM_BUY_TYPE.CASH ? -1 : 1;
                 });
             }
         }

@@ -1,6 +1,6 @@
 using UnityEngine; 
 using System.Collections.Generic; 
-using CommonNew;
+using static CommonNew;
 using SimpleJSON; 
 
 public class Popup_Squad : Popup_SquadSetting<Popup_Squad>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CommonEnums;
 using SimpleJSON;
 
 public class Popup_StageInfo : PopupInstance<Popup_StageInfo>

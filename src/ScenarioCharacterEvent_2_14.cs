@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CustomSpineData;
 
 public class ScenarioCharacterEvent_2_14 : ScenarioCharacterEvent {
 	public ScenarioCharacterEvent_2_14(){

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CustomSpineData;
 
 public class ScenarioCharacterEvent_2_2 : ScenarioCharacterEvent {
 	public ScenarioCharacterEvent_2_2(){

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 using UnityEngine;
-using GameStruct;
-using CharacterInfo;
 using System;
-using Analytics;
 
 
 /// <summary>

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 
 using UnityEngine;
-using GameStruct;
-using CharacterInfo;
-using Analytics;
 
 
 /// <summary>

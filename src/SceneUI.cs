@@ -1,5 +1,5 @@
 using UnityEngine;
-using CommonNew;
+using static CommonNew;
 
 public class SceneUI : UIParent
 {

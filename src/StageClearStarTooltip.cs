@@ -24,13 +24,13 @@ public class StageClearStarTooltip : Common_Init {
         string strDesc = null;
         switch (Type) {
         case ENUM_TOOLTIP_TYPE.STAR1:
-            strDesc = SingleInstance<Global.StringManager>.Instance.getString("StageStarTooltip1");
+            strDesc = SingleInstance<StringManager>.Instance.getString("StageStarTooltip1");
             break;
         case ENUM_TOOLTIP_TYPE.STAR2:
-            strDesc = SingleInstance<Global.StringManager>.Instance.getString("StageStarTooltip2");
+            strDesc = SingleInstance<StringManager>.Instance.getString("StageStarTooltip2");
             break;
         case ENUM_TOOLTIP_TYPE.STAR3:
-            strDesc = SingleInstance<Global.StringManager>.Instance.getString("StageStarTooltip3");
+            strDesc = SingleInstance<StringManager>.Instance.getString("StageStarTooltip3");
             break;
         }
         

@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using SimpleJSON;
 
 //	스테이지별 스코어 점수 정보 제어 클래스

@@ -45,23 +45,23 @@ public class StageStopPopup : PopupInstance<StageStopPopup> {
 	{
 		base.UIUpdate();
 
-		BgmCheck.IsEnable = SingleInstance<Global.SoundManager>.Instance.IsBgSound;
-		EffectCheck.IsEnable = SingleInstance<Global.SoundManager>.Instance.IsEffectSound;
-		VibrateCheck.IsEnable = SingleInstance<Global.SoundManager>.Instance.IsVibrate;
+		BgmCheck.IsEnable = SingleInstance<SoundManager>.Instance.IsBgSound;
+		EffectCheck.IsEnable = SingleInstance<SoundManager>.Instance.IsEffectSound;
+		VibrateCheck.IsEnable = SingleInstance<SoundManager>.Instance.IsVibrate;
 
 	}
 
 	void onClickBgm()
 	{
-		SingleInstance<Global.SoundManager>.Instance.IsBgSound = BgmCheck.IsEnable;
+		SingleInstance<SoundManager>.Instance.IsBgSound = BgmCheck.IsEnable;
 	}
 	void onClickEffect()
 	{
-		SingleInstance<Global.SoundManager>.Instance.IsEffectSound = EffectCheck.IsEnable;
+		SingleInstance<SoundManager>.Instance.IsEffectSound = EffectCheck.IsEnable;
 	}
 	void onClickVibrate()
 	{
-		SingleInstance<Global.SoundManager>.Instance.IsVibrate = VibrateCheck.IsEnable;
+		SingleInstance<SoundManager>.Instance.IsVibrate = VibrateCheck.IsEnable;
 	}
 
 	void onClickResume()

@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 
 //단위 팀 구조체

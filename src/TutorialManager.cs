@@ -1,5 +1,3 @@
-using Seven;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 using UnityEngine;
 #pragma warning disable
@@ -22,7 +20,28 @@ public class TutorialManager : SingleInstance<TutorialManager>
     {
         Always = 0,//아무때나
         Win = 1,// Win
-        Lose = 2// Lose
+        Lose = 2,// Lose
+        All = Always
+    }
+
+    //튜토리얼 번호
+    public enum ENUM_TUTORIAL
+    {
+        DRAGGING_CREATURE_INFO2 = 4,
+        LONG_PRESS_INFO2 = 15,
+    }
+
+    public enum ENUM_TUTORIAL_GUIDE
+    {
+        EQUIPMAKE = 5,
+        EQUIP_UPGRADE = 13,
+        EQUIP_EXTEND = 14,
+    }
+
+    public enum TUTO_ENABLE_CONTENT
+    {
+        UPGRADE = 2,
+        REBIRTH = 3,
     }
     #endregion
 
@@ -154,7 +173,12 @@ public class TutorialManager : SingleInstance<TutorialManager>
     #endregion
 
     #region param
-    public bool IsRunningTutorial(int checkValue)
+    public bool IsRunningTutorial(ENUM_TUTORIAL tutorial)
+    {
+        return IsRunningTutorial((int)tutorial);
+    }
+
+    public bool IsRunningTutorial(int checkValue = 0)
     {
         return _isRunningTutorial && (checkValue == 0 || ExecuteTutoData.No == checkValue);
     }
@@ -909,7 +933,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                 if (data != null)
                 {
                     string[] splitKey = data.Key.Split('-');
-                    string str = Seven.CommonNew.StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("ContentLimitComment"), splitKey[0], data.Key).ToString();
+                    string str = CommonNew.StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("ContentLimitComment"), splitKey[0], data.Key).ToString();
                     PopupInstance<Popup_Message>.Show().setMessage(str);
                 }
             }

@@ -1879,7 +1879,7 @@ public class User
 
 		for (int i = 0;i < Bag.GetObjs.Count; i++)
 		{
-			if (Bag.GetObjs[i].Type == CommonObj.ENUM_OBJ_TYPE.ITEM)
+			if (Bag.GetObjs[i].Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
 			{
 				Item item = Bag.GetObjs[i] as Item;
 				switch (item.ItemType)

@@ -176,7 +176,7 @@ public class UserBag
                         {
                             case Item.ENUM_ITEM_TYPE.MATERIAL:
                             case Item.ENUM_ITEM_TYPE.MATERIAL_RECIPE:
-                                Info = GetList.Find(target => target.Type == CommonObj.ENUM_OBJ_TYPE.ITEM && (target as Item).ItemNo == ItemNo) as Item;
+                                Info = GetList.Find(target => target.Type == CommonObj.ENUM_COMMON_TYPE.ITEM && (target as Item).ItemNo == ItemNo) as Item;
                                 if (Info == null)
                                 {
                                     Info = GameManager.Instance.makeItem(ItemNo);

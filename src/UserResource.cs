@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
 
 public class UserResource : Common_Init

@@ -1,0 +1,11 @@
+-- Local tables of the client database, created with the database file (DBManager).
+-- Key/value data the client keeps for the whole game (language, server, login type, options).
+CREATE TABLE IF NOT EXISTS INFO_GAME_CLIENT (info_name TEXT PRIMARY KEY, info_data TEXT);
+-- Key/value data the client keeps for the player (guest key, info update time, book marks).
+CREATE TABLE IF NOT EXISTS INFO_USER_CLIENT (info_name TEXT PRIMARY KEY, info_data TEXT);
+-- Client settings from the design data (replaced by gamedata/load_info_db.php).
+CREATE TABLE IF NOT EXISTS INFO_CLIENT (info_name TEXT PRIMARY KEY, info_data TEXT);
+-- Terms of service per language (DBManager.setAccessTerm).
+CREATE TABLE IF NOT EXISTS INFO_CLIENT_ACCESS_TERMS (lang TEXT PRIMARY KEY, update_date TEXT, personal_comment TEXT, service_comment TEXT);
+-- Texts by key (StringManager; replaced by gamedata/load_info_db.php).
+CREATE TABLE IF NOT EXISTS INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);

@@ -1,0 +1,8 @@
+/// <summary>
+/// 전투 중 이벤트 정보 (SceneControl.battleEvent)
+/// </summary>
+public class BattleEvent
+{
+	public string eventName = string.Empty;
+	public int waveNo;
+}

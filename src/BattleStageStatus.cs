@@ -1,0 +1,8 @@
+/// <summary>
+/// 전투 결과 상태
+/// </summary>
+public enum BattleStageStatus
+{
+	Success,
+	Fail,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 카메라 이동 방식
+/// </summary>
+public enum CameraMoveType
+{
+	moveTo,
+	moveBy,
+}

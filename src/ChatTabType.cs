@@ -1,0 +1,5 @@
+public enum ChatTabType
+{
+	Channel,
+	Guild,
+}

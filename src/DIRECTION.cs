@@ -1,0 +1,9 @@
+/// <summary>
+/// 방향
+/// </summary>
+public enum DIRECTION
+{
+	NONE,
+	LEFT,
+	RIGHT,
+}

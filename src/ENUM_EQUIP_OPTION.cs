@@ -1,0 +1,8 @@
+public enum ENUM_EQUIP_OPTION
+{
+	ATT,
+	DEF,
+	HP,
+	CRI,
+	BLOCK,
+}

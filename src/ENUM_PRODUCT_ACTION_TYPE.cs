@@ -1,0 +1,5 @@
+public enum ENUM_PRODUCT_ACTION_TYPE
+{
+	BUY,
+	SELL,
+}
