@@ -377,16 +377,11 @@ public class Ability : CommonObj, ProductInterface
 	public int NowHpPercent { get; set; }
 	public bool IsLock { get; set; }
 
-	private WeakReference _TargetWeak;
-	/// <summary>이 크리쳐를 가진 유저</summary>
-	public User TargetWeak
-	{
-		get { return TargetUser; }
-		set { _TargetWeak = value == null ? null : new WeakReference(value); }
-	}
+	/// <summary>이 크리쳐를 가진 유저 (가방이 넘겨 준다)</summary>
+	public WeakReference TargetWeak { get; set; }
 	public User TargetUser
 	{
-		get { return _TargetWeak != null ? _TargetWeak.Target as User : null; }
+		get { return TargetWeak != null ? TargetWeak.Target as User : null; }
 	}
 
 	/// <summary>레어도별 기본 전투력 (creature_power 에서 레어도마다 CPowerPerRarity 배)</summary>

@@ -175,7 +175,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 	/// <summary>
 	/// 재화가 충분한지. 모자라면 안내를 보여 준다
 	/// </summary>
-	public bool checkForResource(Item.ENUM_ITEM_BUY_TYPE Type, int Price, bool IsShowMessage = true)
+	public bool checkForResource(Item.ENUM_ITEM_BUY_TYPE Type, float Price, bool IsShowMessage = true)
 	{
 		if (Player.getResourceValue(Type) >= Price)
 			return true;
@@ -252,7 +252,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 	public void BuyItem(ProductInterface Product, int Count, Dictionary<string, string> AddParam, Action<JSONNode> Callback, bool IsUseTicket = false, bool IsUpdateAlarm = true)
 	{
 		if (!IsUseTicket && !Product.ProductIsBuyFree
-			&& !checkForResource(Product.ProductBuyType, (int)Product.ProductBuyPrice * Count, true))
+			&& !checkForResource(Product.ProductBuyType, Product.ProductBuyPrice * Count, true))
 			return;
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
@@ -346,7 +346,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 	/// <summary>
 	/// 그 화면의 배너(패키지, 이미지)를 차례로 보여 준다. 보여줄게 없으면 false
 	/// </summary>
-	public bool ShowBanner(Banner.ENUM_VIEW_TYPE ViewType, Action Callback)
+	public bool ShowBanner(Banner.ENUM_VIEW_TYPE ViewType, Action Callback = null)
 	{
 		List<Banner> banners = new List<Banner>();
 		for (int i = 0; i < Player.PackageBannerList.Count; i++)

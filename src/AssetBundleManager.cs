@@ -66,9 +66,9 @@ public class AssetBundleManager : MonoSingleInstance<AssetBundleManager>
 	/// <summary>
 	/// 프리팹에 붙어 있는 컴포넌트 에셋 (UIAtlas, UIFont)
 	/// </summary>
-	public T getBundleObjectForGameObject<T>(string BundleName, string AssetName = null, bool IsPermanent = false) where T : Component
+	public T getBundleObjectForGameObject<T>(string BundleName, string AssetName = null, bool IsPermanent = false, bool IsCache = true) where T : Component
 	{
-		return getBundleObject<T>(BundleName, AssetName, IsPermanent, true);
+		return getBundleObject<T>(BundleName, AssetName, IsPermanent, IsCache);
 	}
 
 	/// <summary>

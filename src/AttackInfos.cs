@@ -16,7 +16,7 @@ public class AttackInfos
 	public float addForceToX;
 	public float addForceToY;
 	public bool isDownAttack;
-	public float waveDuration;
+	public int waveDuration;				// 파동 공격 지속시간 (초)
 	public List<EtcOption> etcOptionList = new List<EtcOption>();
 	public List<CreatureBasic> forceTargetList = new List<CreatureBasic>();
 }

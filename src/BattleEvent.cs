@@ -3,6 +3,4 @@
 /// </summary>
 public class BattleEvent
 {
-	public string eventName = string.Empty;
-	public int waveNo;
 }

@@ -36,8 +36,7 @@ public class CharacterAction_1402 : AutoActionDetecter
         SingleInstance<PrefabManager>.Instance.InitEffectDic(
 	        creatureBasic,
 	        creatureBasic.ability,
-	        2,
-	        null, null);
+	        2);
 	}
 
 	void Start()

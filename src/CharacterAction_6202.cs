@@ -309,7 +309,7 @@ public class CharacterAction_6202 : AutoActionDetecter
         {
             switch (actionInfo.action)
             {
-                case BattleInfos.EnumAction.toTouch:
+                case BattleInfos.EnumAction.toTouch: {
                     ThrowObject attToThrow = PrefabManager.Instance.getAbleThrowObj(creatureBasic);
                     Vector3 vec3Pos = creatureBasic.cachedTransform.localPosition;
 
@@ -322,7 +322,7 @@ public class CharacterAction_6202 : AutoActionDetecter
                     vec3Pos.x += 180f * direct;
 
                     attToThrow.SetThrowTypeBasic(vec3Pos, new Vector3(1f, 1f, 1f), new Vector2(350f * direct, 30f), true, 1f);
-                    break;
+                    break; }
                 case BattleInfos.EnumAction.ToSkill_1:
                     _temptargetThrow.Clear();
                     if (skillRangeTargetList != null && skillRangeTargetList.Count > 0)

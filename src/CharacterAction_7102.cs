@@ -30,7 +30,7 @@ public class CharacterAction_7102 : AutoActionDetecter {
         actionDistance.Skill1 = 0;
         actionDistance.SkillMaxRange = 0;
 
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, "ThrowEffect_7102", "Throw_7102.skel", 1);
     }
 
     // Use this for initialization

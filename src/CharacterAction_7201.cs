@@ -30,7 +30,7 @@ public class CharacterAction_7201 : AutoActionDetecter
         actionDistance.Skill1 = 0;
         actionDistance.SkillMaxRange = 0;
 
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 2);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, "ThrowEffect_7201", "throw_7201.skel", 2);
 
     }
 

@@ -7,7 +7,7 @@ public class Common_Action : Common_Cached
     IEnumerator actionMoveRator;
     IEnumerator actionScaleRator;
     IEnumerator actionAlphaRator;
-    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, bool isLocal = true, float speedValue = 1f)
+    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Component targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, bool isLocal = true, float speedValue = 1f)
     {
         if(cachedGameObject.activeSelf == false)
         {
@@ -15,12 +15,12 @@ public class Common_Action : Common_Cached
         }
 
         StopMoveAction();
-        actionMoveRator = ActionRator(kind, type, easeType, targetCached.cachedTransform, moveVec, delay, duration, finishDelefate, isIgnoreTimeScale, isLocal, speedValue);
+        actionMoveRator = ActionRator(kind, type, easeType, targetCached.transform, moveVec, delay, duration, finishDelefate, isIgnoreTimeScale, isLocal, speedValue);
 
         StartCoroutine(actionMoveRator);
     }
 
-    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, float speedValue = 1f)
+    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Component targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, float speedValue = 1f)
     {
         if (cachedGameObject.activeSelf == false)
         {
@@ -28,7 +28,7 @@ public class Common_Action : Common_Cached
         }
 
         StopScaleAction();
-        actionScaleRator = ActionRator(kind, type, easeType, targetCached.cachedTransform, scaleVec, delay, duration, finishDelefate, isIgnoreTimeScale, true, speedValue);
+        actionScaleRator = ActionRator(kind, type, easeType, targetCached.transform, scaleVec, delay, duration, finishDelefate, isIgnoreTimeScale, true, speedValue);
 
         StartCoroutine(actionScaleRator);
     }

@@ -12,6 +12,7 @@ public class EtcOption
 		NONE = 0,
 		DEBUFF_STUN = 1,
 		DEBUFF_FREEZ = 2,
+		DEBUFF_PROVOKE = 3,		// 도발 : 걸린 크리처는 시전자만 노린다
 		FORCE_REMOVE = 99,
 	}
 

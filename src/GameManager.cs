@@ -541,7 +541,7 @@ public class GameManager : SingleInstance<GameManager>
 	/// <param name="grid">부모 그리드.</param>
 	/// <param name="scale">스프라이트 크기.</param>
 	/// <returns>The rarity grid.</returns>
-	public List<UISprite> InitRarityGrid(UIGrid grid, float scale)
+	public List<UISprite> InitRarityGrid(UIGrid grid, float scale = 1f)
 	{
 		string spriteName = CommonNew.StrBuilder.AppendFormat(DefaultStarName, 1).ToString();
 		UIAtlas rarityAtlas = MonoSingleInstance<AssetBundleManager>.Instance.getBundleObjectForGameObject<UIAtlas>(RarityAtlas, RarityAtlas, true);

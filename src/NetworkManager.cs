@@ -45,6 +45,10 @@ public class NetworkManager : SingleInstance<NetworkManager>
     {
         get
         {
+            // 접속할 서버 주소 설정 (GAME_SERVER_URL)
+            string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (!string.IsNullOrEmpty(serverUrl))
+                return serverUrl;
             if (SingleInstance<GameManager>.Instance.ServerType == GameManager.ENUM_SERVER_TYPE.NONE)
                 return basicUrlArray[(int)GameManager.ENUM_SERVER_TYPE.ERASHED];
             else

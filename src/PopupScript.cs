@@ -219,7 +219,7 @@ public class PopupScript : Common_Init {
 		}
 	}
 
-	public void AddGlobalNavi(string Title, GlobalNavigation.ENUM_NAVI_TYPE Type, bool IsEnableBtn, params Item.ENUM_ITEM_BUY_TYPE[] ResourceTypes)
+	public void AddGlobalNavi(string Title, GlobalNavigation.ENUM_NAVI_TYPE Type = GlobalNavigation.ENUM_NAVI_TYPE.TEXT, bool IsEnableBtn = true, params Item.ENUM_ITEM_BUY_TYPE[] ResourceTypes)
 	{
 		if (Popup.IsEnablePopup)
 		{

@@ -214,7 +214,7 @@ public abstract class Popup_Battle<T> : Popup_SquadSetting<T> where T : Popup_Sq
     }
     
     //IsMaxTeam 변수는 전장시 3명이상의 Creature를 편성해야만 채울수 있는 로직을 수행할 때 사용.
-    protected bool CheckForTeamStatus(ENUM_TEAM_TYPE TeamType , Boolean IsMaxTeam) {
+    protected bool CheckForTeamStatus(ENUM_TEAM_TYPE TeamType , Boolean IsMaxTeam = false) {
         if ((!IsMaxTeam && getJoinCreatureInfoList(TeamType).Find(target => target.UserCreature != null) == null)
            || (IsMaxTeam && getJoinCreatureInfoList(TeamType).Find(target => target.UserCreature == null) != null) )
         {

@@ -647,7 +647,7 @@ public class Popup_CreatureInfo : PopupInstance<Popup_CreatureInfo>
 		//튜토리얼
 		if (!SingleInstance<TutorialManager>.Instance.IsRunningTutorial(2))
 		{
-			popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADE, this.UserChar, null);
+			popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADE, this.UserChar);
 		}
 		else
 		{
@@ -657,7 +657,7 @@ public class Popup_CreatureInfo : PopupInstance<Popup_CreatureInfo>
 			{
 				ability = this.UserChar;
 			}
-			popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADE, ability, null) ;
+			popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADE, ability) ;
 		}
 	}
 
@@ -851,6 +851,6 @@ public class Popup_CreatureInfo : PopupInstance<Popup_CreatureInfo>
 	public void onClickUpgradeLimit()
 	{
 		Popup_CreatureUpgrade popup_CreatureUpgrade = PopupInstance<Popup_CreatureUpgrade>.Show();
-		popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADELIMIT, this.UserChar, null);
+		popup_CreatureUpgrade.setPopupType(Popup_CreatureUpgrade.ENUM_UPGRADE_TYPE.UPGRADELIMIT, this.UserChar);
 	}
 }

@@ -12,7 +12,7 @@ public class Popup_EventFocusParent<T> : PopupInstance<T> where T : Popup_EventF
         IsPreventHide = true;
         IsEnableExit = false;
     }
-    public void AddObject(GameObject obj, EventDelegate del , bool IsEnd = false)
+    public void AddObject(GameObject obj, EventDelegate del = null, bool IsEnd = false)
     {
         EventDelegate EndEvent = null;
 

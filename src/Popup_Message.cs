@@ -55,11 +55,12 @@ public class Popup_Message : PopupInstance<Popup_Message> {
         CancelCallback = null;
 	}
 	
-	public void setMessage(string Message) {
+	public Popup_Message setMessage(string Message) {
 		setPopupConfirm(Message, null, null);
+		return this;
 	}
 
-	public void setPopupCencel(string Message, Action _ConfirmCallback = null, string ConfirmString = null) {
+	public Popup_Message setPopupCencel(string Message, Action _ConfirmCallback = null, string ConfirmString = null) {
 		ConfirmLabel.text = string.IsNullOrEmpty(ConfirmString) ? SingleInstance<StringManager>.Instance.getString("Confirm") : ConfirmString;
 		
 		setMessage(null, Color.white, Message);
@@ -69,6 +70,7 @@ public class Popup_Message : PopupInstance<Popup_Message> {
 	    ButtonPosition(false);
 
 		RepositionMessage();
+		return this;
 	}
 
 	public void setPopupConfirm(string Message, Action _ConfirmCallback = null, Action _CancelCallback = null, string ConfirmString = null, string CancelString = null) {

@@ -114,7 +114,7 @@ public class Popup_RumbleBattleFight : Popup_SquadSetting<Popup_RumbleBattleFigh
 
 		GameObject		CreatureThumResource = (GameObject)Resources.Load ("Prefabs/UI/Popup/Popup_RumbleBattle/Cell_RumbleBattleCreatureThum");
 		
-		UserDraftList = InitCreatureTeam<Cell_RumbleBattleCreatureThum> (SelectTeamType, CreatureThumResource, MyTeamBg, new Vector3(-200, 26f, 0), new Vector3(100f, 0, 0));
+		UserDraftList = InitCreatureTeam<Cell_RumbleBattleCreatureThum> (SelectTeamType, CreatureThumResource, MyTeamBg, new Vector3(-200, 26f, 0), new Vector3(100f, 0, 0), Popup_RumbleBattle.MaxTeamCount);
 
 		for(int i=0; i < UserDraftList.Count; ++i)
 		{

@@ -23,7 +23,7 @@ public class Popup_ScenarioFocus : Popup_EventFocusParent<Popup_ScenarioFocus>
         ScenarioFocusSprite.cachedGameObject.SetActive(false);
     }
 
-    public void AddObjectForScenario(GameObject obj, EventDelegate del, bool IsEnd = false , bool IsFocusing = true)
+    public void AddObjectForScenario(GameObject obj, EventDelegate del = null, bool IsEnd = false , bool IsFocusing = true)
     {
         AddObject(obj, del, IsEnd);
 

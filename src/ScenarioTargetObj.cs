@@ -47,7 +47,7 @@ public class ScenarioTargetObj : Common_Cached
 		return null;
     }
 
-    public void Focus(bool data)
+    public void Focus(bool data = true)
     {
 		if (data)
 		{

@@ -219,7 +219,7 @@ public class SpineManager : SingleInstance<SpineManager>
         }
     }
 
-    public void SaveSpineData(string BundleName, string dataAssetName, string atlasName, string jsonName)
+    public void SaveSpineData(string BundleName, string dataAssetName, string atlasName = null, string jsonName = null)
     {
         float startTime = Time.realtimeSinceStartup;
 

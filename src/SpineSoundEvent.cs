@@ -10,7 +10,7 @@ public class SpineSoundEvent : MonoBehaviour
 	private bool isSoundOn = false;
 	
 	
-	public void SetSpineSoundEvent( SkeletonAnimation skeleton, string bundleName, int splitPos, bool onStatus = true)
+	public void SetSpineSoundEvent( SkeletonAnimation skeleton, string bundleName, int splitPos = 1, bool onStatus = true)
 	{
 		targetSkeleton = skeleton;
 		soundBundleName = bundleName;

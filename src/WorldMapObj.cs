@@ -210,6 +210,6 @@ public class WorldMapObj: SceneObj {
 	public void Lobby()
 	{
 		SingleInstance<SoundManager>.Instance.playEffect("Sound_Common", "effect_btn_click");
-		Scene.ShowScene("LobbyScene");
+		Scene.ShowScene("LobbyScene", false);
 	}
 }

@@ -207,6 +207,11 @@ namespace SocketIO {
                 }
             }
 
+            // 접속할 서버 주소 설정 (GAME_SERVER_URL)
+            string serverUrl = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if(!string.IsNullOrEmpty(serverUrl))
+                this.url = serverUrl.Replace("http://", "ws://") + "socket.io/?EIO=4&transport=websocket";
+
             if(_isInitData == false){
                 _isInitData = true;
 

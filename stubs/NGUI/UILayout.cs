@@ -46,6 +46,8 @@ public class UIScrollView : MonoBehaviour {
 	}
 	/// <summary>Would move the content back to its start; nothing was scrolled by dragging here.</summary>
 	public void ResetPosition() { }
+	/// <summary>The project's patch: reset to the far end (newest chat line); no layout here either.</summary>
+	public void ResetPositionReverse() { }
 	/// <summary>Stops the spring easing the view back; there is none here.</summary>
 	public void DisableSpring() { }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 public class SkeletonDataAsset : ScriptableObject
 {
 	SkeletonData data;
-	public SkeletonData GetSkeletonData(bool quiet) { return data ?? (data = new SkeletonData { Name = name }); }
+	public SkeletonData GetSkeletonData(bool quiet) { return data ?? (data = new SkeletonData()); }
 }
 
 namespace Spine.Unity
@@ -48,8 +48,6 @@ namespace Spine.Unity
 			skeleton.SetColor(spineColor);
 			valid = true;
 		}
-
-		public void Initialize(bool overwrite) { if (overwrite || !valid) Reset(); }
 
 		public virtual void LateUpdate() { }
 	}

@@ -11,7 +11,6 @@ namespace Spine
 		public string name;
 		public float duration;
 		public Animation(string name, float duration) { this.name = name; this.duration = duration; }
-		public string Name { get { return name; } }
 		public float Duration { get { return duration; } set { duration = value; } }
 		public override string ToString() { return name; }
 	}
@@ -19,18 +18,12 @@ namespace Spine
 	public class EventData
 	{
 		public string Name;
-		public int Int;
-		public float Float;
-		public string String;
 		public EventData(string name) { Name = name; }
 	}
 
 	public class Event
 	{
 		public EventData Data;
-		public int Int;
-		public float Float;
-		public string String;
 		public Event(EventData data) { Data = data; }
 		public override string ToString() { return Data.Name; }
 	}
@@ -45,7 +38,6 @@ namespace Spine
 	{
 		/// <summary>Length of an animation whose duration is not known (blank data).</summary>
 		public static float DefaultDuration = 1f;
-		public string Name = "";
 		public readonly Dictionary<string, Animation> Animations = new Dictionary<string, Animation>();
 
 		/// <summary>Blank data: any non-empty name is an animation of DefaultDuration.</summary>
@@ -63,22 +55,13 @@ namespace Spine
 		public float r = 1, g = 1, b = 1, a = 1;
 		public Skeleton(SkeletonData data) { Data = data; }
 		public void SetColor(Color color) { r = color.r; g = color.g; b = color.b; a = color.a; }
-		public Color GetColor() { return new Color(r, g, b, a); }
 	}
 
 	public class TrackEntry
 	{
 		public Animation animation;
 		public bool loop;
-		public float time, lastTime = -1, endTime, delay, timeScale = 1;
-		public TrackEntry next;
-		public event AnimationState.StartEndDelegate Start, End;
-		public event AnimationState.EventDelegate Event;
-		public event AnimationState.CompleteDelegate Complete;
-
-		internal void OnStart(AnimationState state, int index) { if (Start != null) Start(state, index); }
-		internal void OnEnd(AnimationState state, int index) { if (End != null) End(state, index); }
-		internal void OnComplete(AnimationState state, int index, int loopCount) { if (Complete != null) Complete(state, index, loopCount); }
+		public float time, lastTime = -1, endTime, timeScale = 1;
 		public override string ToString() { return animation == null ? "<none>" : animation.name; }
 	}
 
@@ -99,7 +82,6 @@ namespace Spine
 		public float TimeScale = 1f;
 
 		public AnimationState(SkeletonData data) { this.data = data ?? new SkeletonData(); }
-		public SkeletonData Data { get { return data; } }
 
 		public Animation isExistAnimation(string animationName) { return data.FindAnimation(animationName); }
 
@@ -117,33 +99,17 @@ namespace Spine
 			return entry;
 		}
 
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) {
-			TrackEntry entry = NewEntry(animationName, loop);
-			TrackEntry last = GetCurrent(trackIndex);
-			if (last == null) { SetCurrent(trackIndex, entry); return entry; }
-			while (last.next != null) last = last.next;
-			last.next = entry;
-			if (delay <= 0) delay = Mathf.Max(delay + last.endTime, 0f);
-			entry.delay = delay;
-			return entry;
-		}
-
 		void SetCurrent(int index, TrackEntry entry) {
 			while (tracks.Count <= index) tracks.Add(null);
 			TrackEntry current = tracks[index];
-			if (current != null) {
-				current.OnEnd(this, index);
-				if (End != null) End(this, index);
-			}
+			if (current != null && End != null) End(this, index);
 			tracks[index] = entry;
-			entry.OnStart(this, index);
 			if (Start != null) Start(this, index);
 		}
 
 		public void ClearTrack(int trackIndex) {
 			TrackEntry current = GetCurrent(trackIndex);
 			if (current == null) return;
-			current.OnEnd(this, trackIndex);
 			if (End != null) End(this, trackIndex);
 			tracks[trackIndex] = null;
 		}
@@ -160,18 +126,11 @@ namespace Spine
 				current.time = time;
 				if (current.loop ? (int)(time / end) > (int)(last / end) : (last < end && time >= end)) {
 					int count = (int)(time / end);
-					current.OnComplete(this, i, count);
 					if (Complete != null) Complete(this, i, count);
 				}
 				if (tracks[i] != current) continue;
-				TrackEntry next = current.next;
-				if (next != null) {
-					next.time = last - next.delay;
-					if (next.time >= 0) SetCurrent(i, next);
-				} else if (!current.loop && current.lastTime >= end) {
-					ClearTrack(i);
-				}
-				if (tracks.Count > i && tracks[i] == current) current.lastTime = time;
+				if (!current.loop && current.lastTime >= end) ClearTrack(i);
+				else current.lastTime = time;
 			}
 		}
 	}

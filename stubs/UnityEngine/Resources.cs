@@ -77,6 +77,9 @@ namespace UnityEngine {
 			go.template = true;
 			go.building = false;
 			if (component != null) Fill(go, go.AddComponent(component), 0, new List<Type> { component });
+			Type[] parts;
+			if (EngineHost.PrefabParts.TryGetValue(name, out parts))
+				foreach (Type part in parts) Fill(go, go.AddComponent(part), 0, new List<Type> { part });
 			return go;
 		}
 

@@ -1,0 +1,28 @@
+-- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of area 1.
+-- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages.
+
+-- item_buy: {"count": [buy type, price]} (none here); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
+CREATE TABLE INFO_ITEM (item_no INTEGER PRIMARY KEY, item_name_key TEXT, item_rarity INTEGER, item_buy TEXT, item_type TEXT, item_img TEXT, item_param INTEGER, item_pay_key INTEGER, item_is_event INTEGER);
+INSERT INTO INFO_ITEM VALUES
+(30001, 'sword_1', 2, '{}', 'EQUIP', 'sword_1', 1, 0, 0),
+(40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0);
+
+-- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
+CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
+INSERT INTO INFO_EQUIP VALUES
+(1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]');
+
+-- Stages by area (stage_main_no) and number (stage_sub_no).
+CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area_info TEXT);
+INSERT INTO INFO_STAGE VALUES
+(1, 1, '1'),
+(1, 2, '1'),
+(1, 3, '1');
+
+-- A stage at a level (DUNGEON_LEVEL, 0 normal): map "world_map", stamina, clears for the clear reward, monsters (creature_no), drops (item_no),
+-- clear reward ["ITEM", item_no, count]; stage_limit_scenario NULL = no scenario limit.
+CREATE TABLE INFO_STAGE_DATA (stage_main_no INTEGER, stage_sub_no INTEGER, stage_level INTEGER, stage_map TEXT, stage_stamina INTEGER, stage_clear_count INTEGER, stage_limit_power INTEGER, stage_battle_point INTEGER, stage_limit_scenario TEXT, stage_type TEXT, stage_bonus_type TEXT, stage_boss INTEGER, stage_normal TEXT, stage_minion TEXT, stage_drop TEXT, stage_clear_reward TEXT);
+INSERT INTO INFO_STAGE_DATA VALUES
+(1, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'NONE', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(1, 2, 0, '1_1', 3, 10, 0, 2000, NULL, 'NONE', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(1, 3, 0, '1_2', 4, 10, 0, 2500, NULL, 'NONE', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,5]');

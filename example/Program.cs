@@ -1,0 +1,137 @@
+// The host's part of the game, which Unity does on a phone: it names what the scenes and the scene prefabs carry,
+// loads IntroScene through the engine stand-in, runs the player loop, and is the player's finger, reading lines
+// from standard input:
+//   click <GameObject path>        a touch on a button (the path's last names are enough: "GuestLoginBtn")
+//   call <Type.method> [argument]  a handler that a prefab would have wired (e.g. Intro_Animation.requestDataUser)
+//   type <path> <text>             text typed into a UIInput
+//   wait <seconds>                 lets the game run
+//   screen                         prints the scene, the open popups and their texts
+// Settings: --server URL (or env GAME_SERVER_URL), --data FOLDER (or env GAME_RESOURCES_PATH; holds schema.sql),
+// --save FOLDER (or env GAME_DATA_PATH; the phone's storage).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	/// <summary>What IntroScene, GameScene and the scene prefabs carry besides what their roots reference.</summary>
+	public static void SetUpHost()
+	{
+		EngineHost.Scenes["IntroScene"] = () => {
+			GameObject root = UIRootWithCamera();
+			NGUITools.AddChild(root, Resources.Load("Intro_Animation") as GameObject).name = "Intro_Animation";
+		};
+		EngineHost.Scenes["GameScene"] = () => {
+			GameObject root = UIRootWithCamera();
+			new GameObject("Scene", typeof(Scene)).transform.SetParent(root.transform, false);
+		};
+		EngineHost.PrefabParts["LobbyScene"] = new[] { typeof(LobbyObj) };
+		EngineHost.PrefabParts["WorldMapScene"] = new[] { typeof(WorldMapObj) };
+		EngineHost.PrefabParts["GuildLobbyScene"] = new[] { typeof(GuildLobbyObj) };
+		EngineHost.PrefabParts["FriendLobbyScene"] = new[] { typeof(FriendLobbySceneUI) };
+		EngineHost.PrefabParts["PlayGameScene"] = new[] { typeof(SceneControlMaker) };
+		foreach (Type t in typeof(Scene).Assembly.GetTypes().Where(t => t.Name.StartsWith("ScenarioCharacterEvent_")))
+			EngineHost.PrefabParts["Sernario" + t.Name.Substring("Scenario".Length)] = new[] { t };
+	}
+
+	static GameObject UIRootWithCamera()
+	{
+		var root = new GameObject("UIRoot", typeof(UIRoot));
+		var camera = new GameObject("Camera", typeof(Camera), typeof(UICamera));
+		camera.transform.SetParent(root.transform, false);
+		return root;
+	}
+
+	public static int Main(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch (args[i])
+			{
+				case "--server": Environment.SetEnvironmentVariable("GAME_SERVER_URL", args[i + 1]); break;
+				case "--data": EngineHost.ResourcesPath = args[i + 1]; break;
+				case "--save": EngineHost.PersistentDataPath = args[i + 1]; break;
+			}
+		}
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+		SetUpHost();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("IntroScene");
+		EngineHost.Run(3f);
+		string line;
+		while ((line = Console.ReadLine()) != null && !EngineHost.QuitRequested)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			try { Console.Write(Do(line)); }
+			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+		}
+		return 0;
+	}
+
+	/// <summary>One line of the player's input; returns what it prints.</summary>
+	public static string Do(string line)
+	{
+		string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		string output = "";
+		switch (words[0])
+		{
+			case "click": UICamera.Notify(Find(words[1]), "OnClick", null); break;
+			case "type": Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : ""; break;
+			case "call": Call(words[1], words.Length > 2 ? words[2] : null); break;
+			case "wait": EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "screen": output = Screen(); break;
+			default: throw new ArgumentException("unknown command " + words[0]);
+		}
+		if (words[0] != "wait" && words[0] != "screen") EngineHost.Run(1f);
+		return output;
+	}
+
+	/// <summary>The active GameObject whose path ends with the given names.</summary>
+	public static GameObject Find(string path)
+	{
+		GameObject found = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
+			.Select(t => t.gameObject).LastOrDefault(g => ("/" + PathOf(g)).EndsWith("/" + path));
+		if (found == null) throw new ArgumentException("nothing active at " + path);
+		return found;
+	}
+
+	static string PathOf(GameObject go)
+	{
+		return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+	}
+
+	static void Call(string target, string argument)
+	{
+		int dot = target.LastIndexOf('.');
+		Type type = typeof(Scene).Assembly.GetType(target.Substring(0, dot), true);
+		MethodInfo method = type.GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		object instance = method.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type);
+		if (!method.IsStatic && instance == null) throw new ArgumentException("no active " + type.Name);
+		ParameterInfo[] ps = method.GetParameters();
+		object[] values = ps.Select(p => argument == null ? (p.HasDefaultValue ? p.DefaultValue : null)
+			: p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, argument) : Convert.ChangeType(argument, p.ParameterType)).ToArray();
+		method.Invoke(instance, values);
+	}
+
+	/// <summary>The active scene, the focused game scene, the open popups, and their texts.</summary>
+	public static string Screen()
+	{
+		var text = new System.Text.StringBuilder();
+		text.AppendLine("scene: " + EngineHost.ActiveScene + (Scene.FocusScene != null ? " / " + Scene.FocusSceneName : ""));
+		var shown = new List<MonoBehaviour>();
+		if (Scene.FocusScene != null) shown.Add(Scene.FocusScene);
+		else shown.AddRange(UnityEngine.Object.FindObjectsOfType<Intro_Animation>());
+		shown.AddRange(UnityEngine.Object.FindObjectsOfType<Common_Popup>().Where(p => p.gameObject.activeInHierarchy));
+		foreach (MonoBehaviour part in shown)
+		{
+			text.AppendLine(part is Common_Popup ? "popup: " + part.GetType().Name : "[" + part.GetType().Name + "]");
+			foreach (UILabel label in part.GetComponentsInChildren<UILabel>())
+				if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
+		}
+		return text.ToString();
+	}
+}
