@@ -28,20 +28,64 @@ public static class Program
 			GameObject root = UIRootWithCamera();
 			new GameObject("Scene", typeof(Scene)).transform.SetParent(root.transform, false);
 		};
-		EngineHost.PrefabParts["LobbyScene"] = new[] { typeof(LobbyObj) };
-		EngineHost.PrefabParts["WorldMapScene"] = new[] { typeof(WorldMapObj) };
-		EngineHost.PrefabParts["GuildLobbyScene"] = new[] { typeof(GuildLobbyObj) };
-		EngineHost.PrefabParts["FriendLobbyScene"] = new[] { typeof(FriendLobbySceneUI) };
-		EngineHost.PrefabParts["PlayGameScene"] = new[] { typeof(SceneControlMaker) };
+		// a popup's prefab carries the popup's class, whatever the prefab is named (PopupInstance<T>._PopupName),
+		// and its root is the popup's background sprite
+		foreach (Type t in typeof(Scene).Assembly.GetTypes().Where(t => !t.IsAbstract && !t.ContainsGenericParameters && typeof(Common_Popup).IsAssignableFrom(t)))
+		{
+			Type popupInstance = t.BaseType;
+			while (popupInstance != null && !(popupInstance.IsGenericType && popupInstance.GetGenericTypeDefinition() == typeof(PopupInstance<>))) popupInstance = popupInstance.BaseType;
+			if (popupInstance == null) continue;
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			string path = popupInstance.GetField("_PopupName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as string;
+			if (string.IsNullOrEmpty(path)) continue;
+			if (!path.EndsWith("/" + t.Name)) Part(path, t);
+			Part(path, typeof(UISprite));
+		}
 		foreach (Type t in typeof(Scene).Assembly.GetTypes().Where(t => t.Name.StartsWith("ScenarioCharacterEvent_")))
-			EngineHost.PrefabParts["Sernario" + t.Name.Substring("Scenario".Length)] = new[] { t };
+			Part("Sernario" + t.Name.Substring("Scenario".Length), t);
+		Part("Popup_Panel", typeof(PopupScript), typeof(UIPanel));
+		Part("Popup_Bg", typeof(UISprite));
+		Part("GAv4", typeof(GoogleAnalyticsV4));
+		Part("Popup_UserNickName", typeof(UIInput));
+		Part("ConfirmButton", typeof(UILabel));
+		Part("CancelButton", typeof(UILabel));
+		Part("PriceBg", typeof(CommonPrice));
+		Part("LobbyScene", typeof(LobbyObj));
+		Part("WorldMapScene", typeof(WorldMapObj));
+		Part("GuildLobbyScene", typeof(GuildLobbyObj));
+		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
+		Part("PlayGameScene", typeof(SceneControlMaker));
+		EngineHost.PrefabBuilt = prefab => {
+			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
+				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
+				{
+					UserResource resource = Child(prefab, type.ToString(), typeof(UserResource)).GetComponent<UserResource>();
+					resource.ResourceType = type;
+					resource._ResourceLabel = Child(resource.gameObject, type + "Label", typeof(UILabel)).GetComponent<UILabel>();
+					resource._TimeLabel = Child(resource.gameObject, type + "TimeLabel", typeof(UILabel)).GetComponent<UILabel>();
+				}
+		};
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		var child = new GameObject(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	/// <summary>Components that the prefab at this path carries besides the one its name gives.</summary>
+	static void Part(string prefabPath, params Type[] types)
+	{
+		string name = prefabPath.Substring(prefabPath.LastIndexOf('/') + 1);
+		Type[] known;
+		EngineHost.PrefabParts[name] = EngineHost.PrefabParts.TryGetValue(name, out known) ? known.Concat(types).ToArray() : types;
 	}
 
 	static GameObject UIRootWithCamera()
 	{
 		var root = new GameObject("UIRoot", typeof(UIRoot));
-		var camera = new GameObject("Camera", typeof(Camera), typeof(UICamera));
-		camera.transform.SetParent(root.transform, false);
+		Child(root, "Camera", typeof(Camera), typeof(UICamera));
 		return root;
 	}
 
@@ -67,7 +111,7 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
 			try { Console.Write(Do(line)); }
-			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e)); }
 		}
 		return 0;
 	}
@@ -80,7 +124,7 @@ public static class Program
 		switch (words[0])
 		{
 			case "click": UICamera.Notify(Find(words[1]), "OnClick", null); break;
-			case "type": Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : ""; break;
+			case "type": Find(words[1]).GetComponentInChildren<UIInput>().value = words.Length > 2 ? words[2] : ""; break;
 			case "call": Call(words[1], words.Length > 2 ? words[2] : null); break;
 			case "wait": EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "screen": output = Screen(); break;
@@ -101,7 +145,8 @@ public static class Program
 
 	static string PathOf(GameObject go)
 	{
-		return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+		string name = go.name.Replace("(Clone)", "");
+		return go.transform.parent == null ? name : PathOf(go.transform.parent.gameObject) + "/" + name;
 	}
 
 	static void Call(string target, string argument)

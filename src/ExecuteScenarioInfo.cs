@@ -1,7 +1,7 @@
 /// <summary>
 /// 실행 중(또는 마지막으로 실행한) 시나리오 단계
 /// </summary>
-public class ExecuteScenarioInfo
+public struct ExecuteScenarioInfo
 {
 	public bool isRunning;
 	public int scenarioNo;

@@ -12,8 +12,10 @@ namespace UnityEngine {
 		public static float FrameTime = 1f / 30f;
 		/// <summary>Scene builders by name, called by SceneManager.LoadScene / Application.LoadLevel after the frame.</summary>
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-		/// <summary>Components a prefab carries that its root component doesn't reference, by prefab name (the host's table).</summary>
+		/// <summary>Components a prefab (or a part of it, by the part's name) carries that no field references (the host's table).</summary>
 		public static Dictionary<string, Type[]> PrefabParts = new Dictionary<string, Type[]>();
+		/// <summary>Called with each prefab placeholder once it is built, for the parts a type alone can't say (the host's table).</summary>
+		public static Action<GameObject> PrefabBuilt;
 		/// <summary>Application.persistentDataPath: env GAME_DATA_PATH, else a folder under the temp dir.</summary>
 		public static string PersistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "game-persistent-data");
 		/// <summary>Folder of text resources for Resources.Load of a TextAsset (env GAME_RESOURCES_PATH).</summary>

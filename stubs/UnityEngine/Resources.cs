@@ -71,29 +71,46 @@ namespace UnityEngine {
 			return typesByName[name] = found.OrderBy(x => x.Namespace == null ? 0 : 1).FirstOrDefault();
 		}
 
+		/// <summary>For a field of an abstract component type, the first concrete subclass by name (a prefab carries one).</summary>
+		static Type ConcreteType(Type abstractType) {
+			return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+				.Where(x => abstractType.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters).OrderBy(x => x.Name).FirstOrDefault();
+		}
+
 		// The prefab: an inactive template carrying the component, and child objects for its null object fields.
 		static GameObject Prefab(string name, Type component) {
 			var go = new GameObject(name, true);
 			go.template = true;
 			go.building = false;
 			if (component != null) Fill(go, go.AddComponent(component), 0, new List<Type> { component });
-			Type[] parts;
-			if (EngineHost.PrefabParts.TryGetValue(name, out parts))
-				foreach (Type part in parts) Fill(go, go.AddComponent(part), 0, new List<Type> { part });
+			AddParts(go, 0);
+			if (EngineHost.PrefabBuilt != null) EngineHost.PrefabBuilt(go);
 			return go;
+		}
+
+		// The parts that the host's table names for an object of this name (a prefab root or a part inside it).
+		static void AddParts(GameObject go, int depth) {
+			Type[] parts;
+			if (EngineHost.PrefabParts.TryGetValue(go.name, out parts))
+				foreach (Type part in parts) if (go.GetComponent(part) == null) Fill(go, go.AddComponent(part), depth, new List<Type> { part });
 		}
 
 		static void Fill(GameObject go, Component comp, int depth, List<Type> path) {
 			foreach (FieldInfo f in Object.SerializedFields(comp.GetType())) {
 				Type ft = f.FieldType;
+				// Unity's serialized arrays and lists are never null, only empty
+				if (f.GetValue(comp) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+					f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
 				if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || f.GetValue(comp) as Object != null) continue;
 				var child = new GameObject(f.Name);
 				child.transform.SetParent(go.transform, false);
 				if (ft == typeof(GameObject)) { f.SetValue(comp, child); continue; }
 				if (ft == typeof(Transform)) { f.SetValue(comp, child.transform); continue; }
-				if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
+				if (ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
+				if (ft.IsAbstract && (ft = ConcreteType(ft)) == null) continue;
 				Component c = child.AddComponent(ft);
 				f.SetValue(comp, c);
+				AddParts(child, depth + 1);
 				// the game's own components get their fields filled too (a few levels, no type twice on a path)
 				if (depth < 3 && ft.Assembly != typeof(Object).Assembly && !path.Contains(ft)) {
 					path.Add(ft);
