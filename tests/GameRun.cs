@@ -1,0 +1,75 @@
+// Test helpers: the server stand-in on a free local port, and the example host run with the player's input.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameServerProcess : IDisposable
+{
+	readonly Process process;
+	public readonly string Url;
+
+	public GameServerProcess()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + GameRun.DataFolder + "\"");
+		Assert.StartsWith("GameServer listening", process.StandardOutput.ReadLine());
+		Url = "http://127.0.0.1:" + port + "/";
+	}
+
+	public void Dispose()
+	{
+		if (!process.HasExited) process.Kill();
+		process.Dispose();
+	}
+}
+
+public static class GameRun
+{
+	public static string DataFolder
+	{
+		get
+		{
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "data", "schema.sql"))) dir = Path.GetDirectoryName(dir);
+			return Path.Combine(dir, "data");
+		}
+	}
+
+	public static Process Mono(string exe, string arguments)
+	{
+		var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + arguments)
+		{
+			UseShellExecute = false,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		Process process = Process.Start(start);
+		process.ErrorDataReceived += (sender, e) => { };
+		process.BeginErrorReadLine();
+		return process;
+	}
+
+	/// <summary>Runs the example host against the server with these input lines; returns what it printed.</summary>
+	public static string Example(GameServerProcess server, params string[] input)
+	{
+		string save = Path.Combine(Path.GetTempPath(), "game-save-" + Guid.NewGuid().ToString("N"));
+		using (Process example = Mono("Example.exe", "--server " + server.Url + " --data \"" + DataFolder + "\" --save \"" + save + "\""))
+		{
+			foreach (string line in input) example.StandardInput.WriteLine(line);
+			example.StandardInput.Close();
+			string output = example.StandardOutput.ReadToEnd();
+			Assert.True(example.WaitForExit(120000), "the example did not finish");
+			Directory.Delete(save, true);
+			return output;
+		}
+	}
+}
