@@ -48,12 +48,15 @@ public class StartTests
 	}
 
 	[Fact]
-	public void The_platform_login_signs_in_and_reaches_the_nickname_choice()
+	public void The_platform_login_signs_in_and_reaches_the_lobby()
 	{
 		using (var server = new GameServerProcess())
 		{
-			string screen = GameRun.Example(server, "click AgreeButton", "call Intro_Animation.requestDataUser", "wait 3", "screen");
-			Assert.Contains("popup: Popup_UserNickName", screen.Substring(screen.LastIndexOf("> screen")));
+			string[] input = new[] { "click AgreeButton", "call Intro_Animation.requestDataUser" }.Concat(NewGuest.Skip(4)).ToArray();
+			string screen = GameRun.Example(server, input);
+			string lobby = screen.Substring(screen.LastIndexOf("> screen"));
+			Assert.Contains("scene: GameScene / LobbyScene", lobby);
+			Assert.Contains("UserNickLabel: Hero", lobby);
 		}
 	}
 }
