@@ -1,5 +1,6 @@
 // The game server's stand-in: one player kept in memory (seeded from <data>/user.json), the design data served from
-// <data>/info_db_0..2.sql, and the handlers of the API paths the client calls at the start and in the lobby.
+// <data>/info_db_0..2.sql (and info_db_N_<job>.sql beside them), and the handlers of the API paths the client calls at
+// the start and in the lobby; each job's handlers are in a file of their own (partial class, an Add...Handlers method).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
-class Game
+partial class Game
 {
 	const int GuestType = 4;           // GameManager.ENUM_LOGIN_PLATFORM.GUEST
 	const int NickMaxLength = 10;      // GameManager.GameNickNameLimit
@@ -43,6 +44,8 @@ class Game
 			{ "game_user/user_check_id.php", CheckId },
 			{ "game_user/user_platform_link.php", PlatformLink },
 		};
+		foreach (System.Reflection.MethodInfo add in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+			if (add.Name.StartsWith("Add") && add.Name.EndsWith("Handlers")) add.Invoke(this, null);
 	}
 
 	public JObject Handle(string api, Dictionary<string, string> p)
@@ -69,23 +72,23 @@ class Game
 	static string NewKey() { return Guid.NewGuid().ToString("N"); }
 
 	#region design data
-	// info_no N -> data/info_db_N.sql, one {"table", "sql"} per CREATE TABLE block (DBManager.setInfoData drops and replaces each);
-	// no tables when the client's updatedTime is not older than the file
+	// info_no N -> data/info_db_N.sql and data/info_db_N_*.sql, one {"table", "sql"} per CREATE TABLE block (DBManager.setInfoData drops and replaces each);
+	// no tables when the client's updatedTime is not older than the files
 	JObject LoadInfoDb(Dictionary<string, string> p)
 	{
-		string path = Path.Combine(dataDir, "info_db_" + Get(p, "info_no") + ".sql");
+		string[] paths = Directory.GetFiles(dataDir, "info_db_" + Get(p, "info_no") + "*.sql");
+		Array.Sort(paths, StringComparer.Ordinal);
 		var tables = new JArray();
 		long updated = 0;
-		if (File.Exists(path))
-		{
-			updated = new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeSeconds();
-			long clientTime;
-			if (!long.TryParse(Get(p, "updatedTime"), out clientTime) || clientTime < updated)
+		foreach (string path in paths)
+			updated = Math.Max(updated, new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeSeconds());
+		long clientTime;
+		if (!long.TryParse(Get(p, "updatedTime"), out clientTime) || clientTime < updated)
+			foreach (string path in paths)
 				foreach (KeyValuePair<string, string> table in SplitTables(File.ReadAllText(path)))
 					tables.Add(new JObject { { "table", table.Key }, { "sql", table.Value } });
-		}
-		else
-			Console.Error.WriteLine("no design data part: " + path);
+		if (paths.Length == 0)
+			Console.Error.WriteLine("no design data part: " + Get(p, "info_no"));
 		return new JObject { { "info_db", tables }, { "updatedTime", updated }, { "info_version", InfoVersion } };
 	}
 
