@@ -23,7 +23,17 @@ INSERT INTO INFO_CLIENT VALUES
 ('RaritySellPrice', '100'),
 ('EquipUpgradePower', '0.1'),
 ('EquipMaxUpgrade', '10'),
-('GuildUseLimitLevel', '20');
+('GuildUseLimitLevel', '20'),
+('MailMaxCount', '100'),
+('CreatureBagMax', '200'),
+('EquipBagMax', '200'),
+('BagExtendStage', '2'),
+('AttributeWin', '0.3'),
+('StageLevel1', '0.5'),
+('StageLevel2', '0.8'),
+('StageLevel3', '1.0'),
+('StageLevel4', '1.2'),
+('StageRepeatMaxCount', '5');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -91,7 +101,26 @@ INSERT INTO INFO_STRING VALUES
 ('StageInfoLevel0', 'Normal'),
 ('StageName1-1', 'Forest Road'),
 ('StageName1-2', 'Goblin Camp'),
-('StageName1-3', 'Orc Fort');
+('StageName1-3', 'Orc Fort'),
+('ItemName_gold', 'Gold'),
+('ItemName_cash', 'Gems'),
+('Mail', 'Mailbox'),
+('MailNoticeMessage', 'Up to {0} mails are kept. Receive them before they expire.'),
+('MailAllRecieveError', 'There is no mail to receive at once.'),
+('MailAllRecieveMessage', 'All gold mail was received.'),
+('Quest', 'Quests'),
+('QuestIng', 'In progress'),
+('QuestComplete', 'Done'),
+('QuestCompleteCount', '(clear {0})'),
+('QuestRewardOkMessage', 'The quest reward was received.'),
+('Quest_stage_clear', 'Clear stages'),
+('Quest_stage_clear_comment', 'Clear any stage {count} times'),
+('Quest_level_up', 'Level up'),
+('Quest_level_up_comment', 'Reach level {count}'),
+('Quest_summon', 'Summon heroes'),
+('Quest_summon_comment', 'Summon a hero {count} times'),
+('Quest_daily_login', 'Daily visit'),
+('Quest_daily_login_comment', 'Log in today');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the tutorial battle (ScenarioData [0, 11]); no steps are played.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
@@ -99,8 +128,14 @@ CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTE
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);
 
--- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB); none.
+-- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB): titles/comments are INFO_STRING Quest_<key> ({count} = the count to reach),
+-- quest_count [count per step], quest_reward [reward per step]; the player's progress is the User JSON's "Quest": [[quest_no, count, step]].
 CREATE TABLE INFO_QUEST (quest_no INTEGER PRIMARY KEY, quest_active INTEGER, quest_title TEXT, quest_comment TEXT, quest_type TEXT, quest_detail_type TEXT, quest_target_type TEXT, quest_count TEXT, quest_special_target TEXT, quest_reward TEXT);
+INSERT INTO INFO_QUEST VALUES
+(1001, 1, '["stage_clear"]', '["stage_clear_comment"]', 'NORMAL', 'NORMAL', 'STAGE_CLEAR', '[3]', '[]', '[["ITEM",10001,500]]'),
+(1002, 1, '["level_up"]', '["level_up_comment"]', 'NORMAL', 'NORMAL', 'USER_LEVEL', '[10]', '[]', '[["ITEM",10002,20]]'),
+(2001, 1, '["daily_login"]', '["daily_login_comment"]', 'REPEAT', 'DAILY', 'LOGIN', '[1]', '[]', '[["ITEM",40001,2]]'),
+(2002, 1, '["summon"]', '["summon_comment"]', 'REPEAT', 'DAILY', 'SUMMON', '[2]', '[]', '[["ITEM",10001,300]]');
 
 -- Timed events (UserEventManager, ClientDataManager.getEventData); none.
 CREATE TABLE INFO_EVENT (event_name TEXT PRIMARY KEY, event_data TEXT);

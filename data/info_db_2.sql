@@ -4,6 +4,8 @@
 -- item_buy: {"count": [buy type, price]} (none here); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
 CREATE TABLE INFO_ITEM (item_no INTEGER PRIMARY KEY, item_name_key TEXT, item_rarity INTEGER, item_buy TEXT, item_type TEXT, item_img TEXT, item_param INTEGER, item_pay_key INTEGER, item_is_event INTEGER);
 INSERT INTO INFO_ITEM VALUES
+(10001, 'gold', 1, '{}', 'GOLD', 'gold', 0, 0, 0),
+(10002, 'cash', 1, '{}', 'CASH', 'cash', 0, 0, 0),
 (30001, 'sword_1', 2, '{}', 'EQUIP', 'sword_1', 1, 0, 0),
 (40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0);
 
@@ -17,12 +19,14 @@ CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area
 INSERT INTO INFO_STAGE VALUES
 (1, 1, '1'),
 (1, 2, '1'),
-(1, 3, '1');
+(1, 3, '1'),
+(1, 4, '1');
 
 -- A stage at a level (DUNGEON_LEVEL, 0 normal): map "world_map", stamina, clears for the clear reward, monsters (creature_no), drops (item_no),
 -- clear reward ["ITEM", item_no, count]; stage_limit_scenario NULL = no scenario limit.
 CREATE TABLE INFO_STAGE_DATA (stage_main_no INTEGER, stage_sub_no INTEGER, stage_level INTEGER, stage_map TEXT, stage_stamina INTEGER, stage_clear_count INTEGER, stage_limit_power INTEGER, stage_battle_point INTEGER, stage_limit_scenario TEXT, stage_type TEXT, stage_bonus_type TEXT, stage_boss INTEGER, stage_normal TEXT, stage_minion TEXT, stage_drop TEXT, stage_clear_reward TEXT);
 INSERT INTO INFO_STAGE_DATA VALUES
-(1, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'NONE', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
-(1, 2, 0, '1_1', 3, 10, 0, 2000, NULL, 'NONE', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
-(1, 3, 0, '1_2', 4, 10, 0, 2500, NULL, 'NONE', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,5]');
+(1, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(1, 2, 0, '1_1', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(1, 3, 0, '1_2', 4, 1, 0, 2500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,5]'),
+(1, 4, 0, '1_2', 4, 10, 0, 3000, NULL, 'IN', 'NONE', 2402, '[1206,1206]', '[]', '[40001]', '["ITEM",40001,5]');

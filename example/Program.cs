@@ -55,6 +55,18 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
+		Part("MarkBg", typeof(UILabel));   // Cell_Quest: the mark's label
+		Part("Cell_ItemGet", typeof(UISprite));   // Cell_ItemDefaultInfo's box sprite (BgSprite) on the root
+		Part("WorldMapMapObj", typeof(SkeletonAnimation));
+		Part("MapWidget", typeof(UIButton));
+		Part("Cell_ItemDefault", typeof(Cell_ItemDefaultInfo), typeof(UISprite));
+		Part("Cell_StageDropItem", typeof(UISprite));
+		Part("Cell_StageClearReward", typeof(UISprite));
+		Part("MapScroll", typeof(UIPanel));
+		Part("BossMonsterCell", typeof(UISprite));
+		Part("StageInfoBg", typeof(TweenPosition));
+		Part("StageNameBg", typeof(UILabel));
+		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
 				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
@@ -64,6 +76,24 @@ public static class Program
 					resource._ResourceLabel = Child(resource.gameObject, type + "Label", typeof(UILabel)).GetComponent<UILabel>();
 					resource._TimeLabel = Child(resource.gameObject, type + "TimeLabel", typeof(UILabel)).GetComponent<UILabel>();
 				}
+			if (prefab.name == "Popup_StageEnter") // the team's row, where the squad's cells go
+				prefab.GetComponent<Popup_StageEnter>().CreatureTeamBg = new[] { Child(prefab, "CreatureTeamBg") };
+			if (prefab.name == "WorldMapScene") // the map's areas under its scroll view: 0 the lobby, then Act 1 and 2
+				for (int area = 0; area < 3; area++)
+				{
+					GameObject areaObj = NGUITools.AddChild(prefab.GetComponent<WorldMapObj>().MapScroll.gameObject, Resources.Load("WorldMapMapObj") as GameObject);
+					areaObj.name = "Area" + area;
+					areaObj.GetComponent<WorldMapMapObj>().AreaNo = area;
+				}
+			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
+			{
+				Popup_Squad squad = prefab.GetComponent<Popup_Squad>();
+				Child(Child(squad.SquadObj, "Bg_CreatureList", typeof(UISprite)), "CreatureScroll", typeof(UltimateScroll));
+				Child(squad.SquadObj, "Bg_Squad", typeof(UISprite));
+				Child(squad.TopTabObj, "SquadTab", typeof(UIButton));
+				Child(squad.TopTabObj, "CreatureBookTab", typeof(UIButton));
+				Child(squad.BookCreatureListObj, "BookScroll", typeof(UltimateScroll));
+			}
 		};
 	}
 

@@ -694,6 +694,12 @@ public class LobbyObj : SceneObj
 		PopupInstance<Popup_Squad>.Show();
     }
 
+	/// <summary>WorldMapBtn (연결은 프리팹): 월드맵으로</summary>
+	public void onClickWorldMap()
+	{
+		Scene.ShowScene("WorldMapScene", true);
+	}
+
 	private IEnumerator AlphaRoutine()
 	{
         // 할로윈 이벤트 번들경로

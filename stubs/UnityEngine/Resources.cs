@@ -104,7 +104,7 @@ namespace UnityEngine {
 				if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || f.GetValue(comp) as Object != null) continue;
 				var child = new GameObject(f.Name);
 				child.transform.SetParent(go.transform, false);
-				if (ft == typeof(GameObject)) { f.SetValue(comp, child); continue; }
+				if (ft == typeof(GameObject)) { f.SetValue(comp, child); AddParts(child, depth + 1); continue; }
 				if (ft == typeof(Transform)) { f.SetValue(comp, child.transform); continue; }
 				if (ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
 				if (ft.IsAbstract && (ft = ConcreteType(ft)) == null) continue;

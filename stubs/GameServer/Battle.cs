@@ -1,0 +1,237 @@
+// The game server's stand-in: the adventure's stages and battles (game_battle/*). A stage is a row of INFO_STAGE_DATA
+// (data/info_db_2*.sql); the player's progress is the User JSON "Stage" {"Stage": {area: [open stage_sub_no, level]}}.
+// Entering takes the stage's stamina and hands out its waves (boss last); a clear is accepted only for the stage entered,
+// with every monster handed out cleared, and gives the rewards of data/battle.json, the drops and, at the stage's
+// clear count, its clear reward, and opens the next stage.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class Game
+{
+	const int RsNoStage = -20;       // no such stage, or not open to the player
+	const int RsNoStamina = 4;       // NetworkManager: not enough stamina
+	const int RsNoBattle = -21;      // a clear of a battle that was not entered (or of monsters not handed out)
+
+	JObject battle;                  // the battle entered: {main, sub, level, tags[]}
+	Dictionary<string, int> clears = new Dictionary<string, int>();   // clears of each stage ("main_sub_level")
+
+	void AddBattleHandlers()
+	{
+		handlers.Add("game_battle/battle_champion_list.php", p => new JObject { { "stage_champion", new JArray(1, new JArray()) } });
+		handlers.Add("game_battle/battle_stage.php", BattleStage);
+		handlers.Add("game_battle/battle_stage_end.php", BattleStageEnd);
+	}
+
+	JObject BattleRules { get { return JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "battle.json"))); } }
+
+	// the INFO_STAGE_DATA row of a stage, as column -> value
+	Dictionary<string, string> StageRow(int main, int sub, int level)
+	{
+		foreach (Dictionary<string, string> row in InfoRows("INFO_STAGE_DATA"))
+			if (row["stage_main_no"] == main.ToString() && row["stage_sub_no"] == sub.ToString() && row["stage_level"] == level.ToString())
+				return row;
+		return null;
+	}
+
+	// the rows of a design table, from the INSERTs in data/info_db_*.sql (values: numbers, 'text', NULL)
+	IEnumerable<Dictionary<string, string>> InfoRows(string table)
+	{
+		foreach (string path in Directory.GetFiles(dataDir, "info_db_*.sql"))
+			foreach (KeyValuePair<string, string> block in SplitTables(File.ReadAllText(path)))
+			{
+				if (block.Key != table) continue;
+				string sql = block.Value;
+				int open = sql.IndexOf('(', System.Text.RegularExpressions.Regex.Match(sql, @"^\s*CREATE\s+TABLE", System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.IgnoreCase).Index);
+				string[] columns = sql.Substring(open + 1, sql.IndexOf(')', open) - open - 1).Split(',').Select(c => c.Trim().Split(' ')[0]).ToArray();
+				int at = sql.IndexOf("VALUES", open, StringComparison.OrdinalIgnoreCase);
+				while (at >= 0 && (at = sql.IndexOf('(', at)) >= 0)
+				{
+					var values = new List<string>();
+					int i = at + 1;
+					while (true)
+					{
+						while (sql[i] == ' ') i++;
+						int start = i;
+						if (sql[i] == '\'') { i = sql.IndexOf('\'', i + 1); while (sql[i + 1] == '\'') i = sql.IndexOf('\'', i + 2); values.Add(sql.Substring(start + 1, i - start - 1).Replace("''", "'")); i++; }
+						else { while (sql[i] != ',' && sql[i] != ')') i++; string v = sql.Substring(start, i - start).Trim(); values.Add(v == "NULL" ? null : v); }
+						while (sql[i] == ' ') i++;
+						if (sql[i++] == ')') break;
+					}
+					yield return columns.Zip(values, (c, v) => new KeyValuePair<string, string>(c, v)).ToDictionary(kv => kv.Key, kv => kv.Value);
+					at = i;
+					while (at < sql.Length && sql[at] != '(' && sql[at] != ';') at++;
+					if (at >= sql.Length || sql[at] == ';') break;
+				}
+			}
+	}
+
+	JArray Progress(int main)
+	{
+		return (JArray)user["Stage"]["Stage"][main.ToString()];
+	}
+
+	// a stage is open when its area is, and it is at or below the area's open stage and level (Stage.IsOpen)
+	bool StageOpen(int main, int sub, int level)
+	{
+		JArray progress = Progress(main);
+		if (progress == null) return main == 1 && sub == 1 && level == 0;
+		return level < (int)progress[1] || level == (int)progress[1] && sub <= (int)progress[0];
+	}
+
+	int Stamina { get { return (int)user["Resource"]["Stamina"]; } }
+
+	// stage_main_no, stage_sub_no, stage_level, creature_team_json: the stage's stamina is taken, the waves handed out
+	JObject BattleStage(Dictionary<string, string> p)
+	{
+		int main, sub, level;
+		int.TryParse(Get(p, "stage_main_no"), out main);
+		int.TryParse(Get(p, "stage_sub_no"), out sub);
+		int.TryParse(Get(p, "stage_level"), out level);
+		Dictionary<string, string> row = StageRow(main, sub, level);
+		if (row == null || row["stage_type"] != "IN" || !StageOpen(main, sub, level))
+			return new JObject { { "rs", RsNoStage } };
+		int stamina = int.Parse(row["stage_stamina"]);
+		if (Stamina < stamina)
+			return new JObject { { "rs", RsNoStamina } };
+		JObject res = (JObject)user["Resource"];
+		if (Stamina >= (int)res["StaminaMax"] || (double)res["StaminaTime"] <= 0)
+			res["StaminaTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		res["Stamina"] = Stamina - stamina;
+		res["StaminaTime"] = (double)res["StaminaTime"] + stamina * StaminaSeconds;
+
+		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave
+		var drops = JArray.Parse(row["stage_drop"] ?? "[]");
+		var waves = new JArray();
+		var tags = new JArray();
+		int power = int.Parse(row["stage_battle_point"]);
+		Action<JArray, int, int> add = (wave, no, type) => {
+			int tag = tags.Count + 1;
+			tags.Add(tag);
+			JToken item = drops.Count > 0 ? (JToken)new JArray("ITEM", (int)drops[(tag - 1) % drops.Count], 1) : JValue.CreateNull();
+			wave.Add(new JArray(tag, item, no, type, power / 3, -1));
+		};
+		List<int> normal = JArray.Parse(row["stage_normal"] ?? "[]").Select(t => (int)t).ToList();
+		for (int i = 0; i < normal.Count; i += 3)
+		{
+			var wave = new JArray();
+			foreach (int no in normal.Skip(i).Take(3)) add(wave, no, 0);
+			waves.Add(wave);
+		}
+		if (waves.Count == 0) waves.Add(new JArray());
+		foreach (int no in JArray.Parse(row["stage_minion"] ?? "[]").Select(t => (int)t)) add((JArray)waves[0], no, 0);
+		int boss = int.Parse(row["stage_boss"]);
+		if (boss != 0) { var wave = new JArray(); add(wave, boss, 1); waves.Add(wave); }
+
+		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags } };
+		return new JObject {
+			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
+			{ "Resource", user["Resource"].DeepClone() },
+		};
+	}
+
+	int StaminaSeconds
+	{
+		get
+		{
+			string value = InfoRows("INFO_CLIENT").Where(r => r["info_name"] == "StaminaTime").Select(r => r["info_data"]).FirstOrDefault();
+			return value == null ? 300 : int.Parse(value);
+		}
+	}
+
+	// stage_datas {"clear_time", "clear_monsters": [tag..], "clear_grade"}: the clear of the battle entered; the rewards
+	// (user and team exp, gold, the cleared monsters' drops, the clear reward at the clear count) and the next stage
+	JObject BattleStageEnd(Dictionary<string, string> p)
+	{
+		JObject data;
+		try { data = JObject.Parse(Get(p, "stage_datas") ?? ""); } catch (Exception) { data = null; }
+		if (battle == null || data == null)
+			return new JObject { { "rs", RsNoBattle } };
+		var cleared = ((JArray)data["clear_monsters"] ?? new JArray()).Select(t => (int)t).ToList();
+		var handed = battle["tags"].Select(t => (int)t).ToList();
+		if (cleared.Count != handed.Count || cleared.Except(handed).Any())
+			return new JObject { { "rs", RsNoBattle } };
+		int main = (int)battle["main"], sub = (int)battle["sub"], level = (int)battle["level"];
+		battle = null;
+		Dictionary<string, string> row = StageRow(main, sub, level);
+		int stamina = int.Parse(row["stage_stamina"]);
+		JObject rules = BattleRules;
+
+		var drop = new JArray();
+		var changed = new HashSet<int>();
+		JObject res = (JObject)user["Resource"];
+		int gold = stamina * (int)rules["GoldPerStamina"];
+		res["Gold"] = (int)res["Gold"] + gold;
+		foreach (JToken no in JArray.Parse(row["stage_drop"] ?? "[]").Take(cleared.Count))
+			GiveReward(new JArray("ITEM", (int)no, 1), drop, changed);
+		string key = main + "_" + sub + "_" + level;
+		int count;
+		clears[key] = count = (clears.TryGetValue(key, out count) ? count : 0) + 1;
+		if (count == int.Parse(row["stage_clear_count"]) && row["stage_clear_reward"] != null)
+			GiveReward(JArray.Parse(row["stage_clear_reward"]), drop, changed);
+
+		// the player's exp and level (User: UserNeedExp + level * PerLevelA + level^2 * PerLevelB)
+		JObject lv = (JObject)user["Level"];
+		int exp = (int)lv["Exp"] + stamina * (int)rules["UserExpPerStamina"];
+		int userLevel = (int)lv["Level"];
+		for (int need = UserNeedExp(userLevel); exp >= need && userLevel < ClientInt("UserMaxLevel", 99); need = UserNeedExp(userLevel)) { exp -= need; userLevel++; }
+		lv["Level"] = userLevel;
+		lv["Exp"] = exp;
+
+		// the team's creatures (creature_team_json of the entry is the team in the bag: team position set) get exp
+		var team = new JArray();
+		int creatureExp = stamina * (int)rules["CreatureExpPerStamina"];
+		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => c[9] is JObject && ((JObject)c[9]).Count > 0))
+		{
+			int cLevel = (int)creature[3], cExp = (int)creature[4] + creatureExp;
+			for (int need = CreatureNeedExp(cLevel, (int)creature[5]); cExp >= need && cLevel < ClientInt("CMaxLevel", 99); need = CreatureNeedExp(cLevel, (int)creature[5])) { cExp -= need; cLevel++; }
+			creature[3] = cLevel;
+			creature[4] = cExp;
+			team.Add(creature.DeepClone());
+		}
+
+		// the next stage opens: the area's next stage, else the next level from stage 1; the last normal stage opens the next area
+		JArray progress = Progress(main);
+		if (progress != null && level == (int)progress[1] && sub == (int)progress[0])
+		{
+			if (StageRow(main, sub + 1, level) != null) progress[0] = sub + 1;
+			else if (StageRow(main, 1, level + 1) != null) { progress[0] = 1; progress[1] = level + 1; }
+			if (level == 0 && StageRow(main, sub + 1, 0) == null && StageRow(main + 1, 1, 0) != null && Progress(main + 1) == null)
+				user["Stage"]["Stage"][(main + 1).ToString()] = new JArray(1, 0);
+		}
+
+		JObject reply = RewardReply(drop, changed);
+		((JObject)reply["Bag"])["Creatures"] = team;
+		reply["Level"] = lv.DeepClone();
+		reply["Stage"] = user["Stage"].DeepClone();
+		return reply;
+	}
+
+	float ClientFloat(string name, float otherwise)
+	{
+		string value = InfoRows("INFO_CLIENT").Where(r => r["info_name"] == name).Select(r => r["info_data"]).FirstOrDefault();
+		float v;
+		return float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : otherwise;
+	}
+
+	int ClientInt(string name, int otherwise) { return (int)ClientFloat(name, otherwise); }
+
+	// User.getNeedExp: from UserNeedExp, each level after the first * PerLevelA + PerLevelB
+	int UserNeedExp(int level)
+	{
+		float need = ClientFloat("UserNeedExp", 100);
+		for (int i = 1; i < level; i++) need = need * ClientFloat("UserNeedExpPerLevelA", 1) + ClientFloat("UserNeedExpPerLevelB", 0);
+		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
+	}
+
+	// Ability.getMaxExp: CNeedExp * PerRarity for each rarity above 1, then each level after the first * PerLevelA + PerLevelB
+	int CreatureNeedExp(int level, int rarity)
+	{
+		float need = ClientFloat("CNeedExp", 100);
+		for (int i = 1; i < rarity; i++) need *= ClientFloat("CNeedExpPerRarity", 1);
+		for (int i = 1; i < level; i++) need = need * ClientFloat("CNeedExpPerLevelA", 1) + ClientFloat("CNeedExpPerLevelB", 0);
+		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
+	}
+}

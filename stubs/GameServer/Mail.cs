@@ -1,0 +1,178 @@
+// The game server's stand-in: the mailbox (game_mail/*) and the quests (game_quest/*). The mails are the player's
+// User JSON "Mail" (seeded from data/user.json), the quests' progress its "Quest" [[quest_no, count, step]], the quests'
+// design the INFO_QUEST rows of data/info_db_*.sql. A reward goes into "Resource" (GOLD, CASH) or the bag (MATERIAL, EQUIP)
+// and comes back as the bag's "Drop", which the client shows as got.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+
+partial class Game
+{
+	const int RsNoReward = -10;       // the mail or quest reward is not there (the client shows MessageDataError)
+	const int RsEquipFull = 6;      // NetworkManager: MessageBagFull
+
+	void AddMailHandlers()
+	{
+		handlers.Add("game_mail/mail_list.php", MailList);
+		handlers.Add("game_mail/mail_receive.php", MailReceive);
+		handlers.Add("game_quest/quest_complete.php", QuestComplete);
+	}
+
+	JArray Mails { get { return (JArray)user["Mail"]["MailList"]; } }
+
+	static JObject MailReply(JArray mails, JArray removed)
+	{
+		return new JObject { { "UserList", new JArray() }, { "MailList", mails }, { "RemoveMailList", removed } };
+	}
+
+	// ignore_mail_tags: the mails the client holds; the reply has the others, and the held ones that are gone
+	JObject MailList(Dictionary<string, string> p)
+	{
+		var held = JArray.Parse(Get(p, "ignore_mail_tags") ?? "[]").Select(t => (int)t).ToList();
+		var mails = new JArray(Mails.Where(m => !held.Contains((int)m[1])).Select(m => m.DeepClone()));
+		var gone = new JArray(held.Where(no => !Mails.Any(m => (int)m[1] == no)));
+		return new JObject { { "Mail", MailReply(mails, gone) } };
+	}
+
+	// mail_tag: [mail_no, ...]; every one must be in the mailbox, its reward goes to the player and the mail is removed
+	JObject MailReceive(Dictionary<string, string> p)
+	{
+		var tags = JArray.Parse(Get(p, "mail_tag") ?? "[]").Select(t => (int)t).Distinct().ToList();
+		var mails = tags.Select(no => Mails.FirstOrDefault(m => (int)m[1] == no)).ToList();
+		if (tags.Count == 0 || mails.Contains(null))
+			return new JObject { { "rs", RsNoReward } };
+		int equips = mails.Where(m => RewardType(m[3]) == "EQUIP").Sum(m => (int)m[3][2]);
+		if (equips > 0 && ((JArray)user["Bag"]["Equips"]).Count + equips > (int)user["Bag"]["EquipMax"])
+			return new JObject { { "rs", RsEquipFull } };
+
+		var drop = new JArray();
+		var changed = new HashSet<int>();
+		foreach (JToken mail in mails)
+		{
+			GiveReward((JArray)mail[3], drop, changed);
+			mail.Remove();
+		}
+		JObject reply = RewardReply(drop, changed);
+		reply["Mail"] = MailReply(new JArray(), new JArray(tags));
+		return reply;
+	}
+
+	// quest_no: [quest_no, ...]; each quest must be cleared at its step: its step's reward goes to the player, the step moves on
+	JObject QuestComplete(Dictionary<string, string> p)
+	{
+		var nos = JArray.Parse(Get(p, "quest_no") ?? "[]").Select(t => (int)t).Distinct().ToList();
+		if (nos.Count == 0 || user["Quest"] == null)
+			return new JObject { { "rs", RsNoReward } };
+		var drop = new JArray();
+		var changed = new HashSet<int>();
+		var quests = new JArray();
+		foreach (int no in nos)
+		{
+			JArray row = QuestRow(no);
+			JToken progress = user["Quest"].FirstOrDefault(q => (int)q[0] == no);
+			if (row == null || progress == null)
+				return new JObject { { "rs", RsNoReward } };
+			bool repeat = (string)row[5] == "REPEAT";   // quest_detail_type
+			var counts = JArray.Parse((string)row[7]).Select(c => (int)c).ToList();
+			var rewards = JArray.Parse((string)row[9]);
+			int step = (int)progress[2];
+			if (!repeat && step >= counts.Count || (int)progress[1] < NeedCount(counts, step, repeat))
+				return new JObject { { "rs", RsNoReward } };
+			GiveReward((JArray)rewards[repeat ? step % rewards.Count : Math.Min(step, rewards.Count - 1)], drop, changed);
+			progress[2] = step + 1;
+			quests.Add(progress.DeepClone());
+		}
+		JObject reply = RewardReply(drop, changed);
+		reply["Quest"] = quests;
+		return reply;
+	}
+
+	// the count to reach at this step (Quest.getAllQuestCount): the steps' counts added up, round after round for a repeat quest
+	static int NeedCount(List<int> counts, int step, bool repeat)
+	{
+		if (!repeat) return counts.Take(step + 1).Sum();
+		return counts.Sum() * (step / counts.Count) + counts.Take(step % counts.Count + 1).Sum();
+	}
+
+	// a reward ["ITEM"/"EQUIP", item_no, count]: GOLD/CASH to the resources, MATERIAL to the bag's count, EQUIP as new equipment
+	void GiveReward(JArray reward, JArray drop, HashSet<int> changedMaterials)
+	{
+		int no = (int)reward[1], count = (int)reward[2];
+		JObject res = (JObject)user["Resource"], bag = (JObject)user["Bag"];
+		switch (RewardType(reward))
+		{
+			case "GOLD": res["Gold"] = (int)res["Gold"] + count; break;
+			case "CASH": res["Cash"] = (int)res["Cash"] + count; break;
+			case "EQUIP":
+				var equips = (JArray)bag["Equips"];
+				for (int i = 0; i < count; i++)
+				{
+					int tag = equips.Select(e => (int)e[1]).DefaultIfEmpty(0).Max() + 1;
+					equips.Add(new JArray(true, tag, no, new JArray(new JArray(0, 0)), new JArray(), 0, 0, 0, 0));
+					drop.Add(new JArray("EQUIP", tag, 1));
+				}
+				return;
+			default:
+				var materials = (JArray)bag["Materials"];
+				JToken have = materials.FirstOrDefault(m => (int)m[0] == no);
+				if (have == null) materials.Add(have = new JArray(no, 0));
+				have[1] = (int)have[1] + count;
+				changedMaterials.Add(no);
+				break;
+		}
+		drop.Add(new JArray("ITEM", no, count));
+	}
+
+	JObject RewardReply(JArray drop, HashSet<int> changedMaterials)
+	{
+		JObject bag = (JObject)user["Bag"];
+		return new JObject {
+			{ "Resource", user["Resource"].DeepClone() },
+			{ "Bag", new JObject {
+				{ "Materials", new JArray(((JArray)bag["Materials"]).Where(m => changedMaterials.Contains((int)m[0])).Select(m => m.DeepClone())) },
+				{ "Equips", new JArray(((JArray)bag["Equips"]).Where(e => drop.Any(d => (string)d[0] == "EQUIP" && (int)d[1] == (int)e[1])).Select(e => e.DeepClone())) },
+				{ "Drop", drop } } },
+		};
+	}
+
+	// the item_type of a reward's item (INFO_ITEM), "EQUIP" for an ["EQUIP", ...] reward
+	string RewardType(JToken reward)
+	{
+		if ((string)reward[0] == "EQUIP") return "EQUIP";
+		JArray row = DesignRows("INFO_ITEM").FirstOrDefault(r => (int)r[0] == (int)reward[1]);
+		return row == null ? "ITEM" : (string)row[4];
+	}
+
+	JArray QuestRow(int no) { return DesignRows("INFO_QUEST").FirstOrDefault(r => (int)r[0] == no); }
+
+	// the rows of a design table, from the INSERT INTO <table> VALUES (...), ... of data/info_db_*.sql
+	IEnumerable<JArray> DesignRows(string table)
+	{
+		var values = new Regex(@"INSERT\s+INTO\s+" + table + @"\s+VALUES\s*(.*?);\s*$", RegexOptions.Singleline | RegexOptions.Multiline | RegexOptions.IgnoreCase);
+		var field = new Regex(@"\G\s*(?:'((?:[^']|'')*)'|(NULL)|(-?[\d.]+))\s*([,)])", RegexOptions.IgnoreCase);
+		foreach (string path in Directory.GetFiles(dataDir, "info_db_*.sql"))
+			foreach (Match insert in values.Matches(File.ReadAllText(path)))
+			{
+				string text = insert.Groups[1].Value;
+				int at = text.IndexOf('(');
+				while (at >= 0)
+				{
+					var row = new JArray();
+					Match f;
+					int pos = at + 1;
+					do
+					{
+						f = field.Match(text, pos);
+						if (!f.Success) break;
+						row.Add(f.Groups[1].Success ? (JToken)f.Groups[1].Value.Replace("''", "'") : f.Groups[2].Success ? JValue.CreateNull() : JToken.Parse(f.Groups[3].Value));
+						pos = f.Index + f.Length;
+					} while (f.Groups[4].Value == ",");
+					yield return row;
+					at = text.IndexOf('(', pos);
+				}
+			}
+	}
+}
