@@ -1,13 +1,20 @@
 -- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of area 1.
 -- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages.
 
--- item_buy: {"count": [buy type, price]} (none here); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
+-- item_buy: {"count": [buy type, price]} (shop products: "default"); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
 CREATE TABLE INFO_ITEM (item_no INTEGER PRIMARY KEY, item_name_key TEXT, item_rarity INTEGER, item_buy TEXT, item_type TEXT, item_img TEXT, item_param INTEGER, item_pay_key INTEGER, item_is_event INTEGER);
 INSERT INTO INFO_ITEM VALUES
 (10001, 'gold', 1, '{}', 'GOLD', 'gold', 0, 0, 0),
 (10002, 'cash', 1, '{}', 'CASH', 'cash', 0, 0, 0),
 (30001, 'sword_1', 2, '{}', 'EQUIP', 'sword_1', 1, 0, 0),
-(40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0);
+(40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0),
+(20001, 'creature_exp', 1, '{}', 'CREATURE_EXP', 'creature_exp', 50, 0, 0),
+(50001, 'shop_cash_1', 1, '{"default":["MONEY",0]}', 'SHOP_CASH', 'shop_cash_1', 100, 1, 0),
+(50011, 'shop_gold_1', 1, '{"default":["CASH",10]}', 'SHOP_GOLD', 'shop_gold_1', 1000, 0, 0),
+(50012, 'shop_gold_2', 1, '{"default":["CASH",50]}', 'SHOP_GOLD', 'shop_gold_2', 6000, 0, 0),
+(50021, 'shop_stamina_1', 1, '{"default":["CASH",20]}', 'SHOP_STAMINA', 'shop_stamina_1', 30, 0, 0),
+(60001, 'summon_gold', 3, '{"default":["GOLD",1000]}', 'CREATURE_PULL', 'summon_gold', 1, 0, 0),
+(60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);

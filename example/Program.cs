@@ -55,6 +55,22 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
+		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
+		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
+		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
+		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
+		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
+		Part("Skill1", typeof(UISprite), typeof(UIButton)); Part("Skill2", typeof(UISprite), typeof(UIButton));   // Cell_CreatureDetailInfo: Cell_SkillIcon is a button on its skill sprite
+		Part("Cell_SkillIcon", typeof(UISprite), typeof(UIButton)); Part("Cell_EquipEquipped", typeof(UISprite));
+		Part("Popup_CreatureInfo", typeof(Cell_CreatureRarity));   // its grade stars
+		Part("CreatureLockBtn", typeof(UISprite));
+		Part("EquipScroll", typeof(UIPanel));   // Popup_CreatureInfoEquip: the item list clips to its panel
+		Part("Cell_CreatureSell", typeof(UISprite), typeof(UIButton));   // Popup_CreatureSell: a creature's box is a button
+		Part("EquipInfo", typeof(UISprite)); Part("SummonEffect", typeof(ParticleControl)); Part("EquipUpgradeBgParticle", typeof(ParticleControl), typeof(ParticleSystem));   // Popup_EquipUpgrade(Result)
+		Part("Cell_CreatureInfoEquip", typeof(UIButton)); Part("Cell_CreatureInfoEquipped", typeof(UIButton)); Part("EquipBg", typeof(UISprite));   // its item cells: a button, the item box a sprite
+		Part("CreatureLevelResultExpSprite", typeof(TweenAlpha)); Part("ExpUpParticle", typeof(ParticleControl));   // Popup_CreatureInfoLevelUp
+		Part("ChaSkeletonAnimation", typeof(SkeletonAnimation), typeof(NGUIDepth));   // a creature's Spine (SpineManager.CreateCharacterSpine)
+		Part("BgIllustTouchLabel", typeof(TweenAlpha)); Part("BgCommentSprite", typeof(TweenAlpha)); Part("IllustSprite", typeof(TweenAlpha));
 		Part("MarkBg", typeof(UILabel));   // Cell_Quest: the mark's label
 		Part("Cell_ItemGet", typeof(UISprite));   // Cell_ItemDefaultInfo's box sprite (BgSprite) on the root
 		Part("WorldMapMapObj", typeof(SkeletonAnimation));
@@ -63,11 +79,23 @@ public static class Program
 		Part("Cell_StageDropItem", typeof(UISprite));
 		Part("Cell_StageClearReward", typeof(UISprite));
 		Part("MapScroll", typeof(UIPanel));
+		Part("StageBg1_1_Maker", typeof(StageBgEffect));
+		Part("StageBg1_2_Maker", typeof(StageBgEffect));
+		Part("BattleTextEvent_Spine", typeof(SkeletonAnimation));
+		Part("BattleResultParticle", typeof(ParticleControl));
+		Part("BattleFinishTextParticle", typeof(ParticleControl));
+		Part("BattleFinishStar", typeof(ParticleControl));
+		Part("ActionLineEffect", typeof(LineRenderer));
+		Part("RetryButton", typeof(BoxCollider));
+		Part("ExitButton", typeof(BoxCollider));
+		Part("NextButton", typeof(BoxCollider));
 		Part("BossMonsterCell", typeof(UISprite));
 		Part("StageInfoBg", typeof(TweenPosition));
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
+			if (prefab.name == "Popup_GuildShow") // the guild info tab's four buttons (what they do depends on the player's class), their labels and colliders
+				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
 				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
 				{
@@ -76,6 +104,42 @@ public static class Program
 					resource._ResourceLabel = Child(resource.gameObject, type + "Label", typeof(UILabel)).GetComponent<UILabel>();
 					resource._TimeLabel = Child(resource.gameObject, type + "TimeLabel", typeof(UILabel)).GetComponent<UILabel>();
 				}
+			foreach (Common_Popup popup in prefab.GetComponents<Common_Popup>()) // a popup's panel script is given when it is shown, not a part
+				if (popup.popupScript != null) { UnityEngine.Object.DestroyImmediate(popup.popupScript.gameObject); popup.popupScript = null; }
+			if (prefab.name == "PlayGameScene") // the player's interface: three areas of creature buttons
+			{
+				InterFace ui = prefab.GetComponentInChildren<SceneControlData>().InterfacePlayer;
+				foreach (CreatureBasic creature in prefab.GetComponentsInChildren<CreatureBasic>(true)) // creatures are made in the battle, not parts
+					UnityEngine.Object.DestroyImmediate(creature.gameObject);
+				for (int area = 0; area < 3; area++)
+					ui.interfaceAreaList.Add(Child(ui.gameObject, "InterfaceArea" + area, typeof(InterfaceArea)).GetComponent<InterfaceArea>());
+				Items(prefab.GetComponentInChildren<SceneControlData>(), "DropBoxLabels", 2);   // normal and good boxes
+				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
+				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
+					Items(ui.interfaceGiantArea, skill, 3);   // the giant's two slides and its skill
+			}
+			if (prefab.name == "Popup_StageResult") // the win/fail title, its atlas and the win sprite
+			{
+				UISprite title = prefab.GetComponent<Popup_StageResult>().ArenaResultSprite;
+				title.atlas = Resources.Load("UI_StageResult_Atlas", typeof(UIAtlas)) as UIAtlas;
+				title.spriteName = "clear";
+				Popup_StageResult result = prefab.GetComponent<Popup_StageResult>();
+				Items(result, "DecoSprite", 2);
+				Items(result, "BattleDataInfos", 4);   // 1..3: the team's battle data under each creature
+				// the named parts the popup finds in its areas
+				Child(Child(result.expArea.gameObject, "ExpBg"), "ExpGage", typeof(UISprite));
+				foreach (string label in new[] { "LvLabel", "NickLabel", "ExpValueLabel", "ExpLabel" }) Child(result.expArea.gameObject, label, typeof(UILabel));
+				Child(result.expArea.gameObject, "LvSimbolSprite", typeof(UISprite));
+				Child(result.goldArea.gameObject, "GoldValueLabel", typeof(UILabel));
+				Child(result.goldArea.gameObject, "GoldSprite", typeof(UISprite));
+				Child(result.itemArea.gameObject, "Grid", typeof(UIGrid));
+				for (int star = 1; star <= 3; star++)
+				{
+					GameObject bg = Child(result.starArea.gameObject, "StarBg" + star + "Sprite", typeof(UISprite));
+					Child(bg, "StarSprite", typeof(UISprite));
+					Child(bg, "StarParticle", typeof(ParticleControl));
+				}
+			}
 			if (prefab.name == "Popup_StageEnter") // the team's row, where the squad's cells go
 				prefab.GetComponent<Popup_StageEnter>().CreatureTeamBg = new[] { Child(prefab, "CreatureTeamBg") };
 			if (prefab.name == "WorldMapScene") // the map's areas under its scroll view: 0 the lobby, then Act 1 and 2
@@ -94,6 +158,65 @@ public static class Program
 				Child(squad.TopTabObj, "CreatureBookTab", typeof(UIButton));
 				Child(squad.BookCreatureListObj, "BookScroll", typeof(UltimateScroll));
 			}
+			if (prefab.name == "Popup_CreatureInfoLevelUp") // each stat's value after the level up (fading) and its rise
+			{
+				Popup_CreatureInfoLevelUp levelUp = prefab.GetComponent<Popup_CreatureInfoLevelUp>();
+				foreach (GameObject stat in new[] { levelUp.UpgradeAttObj, levelUp.UpgradeDefObj, levelUp.UpgradeHpObj, levelUp.UpgradeBattlePointObj })
+				{
+					Child(stat, "UpgradeValue", typeof(UILabel), typeof(TweenAlpha));
+					Child(stat, "UpgradeAdd", typeof(UILabel));
+				}
+			}
+			if (prefab.name == "Popup_EquipUpgradeResult") // the upgraded item's card, and the main option's row: name, before, arrow, after and rise
+			{
+				Popup_EquipUpgradeResult result = prefab.GetComponent<Popup_EquipUpgradeResult>();
+				NGUITools.AddChild(prefab, Resources.Load("Cell_SummonResultItem") as GameObject);
+				GameObject row = Child(prefab, "OptionRow"), upgrade = Child(row, "OptionUpgrade");
+				result.OptionNameLabel = new[] { Child(row, "OptionName", typeof(UILabel)).GetComponent<UILabel>() };
+				result.OptionBeforeUpgradeLabel = new[] { Child(row, "OptionBefore", typeof(UILabel)).GetComponent<UILabel>() };
+				result.OptionArrowSprite = new[] { Child(row, "OptionArrow", typeof(UISprite)).GetComponent<UISprite>() };
+				Child(upgrade, "UpgradeValue", typeof(UILabel));
+				Child(upgrade, "UpgradeAdd", typeof(UILabel));
+				result.OptionUpgradeObj = new[] { upgrade };
+			}
+			if (prefab.name == "Popup_CreatureInfo") // the skill and action icons, and the weapon, armour and accessory slots
+			{
+				Popup_CreatureInfo info = prefab.GetComponent<Popup_CreatureInfo>();
+				info.UpgradeLabel.transform.SetParent(Child(prefab, "UpgradeBg").transform, false);   // the upgrade box, shown when upgraded
+				foreach (UIButton button in new[] { info.CreatureUpgradeBtn, info.CreatureRebirthBtn, info.CreatureSkillUpgradeBtn }) Child(button.gameObject, "Label", typeof(UILabel));
+				for (int i = 0; i < 2; i++) NGUITools.AddChild(info.SkillIconObj, Resources.Load("Cell_SkillIcon") as GameObject).name = i == 0 ? "SkillIcon" : "ActionIcon";
+				foreach (Equip.ENUM_EQUIP_TYPE type in new[] { Equip.ENUM_EQUIP_TYPE.WEAPON, Equip.ENUM_EQUIP_TYPE.ARMOR, Equip.ENUM_EQUIP_TYPE.ACC })
+				{
+					GameObject slot = NGUITools.AddChild(prefab, Resources.Load("Cell_EquipEquipped") as GameObject);
+					slot.name = "Equip" + type;
+					slot.GetComponent<Cell_EquipEquipped>().EquipType = type;
+				}
+			}
+			if (prefab.name == "Popup_Friend") // the empty-list messages, the invitation link's tip, the lists on their backgrounds
+			{
+				Popup_Friend friend = prefab.GetComponent<Popup_Friend>();
+				foreach (string name in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Child(friend.NullMessageObj, name, typeof(UILabel));
+				Child(friend.PlayerInviteURLLabel.gameObject, "Tip");
+				friend.FriendScroll.transform.SetParent(friend.BgSprite.transform, false);   // each list shows on its tab's background
+				friend.RecommandFriendScroll.transform.SetParent(friend.RecommandFriendBgSprite.transform, false);
+			}
+			if (prefab.name == "Cell_Friend") // the cell's buttons, named by what they do (Popup_Friend.onClickButton reads the names)
+			{
+				Cell_Friend cell = prefab.GetComponent<Cell_Friend>();
+				cell.MedalBtn.name = "Medal";
+				cell.MedalBtn.AddComponent<UIButton>();
+				cell.MedalBtn.transform.SetParent(cell.FriendObj.transform, false);
+				foreach (string name in new[] { "Visit", "Delete" }) Child(cell.FriendObj, name, typeof(UIButton));
+				Child(cell.RecommandObj, "Request", typeof(UIButton));
+				Child(cell.RequestObj, "Delete", typeof(UIButton));
+				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
+			}
+			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
+			{
+				LobbyObj lobby = prefab.GetComponent<LobbyObj>();
+				lobby.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;
+				lobby.NaviParent = prefab.GetComponent<FriendLobbySceneUI>();
+			}
 		};
 	}
 
@@ -102,6 +225,20 @@ public static class Program
 		var child = new GameObject(name, components);
 		child.transform.SetParent(parent.transform, false);
 		return child;
+	}
+
+	/// <summary>An array field of a prefab part: that many child objects carrying its element type.</summary>
+	static void Items(Component owner, string field, int count)
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		Type type = f.FieldType.GetElementType();
+		Array items = Array.CreateInstance(type, count);
+		for (int i = 0; i < count; i++)
+		{
+			GameObject item = Child(owner.gameObject, field + i, type == typeof(GameObject) ? new Type[0] : new[] { type });
+			items.SetValue(type == typeof(GameObject) ? (object)item : item.GetComponent(type), i);
+		}
+		f.SetValue(owner, items);
 	}
 
 	/// <summary>Components that the prefab at this path carries besides the one its name gives.</summary>
@@ -183,7 +320,7 @@ public static class Program
 	{
 		int dot = target.LastIndexOf('.');
 		Type type = typeof(Scene).Assembly.GetType(target.Substring(0, dot), true);
-		MethodInfo method = type.GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		MethodInfo method = type.GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
 		object instance = method.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type);
 		if (!method.IsStatic && instance == null) throw new ArgumentException("no active " + type.Name);
 		ParameterInfo[] ps = method.GetParameters();

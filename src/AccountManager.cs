@@ -271,10 +271,15 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 	}
 
 	/// <summary>
-	/// 현금 결제 상품 구매
+	/// 상점 상품 구매 : 게임 재화 상품은 BuyItem, 현금 결제 상품은 스토어 결제
 	/// </summary>
 	public void PurchaseItem(Item Product, Action<JSONNode> Callback)
 	{
+		if (Product.ProductBuyType != Item.ENUM_ITEM_BUY_TYPE.MONEY)
+		{
+			BuyItem(Product, 1, null, Callback);
+			return;
+		}
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param.Add("item_no", Product.ItemNo.ToString());
 		PurchaseItem("game_payment/payment_start.php", "game_payment/payment_complete.php", param,
@@ -317,6 +322,11 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 				SingleInstance<NetworkManager>.Instance.requestApi(CompleteApi, completeParam, (JSONNode completeData) =>
 				{
 					PLServiceManager.StoreInstance.consumeProduct(purchase, null);
+					if (completeData["error"] != null)
+					{
+						PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("PaymentFail"));
+						return;
+					}
 					if (Callback != null)
 						Callback(completeData);
 				});

@@ -739,6 +739,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager> {
         for (int i = 0; i < SingleInstance<BattleStageManager>.Instance.readyMonsterList.Count; i++) {
             MonsterInfo monInfo = SingleInstance<BattleStageManager>.Instance.readyMonsterList[i];
             if (tag == monInfo.monTag) {
+                clearMonsterList.Add(monInfo);
                 SingleInstance<BattleStageManager>.Instance.readyMonsterList.Remove(monInfo);
                 break;
             }
@@ -947,7 +948,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager> {
         if (isSorting) {
             for (int i = 0; i < addList.Count; i++) {
                 Ability obj = addList[i];
-                if (obj.mInfo.CharType == ENUM_CREATURE_TYPE.NONE 
+                if (obj.mInfo.CharType == ENUM_CREATURE_TYPE.NONE || obj.mInfo.CharType == ENUM_CREATURE_TYPE.TANKER || obj.mInfo.CharType == ENUM_CREATURE_TYPE.FRONTER
                             || obj.mInfo.CharType == ENUM_CREATURE_TYPE.MINION
                             || obj.mInfo.CharType == ENUM_CREATURE_TYPE.GIANT
                             || obj.mInfo.CharType == ENUM_CREATURE_TYPE.EXP_BONUS

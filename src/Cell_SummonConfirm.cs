@@ -25,7 +25,10 @@ public class Cell_SummonConfirm : Common_Init
 			CommentLabel.text = _UserPull.ItemComment;
 			SingleInstance<GameManager>.Instance.setItemImage(ItemSprite, _UserPull, true);
 			RarityLabel.text = CommonNew.StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("SummonRarityRange"), _UserPull.MinRarity, _UserPull.MaxRarity).ToString();
-			Price.setPrice(_UserPull, 1);
+			if (_UserPull.ProductIsBuyFree && _UserPull.IsFreeSummon)
+				Price.setFreeLabel(SingleInstance<StringManager>.Instance.getString("Free"));
+			else
+				Price.setPrice(_UserPull, 1);
 		}
 	}
 }

@@ -536,12 +536,12 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 		{
 			creatureBasic2.etcSkeleton2.cachedTransform.localScale = new Vector3(-1f, 1f, 1f);
 		}
-		creatureBasic2.AttackObj.AddComponent(System.Type.GetType(text));
+		creatureBasic2.AttackObj.AddComponent(System.Type.GetType(text) ?? typeof(CharacterAction_Default)); // 전용 액션이 없는 크리처는 기본 액션
 		gameObject2.AddComponent<AutoDetecter>();
 		gameObject2.GetComponent<AutoDetecter>().kind = abilityInfo.mAbility.nKind;
 		gameObject2.layer = num4;
 		creatureBasic2.autoDecter = gameObject2.GetComponent<AutoDetecter>();
-		creatureBasic2.actionDector = (creatureBasic2.AttackObj.GetComponent(text.ToString()) as AutoActionDetecter);
+		creatureBasic2.actionDector = creatureBasic2.AttackObj.GetComponent<AutoActionDetecter>();
 		creatureBasic2.buffControl = creatureBasic2.GetComponent<BuffControl>();
 		creatureBasic2.cachedTransform.localScale = new Vector3(1f, 1f, 1f);
 		creatureBasic2.physicLayer = num;

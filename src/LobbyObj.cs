@@ -700,6 +700,12 @@ public class LobbyObj : SceneObj
 		Scene.ShowScene("WorldMapScene", true);
 	}
 
+	/// <summary>LeftBtns[SHOP] (연결은 프리팹): 상점 (상점, 크리처 소환, 장비 소환)</summary>
+	public void onClickShop()
+	{
+		PopupInstance<Popup_ShopMode>.Show();
+	}
+
 	private IEnumerator AlphaRoutine()
 	{
         // 할로윈 이벤트 번들경로

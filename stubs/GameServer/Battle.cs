@@ -16,7 +16,6 @@ partial class Game
 	const int RsNoBattle = -21;      // a clear of a battle that was not entered (or of monsters not handed out)
 
 	JObject battle;                  // the battle entered: {main, sub, level, tags[]}
-	Dictionary<string, int> clears = new Dictionary<string, int>();   // clears of each stage ("main_sub_level")
 
 	void AddBattleHandlers()
 	{
@@ -68,7 +67,7 @@ partial class Game
 			}
 	}
 
-	JArray Progress(int main)
+	JArray StageProgress(int main)
 	{
 		return (JArray)user["Stage"]["Stage"][main.ToString()];
 	}
@@ -76,12 +75,10 @@ partial class Game
 	// a stage is open when its area is, and it is at or below the area's open stage and level (Stage.IsOpen)
 	bool StageOpen(int main, int sub, int level)
 	{
-		JArray progress = Progress(main);
+		JArray progress = StageProgress(main);
 		if (progress == null) return main == 1 && sub == 1 && level == 0;
 		return level < (int)progress[1] || level == (int)progress[1] && sub <= (int)progress[0];
 	}
-
-	int Stamina { get { return (int)user["Resource"]["Stamina"]; } }
 
 	// stage_main_no, stage_sub_no, stage_level, creature_team_json: the stage's stamina is taken, the waves handed out
 	JObject BattleStage(Dictionary<string, string> p)
@@ -93,24 +90,31 @@ partial class Game
 		Dictionary<string, string> row = StageRow(main, sub, level);
 		if (row == null || row["stage_type"] != "IN" || !StageOpen(main, sub, level))
 			return new JObject { { "rs", RsNoStage } };
+		// the stamina as the client counts it (User.Stamina): "StaminaTime" is when it is full again, one point every StaminaTime seconds
 		int stamina = int.Parse(row["stage_stamina"]);
-		if (Stamina < stamina)
-			return new JObject { { "rs", RsNoStamina } };
 		JObject res = (JObject)user["Resource"];
-		if (Stamina >= (int)res["StaminaMax"] || (double)res["StaminaTime"] <= 0)
-			res["StaminaTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		res["Stamina"] = Stamina - stamina;
-		res["StaminaTime"] = (double)res["StaminaTime"] + stamina * StaminaSeconds;
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		double full = (double)res["StaminaTime"];
+		int have = (int)res["Stamina"], max = (int)res["StaminaMax"], per = ClientSettingInt("StaminaTime", 300);
+		if (full > 0) have += ((max - have) * per - (int)Math.Max(0, full - now)) / per;
+		if (have < stamina)
+			return new JObject { { "rs", RsNoStamina } };
+		if (full <= now) { res["Stamina"] = have; full = now; }
+		res["Stamina"] = (int)res["Stamina"] - stamina;
+		res["StaminaTime"] = full + stamina * per;
 
-		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave
+		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave; each monster
+		// [tag, the item it carries, creature_no, ENUM_MONSTER_TYPE, power: a third of the stage's battle point, start hp -1 = full]
 		var drops = JArray.Parse(row["stage_drop"] ?? "[]");
 		var waves = new JArray();
 		var tags = new JArray();
+		var items = new JArray();
 		int power = int.Parse(row["stage_battle_point"]);
 		Action<JArray, int, int> add = (wave, no, type) => {
 			int tag = tags.Count + 1;
 			tags.Add(tag);
 			JToken item = drops.Count > 0 ? (JToken)new JArray("ITEM", (int)drops[(tag - 1) % drops.Count], 1) : JValue.CreateNull();
+			items.Add(item);
 			wave.Add(new JArray(tag, item, no, type, power / 3, -1));
 		};
 		List<int> normal = JArray.Parse(row["stage_normal"] ?? "[]").Select(t => (int)t).ToList();
@@ -125,24 +129,15 @@ partial class Game
 		int boss = int.Parse(row["stage_boss"]);
 		if (boss != 0) { var wave = new JArray(); add(wave, boss, 1); waves.Add(wave); }
 
-		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags } };
+		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items } };
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", user["Resource"].DeepClone() },
-		};
-	}
-
-	int StaminaSeconds
-	{
-		get
-		{
-			string value = InfoRows("INFO_CLIENT").Where(r => r["info_name"] == "StaminaTime").Select(r => r["info_data"]).FirstOrDefault();
-			return value == null ? 300 : int.Parse(value);
-		}
+		};   // weight: the att/def/hp rates by monster type (BattleStageManager.responseBattleData)
 	}
 
 	// stage_datas {"clear_time", "clear_monsters": [tag..], "clear_grade"}: the clear of the battle entered; the rewards
-	// (user and team exp, gold, the cleared monsters' drops, the clear reward at the clear count) and the next stage
+	// (user and team exp, gold, what the monsters carried, the clear reward at the clear count, the all-star cash) and the next stage
 	JObject BattleStageEnd(Dictionary<string, string> p)
 	{
 		JObject data;
@@ -154,6 +149,7 @@ partial class Game
 		if (cleared.Count != handed.Count || cleared.Except(handed).Any())
 			return new JObject { { "rs", RsNoBattle } };
 		int main = (int)battle["main"], sub = (int)battle["sub"], level = (int)battle["level"];
+		JArray items = (JArray)battle["items"];
 		battle = null;
 		Dictionary<string, string> row = StageRow(main, sub, level);
 		int stamina = int.Parse(row["stage_stamina"]);
@@ -164,19 +160,29 @@ partial class Game
 		JObject res = (JObject)user["Resource"];
 		int gold = stamina * (int)rules["GoldPerStamina"];
 		res["Gold"] = (int)res["Gold"] + gold;
-		foreach (JToken no in JArray.Parse(row["stage_drop"] ?? "[]").Take(cleared.Count))
-			GiveReward(new JArray("ITEM", (int)no, 1), drop, changed);
-		string key = main + "_" + sub + "_" + level;
-		int count;
-		clears[key] = count = (clears.TryGetValue(key, out count) ? count : 0) + 1;
-		if (count == int.Parse(row["stage_clear_count"]) && row["stage_clear_reward"] != null)
+		foreach (JToken item in items.Where(i => i.Type == JTokenType.Array))   // what the monsters carried (all cleared)
+			GiveReward((JArray)item.DeepClone(), drop, changed);
+		// the stage's history [level-main-sub, clears, clear rewards given, stars]; the clear reward at the clear count, once
+		if (user["StageHistory"] == null) user["StageHistory"] = new JArray();
+		string key = level + "-" + main + "-" + sub;
+		JToken history = user["StageHistory"].FirstOrDefault(h => (string)h[0] == key);
+		if (history == null) ((JArray)user["StageHistory"]).Add(history = new JArray(key, 0, 0, 0));
+		history[1] = (int)history[1] + 1;
+		int stars = Math.Min(3, ((JArray)data["clear_grade"] ?? new JArray()).Count);
+		if ((int)history[3] < 3 && stars == 3)   // all the stars, the first time: StageClearAllStarReward ["CASH", count]
+			res["Cash"] = (int)res["Cash"] + (int)JArray.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == "StageClearAllStarReward")["info_data"])[1];
+		history[3] = Math.Max((int)history[3], stars);
+		if ((int)history[2] == 0 && (int)history[1] >= int.Parse(row["stage_clear_count"]) && row["stage_clear_reward"] != null)
+		{
 			GiveReward(JArray.Parse(row["stage_clear_reward"]), drop, changed);
+			history[2] = 1;
+		}
 
 		// the player's exp and level (User: UserNeedExp + level * PerLevelA + level^2 * PerLevelB)
 		JObject lv = (JObject)user["Level"];
 		int exp = (int)lv["Exp"] + stamina * (int)rules["UserExpPerStamina"];
 		int userLevel = (int)lv["Level"];
-		for (int need = UserNeedExp(userLevel); exp >= need && userLevel < ClientInt("UserMaxLevel", 99); need = UserNeedExp(userLevel)) { exp -= need; userLevel++; }
+		for (int need = UserNeedExp(userLevel); exp >= need && userLevel < ClientSettingInt("UserMaxLevel", 99); need = UserNeedExp(userLevel)) { exp -= need; userLevel++; }
 		lv["Level"] = userLevel;
 		lv["Exp"] = exp;
 
@@ -186,52 +192,63 @@ partial class Game
 		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => c[9] is JObject && ((JObject)c[9]).Count > 0))
 		{
 			int cLevel = (int)creature[3], cExp = (int)creature[4] + creatureExp;
-			for (int need = CreatureNeedExp(cLevel, (int)creature[5]); cExp >= need && cLevel < ClientInt("CMaxLevel", 99); need = CreatureNeedExp(cLevel, (int)creature[5])) { cExp -= need; cLevel++; }
+			for (int need = CreatureNeedExp(cLevel, (int)creature[5]); cExp >= need && cLevel < ClientSettingInt("CMaxLevel", 99); need = CreatureNeedExp(cLevel, (int)creature[5])) { cExp -= need; cLevel++; }
 			creature[3] = cLevel;
 			creature[4] = cExp;
 			team.Add(creature.DeepClone());
 		}
 
 		// the next stage opens: the area's next stage, else the next level from stage 1; the last normal stage opens the next area
-		JArray progress = Progress(main);
+		JArray progress = StageProgress(main);
 		if (progress != null && level == (int)progress[1] && sub == (int)progress[0])
 		{
 			if (StageRow(main, sub + 1, level) != null) progress[0] = sub + 1;
 			else if (StageRow(main, 1, level + 1) != null) { progress[0] = 1; progress[1] = level + 1; }
-			if (level == 0 && StageRow(main, sub + 1, 0) == null && StageRow(main + 1, 1, 0) != null && Progress(main + 1) == null)
+			if (level == 0 && StageRow(main, sub + 1, 0) == null && StageRow(main + 1, 1, 0) != null && StageProgress(main + 1) == null)
 				user["Stage"]["Stage"][(main + 1).ToString()] = new JArray(1, 0);
 		}
 
+		// the stage-clear quests count the clear (INFO_QUEST quest_target_type STAGE_CLEAR; progress [quest_no, count, step])
+		var quests = new JArray();
+		foreach (Dictionary<string, string> quest in InfoRows("INFO_QUEST").Where(q => q["quest_target_type"] == "STAGE_CLEAR"))
+			foreach (JToken count in (user["Quest"] ?? new JArray()).Where(q => (string)q[0] == quest["quest_no"]))
+			{
+				count[1] = (int)count[1] + 1;
+				quests.Add(count.DeepClone());
+			}
+
 		JObject reply = RewardReply(drop, changed);
 		((JObject)reply["Bag"])["Creatures"] = team;
+		reply["Quest"] = quests;
 		reply["Level"] = lv.DeepClone();
 		reply["Stage"] = user["Stage"].DeepClone();
+		reply["StageHistory"] = new JArray(history.DeepClone());
 		return reply;
 	}
 
-	float ClientFloat(string name, float otherwise)
+	float ClientSetting(string name, float otherwise)
 	{
 		string value = InfoRows("INFO_CLIENT").Where(r => r["info_name"] == name).Select(r => r["info_data"]).FirstOrDefault();
 		float v;
 		return float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : otherwise;
 	}
 
-	int ClientInt(string name, int otherwise) { return (int)ClientFloat(name, otherwise); }
+	int ClientSettingInt(string name, int otherwise) { return (int)ClientSetting(name, otherwise); }
 
 	// User.getNeedExp: from UserNeedExp, each level after the first * PerLevelA + PerLevelB
 	int UserNeedExp(int level)
 	{
-		float need = ClientFloat("UserNeedExp", 100);
-		for (int i = 1; i < level; i++) need = need * ClientFloat("UserNeedExpPerLevelA", 1) + ClientFloat("UserNeedExpPerLevelB", 0);
+		float need = ClientSetting("UserNeedExp", 100);
+		for (int i = 1; i < level; i++) need = need * ClientSetting("UserNeedExpPerLevelA", 1) + ClientSetting("UserNeedExpPerLevelB", 0);
 		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
 	}
 
 	// Ability.getMaxExp: CNeedExp * PerRarity for each rarity above 1, then each level after the first * PerLevelA + PerLevelB
 	int CreatureNeedExp(int level, int rarity)
 	{
-		float need = ClientFloat("CNeedExp", 100);
-		for (int i = 1; i < rarity; i++) need *= ClientFloat("CNeedExpPerRarity", 1);
-		for (int i = 1; i < level; i++) need = need * ClientFloat("CNeedExpPerLevelA", 1) + ClientFloat("CNeedExpPerLevelB", 0);
+		float need = ClientSetting("CNeedExp", 100);
+		for (int i = 1; i < rarity; i++) need *= ClientSetting("CNeedExpPerRarity", 1);
+		for (int i = 1; i < level; i++) need = need * ClientSetting("CNeedExpPerLevelA", 1) + ClientSetting("CNeedExpPerLevelB", 0);
 		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
 	}
 }

@@ -39,7 +39,7 @@ namespace Spine.Unity
 		/// <summary>Flash-to-white amount, 0..1.</summary>
 		public float WhiteValue;
 
-		public virtual void Awake() { Reset(); }
+		public virtual void Awake() { if (GetComponent<Renderer>() == null) gameObject.AddComponent<MeshRenderer>(); Reset(); }   // [RequireComponent(MeshRenderer)]
 
 		/// <summary>Rebuilds the skeleton from skeletonDataAsset (blank data when it has none).</summary>
 		public virtual void Reset() {

@@ -1,0 +1,7 @@
+-- Design data, part 2, the stages' and battles' job.
+
+-- The giants (Giant.GiantInfoData): the giant's creature (900 + giant_no), summon time and gauge, its battle point as a
+-- rate of the team's; the player's selected giant fights in every stage battle (CharacterEnter).
+CREATE TABLE INFO_GIANT (giant_no INTEGER PRIMARY KEY, giant_creature_no INTEGER, giant_buy_piece INTEGER, giant_summon_time REAL, giant_summon_time_per_level REAL, giant_gauge_reduce_per_level REAL, giant_battle_point_rate REAL, giant_battle_point_rate_per_level REAL, giant_is_updated INTEGER);
+INSERT INTO INFO_GIANT VALUES
+(1, 901, 0, 10.0, 0.5, 1.0, 0.5, 0.05, 0);

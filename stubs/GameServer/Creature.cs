@@ -1,0 +1,144 @@
+// The game server's stand-in: creatures and equipment (Popup_CreatureInfo, Popup_CreatureInfoLevelUp, Popup_CreatureInfoEquip,
+// Popup_Confirm/Popup_CreatureSell/Popup_EquipSell). A creature is the User JSON row [active, tag, no, level, exp, rarity, upgrade, ...]
+// of Bag.Creatures, an item [active, tag, no, main options, random options, upgrade, exp, equipped creature tag, resets] of
+// Bag.Equips; a reply sends back the rows that changed, with active false for a removed one (UserBag.setCreatureList/setEquipsList).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class Game
+{
+	const int RsCreatureCashLeak = 2, RsCreatureItemLeak = 5, RsCreatureBad = 99;   // NetworkManager: 2 "not enough cash", 5 "not enough items", others a data error
+
+	void AddCreatureHandlers()
+	{
+		handlers.Add("game_creature/creature_levelup.php", CreatureLevelUp);
+		handlers.Add("game_shop/item_sell_shop.php", ItemSell);
+		handlers.Add("game_creature/creature_equip.php", CreatureEquip);
+		handlers.Add("game_creature/creature_equip_clear.php", CreatureEquipClear);
+		handlers.Add("game_equip/equip_upgrade.php", EquipUpgrade);
+	}
+
+	JArray Creatures { get { return (JArray)user["Bag"]["Creatures"]; } }
+	JArray Equips { get { return (JArray)user["Bag"]["Equips"]; } }
+	static JArray ByTag(JArray rows, string tag) { return rows.Cast<JArray>().FirstOrDefault(r => (bool)r[0] && (string)r[1] == tag); }
+
+	double CreatureClient(string name)
+	{
+		return double.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == name)["info_data"], System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	// exp to the next level (Ability.getMaxExp)
+	int NeedExp(int level, int rarity)
+	{
+		double need = CreatureClient("CNeedExp");
+		for (int i = 1; i < rarity; i++) need *= CreatureClient("CNeedExpPerRarity");
+		for (int i = 1; i < level; i++) need = need * CreatureClient("CNeedExpPerLevelA") + CreatureClient("CNeedExpPerLevelB");
+		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
+	}
+
+	JObject BagReply(string list, params JToken[] rows) { return new JObject { { "Bag", new JObject { { list, new JArray(rows) } } } }; }
+
+	// creature_no (the creature's tag), ticket_count: spends the experience tickets; each gives the exp of the CREATURE_EXP item's
+	// item_param; the creature levels up while its exp reaches the next level, up to CMaxLevel (+ its limit break)
+	JObject CreatureLevelUp(Dictionary<string, string> p)
+	{
+		JArray creature = ByTag(Creatures, Get(p, "creature_no"));
+		int count, maxLevel = creature == null ? 0 : (int)CreatureClient("CMaxLevel") + (int)creature[13];
+		if (creature == null || !int.TryParse(Get(p, "ticket_count"), out count) || count <= 0 || (int)creature[3] >= maxLevel)
+			return new JObject { { "rs", RsCreatureBad } };
+		JObject res = (JObject)user["Resource"];
+		if ((int)res["CreatureExpTicket"] < count)
+			return new JObject { { "rs", RsCreatureItemLeak } };
+		res["CreatureExpTicket"] = (int)res["CreatureExpTicket"] - count;
+		int level = (int)creature[3], exp = (int)creature[4] + count * int.Parse(InfoRows("INFO_ITEM").First(r => r["item_type"] == "CREATURE_EXP")["item_param"]);
+		while (level < maxLevel && exp >= NeedExp(level, (int)creature[5])) exp -= NeedExp(level++, (int)creature[5]);
+		creature[3] = level;
+		creature[4] = level >= maxLevel ? 0 : exp;
+		JObject reply = BagReply("Creatures", creature.DeepClone());
+		reply["Resource"] = new JObject { { "CreatureExpTicket", res["CreatureExpTicket"] } };
+		return reply;
+	}
+
+	// item_no: a JSON array of tags, item_type CREATURE or EQUIP; removes them and gives RaritySellPrice gold per rarity.
+	// A creature in a team, locked or carrying equipment, or an equipped item, is not sold.
+	JObject ItemSell(Dictionary<string, string> p)
+	{
+		string type = Get(p, "item_type");
+		JArray tags;
+		try { tags = JArray.Parse(Get(p, "item_no") ?? ""); } catch (Newtonsoft.Json.JsonException) { return new JObject { { "rs", RsCreatureBad } }; }
+		bool creatures = type == "CREATURE";
+		if (!creatures && type != "EQUIP" || tags.Count == 0) return new JObject { { "rs", RsCreatureBad } };
+		var sold = new List<JArray>();
+		int gold = 0;
+		foreach (JToken tag in tags)
+		{
+			JArray row = ByTag(creatures ? Creatures : Equips, (string)tag);
+			if (row == null || sold.Contains(row)) return new JObject { { "rs", RsCreatureBad } };
+			if (creatures && ((int)row[8] == 1 || ((JObject)row[9]).Properties().Any(t => (int)t.Value > 0) || Equips.Any(e => (bool)e[0] && (int)e[7] == (int)row[1])))
+				return new JObject { { "rs", RsCreatureBad } };
+			if (!creatures && (int)row[7] != 0) return new JObject { { "rs", RsCreatureBad } };
+			int rarity = creatures ? (int)row[5] : int.Parse(InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)row[2])["item_rarity"]);
+			gold += (int)CreatureClient("RaritySellPrice") * rarity;
+			sold.Add(row);
+		}
+		foreach (JArray row in sold) row.Remove();
+		user["Resource"]["Gold"] = (int)user["Resource"]["Gold"] + gold;
+		JObject reply = BagReply(creatures ? "Creatures" : "Equips", sold.Select(r => (JToken)new JArray(false, r[1])).ToArray());
+		reply["Resource"] = new JObject { { "Gold", user["Resource"]["Gold"] } };
+		return reply;
+	}
+
+	// equip_tag on creature_tag: an item not worn, on a slot (INFO_EQUIP equip_type) the creature has free
+	JObject CreatureEquip(Dictionary<string, string> p)
+	{
+		JArray item = ByTag(Equips, Get(p, "equip_tag")), creature = ByTag(Creatures, Get(p, "creature_tag"));
+		if (item == null || creature == null || (int)item[7] != 0) return new JObject { { "rs", RsCreatureBad } };
+		string slot = EquipSlot(item);
+		if (Equips.Cast<JArray>().Any(e => (bool)e[0] && (int)e[7] == (int)creature[1] && EquipSlot(e) == slot)) return new JObject { { "rs", RsCreatureBad } };
+		item[7] = creature[1];
+		return BagReply("Equips", item.DeepClone());
+	}
+
+	string EquipSlot(JArray item)
+	{
+		string equipNo = InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2])["item_param"];
+		return InfoRows("INFO_EQUIP").First(r => r["equip_no"] == equipNo)["equip_type"];
+	}
+
+	// equip_tag, is_free: takes the item off its creature; unless free it costs rarity^2 * 10 / EquipClearCashValue cash (Equip.EquipClearPrice)
+	JObject CreatureEquipClear(Dictionary<string, string> p)
+	{
+		JArray item = ByTag(Equips, Get(p, "equip_tag"));
+		if (item == null || (int)item[7] == 0) return new JObject { { "rs", RsCreatureBad } };
+		int rarity = int.Parse(InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2])["item_rarity"]);
+		int price = (int)Math.Round(rarity * rarity * 10 / CreatureClient("EquipClearCashValue"), MidpointRounding.AwayFromZero);
+		JObject res = (JObject)user["Resource"];
+		if ((int)res["Cash"] < price) return new JObject { { "rs", RsCreatureCashLeak } };   // no free clears: the player has no legend grade
+		res["Cash"] = (int)res["Cash"] - price;
+		item[7] = 0;
+		JObject reply = BagReply("Equips", item.DeepClone());
+		reply["Resource"] = new JObject { { "Cash", res["Cash"] } };
+		return reply;
+	}
+
+	// equip_tag: one upgrade step for EquipUpgradeValue1 * g^2 + EquipUpgradeValue2 * g gold, g = 2 (rarity - 1) + 1 + equip_group % 2
+	// (Equip.EquipUpgradeExpValue); "error" at EquipMaxUpgrade, as Popup_EquipUpgrade reads it
+	JObject EquipUpgrade(Dictionary<string, string> p)
+	{
+		JArray item = ByTag(Equips, Get(p, "equip_tag"));
+		if (item == null) return new JObject { { "rs", RsCreatureBad } };
+		if ((int)item[5] >= (int)CreatureClient("EquipMaxUpgrade")) return new JObject { { "error", "max_upgrade" } };
+		Dictionary<string, string> info = InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2]);
+		int g = 2 * (int.Parse(info["item_rarity"]) - 1) + 1 + int.Parse(InfoRows("INFO_EQUIP").First(r => r["equip_no"] == info["item_param"])["equip_group"]) % 2;
+		int price = (int)Math.Round(CreatureClient("EquipUpgradeValue1") * g * g + CreatureClient("EquipUpgradeValue2") * g, MidpointRounding.AwayFromZero);
+		JObject res = (JObject)user["Resource"];
+		if ((int)res["Gold"] < price) return new JObject { { "rs", 1 } };   // "not enough gold"
+		res["Gold"] = (int)res["Gold"] - price;
+		item[5] = (int)item[5] + 1;
+		JObject reply = BagReply("Equips", item.DeepClone());
+		reply["Resource"] = new JObject { { "Gold", res["Gold"] } };
+		return reply;
+	}
+}

@@ -1,0 +1,219 @@
+// The game server's stand-in: guilds (game_guild/*). The guilds are seeded from data/guild.json; their members are other
+// players kept as the few User JSON fields the guild screens read ({No, Nick, Level, guild_class}) plus the player's own
+// entry {No, guild_class}. The player's side is its User JSON "UserGuild" {"user_guild"} and "GuildAttend" [attended today,
+// day]. Design data: INFO_CLIENT GuildCreateCost, INFO_GUILD_DONATION, INFO_GUILD_POINT, INFO_GUILD_ATTEND (data/info_db_*.sql).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class Game
+{
+	const int GuildMaxMembers = 30;     // GuildManager.SetGuildMemberCount: "{count}/30"
+	const int GuildRequestMax = 5;      // user_request_max: a player asks to join at most 5 guilds
+	const int GuildNameMax = 12;
+
+	JArray guilds;                      // data/guild.json "guilds", with "members" and "requests" (user numbers)
+	string attendDate;                  // the day of the player's last guild attendance
+
+	void AddGuildHandlers()
+	{
+		guilds = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "guild.json")))["guilds"];
+		handlers.Add("game_guild/guild_lobby.php", GuildEnter);
+		handlers.Add("game_guild/guild_info.php", p => MyGuild() == null ? GuildError("already_guild_drop") : GuildReply(MyGuild()));
+		handlers.Add("game_guild/guild_top_list.php", p => GuildList(guilds, Get(p, "top_type") == "1"));
+		handlers.Add("game_guild/guild_search.php", p => GuildList(guilds.Where(g => ((string)g["guild_name"]).IndexOf(Get(p, "guild_name") ?? "", StringComparison.OrdinalIgnoreCase) >= 0), false));
+		handlers.Add("game_guild/guild_request.php", GuildRequest);
+		handlers.Add("game_guild/guild_request_cancel.php", GuildRequestCancel);
+		handlers.Add("game_guild/guild_user_list.php", p => FindGuild(p) == null ? GuildError("guild_drop") : new JObject { { "guild_top", GuildMembers(FindGuild(p)) } });
+		handlers.Add("game_guild/guild_make_name_check.php", p => GuildNameError(Get(p, "guild_name")) ?? new JObject());
+		handlers.Add("game_guild/guild_make.php", GuildMake);
+		handlers.Add("game_guild/guild_donation.php", GuildDonate);
+	}
+
+	static JObject GuildError(string error) { return new JObject { { "error", error } }; }
+
+	int UserNo { get { return (int)user["No"]; } }
+
+	JObject FindGuild(Dictionary<string, string> p) { return (JObject)guilds.FirstOrDefault(g => (string)g["guild_no"] == Get(p, "guild_no")); }
+
+	JObject MyGuild() { return (JObject)guilds.FirstOrDefault(g => g["members"].Any(m => (int)m["No"] == UserNo)); }
+
+	JObject MyUserGuild()
+	{
+		if (user["UserGuild"] == null) user["UserGuild"] = new JObject { { "user_guild", new JObject { { "guild_no", 0 }, { "guild_class", 0 } } } };
+		return (JObject)user["UserGuild"]["user_guild"];
+	}
+
+	string ClientValue(string name) { return (string)DesignRows("INFO_CLIENT").First(r => (string)r[0] == name)[1]; }
+
+	// the guild as Guild.setJsonData reads it: rank by points, member count and master from the members
+	JObject GuildJson(JObject g)
+	{
+		var json = (JObject)g.DeepClone();
+		json.Remove("members");
+		json.Remove("requests");
+		json["guild_rank"] = guilds.Count(o => (int)o["guild_point"] > (int)g["guild_point"] || (int)o["guild_point"] == (int)g["guild_point"] && (int)o["guild_no"] < (int)g["guild_no"]) + 1;
+		json["guild_member_count"] = g["members"].Count();
+		json["guild_master_no"] = g["members"].First(m => (int)m["guild_class"] == 1)["No"];
+		return json;
+	}
+
+	// a member as User.setJsonData reads it (the player's own entry from the player)
+	JObject MemberJson(JToken m, JObject g)
+	{
+		bool me = (int)m["No"] == UserNo;
+		JObject guildUser = me ? (JObject)MyUserGuild().DeepClone() : new JObject { { "guild_no", g["guild_no"] }, { "guild_class", m["guild_class"] } };
+		return new JObject { { "No", m["No"] }, { "Nick", me ? user["Nick"] : m["Nick"] }, { "Level", new JObject { { "Level", me ? user["Level"]["Level"] : m["Level"]["Level"] } } },
+			{ "UserGuild", new JObject { { "user_guild", guildUser } } } };
+	}
+
+	// the members, master first, then by class and level
+	JArray GuildMembers(JObject g)
+	{
+		return new JArray(g["members"].Select(m => MemberJson(m, g)).OrderBy(m => (int)m["UserGuild"]["user_guild"]["guild_class"]).ThenByDescending(m => (int)m["Level"]["Level"]));
+	}
+
+	JObject GuildReply(JObject g)
+	{
+		MyUserGuild()["guild_no"] = g["guild_no"];
+		JArray members = GuildMembers(g);
+		return new JObject {
+			{ "UserGuild", new JObject { { "guild", GuildJson(g) }, { "user_guild", MyUserGuild().DeepClone() } } },
+			{ "guild_top", members },
+			{ "guild_master_user", members.First(m => (int)m["No"] == (int)g["members"].First(x => (int)x["guild_class"] == 1)["No"]) },
+		};
+	}
+
+	// guild_list (by points, or by great battle rank), their masters, and the guilds the player asked to join
+	JObject GuildList(IEnumerable<JToken> list, bool battleRank)
+	{
+		var shown = list.Cast<JObject>().Select(GuildJson).OrderBy(g => battleRank ? ((int)g["guild_nantoo_rank"] == 0 ? int.MaxValue : (int)g["guild_nantoo_rank"]) : (int)g["guild_rank"]).ToList();
+		var asked = guilds.Cast<JObject>().Where(g => g["requests"].Any(n => (int)n == UserNo)).ToList();
+		return new JObject {
+			{ "guild_list", new JArray(shown) },
+			{ "guild_master_user_list", new JArray(shown.Select(g => GuildMembers(guilds.Cast<JObject>().First(o => (int)o["guild_no"] == (int)g["guild_no"]))[0])) },
+			{ "guild_request_list", new JArray(asked.Select(GuildJson)) },
+			{ "guild_request_master_user_list", new JArray(asked.Select(g => GuildMembers(g)[0])) },
+		};
+	}
+
+	// the guild lobby: not in a guild -> nothing (the client offers to join or make one); else the guild, and the day's
+	// attendance on the first visit of the day: the next day's INFO_GUILD_ATTEND reward of the guild's grade
+	JObject GuildEnter(Dictionary<string, string> p)
+	{
+		JObject g = MyGuild();
+		if (g == null) return new JObject();
+		JObject reply = GuildReply(g);
+		string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+		if (attendDate != today)
+		{
+			attendDate = today;
+			var rewards = DesignRows("INFO_GUILD_ATTEND").Where(r => (int)r[1] == (int)g["guild_grade"]).OrderBy(r => (int)r[0]).ToList();
+			int day = user["GuildAttend"] == null ? 1 : (int)user["GuildAttend"][1] % Math.Max(1, rewards.Count) + 1;
+			user["GuildAttend"] = new JArray(true, day);
+			if (day <= rewards.Count)
+			{
+				var changed = new HashSet<int>();
+				GiveReward(JArray.Parse((string)rewards[day - 1][2]), new JArray(), changed);
+				reply.Merge(RewardReply(new JArray(), changed));
+				((JObject)reply["Bag"]).Remove("Drop");
+			}
+		}
+		else if (user["GuildAttend"] != null) user["GuildAttend"][0] = false;
+		reply["GuildAttend"] = user["GuildAttend"].DeepClone();
+		return reply;
+	}
+
+	// guild_no: the player asks to join (the guild's master accepts or rejects)
+	JObject GuildRequest(Dictionary<string, string> p)
+	{
+		JObject g = FindGuild(p);
+		if (g == null) return GuildError("guild_drop");
+		if (MyGuild() != null) return GuildError("guild_already_join");
+		if (g["requests"].Any(n => (int)n == UserNo)) return GuildError("guild_already_request");
+		if (g["members"].Count() >= GuildMaxMembers) return GuildError("guild_requested_max");
+		if (guilds.Count(o => o["requests"].Any(n => (int)n == UserNo)) >= GuildRequestMax) return GuildError("user_request_max");
+		((JArray)g["requests"]).Add(UserNo);
+		return new JObject();
+	}
+
+	JObject GuildRequestCancel(Dictionary<string, string> p)
+	{
+		JObject g = FindGuild(p);
+		if (g == null) return GuildError("guild_drop");
+		JToken asked = g["requests"].FirstOrDefault(n => (int)n == UserNo);
+		if (asked != null) asked.Remove();
+		return new JObject();
+	}
+
+	// Cell_GuildCreate's errors for a guild name, or null
+	string GuildNameProblem(string name)
+	{
+		name = (name ?? "").Trim();
+		if (MyGuild() != null) return "already_guild_join";
+		if (name.Length < 2 || name.Length > GuildNameMax) return "name_count";
+		if (!name.All(c => char.IsLetterOrDigit(c) || c == ' ')) return "name_pattern";
+		if (guilds.Any(g => string.Equals((string)g["guild_name"], name, StringComparison.OrdinalIgnoreCase))) return "duplicate_name";
+		return null;
+	}
+
+	JObject GuildNameError(string name) { string error = GuildNameProblem(name); return error == null ? null : GuildError(error); }
+
+	// guild_name, guild_emblem_no, guild_emblem_shape_no, guild_emblem_color_no, guild_main_region_no, guild_sub_region_no:
+	// GuildCreateCost gold is spent, the player becomes the master of a new guild and its asks to join other guilds end
+	JObject GuildMake(Dictionary<string, string> p)
+	{
+		JObject error = GuildNameError(Get(p, "guild_name"));
+		if (error != null) return error;
+		int cost = int.Parse(ClientValue("GuildCreateCost"));
+		JObject res = (JObject)user["Resource"];
+		if ((int)res["Gold"] < cost) return new JObject { { "rs", 1 } };
+		res["Gold"] = (int)res["Gold"] - cost;
+		foreach (JToken asked in guilds.SelectMany(g => g["requests"]).Where(n => (int)n == UserNo).ToList()) asked.Remove();
+		var guild = new JObject {
+			{ "guild_no", guilds.Max(g => (int)g["guild_no"]) + 1 }, { "guild_name", Get(p, "guild_name").Trim() }, { "guild_notice", "" },
+			{ "guild_grade", 1 }, { "guild_point", 0 }, { "guild_coin", 0 }, { "guild_nantoo_rank", 0 },
+			{ "region_main", int.Parse(Get(p, "guild_main_region_no") ?? "1") }, { "region_sub", int.Parse(Get(p, "guild_sub_region_no") ?? "1") },
+			{ "emblem", new JArray(int.Parse(Get(p, "guild_emblem_no") ?? "1"), int.Parse(Get(p, "guild_emblem_shape_no") ?? "1"), int.Parse(Get(p, "guild_emblem_color_no") ?? "1")) },
+			{ "guild_closed", false },
+			{ "members", new JArray(new JObject { { "No", UserNo }, { "guild_class", 1 } }) }, { "requests", new JArray() },
+		};
+		guilds.Add(guild);
+		JObject ug = MyUserGuild();
+		ug["guild_class"] = 1;
+		ug["donation"] = new JArray(0, 0, 0);
+		JObject reply = GuildEnter(p);
+		reply["Resource"] = res.DeepClone();
+		return reply;
+	}
+
+	// donation_no (1 gold, 2 medal, 3 cash), donation_count: whole INFO_GUILD_DONATION units (donation_min), at most
+	// donation_max a day; the guild gets a point and a coin a unit and rises a grade at INFO_GUILD_POINT's points
+	JObject GuildDonate(Dictionary<string, string> p)
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		int no, count;
+		int.TryParse(Get(p, "donation_no"), out no);
+		int.TryParse(Get(p, "donation_count"), out count);
+		JArray row = DesignRows("INFO_GUILD_DONATION").FirstOrDefault(r => (int)r[0] == no);
+		JObject ug = MyUserGuild();
+		if (ug["donation"] == null) ug["donation"] = new JArray(0, 0, 0);
+		if (row == null || count <= 0 || count % (int)row[1] != 0 || (int)ug["donation"][no - 1] + count > (int)row[2])
+			return new JObject { { "rs", RsNoReward } };
+		string resource = new[] { "Gold", "Medal", "Cash" }[no - 1];
+		JObject res = (JObject)user["Resource"];
+		if ((int)res[resource] < count) return new JObject { { "rs", new[] { 1, 3, 2 }[no - 1] } };
+		res[resource] = (int)res[resource] - count;
+		ug["donation"][no - 1] = (int)ug["donation"][no - 1] + count;
+		g["guild_point"] = (int)g["guild_point"] + count / (int)row[1];
+		g["guild_coin"] = (int)g["guild_coin"] + count / (int)row[1];
+		foreach (JArray grade in DesignRows("INFO_GUILD_POINT").OrderBy(r => (int)r[0]))
+			if ((int)grade[0] == (int)g["guild_grade"] + 1 && (int)g["guild_point"] >= (int)grade[1]) g["guild_grade"] = grade[0];
+		JObject reply = GuildReply(g);
+		reply["Resource"] = res.DeepClone();
+		return reply;
+	}
+}
