@@ -57,6 +57,7 @@ public static class Program
 		Part("PlayGameScene", typeof(SceneControlMaker));
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
+		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
 		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
 		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
@@ -94,6 +95,10 @@ public static class Program
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
+			foreach (GuildEmblem emblem in prefab.GetComponentsInChildren<GuildEmblem>(true)) // guild emblems sit deeper than the placeholders' fields are filled
+				foreach (string sprite in new[] { "emblemBgSprite", "emblemMarkSprite" })
+					if (typeof(GuildEmblem).GetField(sprite, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(emblem) == null)
+						typeof(GuildEmblem).GetField(sprite, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(emblem, Child(emblem.gameObject, sprite, typeof(UISprite)).GetComponent<UISprite>());
 			if (prefab.name == "Popup_GuildShow") // the guild info tab's four buttons (what they do depends on the player's class), their labels and colliders
 				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows

@@ -20,22 +20,13 @@ partial class Game
 		handlers.Add("game_equip/equip_upgrade.php", EquipUpgrade);
 	}
 
-	JArray Creatures { get { return (JArray)user["Bag"]["Creatures"]; } }
-	JArray Equips { get { return (JArray)user["Bag"]["Equips"]; } }
+	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
+	JArray BagEquips { get { return (JArray)user["Bag"]["Equips"]; } }
 	static JArray ByTag(JArray rows, string tag) { return rows.Cast<JArray>().FirstOrDefault(r => (bool)r[0] && (string)r[1] == tag); }
 
 	double CreatureClient(string name)
 	{
 		return double.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == name)["info_data"], System.Globalization.CultureInfo.InvariantCulture);
-	}
-
-	// exp to the next level (Ability.getMaxExp)
-	int NeedExp(int level, int rarity)
-	{
-		double need = CreatureClient("CNeedExp");
-		for (int i = 1; i < rarity; i++) need *= CreatureClient("CNeedExpPerRarity");
-		for (int i = 1; i < level; i++) need = need * CreatureClient("CNeedExpPerLevelA") + CreatureClient("CNeedExpPerLevelB");
-		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
 	}
 
 	JObject BagReply(string list, params JToken[] rows) { return new JObject { { "Bag", new JObject { { list, new JArray(rows) } } } }; }
@@ -44,7 +35,7 @@ partial class Game
 	// item_param; the creature levels up while its exp reaches the next level, up to CMaxLevel (+ its limit break)
 	JObject CreatureLevelUp(Dictionary<string, string> p)
 	{
-		JArray creature = ByTag(Creatures, Get(p, "creature_no"));
+		JArray creature = ByTag(BagCreatures, Get(p, "creature_no"));
 		int count, maxLevel = creature == null ? 0 : (int)CreatureClient("CMaxLevel") + (int)creature[13];
 		if (creature == null || !int.TryParse(Get(p, "ticket_count"), out count) || count <= 0 || (int)creature[3] >= maxLevel)
 			return new JObject { { "rs", RsCreatureBad } };
@@ -53,7 +44,7 @@ partial class Game
 			return new JObject { { "rs", RsCreatureItemLeak } };
 		res["CreatureExpTicket"] = (int)res["CreatureExpTicket"] - count;
 		int level = (int)creature[3], exp = (int)creature[4] + count * int.Parse(InfoRows("INFO_ITEM").First(r => r["item_type"] == "CREATURE_EXP")["item_param"]);
-		while (level < maxLevel && exp >= NeedExp(level, (int)creature[5])) exp -= NeedExp(level++, (int)creature[5]);
+		while (level < maxLevel && exp >= CreatureNeedExp(level, (int)creature[5])) exp -= CreatureNeedExp(level++, (int)creature[5]);
 		creature[3] = level;
 		creature[4] = level >= maxLevel ? 0 : exp;
 		JObject reply = BagReply("Creatures", creature.DeepClone());
@@ -74,9 +65,9 @@ partial class Game
 		int gold = 0;
 		foreach (JToken tag in tags)
 		{
-			JArray row = ByTag(creatures ? Creatures : Equips, (string)tag);
+			JArray row = ByTag(creatures ? BagCreatures : BagEquips, (string)tag);
 			if (row == null || sold.Contains(row)) return new JObject { { "rs", RsCreatureBad } };
-			if (creatures && ((int)row[8] == 1 || ((JObject)row[9]).Properties().Any(t => (int)t.Value > 0) || Equips.Any(e => (bool)e[0] && (int)e[7] == (int)row[1])))
+			if (creatures && ((int)row[8] == 1 || ((JObject)row[9]).Properties().Any(t => (int)t.Value > 0) || BagEquips.Any(e => (bool)e[0] && (int)e[7] == (int)row[1])))
 				return new JObject { { "rs", RsCreatureBad } };
 			if (!creatures && (int)row[7] != 0) return new JObject { { "rs", RsCreatureBad } };
 			int rarity = creatures ? (int)row[5] : int.Parse(InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)row[2])["item_rarity"]);
@@ -93,10 +84,10 @@ partial class Game
 	// equip_tag on creature_tag: an item not worn, on a slot (INFO_EQUIP equip_type) the creature has free
 	JObject CreatureEquip(Dictionary<string, string> p)
 	{
-		JArray item = ByTag(Equips, Get(p, "equip_tag")), creature = ByTag(Creatures, Get(p, "creature_tag"));
+		JArray item = ByTag(BagEquips, Get(p, "equip_tag")), creature = ByTag(BagCreatures, Get(p, "creature_tag"));
 		if (item == null || creature == null || (int)item[7] != 0) return new JObject { { "rs", RsCreatureBad } };
 		string slot = EquipSlot(item);
-		if (Equips.Cast<JArray>().Any(e => (bool)e[0] && (int)e[7] == (int)creature[1] && EquipSlot(e) == slot)) return new JObject { { "rs", RsCreatureBad } };
+		if (BagEquips.Cast<JArray>().Any(e => (bool)e[0] && (int)e[7] == (int)creature[1] && EquipSlot(e) == slot)) return new JObject { { "rs", RsCreatureBad } };
 		item[7] = creature[1];
 		return BagReply("Equips", item.DeepClone());
 	}
@@ -110,7 +101,7 @@ partial class Game
 	// equip_tag, is_free: takes the item off its creature; unless free it costs rarity^2 * 10 / EquipClearCashValue cash (Equip.EquipClearPrice)
 	JObject CreatureEquipClear(Dictionary<string, string> p)
 	{
-		JArray item = ByTag(Equips, Get(p, "equip_tag"));
+		JArray item = ByTag(BagEquips, Get(p, "equip_tag"));
 		if (item == null || (int)item[7] == 0) return new JObject { { "rs", RsCreatureBad } };
 		int rarity = int.Parse(InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2])["item_rarity"]);
 		int price = (int)Math.Round(rarity * rarity * 10 / CreatureClient("EquipClearCashValue"), MidpointRounding.AwayFromZero);
@@ -127,7 +118,7 @@ partial class Game
 	// (Equip.EquipUpgradeExpValue); "error" at EquipMaxUpgrade, as Popup_EquipUpgrade reads it
 	JObject EquipUpgrade(Dictionary<string, string> p)
 	{
-		JArray item = ByTag(Equips, Get(p, "equip_tag"));
+		JArray item = ByTag(BagEquips, Get(p, "equip_tag"));
 		if (item == null) return new JObject { { "rs", RsCreatureBad } };
 		if ((int)item[5] >= (int)CreatureClient("EquipMaxUpgrade")) return new JObject { { "error", "max_upgrade" } };
 		Dictionary<string, string> info = InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2]);

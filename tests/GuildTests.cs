@@ -1,0 +1,77 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>Guilds, from the lobby's guild door (LobbyDoorButton): the list, making a guild, its lobby, attendance, donation.</summary>
+public class GuildTests
+{
+	static string[] Screens(params string[] lines)
+	{
+		using (var server = new GameServerProcess())
+			return GameRun.Example(server, StartTests.NewGuest.Concat(lines).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
+	}
+
+	// Popup_GuildReady's create button, a name, the create button of Cell_GuildCreate (2,000 gold); day 1's attendance (200 gold)
+	static readonly string[] MakeGuild = {
+		"click LobbyDoorButton", "click GuildCreateButton", "type _Input Hero Guild", "click _CreateButton", "wait 2", "screen",
+		"call Popup_GuildAttendReward.onClickExit",
+	};
+
+	[Fact]
+	public void A_player_sees_the_guilds_makes_one_sees_its_members_donates_and_goes_back_to_the_lobby()
+	{
+		string[] screens = Screens(new[] { "click LobbyDoorButton", "screen", "click GuildJoinButton", "wait 1", "screen", "call Popup_GuildNew.onClickExit" }
+			.Concat(MakeGuild).Concat(new[] {
+				"call Popup_GuildShow.Show", "wait 2", "click _guildInfoTab", "wait 1", "screen", "call Popup_GuildShow.onClickExit", "wait 1",
+				"call Popup_GuildDonation.Show", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 0.5", "click goldDonationBtn", "screen",
+				"call Popup_GuildDonation.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2", "screen",
+			}).ToArray());
+		Assert.Contains("popup: Popup_GuildReady", screens[2]);
+		Assert.Contains("GuildName: Dawnguard", screens[3]);          // the seeded guilds, by points
+		Assert.Contains("GuildName: Moonfall", screens[3]);
+		Assert.Contains("GuildMasterNickLabel: Valka", screens[3]);
+		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[4]);
+		Assert.Contains("popup: Popup_GuildAttendReward", screens[4]);
+		Assert.Contains("AttendDayLabel: Day 1", screens[4]);
+		Assert.Contains("GOLDLabel: 3,200", screens[4]);              // 5,000 - 2,000 + 200
+		Assert.Contains("guileTitle: Hero Guild", screens[5]);        // the guild's info tab: the player is its master and one member
+		Assert.Contains("_MasterNick: Hero", screens[5]);
+		Assert.Contains("NickLabel: Hero", screens[5]);
+		Assert.Contains("_GuildRankLabel: 3", screens[5]);
+		Assert.Contains("guildPointLabel: 10pt", screens[6]);         // 1,000 gold donated: 10 units of 100
+		Assert.Contains("GOLDLabel: 2,200", screens[6]);
+		Assert.Contains("scene: GameScene / LobbyScene", screens[7]);
+		Assert.Contains("GOLDLabel: 2,200", screens[7]);
+	}
+
+	[Fact]
+	public void A_taken_name_is_refused_without_cost_and_asking_to_join_does_not_make_a_member()
+	{
+		string[] screens = Screens("click LobbyDoorButton", "click GuildCreateButton", "type _Input Dawnguard", "click _CreateButton", "wait 1", "screen",
+			"call Popup_Message.onClickExit", "click _guildJoinTab", "wait 1", "click GuildJoinButton", "screen",
+			"call Popup_Message.onClickExit", "call Popup_GuildNew.onClickExit", "click LobbyDoorButton", "wait 1", "screen");
+		Assert.Contains("MessageLabel: This guild name is already taken.", screens[2]);
+		Assert.Contains("GOLDLabel: 5,000", screens[2]);
+		Assert.DoesNotContain("GuildLobbyScene", screens[2]);
+		Assert.Contains("MessageLabel: You asked to join the guild.", screens[3]);
+		Assert.Contains("GuildJoinButtonLabel: Cancel", screens[3]);  // the asked guild's button takes the request back
+		Assert.Contains("popup: Popup_GuildReady", screens[4]);       // still no guild: the master has not accepted
+		Assert.DoesNotContain("GuildLobbyScene", screens[4]);
+	}
+
+	[Fact]
+	public void Donations_stop_at_the_daily_most_and_attendance_pays_once_a_day()
+	{
+		string[] screens = Screens(MakeGuild.Concat(new[] {
+			"call Popup_GuildDonation.Show", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 1", "click goldDonationBtn",
+			"call Popup_GuildDonation.onGoldSlideValueChange 1", "click goldDonationBtn", "screen",
+			"call Popup_Message.onClickExit", "call Popup_GuildDonation.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2",
+			"click LobbyDoorButton", "wait 2", "screen",
+		}).ToArray());
+		Assert.Contains("MessageLabel: You have donated the most you can today.", screens[3]);
+		Assert.Contains("guildPointLabel: 20pt", screens[3]);         // 2,000 gold, the day's most
+		Assert.Contains("GOLDLabel: 1,200", screens[3]);
+		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[4]);
+		Assert.DoesNotContain("Popup_GuildAttendReward", screens[4]);
+		Assert.Contains("GOLDLabel: 1,200", screens[4]);
+	}
+}
