@@ -1,7 +1,8 @@
 // The host's part of the game, which Unity does on a phone: it names what the scenes and the scene prefabs carry,
 // loads IntroScene through the engine stand-in, runs the player loop, and is the player's finger, reading lines
 // from standard input:
-//   click <GameObject path>        a touch on a button (the path's last names are enough: "GuestLoginBtn")
+//   click <GameObject path>        a touch on a button (the path's last names are enough: "GuestLoginBtn";
+//                                  "Cell_ShopMode#2" is the second of several objects of that path)
 //   call <Type.method> [argument]  a handler that a prefab would have wired (e.g. Intro_Animation.requestDataUser)
 //   type <path> <text>             text typed into a UIInput
 //   wait <seconds>                 lets the game run
@@ -306,11 +307,14 @@ public static class Program
 		return output;
 	}
 
-	/// <summary>The active GameObject whose path ends with the given names.</summary>
+	/// <summary>The active GameObject whose path ends with the given names (the last of them, or the n-th with "#n").</summary>
 	public static GameObject Find(string path)
 	{
-		GameObject found = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
-			.Select(t => t.gameObject).LastOrDefault(g => ("/" + PathOf(g)).EndsWith("/" + path));
+		int hash = path.IndexOf('#'), nth = hash < 0 ? 0 : int.Parse(path.Substring(hash + 1));
+		if (hash >= 0) path = path.Substring(0, hash);
+		List<GameObject> all = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
+			.Select(t => t.gameObject).Where(g => ("/" + PathOf(g)).EndsWith("/" + path)).ToList();
+		GameObject found = nth > 0 ? all.ElementAtOrDefault(nth - 1) : all.LastOrDefault();
 		if (found == null) throw new ArgumentException("nothing active at " + path);
 		return found;
 	}

@@ -98,7 +98,8 @@ namespace UnityEngine {
 		static void Fill(GameObject go, Component comp, int depth, List<Type> path) {
 			foreach (FieldInfo f in Object.SerializedFields(comp.GetType())) {
 				Type ft = f.FieldType;
-				// Unity's serialized arrays and lists are never null, only empty
+				// Unity's serialized strings, arrays and lists are never null, only empty
+				if (f.GetValue(comp) == null && ft == typeof(string)) f.SetValue(comp, "");
 				if (f.GetValue(comp) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
 					f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
 				if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || f.GetValue(comp) as Object != null) continue;

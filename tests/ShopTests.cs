@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using Xunit;
+
+/// <summary>The shop, from the navigation's resource counters.</summary>
+public class ShopTests
+{
+	static string[] Screens(params string[] lines)
+	{
+		using (var server = new GameServerProcess())
+			return GameRun.Example(server, StartTests.NewGuest.Concat(lines).ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+	}
+
+	static string Popup(string screen, string name)
+	{
+		int at = screen.IndexOf("popup: " + name + "\n", StringComparison.Ordinal);
+		Assert.True(at >= 0, name + " is not open");
+		int next = screen.IndexOf("popup: ", at + 1, StringComparison.Ordinal);
+		return next < 0 ? screen.Substring(at) : screen.Substring(at, next - at);
+	}
+
+	// the player (5,000 gold, 100 gems) taps the gold counter and buys the last gold pack: 6,000 gold for 50 gems
+	[Fact]
+	public void The_player_buys_gold_with_gems_in_the_shop()
+	{
+		string[] screens = Screens("call UserResource.onClickAdd", "screen", "click Cell_Shop", "screen",
+			"call Popup_ShopBuyResult.onClickExit", "call Popup_Shop.onClickExit", "wait 2", "screen");
+		string shop = Popup(screens[2], "Popup_Shop");
+		Assert.Contains("ItemNameLabel: 1,000 Gold", shop);
+		Assert.Contains("ItemNameLabel: 6,000 Gold", shop);
+		Assert.Contains("PriceLabel: 50", shop);
+		Assert.Contains("CommentLabel: You bought 6,000 Gold.", Popup(screens[3], "Popup_ShopBuyResult"));
+		Assert.Contains("GOLDLabel: 11,000", screens[3]);
+		Assert.DoesNotContain("popup: Popup_Shop\n", screens[4]);
+		Assert.Contains("GOLDLabel: 11,000", screens[4]);
+		Assert.Contains("CASHLabel: 50", screens[4]);
+	}
+
+	// gems for real money: the store answers unpaid, the player sees the failure and gets nothing (the server's gems are
+	// still 100: two gold packs take them all); with no gems left the shop refuses before asking the server
+	[Fact]
+	public void Gems_for_money_are_not_given_unpaid_and_a_pack_needs_enough_gems()
+	{
+		string[] screens = Screens("call UserResource.onClickAdd", "click CashTab", "click Cell_Shop", "wait 2", "screen",
+			"call Popup_Message.onClickConfirm", "click GoldTab", "click Cell_Shop", "call Popup_ShopBuyResult.onClickExit",
+			"click Cell_Shop", "call Popup_ShopBuyResult.onClickExit", "click Cell_Shop", "screen");
+		Assert.Contains("ItemNameLabel: 100 Gems", Popup(screens[2], "Popup_Shop"));
+		Assert.Contains("MessageLabel: The payment failed.", Popup(screens[2], "Popup_Message"));
+		Assert.DoesNotContain("popup: Popup_ShopBuyResult", screens[2]);
+		Assert.Contains("CASHLabel: 100", screens[2]);
+		Assert.Contains("MessageLabel: Not enough cash.", Popup(screens[3], "Popup_Message"));
+		Assert.DoesNotContain("popup: Popup_ShopBuyResult", screens[3]);
+		Assert.Contains("GOLDLabel: 17,000", screens[3]);
+		Assert.Contains("CASHLabel: 0", screens[3]);
+	}
+
+	// the hero summon is free once a day, then costs 1,000 gold; each summon puts a creature into the bag and shows it
+	[Fact]
+	public void A_hero_summon_is_free_once_then_paid_with_gold()
+	{
+		string[] screens = Screens("call LobbyObj.onClickShop", "wait 2", "click Cell_ShopMode#2", "screen",
+			"click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 3", "screen",
+			"click Popup_SummonResult/ConfirmButton", "click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 3", "screen");
+		string summon = Popup(screens[2], "Popup_SummonCreature");
+		Assert.Contains("NameLabel: Hero Summon", summon);
+		Assert.Contains("PriceLabel: Free", summon);
+		string first = Popup(screens[3], "Popup_SummonResult");
+		Assert.Matches("NameLabel: (Aren|Lysa|Mira|Goblin|Orc)\n", first);
+		Assert.Contains("FreeTimeLabel: Free in 2", Popup(screens[3], "Popup_SummonCreature"));
+		Assert.Contains("GOLDLabel: 5,000", screens[3]);
+		Assert.Matches("NameLabel: (Aren|Lysa|Mira|Goblin|Orc)\n", Popup(screens[4], "Popup_SummonResult"));
+		Assert.Contains("GOLDLabel: 4,000", screens[4]);
+	}
+}
