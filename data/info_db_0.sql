@@ -58,6 +58,12 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('Summon10FixedRarity', '[4,1]'),
 ('Summon10FixedItemNo', '[]'),
 ('SummonEventItemNoList', '[]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('RumbleBattleMaxCount', '5'),
+('RumbleBattleStamina', '["STAMINA",2,0]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('GiantBattleStamina', '5'),
+('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -279,10 +285,23 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoRandLevelUpMsg', 'Use the experience tickets to level up?'), ('CreatureInfoTicketUseError1', 'Choose how many tickets to use.'),
 ('MessageLevelUpError', 'The creature is at its highest level.'), ('ItemName_creature_exp', 'Experience Ticket'),
 ('CreatureSellTitle', 'Sell Creatures'), ('SellRarity', 'Rarity {0}'), ('CreatureSellMessage', 'Sell the chosen creatures?'),
-('ConfirmSellWarningCreature', 'Creatures of rarity {0} or more are chosen. Sell them?');
+('ConfirmSellWarningCreature', 'Creatures of rarity {0} or more are chosen. Sell them?'),
+('RumbleBattleTitle', 'Royal Rumble'), ('RumbleBattleBattleRank', 'Rankings'), ('RumbleBattleBattleTarget', 'Opponents'), ('RankTopRate', 'Top'), ('Ranking', 'Rank {0}'),
+('RumbleBattleNeedDefender', 'Set a defender squad of five first.'), ('RumbleBattleSeasonEndMessage', 'The season has ended.'), ('RumbleBattleDailyEndMessage', 'No battles left today. Fight for cash?');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('BattleModeTitle', 'Battle'), ('BattleModeTitle0', 'Giant Battle'), ('BattleModeTitle1', 'Gate Defence'),
+('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),
+('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
+('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no steps are played.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
+-- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's
+-- ScenarioData once the step is played; sent as scenario_no with the next call)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]);
+-- 1 = chapter 1: the seeded player [1, 0] has no step due; step 1 is a talk in the lobby.
+INSERT INTO INFO_SCENARIO VALUES
+(0, 1, '[{"step":0,"scene":"PlayGameScene"}]'),
+(1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]}]');
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);

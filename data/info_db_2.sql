@@ -6,6 +6,8 @@ CREATE TABLE INFO_ITEM (item_no INTEGER PRIMARY KEY, item_name_key TEXT, item_ra
 INSERT INTO INFO_ITEM VALUES
 (10001, 'gold', 1, '{}', 'GOLD', 'gold', 0, 0, 0),
 (10002, 'cash', 1, '{}', 'CASH', 'cash', 0, 0, 0),
+(10003, 'garnet', 1, '{}', 'GARNET', 'garnet', 0, 0, 0),
+(10004, 'giant_point', 1, '{}', 'GIANT_POINT', 'giant_point', 0, 0, 0),
 (30001, 'sword_1', 2, '{}', 'EQUIP', 'sword_1', 1, 0, 0),
 (40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0),
 (20001, 'creature_exp', 1, '{}', 'CREATURE_EXP', 'creature_exp', 50, 0, 0),

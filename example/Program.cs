@@ -56,6 +56,8 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
+		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget)); Part("BattleBtn", typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
+		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantNameObj", typeof(GiantNameLabels));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
@@ -356,3 +358,6 @@ public static class Program
 		return text.ToString();
 	}
 }
+
+/// <summary>The host's part of Popup_GiantBattle's prefab: GiantNameObj's two labels, which the popup finds by name.</summary>
+public class GiantNameLabels : MonoBehaviour { public UILabel Label_GiantTitle, Label_GiantName; }

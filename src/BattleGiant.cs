@@ -7,7 +7,7 @@ public class BattleGiant
 {
 	private double GiantEndTime;
 
-	/// <summary>{giant_no, giant_now_hp, giant_max_hp, giant_end_time, giant_garnet_reward, giant_piece_reward, giant_is_new}</summary>
+	/// <summary>{giant_no, giant_now_hp, giant_max_hp, giant_time, giant_garnet_reward, giant_piece_reward, giant_is_new}</summary>
 	public void setBattleGiantData(JSONNode data)
 	{
 		int giantNo = data["giant_no"].AsInt;
@@ -17,7 +17,7 @@ public class BattleGiant
 		}
 		GiantNowHp = data["giant_now_hp"].AsInt;
 		GiantMaxHp = data["giant_max_hp"].AsInt;
-		GiantEndTime = data["giant_end_time"].AsDouble;
+		GiantEndTime = data["giant_time"].AsDouble;
 		GiantGarnetRewardCount = data["giant_garnet_reward"].AsInt;
 		GiantPieceRewardCount = data["giant_piece_reward"].AsInt;
 		IsNewGiant = data["giant_is_new"].AsBool;

@@ -700,10 +700,22 @@ public class LobbyObj : SceneObj
 		Scene.ShowScene("WorldMapScene", true);
 	}
 
+	/// <summary>BattleBtn (연결은 프리팹): 전투 모드 (자이언트 전투, 관문 방어)</summary>
+	public void onClickBattleMode()
+	{
+		PopupInstance<Popup_BattleMode>.Show();
+	}
+
 	/// <summary>LeftBtns[SHOP] (연결은 프리팹): 상점 (상점, 크리처 소환, 장비 소환)</summary>
 	public void onClickShop()
 	{
 		PopupInstance<Popup_ShopMode>.Show();
+	}
+
+	/// <summary>UserBattleBtn (연결은 프리팹): 난투장 (로열 럼블)</summary>
+	public void onClickRumbleBattle()
+	{
+		PopupInstance<Popup_RumbleBattle>.Show();
 	}
 
 	private IEnumerator AlphaRoutine()

@@ -60,7 +60,7 @@ partial class Game
 		if (!api.StartsWith("gamedata/") && api != "game_user/user_login.php"
 			&& (Get(p, "un") != (string)user["No"] || string.IsNullOrEmpty(Get(p, "token")) || Get(p, "token") != (string)user["Token"]))
 			return new JObject { { "rs", -3 } };
-		return handler(p);
+		return SaveScenario(p, handler(p));
 	}
 
 	static string Get(Dictionary<string, string> p, string key)
