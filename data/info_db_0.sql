@@ -294,7 +294,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 
--- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no steps are played.
+-- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
 -- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's
 -- ScenarioData once the step is played; sent as scenario_no with the next call)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]);

@@ -56,8 +56,8 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
-		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget)); Part("BattleBtn", typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
-		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantNameObj", typeof(GiantNameLabels));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
+		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget), typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
+		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
@@ -157,6 +157,14 @@ public static class Program
 					areaObj.name = "Area" + area;
 					areaObj.GetComponent<WorldMapMapObj>().AreaNo = area;
 				}
+			if (prefab.name == "Popup_GiantBattle") // the three squads' boxes and powers, the giant's title and name; the squad popup's three team tabs
+			{
+				Popup_GiantBattle giant = prefab.GetComponent<Popup_GiantBattle>();
+				Items(giant, "CreatureTeamBg", 3); Items(giant, "BattlePointLabels", 3);
+				Child(giant.GiantNameObj, "Label_GiantTitle", typeof(UILabel)); Child(giant.GiantNameObj, "Label_GiantName", typeof(UILabel));
+			}
+			if (prefab.name == "GiantArea1_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer5, "StarEffectArea");   // the giant's area: its stars
+			if (prefab.name == "Popup_Squad") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_Squad>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));
 			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
 			{
 				Popup_Squad squad = prefab.GetComponent<Popup_Squad>();
@@ -358,6 +366,3 @@ public static class Program
 		return text.ToString();
 	}
 }
-
-/// <summary>The host's part of Popup_GiantBattle's prefab: GiantNameObj's two labels, which the popup finds by name.</summary>
-public class GiantNameLabels : MonoBehaviour { public UILabel Label_GiantTitle, Label_GiantName; }

@@ -1,0 +1,81 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization;
+using Xunit;
+
+/// <summary>The story: a scenario step due in the lobby (INFO_SCENARIO 1 step 1, talk Scenario_1_1) is read through and saved.</summary>
+public class ScenarioTests
+{
+	// a second seeded case: the player stands at [1, 1] (data/user.json's is [1, 0], past the prologue with nothing due);
+	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
+	sealed class ServerAtStep : IDisposable
+	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
+		readonly Process process;
+		readonly GameServerProcess server = (GameServerProcess)FormatterServices.GetUninitializedObject(typeof(GameServerProcess));
+		public ServerAtStep()
+		{
+			Directory.CreateDirectory(data);
+			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+			string user = File.ReadAllText(Path.Combine(data, "user.json"));
+			Assert.Contains("\"ScenarioData\": [1, 0]", user);
+			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 1]"));
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + data + "\"");
+			Assert.StartsWith("GameServer listening", process.StandardOutput.ReadLine());
+			typeof(GameServerProcess).GetField("Url").SetValue(server, "http://127.0.0.1:" + port + "/");
+		}
+		public string Example(params string[] input) { return GameRun.Example(server, input); }
+		public void Dispose() { process.Kill(); process.Dispose(); Directory.Delete(data, true); }
+	}
+
+	// the platform login keeps one account on the server, so a second run logs the same player in again
+	static readonly string[] FirstLogin = new[] { "click AgreeButton", "call Intro_Animation.requestDataUser" }.Concat(StartTests.NewGuest.Skip(4)).ToArray();
+	static readonly string[] NextLogin = { "click AgreeButton", "call Intro_Animation.requestDataUser", "wait 5", "screen" };
+
+	static string Last(string screen) { return screen.Substring(screen.LastIndexOf("> screen")); }
+
+	[Fact]
+	public void The_lobby_talk_is_read_through_and_saved()
+	{
+		using (var at = new ServerAtStep())
+		{
+			string screen = at.Example(FirstLogin.Concat(new[] {
+				"call ScenarioMaker.SetClickNext", "wait 2", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 2", "screen",
+				"click FriendBtn", "wait 2", "screen" }).ToArray());   // the save goes with the next call (friend_list)
+			string[] parts = screen.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("popup: ScenarioMaker", parts[1]);
+			Assert.Contains("commentLabel: Welcome back to the village, [FFDF33]Hero[-].", parts[1]);
+			Assert.Contains("commentLabel: The road to the first stage is open. Gather your squad!", parts[2]);
+			Assert.DoesNotContain("ScenarioMaker", parts[3]);
+			Assert.DoesNotContain("Popup_Prevent", parts[3]);
+			Assert.Contains("popup: Popup_Friend", parts[4]);   // the lobby answers again
+
+			string again = Last(at.Example(NextLogin));
+			Assert.Contains("scene: GameScene / LobbyScene", again);
+			Assert.DoesNotContain("ScenarioMaker", again);
+		}
+	}
+
+	[Fact]
+	public void A_talk_left_unread_is_not_saved_and_the_seeded_player_has_none_due()
+	{
+		using (var at = new ServerAtStep())
+		{
+			at.Example(FirstLogin.Concat(new[] { "click FriendBtn", "wait 2" }).ToArray());
+			string again = Last(at.Example(NextLogin));
+			Assert.Contains("popup: ScenarioMaker", again);
+			Assert.Contains("Welcome back to the village", again);
+		}
+		using (var server = new GameServerProcess())
+			Assert.DoesNotContain("ScenarioMaker", Last(GameRun.Example(server, FirstLogin)));
+	}
+}
