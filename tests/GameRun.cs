@@ -13,13 +13,13 @@ public sealed class GameServerProcess : IDisposable
 	readonly Process process;
 	public readonly string Url;
 
-	public GameServerProcess()
+	public GameServerProcess(string dataFolder = null)
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + GameRun.DataFolder + "\"");
+		process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + (dataFolder ?? GameRun.DataFolder) + "\"");
 		Assert.StartsWith("GameServer listening", process.StandardOutput.ReadLine());
 		Url = "http://127.0.0.1:" + port + "/";
 	}

@@ -1,10 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.Serialization;
 using Xunit;
 
 /// <summary>The story: a scenario step due in the lobby (INFO_SCENARIO 1 step 1, talk Scenario_1_1) is read through and saved.</summary>
@@ -15,8 +11,7 @@ public class ScenarioTests
 	sealed class ServerAtStep : IDisposable
 	{
 		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
-		readonly Process process;
-		readonly GameServerProcess server = (GameServerProcess)FormatterServices.GetUninitializedObject(typeof(GameServerProcess));
+		readonly GameServerProcess server;
 		public ServerAtStep()
 		{
 			Directory.CreateDirectory(data);
@@ -24,16 +19,10 @@ public class ScenarioTests
 			string user = File.ReadAllText(Path.Combine(data, "user.json"));
 			Assert.Contains("\"ScenarioData\": [1, 0]", user);
 			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 1]"));
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + data + "\"");
-			Assert.StartsWith("GameServer listening", process.StandardOutput.ReadLine());
-			typeof(GameServerProcess).GetField("Url").SetValue(server, "http://127.0.0.1:" + port + "/");
+			server = new GameServerProcess(data);
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
-		public void Dispose() { process.Kill(); process.Dispose(); Directory.Delete(data, true); }
+		public void Dispose() { server.Dispose(); Directory.Delete(data, true); }
 	}
 
 	// the platform login keeps one account on the server, so a second run logs the same player in again

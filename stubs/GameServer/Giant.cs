@@ -59,9 +59,9 @@ partial class Game
 		giant["giant_is_new"] = false;
 		giantEntered = true;
 		int hp = (int)giant["giant_now_hp"] == (int)giant["giant_max_hp"] ? -1 : (int)giant["giant_now_hp"];
-		var wave = new JArray(new JArray(1, JValue.CreateNull(), giant["creature_no"], 1 /* ENUM_MONSTER_TYPE.BOSS */, giant["giant_battle_point"], hp));
+		var waves = new JArray { new JArray { new JArray(1, JValue.CreateNull(), giant["creature_no"], 1 /* ENUM_MONSTER_TYPE.BOSS */, giant["giant_battle_point"], hp) } };
 		return new JObject {
-			{ "stage", new JObject { { "stages", new JArray(wave) }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
+			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", res.DeepClone() }, { "BattleGiant", giant.DeepClone() },
 		};
 	}
