@@ -58,18 +58,6 @@ public class BattleTests
 		}
 	}
 
-	// the server's reply to a request as the client sends it (form fields; the reply decrypted as NetworkManager does)
-	static JSONNode Post(GameServerProcess server, string api, params string[] keyValues)
-	{
-		var form = new System.Collections.Specialized.NameValueCollection();
-		for (int i = 0; i + 1 < keyValues.Length; i += 2) form.Add(keyValues[i], keyValues[i + 1]);
-		using (var web = new System.Net.WebClient())
-		{
-			JSONNode enc = JSON.Parse(System.Text.Encoding.UTF8.GetString(web.UploadValues(server.Url + api, form)));
-			return JSON.Parse(Crypto.AES_decrypt(enc["enc1"], enc["enc2"]));
-		}
-	}
-
 	static string Clear(params int[] tags) { return "{\"clear_time\":170,\"clear_monsters\":[" + string.Join(",", tags) + "],\"clear_grade\":[\"s_c\"]}"; }
 
 	[Fact]
@@ -77,9 +65,9 @@ public class BattleTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			JSONNode login = Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
+			JSONNode login = GameRun.Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
 			string[] me = { "un", login["No"].Value, "token", login["Token"].Value };
-			Func<string, string[], JSONNode> post = (api, p) => Post(server, api, me.Concat(p).ToArray());
+			Func<string, string[], JSONNode> post = (api, p) => GameRun.Post(server, api, me.Concat(p).ToArray());
 			Func<int, JSONNode> enter = sub => post("game_battle/battle_stage.php", new[] { "stage_main_no", "1", "stage_sub_no", sub.ToString(), "stage_level", "0" });
 			Func<string, JSONNode> clear = datas => post("game_battle/battle_stage_end.php", new[] { "stage_datas", datas });
 			const int refused = -20, notEntered = -21, noStamina = 4;   // noStamina: NetworkManager's MessageStaminaLeak

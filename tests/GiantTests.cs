@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using SimpleJSON;
 using Xunit;
@@ -61,9 +58,9 @@ public class GiantTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			JSONNode login = Post(server.Url, "game_user/user_login.php", "user_key", "", "user_type", "4");
+			JSONNode login = GameRun.Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
 			string[] me = { "un", login["No"].Value, "token", login["Token"].Value };
-			Func<string, string[], JSONNode> post = (api, p) => Post(server.Url, api, me.Concat(p).ToArray());
+			Func<string, string[], JSONNode> post = (api, p) => GameRun.Post(server, api, me.Concat(p).ToArray());
 			Func<JSONNode> enter = () => post("game_battle_giant/battle_giant_battle.php", new[] { "buff_list", "[]" });
 			Func<string, JSONNode> end = hp => post("game_battle_giant/battle_giant_end.php", new[] { "giant_now_hp", hp, "stage_datas", "{}" });
 			const int notEntered = -21, gone = -30, noStamina = 4;
@@ -95,17 +92,6 @@ public class GiantTests
 		}
 	}
 
-	static JSONNode Post(string url, string api, params string[] keyValues)
-	{
-		var form = new System.Collections.Specialized.NameValueCollection();
-		for (int i = 0; i + 1 < keyValues.Length; i += 2) form.Add(keyValues[i], keyValues[i + 1]);
-		using (var web = new WebClient())
-		{
-			JSONNode enc = JSON.Parse(System.Text.Encoding.UTF8.GetString(web.UploadValues(url + api, form)));
-			return JSON.Parse(Crypto.AES_decrypt(enc["enc1"], enc["enc2"]));
-		}
-	}
-
 	// the example against a server whose seeded player holds nine level 5 creatures in three full squads (a copy of data/)
 	static string RunWithNineCreatures(string[] input)
 	{
@@ -117,31 +103,11 @@ public class GiantTests
 			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"{2}\": {3} }}, [1], 0, 0, 0, 0, 100]", i + 1, kinds[i % 4], i / 3, i % 3 + 1)));
 		string user = File.ReadAllText(Path.Combine(data, "user.json"));
 		File.WriteAllText(Path.Combine(data, "user.json"), Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + creatures + "]", RegexOptions.Singleline));
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		string save = Path.Combine(Path.GetTempPath(), "game-save-" + Guid.NewGuid().ToString("N"));
-		using (Process server = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + data + "\""))
+		try
 		{
-			try
-			{
-				Assert.StartsWith("GameServer listening", server.StandardOutput.ReadLine());
-				using (Process example = GameRun.Mono("Example.exe", "--server http://127.0.0.1:" + port + "/ --data \"" + data + "\" --save \"" + save + "\""))
-				{
-					foreach (string line in input) example.StandardInput.WriteLine(line);
-					example.StandardInput.Close();
-					string output = example.StandardOutput.ReadToEnd();
-					Assert.True(example.WaitForExit(120000), "the example did not finish");
-					return output;
-				}
-			}
-			finally
-			{
-				if (!server.HasExited) server.Kill();
-				if (Directory.Exists(save)) Directory.Delete(save, true);
-				Directory.Delete(data, true);
-			}
+			using (var server = new GameServerProcess(data))
+				return GameRun.Example(server, input);
 		}
+		finally { Directory.Delete(data, true); }
 	}
 }
