@@ -90,18 +90,9 @@ partial class Game
 		Dictionary<string, string> row = StageRow(main, sub, level);
 		if (row == null || row["stage_type"] != "IN" || !StageOpen(main, sub, level))
 			return new JObject { { "rs", RsNoStage } };
-		// the stamina as the client counts it (User.Stamina): "StaminaTime" is when it is full again, one point every StaminaTime seconds
 		int stamina = int.Parse(row["stage_stamina"]);
-		JObject res = (JObject)user["Resource"];
-		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		double full = (double)res["StaminaTime"];
-		int have = (int)res["Stamina"], max = (int)res["StaminaMax"], per = ClientSettingInt("StaminaTime", 300);
-		if (full > 0) have += ((max - have) * per - (int)Math.Max(0, full - now)) / per;
-		if (have < stamina)
+		if (!SpendStamina(stamina))
 			return new JObject { { "rs", RsNoStamina } };
-		if (full <= now) { res["Stamina"] = have; full = now; }
-		res["Stamina"] = (int)res["Stamina"] - stamina;
-		res["StaminaTime"] = full + stamina * per;
 
 		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave; each monster
 		// [tag, the item it carries, creature_no, ENUM_MONSTER_TYPE, power: a third of the stage's battle point, start hp -1 = full]
@@ -250,5 +241,22 @@ partial class Game
 		for (int i = 1; i < rarity; i++) need *= ClientSetting("CNeedExpPerRarity", 1);
 		for (int i = 1; i < level; i++) need = need * ClientSetting("CNeedExpPerLevelA", 1) + ClientSetting("CNeedExpPerLevelB", 0);
 		return (int)Math.Round(need, MidpointRounding.AwayFromZero);
+	}
+
+	// the stamina as the client counts it (User.Stamina): "StaminaTime" is when it is full again, one point every StaminaTime
+	// seconds; false when there is not enough
+	bool SpendStamina(int stamina)
+	{
+		JObject res = (JObject)user["Resource"];
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		double full = (double)res["StaminaTime"];
+		int have = (int)res["Stamina"], max = (int)res["StaminaMax"], per = ClientSettingInt("StaminaTime", 300);
+		if (full > 0) have += ((max - have) * per - (int)Math.Max(0, full - now)) / per;
+		if (have < stamina)
+			return false;
+		if (full <= now) { res["Stamina"] = have; full = now; }
+		res["Stamina"] = (int)res["Stamina"] - stamina;
+		res["StaminaTime"] = full + stamina * per;
+		return true;
 	}
 }

@@ -46,23 +46,15 @@ partial class Game
 		if ((int)giant["giant_now_hp"] <= 0)
 			return new JObject { { "rs", RsGiantGone } };
 		int stamina = ClientSettingInt("GiantBattleStamina", 5);
-		JObject res = (JObject)user["Resource"];
-		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		double full = (double)res["StaminaTime"];
-		int have = (int)res["Stamina"], max = (int)res["StaminaMax"], per = ClientSettingInt("StaminaTime", 300);
-		if (full > 0) have += ((max - have) * per - (int)Math.Max(0, full - now)) / per;
-		if (have < stamina)
+		if (!SpendStamina(stamina))
 			return new JObject { { "rs", RsNoStamina } };
-		if (full <= now) { res["Stamina"] = have; full = now; }
-		res["Stamina"] = (int)res["Stamina"] - stamina;
-		res["StaminaTime"] = full + stamina * per;
 		giant["giant_is_new"] = false;
 		giantEntered = true;
 		int hp = (int)giant["giant_now_hp"] == (int)giant["giant_max_hp"] ? -1 : (int)giant["giant_now_hp"];
 		var waves = new JArray { new JArray { new JArray(1, JValue.CreateNull(), giant["creature_no"], 1 /* ENUM_MONSTER_TYPE.BOSS */, giant["giant_battle_point"], hp) } };
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
-			{ "Resource", res.DeepClone() }, { "BattleGiant", giant.DeepClone() },
+			{ "Resource", user["Resource"].DeepClone() }, { "BattleGiant", giant.DeepClone() },
 		};
 	}
 
