@@ -62,6 +62,9 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('RumbleBattleMaxCount', '5'),
 ('RumbleBattleStamina', '["STAMINA",2,0]');
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('ArenaMaxCount', '5'),
+('ArenaStamina', '["STAMINA",3,0]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleStamina', '5'),
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
 
@@ -164,6 +167,10 @@ INSERT INTO INFO_STRING VALUES
 ('StageEnterLevel5', 'Very hard'),
 ('QuestClearStageRepeatMessage', 'Clear reward: {0} x{1}'),
 ('QuestClearStageAllStarMessage', 'All stars! {0} jewels');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Setting', 'Settings'),
+('SettingInfoAccountLink', 'Linked'),
+('SettingInfoAccountUnLink', 'Not linked');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('FriendCountValue', 'Friends {0}/{1}'),
 ('FriendNoFriend', 'You have no friends yet.'),
@@ -287,7 +294,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureSellTitle', 'Sell Creatures'), ('SellRarity', 'Rarity {0}'), ('CreatureSellMessage', 'Sell the chosen creatures?'),
 ('ConfirmSellWarningCreature', 'Creatures of rarity {0} or more are chosen. Sell them?'),
 ('RumbleBattleTitle', 'Royal Rumble'), ('RumbleBattleBattleRank', 'Rankings'), ('RumbleBattleBattleTarget', 'Opponents'), ('RankTopRate', 'Top'), ('Ranking', 'Rank {0}'),
-('RumbleBattleNeedDefender', 'Set a defender squad of five first.'), ('RumbleBattleSeasonEndMessage', 'The season has ended.'), ('RumbleBattleDailyEndMessage', 'No battles left today. Fight for cash?');
+('RumbleBattleNeedDefender', 'Set a defender squad of five first.'), ('RumbleBattleSeasonEndMessage', 'The season has ended.'), ('RumbleBattleDailyEndMessage', 'No battles left today. Fight for cash?'),
+('ArenaTitle', 'Arena'), ('Win', 'Win'), ('Lose', 'Lose'), ('ArenaKnightCountError', 'The arena squad needs seven creatures.'), ('ArenaDraftCountError', 'Pick your draft squad first.'), ('ArenaNoUserMessage', 'No rival found. Try again later.'), ('ArenaRound', 'Round {0}'), ('ArenaBattleTeamError', 'Pick the creatures for this round first.'), ('ArenaWinCount', 'Wins: {0}');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BattleModeTitle', 'Battle'), ('BattleModeTitle0', 'Giant Battle'), ('BattleModeTitle1', 'Gate Defence'),
 ('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),

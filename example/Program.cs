@@ -56,6 +56,7 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
+		Part("ArenaInBtn", typeof(UIButton), typeof(CommonPrice)); Part("PvpArea_Maker", typeof(StageBgEffect));   // Popup_Arena: the entry button carries its price; the arena battle's ground
 		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget), typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
 		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
@@ -98,6 +99,9 @@ public static class Program
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
+			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
+			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label
+			{ Popup_Setting setting = prefab.GetComponent<Popup_Setting>(); Items(setting, "SettingTabs", 3); Items(setting, "SettingObjs", 3); Items(setting, "LangBtns", 6); Child(setting.DropBtn.gameObject, "Label", typeof(UILabel)); }
 			foreach (GuildEmblem emblem in prefab.GetComponentsInChildren<GuildEmblem>(true)) // guild emblems sit deeper than the placeholders' fields are filled
 				foreach (string sprite in new[] { "emblemBgSprite", "emblemMarkSprite" })
 					if (typeof(GuildEmblem).GetField(sprite, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(emblem) == null)
@@ -362,6 +366,7 @@ public static class Program
 			text.AppendLine(part is Common_Popup ? "popup: " + part.GetType().Name : "[" + part.GetType().Name + "]");
 			foreach (UILabel label in part.GetComponentsInChildren<UILabel>())
 				if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
+			foreach (BtnCheck check in part.GetComponentsInChildren<BtnCheck>()) text.AppendLine("  " + check.name + ": " + (check.IsEnable ? "on" : "off"));   // a check button shows its state
 		}
 		return text.ToString();
 	}

@@ -86,6 +86,8 @@ public class Popup_ArenaBattle : Popup_SquadSetting<Popup_ArenaBattle>
 
 	void BattleStart()
 	{
-		SingleInstance<PlayGameManager>.Instance.ReadyPlayGame(BattleStageMode.ARENA_BATTLE, BattleData, null, true, true);
+		User TargetUser = new User();
+		TargetUser.setJsonData(BattleData["pvp_target"]);
+		SingleInstance<PlayGameManager>.Instance.ReadyBattleDataForUser(BattleStageMode.ARENA_BATTLE, TargetUser, null);
 	}
 }

@@ -59,16 +59,19 @@ public static class GameRun
 	}
 
 	/// <summary>Runs the example host against the server with these input lines; returns what it printed.</summary>
-	public static string Example(GameServerProcess server, params string[] input)
+	public static string Example(GameServerProcess server, params string[] input) { return Example(null, server, input); }
+
+	/// <summary>The same, with the phone's storage in the given folder, kept for a later run (null: a fresh one, deleted after).</summary>
+	public static string Example(string saveFolder, GameServerProcess server, params string[] input)
 	{
-		string save = Path.Combine(Path.GetTempPath(), "game-save-" + Guid.NewGuid().ToString("N"));
+		string save = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-save-" + Guid.NewGuid().ToString("N"));
 		using (Process example = Mono("Example.exe", "--server " + server.Url + " --data \"" + DataFolder + "\" --save \"" + save + "\""))
 		{
 			foreach (string line in input) example.StandardInput.WriteLine(line);
 			example.StandardInput.Close();
 			string output = example.StandardOutput.ReadToEnd();
 			Assert.True(example.WaitForExit(120000), "the example did not finish");
-			Directory.Delete(save, true);
+			if (saveFolder == null) Directory.Delete(save, true);
 			return output;
 		}
 	}

@@ -62,7 +62,8 @@ partial class Game
 					yield return columns.Zip(values, (c, v) => new KeyValuePair<string, string>(c, v)).ToDictionary(kv => kv.Key, kv => kv.Value);
 					at = i;
 					while (at < sql.Length && sql[at] != '(' && sql[at] != ';') at++;
-					if (at >= sql.Length || sql[at] == ';') break;
+					if (at < sql.Length && sql[at] == ';') at = sql.IndexOf("VALUES", at, StringComparison.OrdinalIgnoreCase);   // the block's next INSERT
+					if (at < 0 || at >= sql.Length) break;
 				}
 			}
 	}

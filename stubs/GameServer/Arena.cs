@@ -1,0 +1,72 @@
+// The game server's stand-in: the arena (game_battle_arena/*). The player's arena is the User JSON "Arena"
+// (User.setArenaData), set on the first view from data/arena.json "start": today's entries, the round, the draft history,
+// the rivals. An entry (battle_arena_in) takes the ArenaStamina price and one of the ArenaMaxCount entries of the day,
+// and hands out the rival of the round (pvp_target, its arena squad); the result of that battle (battle_arena_result) goes
+// into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class Game
+{
+	const int RsArenaNoEntry = -40;  // no arena entry left today
+
+	void AddArenaHandlers()
+	{
+		handlers.Add("game_battle_arena/battle_arena_init.php", p => new JObject { { "Arena", MyArena().DeepClone() } });
+		handlers.Add("game_battle_arena/battle_arena_draft_history.php", p => new JObject { { "Arena", MyArena().DeepClone() } });
+		handlers.Add("game_battle_arena/battle_arena_in.php", ArenaIn);
+		handlers.Add("game_battle_arena/battle_arena_result.php", ArenaResult);
+	}
+
+	JToken arenaRival;               // the rival of the battle entered, until its result
+
+	JObject MyArena()
+	{
+		if (user["Arena"] == null) user["Arena"] = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "arena.json")))["start"];
+		return (JObject)user["Arena"];
+	}
+
+	// an INFO_CLIENT row of data/info_db_0.sql
+	string ArenaSetting(string name)
+	{
+		return InfoRows("INFO_CLIENT").First(r => r["info_name"] == name)["info_data"];
+	}
+
+	// creature_team_json: the entry of the day is counted, the stamina taken, the rival of the round handed out
+	JObject ArenaIn(Dictionary<string, string> p)
+	{
+		JObject arena = MyArena();
+		JArray counts = (JArray)arena["ArenaData"], rivals = (JArray)arena["UserList"];
+		if ((int)counts[0] >= int.Parse(ArenaSetting("ArenaMaxCount")))
+			return new JObject { { "rs", RsArenaNoEntry } };
+		JArray price = JArray.Parse(ArenaSetting("ArenaStamina"));
+		if (!SpendStamina((int)price[1] + (int)price[2] * (int)user["Level"]["Level"]))
+			return new JObject { { "rs", RsNoStamina } };
+		counts[0] = (int)counts[0] + 1;
+		arenaRival = rivals[((int)counts[1] - 1) % rivals.Count];
+		return new JObject { { "pvp_target", arenaRival.DeepClone() }, { "Arena", arena.DeepClone() }, { "Resource", user["Resource"].DeepClone() } };
+	}
+
+	// is_win (1 won, 2 draw): the battle entered goes into the history; a win moves to the next round and gives its medals
+	JObject ArenaResult(Dictionary<string, string> p)
+	{
+		if (arenaRival == null)
+			return new JObject { { "rs", RsNoBattle } };
+		JObject arena = MyArena(), res = (JObject)user["Resource"];
+		JArray counts = (JArray)arena["ArenaData"];
+		bool won = Get(p, "is_win") == "1";
+		((JArray)arena["Arena_Battle_History"]).Add(new JArray(arenaRival["No"], won ? 1 : 0, counts[1], DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+		arenaRival = null;
+		if (won)
+		{
+			int medals = (int)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "arena.json")))["reward"];
+			counts[1] = (int)counts[1] + 1;
+			arena["ArenaBattleReward"] = (int)(arena["ArenaBattleReward"] ?? 0) + medals;
+			res["Medal"] = (int)res["Medal"] + medals;
+		}
+		return new JObject { { "Arena", arena.DeepClone() }, { "Resource", res.DeepClone() } };
+	}
+}

@@ -1,0 +1,55 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>Settings (Popup_Setting from the lobby's navigation): account info, the sound switches kept in the client's tables.</summary>
+public class SettingTests
+{
+	// the text of each "screen" of an output, from its last popup on (the lobby's own labels come before)
+	static string[] Screens(string output)
+	{
+		return output.Split(new[] { "> screen" }, System.StringSplitOptions.None).Skip(1).Select(s => s.Split(new[] { "\n> " }, System.StringSplitOptions.None)[0]).ToArray();
+	}
+
+	[Fact]
+	public void The_player_sees_the_account_turns_the_sounds_off_and_on_and_closes_settings()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click SettingBtn", "screen",
+				"click BgSoundCheckBtn/CheckBtn", "click EffectSoundCheckBtn/CheckBtn", "screen",
+				"click BgSoundCheckBtn/CheckBtn", "screen",
+				"click ExitBtn", "wait 2", "screen" }).ToArray()));
+			string open = screens[1].Substring(screens[1].IndexOf("popup: Popup_Setting"));
+			Assert.Contains("UniqueCodeLabel: U0000002", open);
+			Assert.Contains("OsLinkLabel: Not linked", open);
+			Assert.Contains("BgSoundCheckBtn: on", open);
+			Assert.Contains("EffectSoundCheckBtn: on", open);
+			Assert.Contains("BgSoundCheckBtn: off", screens[2]);
+			Assert.Contains("EffectSoundCheckBtn: off", screens[2]);
+			Assert.Contains("BgSoundCheckBtn: on", screens[3]);
+			Assert.Contains("EffectSoundCheckBtn: off", screens[3]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[4]);
+			Assert.DoesNotContain("Popup_Setting", screens[4]);
+		}
+	}
+
+	[Fact]
+	public void The_sound_switches_are_kept_for_the_next_start_of_the_client()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "game-save-" + System.Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (var server = new GameServerProcess())
+			{
+				GameRun.Example(save, server, StartTests.NewGuest.Concat(new[] { "click SettingBtn", "click EffectSoundCheckBtn/CheckBtn" }).ToArray());
+				string again = Screens(GameRun.Example(save, server, "call Intro_Animation.requestDataUser", "wait 5", "click SettingBtn", "screen"))[0];
+				Assert.Contains("popup: Popup_Setting", again);
+				Assert.Contains("EffectSoundCheckBtn: off", again);
+				Assert.Contains("BgSoundCheckBtn: on", again);
+			}
+		}
+		finally { if (Directory.Exists(save)) Directory.Delete(save, true); }
+	}
+}
