@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 partial class Game
@@ -148,31 +147,11 @@ partial class Game
 
 	JArray QuestRow(int no) { return DesignRows("INFO_QUEST").FirstOrDefault(r => (int)r[0] == no); }
 
-	// the rows of a design table, from the INSERT INTO <table> VALUES (...), ... of data/info_db_*.sql
+	// the rows of a design table (InfoRows) as arrays in column order, numbers as numbers
 	IEnumerable<JArray> DesignRows(string table)
 	{
-		var values = new Regex(@"INSERT\s+INTO\s+" + table + @"\s+VALUES\s*(.*?);\s*$", RegexOptions.Singleline | RegexOptions.Multiline | RegexOptions.IgnoreCase);
-		var field = new Regex(@"\G\s*(?:'((?:[^']|'')*)'|(NULL)|(-?[\d.]+))\s*([,)])", RegexOptions.IgnoreCase);
-		foreach (string path in Directory.GetFiles(dataDir, "info_db_*.sql"))
-			foreach (Match insert in values.Matches(File.ReadAllText(path)))
-			{
-				string text = insert.Groups[1].Value;
-				int at = text.IndexOf('(');
-				while (at >= 0)
-				{
-					var row = new JArray();
-					Match f;
-					int pos = at + 1;
-					do
-					{
-						f = field.Match(text, pos);
-						if (!f.Success) break;
-						row.Add(f.Groups[1].Success ? (JToken)f.Groups[1].Value.Replace("''", "'") : f.Groups[2].Success ? JValue.CreateNull() : JToken.Parse(f.Groups[3].Value));
-						pos = f.Index + f.Length;
-					} while (f.Groups[4].Value == ",");
-					yield return row;
-					at = text.IndexOf('(', pos);
-				}
-			}
+		double number;
+		return InfoRows(table).Select(r => new JArray(r.Values.Select(v => v == null ? JValue.CreateNull()
+			: double.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) && !v.StartsWith("0") | v == "0" ? JToken.Parse(v) : new JValue(v))));
 	}
 }
