@@ -54,7 +54,7 @@ partial class Game
 		if (!handlers.TryGetValue(api, out handler))
 		{
 			Console.Error.WriteLine("unhandled: " + api);
-			return new JObject();
+			return new JObject { { "rs", -1 } };   // the client's data-error message (NetworkManager: default case)
 		}
 		// after the login every call carries the user number and token it was given (NetworkManager: "un", "token")
 		if (!api.StartsWith("gamedata/") && api != "game_user/user_login.php"
