@@ -301,6 +301,24 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('WorldMapArea0', 'Lobby'), ('WorldMapArea2', 'Desert'), ('WorldMapAreaNotOpen', 'This area is not open yet.'),
+('WorldMapAreaClearMessage', 'Clear act {0}, {1}, at [{2}]{3}[-] first.'),
+('BattleWin', 'Victory'), ('BattleLose', 'Defeat'),
+('SlotFullCreature', 'The creature storage is full ({0}/{1}). Sell creatures or extend the storage.'),
+('SlotFullEquip', 'The equipment storage is full ({0}/{1}). Sell equipment or extend the storage.'),
+('StageFailBeginerMessage', 'Level up your creatures and equip them, then try again.'),
+('StageFailGiantMessage', 'Summon the giant in battle to turn the fight.'),
+('SquadSettingExcludeError', 'A squad needs at least one creature.'), ('SquadSettingAlreadyCreatureError', 'This creature is already in the squad.'),
+('EquipTitle', 'Equipment'), ('EquipAllSellComment', 'Sell {0} items?'),
+('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon from the equipment summon or the PX market.'),
+('CreatureInfoEquipGuideArmorMessage', 'Make armour or buy it in the PX market.'),
+('CreatureInfoEquipGuideAccMessage', 'Get an accessory from the equipment summon or the PX market.'),
+('CreatureInfoEquipGuideWeaponCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX market'),
+('CreatureInfoEquipGuideArmorCallback1', 'Make equipment'), ('CreatureInfoEquipGuideArmorCallback2', 'PX market'),
+('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market'),
+('ConfirmLogOut', 'Log out and return to the title?'), ('SettingCopyUniqueCode', 'Your code was copied.'),
+('SettingOsLinkUserMessage', 'Linked to Google'), ('SettingFacebookLinkUserMessage', 'Linked to Facebook');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

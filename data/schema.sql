@@ -9,3 +9,20 @@ CREATE TABLE IF NOT EXISTS INFO_CLIENT (info_name TEXT PRIMARY KEY, info_data TE
 CREATE TABLE IF NOT EXISTS INFO_CLIENT_ACCESS_TERMS (lang TEXT PRIMARY KEY, update_date TEXT, personal_comment TEXT, service_comment TEXT);
 -- Texts by key (StringManager; replaced by gamedata/load_info_db.php).
 CREATE TABLE IF NOT EXISTS INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
+-- The intro's texts, shipped with the client for the screens shown before the design data is loaded.
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Confirm', 'OK'),
+('Cancel', 'Cancel'),
+('IntroCheckAccessTerm', 'Checking the terms of service...'),
+('IntroCheckGameData', 'Loading game data...'),
+('IntroCheckGameVersion', 'Checking the game version...'),
+('IntroCheckGameVersionMessage', 'A new version is available. Update now?'),
+('IntroCheckResourceVersion', 'Checking resources...'),
+('IntroGoogleLogin', 'Google'),
+('IntroGuestWarningMessage', 'Guest data is lost when the game is deleted. Continue as a guest?'),
+('IntroLoginMessage', 'Logging in...'),
+('IntroResourceDownloadMessage', 'Download {0}MB of resources?'),
+('IntroTouchGuestToStart', 'Touch to start as a guest'),
+('IntroTouchToStart', 'Touch to start'),
+('ServerName0', 'Erashed'),
+('ServerName1', 'Grashed');

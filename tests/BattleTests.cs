@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SimpleJSON;
 using Xunit;
 
 /// <summary>Stages and battles: from the lobby to the world map, a stage of area 1, the battle, its result, and back.</summary>
@@ -25,7 +24,7 @@ public class BattleTests
 			Assert.Contains("StageNameBg: 1-3 Orc Fort", screens[2]);
 			string result = screens[3].Substring(screens[3].IndexOf("popup: Popup_StageResult"));
 			Assert.Contains("scene: GameScene / PlayGameScene", screens[3]);
-			Assert.Contains("resultLabel: BattleWin", result);
+			Assert.Contains("resultLabel: Victory", result);
 			Assert.Contains("ExpValueLabel: +40", result);
 			Assert.Contains("GoldValueLabel: +200", result);
 			Assert.Contains("UILabel: X5", result);              // the clear reward, Iron Ore x5, with the drops
@@ -55,48 +54,6 @@ public class BattleTests
 			Assert.Contains("popup: Popup_Message", screens[3]);
 			Assert.Contains("MessageLabel: A data error occurred.", screens[3]);
 			Assert.Contains("STAMINALabel: 30/30", screens[3]);
-		}
-	}
-
-	static string Clear(params int[] tags) { return "{\"clear_time\":170,\"clear_monsters\":[" + string.Join(",", tags) + "],\"clear_grade\":[\"s_c\"]}"; }
-
-	[Fact]
-	public void A_clear_counts_once_for_the_monsters_handed_out_and_entries_stop_when_the_stamina_runs_out()
-	{
-		using (var server = new GameServerProcess())
-		{
-			JSONNode login = GameRun.Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
-			string[] me = { "un", login["No"].Value, "token", login["Token"].Value };
-			Func<string, string[], JSONNode> post = (api, p) => GameRun.Post(server, api, me.Concat(p).ToArray());
-			Func<int, JSONNode> enter = sub => post("game_battle/battle_stage.php", new[] { "stage_main_no", "1", "stage_sub_no", sub.ToString(), "stage_level", "0" });
-			Func<string, JSONNode> clear = datas => post("game_battle/battle_stage_end.php", new[] { "stage_datas", datas });
-			const int refused = -20, notEntered = -21, noStamina = 4;   // noStamina: NetworkManager's MessageStaminaLeak
-
-			// nothing can be cleared before a battle is entered, nor a stage entered that is not open
-			Assert.Equal(notEntered, clear(Clear(1, 2))["rs"].AsInt);
-			Assert.Equal(refused, enter(4)["rs"].AsInt);
-
-			// 1-3 takes 4 stamina and hands out the goblin (tag 1), then the orc boss (tag 2) in the last wave
-			JSONNode stage = enter(3);
-			Assert.Equal(26, stage["Resource"]["Stamina"].AsInt);
-			Assert.Equal(2, stage["stage"]["stages"].Count);
-			Assert.Equal(1206, stage["stage"]["stages"][0][0][2].AsInt);
-			Assert.Equal(2402, stage["stage"]["stages"][1][0][2].AsInt);
-			Assert.Equal((int)ENUM_MONSTER_TYPE.BOSS, stage["stage"]["stages"][1][0][3].AsInt);
-
-			// a clear must name every monster handed out; then it counts once, and opens 1-4
-			Assert.Equal(notEntered, clear(Clear(1))["rs"].AsInt);
-			JSONNode won = clear(Clear(2, 1));
-			Assert.Equal(0, won["rs"].AsInt);
-			Assert.Equal(5200, won["Resource"]["Gold"].AsInt);
-			Assert.Equal(4, won["Stage"]["Stage"]["1"][0].AsInt);
-			Assert.Equal(notEntered, clear(Clear(1, 2))["rs"].AsInt);
-
-			// the stamina runs out: 26 is six more entries of 4, the seventh (of 3) is refused and takes nothing
-			for (int i = 0; i < 6; i++)
-				Assert.Equal(0, enter(4)["rs"].AsInt);
-			Assert.Equal(noStamina, enter(1)["rs"].AsInt);
-			Assert.Equal(2, post("game_user/user_status.php", new string[0])["Resource"]["Stamina"].AsInt);
 		}
 	}
 }

@@ -7,7 +7,7 @@ public class StartTests
 	// the README's input: a new guest logs in, chooses a nickname, and reaches the lobby
 	public static readonly string[] NewGuest = {
 		"click AgreeButton",
-		"call Intro_Animation.onClickPlatformSwitch",
+		"click PlatformSwichBtn",
 		"click GuestLoginBtn",
 		"click ConfirmButton",
 		"wait 3",
@@ -52,7 +52,7 @@ public class StartTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			string[] input = new[] { "click AgreeButton", "call Intro_Animation.requestDataUser" }.Concat(NewGuest.Skip(4)).ToArray();
+			string[] input = new[] { "click AgreeButton", "click OsLoginBtn" }.Concat(NewGuest.Skip(4)).ToArray();
 			string screen = GameRun.Example(server, input);
 			string lobby = screen.Substring(screen.LastIndexOf("> screen"));
 			Assert.Contains("scene: GameScene / LobbyScene", lobby);
