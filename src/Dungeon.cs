@@ -45,10 +45,10 @@ public class Dungeon
 		}
 	}
 
-	/// <summary>스테이지 데이터가 있는 (열린) 지역인지</summary>
+	/// <summary>스테이지 데이터가 있는 (열린) 지역인지 (0 : 로비, 항상 열림)</summary>
 	public bool IsOpen
 	{
-		get { return SingleInstance<ClientDataManager>.Instance.getStageData(DungeonNo) != null; }
+		get { return DungeonNo == 0 || SingleInstance<ClientDataManager>.Instance.getStageData(DungeonNo) != null; }
 	}
 
 	/// <summary>가장 높은 난이도</summary>

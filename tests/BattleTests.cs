@@ -38,6 +38,22 @@ public class BattleTests
 		}
 	}
 
+	// the map's lobby spot (area 0) is open and takes the player back to the lobby
+	[Fact]
+	public void The_maps_lobby_spot_returns_to_the_lobby()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "screen", "click Area0/MapWidget", "wait 3", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("ActLabel: Lobby", screens[2]);
+			Assert.Contains("NameLabel: Lobby", screens[2]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[3]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
