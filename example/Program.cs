@@ -138,6 +138,8 @@ public static class Program
 				Popup_StageResult result = prefab.GetComponent<Popup_StageResult>();
 				Items(result, "DecoSprite", 2);
 				Items(result, "BattleDataInfos", 4);   // 1..3: the team's battle data under each creature
+				result.LobbyButton.name = "HomeButton";   // the four buttons call ClickListener with themselves
+				foreach (UIButton button in new[] { result.RetryButton, result.ExitButton, result.NextButton, result.LobbyButton }) { EventDelegate click = new EventDelegate(result, "ClickListener"); click.parameters[0].value = button.gameObject; button.onClick.Add(click); }
 				// the named parts the popup finds in its areas
 				Child(Child(result.expArea.gameObject, "ExpBg"), "ExpGage", typeof(UISprite));
 				foreach (string label in new[] { "LvLabel", "NickLabel", "ExpValueLabel", "ExpLabel" }) Child(result.expArea.gameObject, label, typeof(UILabel));

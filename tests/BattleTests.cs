@@ -54,6 +54,28 @@ public class BattleTests
 		}
 	}
 
+	// the result's buttons (Popup_StageResult.ClickListener): retry enters 1-3 again, next opens 1-4's entry, home the lobby
+	[Fact]
+	public void The_results_retry_fights_again_next_opens_the_next_stage_and_home_returns()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
+				"click StageInBtn", "wait 2", "click BattleStartBtn", "wait 60",
+				"click RetryButton", "wait 2", "screen", "click BattleStartBtn", "wait 60", "screen",
+				"click NextButton", "wait 2", "screen", "click HomeButton", "wait 5", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("TitleLabel: 1-3", screens[2].Substring(screens[2].IndexOf("popup: Popup_StageEnter")));
+			Assert.Contains("Cleared 2 times", screens[3]);
+			Assert.Contains("TitleLabel: 1-4", screens[4].Substring(screens[4].IndexOf("popup: Popup_StageEnter")));
+			Assert.Contains("scene: GameScene / LobbyScene", screens[5]);
+			Assert.Contains("GOLDLabel: 5,400", screens[5]);
+			Assert.Contains("STAMINALabel: 22/30", screens[5]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
