@@ -51,7 +51,8 @@ public class BattleTimer : Common_Cached
 	{
 		while (timeLeft > 0f)
 		{
-			timeLeft = Mathf.Max(0f, timeLeft - Time.deltaTime);
+			if (!SingleInstance<BattleDataManager>.Instance.IsAllStop)   // 일시정지 중에는 멈춘다
+				timeLeft = Mathf.Max(0f, timeLeft - Time.deltaTime);
 			UpdateLabel();
 			yield return null;
 		}

@@ -76,6 +76,30 @@ public class BattleTests
 		}
 	}
 
+	// the battle's pause button: paused, the clock and the fight stand still; resume goes on; out returns to the map, no reward
+	[Fact]
+	public void A_paused_battle_stands_still_resumes_and_can_be_left()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
+				"click StageInBtn", "wait 2", "click BattleStartBtn", "wait 5",
+				"click StagePause", "wait 30", "screen", "click ResumeBtn", "screen",
+				"click StagePause", "click StageStopPopup/ExitBtn", "wait 5", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("popup: StageStopPopup", screens[2]);
+			Assert.Contains("timeLabel: 03:00", screens[2]);
+			Assert.DoesNotContain("Popup_StageResult", screens[2]);
+			Assert.DoesNotContain("popup: StageStopPopup", screens[3]);
+			Assert.Contains("timeLabel: 02:59", screens[3]);
+			Assert.Contains("scene: GameScene / WorldMapScene", screens[4]);
+			Assert.Contains("GOLDLabel: 5,000", screens[4]);
+			Assert.Contains("STAMINALabel: 26/30", screens[4]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
