@@ -319,6 +319,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market'),
 ('ConfirmLogOut', 'Log out and return to the title?'), ('SettingCopyUniqueCode', 'Your code was copied.'),
 ('SettingOsLinkUserMessage', 'Linked to Google'), ('SettingFacebookLinkUserMessage', 'Linked to Facebook');
+('WorldMapArea0', 'Lobby');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
