@@ -134,4 +134,29 @@ public class CreatureTests
 		Assert.Contains("MessageLabel: Choose how many tickets to use.", levelUp);
 		Assert.Contains("CreatureLevelHaveTicketCountLabel: 10", levelUp);
 	}
+
+	[Fact]
+	public void A_locked_creature_is_not_sold_until_unlocked()
+	{
+		string output = Run(
+			"click CreatureLockBtn",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 1",
+			"click SellBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"click CreatureLockBtn",
+			"screen",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 1",
+			"click SellBtn",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 2",
+			"screen");
+		Assert.Contains("MessageLabel: A locked creature cannot be sold.", Screen(output, 2));
+		Assert.Contains("Unlock this creature?", Screen(output, 1));
+		string sold = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 3/50", sold);
+		Assert.Contains("GOLDLabel: 5,100", sold);
+	}
 }

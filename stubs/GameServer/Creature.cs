@@ -18,6 +18,7 @@ partial class Game
 		handlers.Add("game_creature/creature_equip.php", CreatureEquip);
 		handlers.Add("game_creature/creature_equip_clear.php", CreatureEquipClear);
 		handlers.Add("game_equip/equip_upgrade.php", EquipUpgrade);
+		handlers.Add("game_creature/creature_lock.php", CreatureLock);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -131,5 +132,15 @@ partial class Game
 		JObject reply = BagReply("Equips", item.DeepClone());
 		reply["Resource"] = new JObject { { "Gold", res["Gold"] } };
 		return reply;
+	}
+
+	// creature_no (tag), is_lock 1/0: the creature's lock (row[8], Ability.IsLock); a locked creature is not sold
+	JObject CreatureLock(Dictionary<string, string> p)
+	{
+		JArray creature = ByTag(BagCreatures, Get(p, "creature_no"));
+		string isLock = Get(p, "is_lock");
+		if (creature == null || isLock != "1" && isLock != "0") return new JObject { { "rs", RsCreatureBad } };
+		creature[8] = int.Parse(isLock);
+		return BagReply("Creatures", creature.DeepClone());
 	}
 }
