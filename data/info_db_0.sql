@@ -303,6 +303,12 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoLock', 'Lock this creature? A locked creature cannot be sold.'), ('CreatureInfoUnLock', 'Unlock this creature?');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('ItemName_creature_extend', 'Creature Slots +5'), ('ItemName_equip_extend', 'Equipment Slots +5'),
+('ConfirmBuyExtend', 'Extend the bag? It holds up to {0}.'), ('MessageBagExtend', 'Clear area {0} to extend the bag.'),
+('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
+('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
+('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -17,11 +17,18 @@ INSERT INTO INFO_ITEM VALUES
 (50021, 'shop_stamina_1', 1, '{"default":["CASH",20]}', 'SHOP_STAMINA', 'shop_stamina_1', 30, 0, 0),
 (60001, 'summon_gold', 3, '{"default":["GOLD",1000]}', 'CREATURE_PULL', 'summon_gold', 1, 0, 0),
 (60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0);
+INSERT INTO INFO_ITEM VALUES
+(70001, 'creature_extend', 1, '{"default":["CASH",30]}', 'CREATURE_EXTEND', 'creature_extend', 5, 0, 0),
+(70002, 'equip_extend', 1, '{"default":["CASH",30]}', 'EQUIP_EXTEND', 'equip_extend', 5, 0, 0);
+INSERT INTO INFO_ITEM VALUES
+(30002, 'bow_1', 3, '{}', 'EQUIP', 'bow_1', 2, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
 INSERT INTO INFO_EQUIP VALUES
 (1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]');
+INSERT INTO INFO_EQUIP VALUES
+(2, 'WEAPON', 'BOW', 1, 2, '[["ATT","+",[40,50,60]]]', '[["CRI","%",[1,2,3]],["HP","+",[100,200,300]],["ATT","+",[10,20,30]]]');
 
 -- Stages by area (stage_main_no) and number (stage_sub_no).
 CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area_info TEXT);

@@ -69,6 +69,7 @@ public static class Program
 		Part("Cell_SkillIcon", typeof(UISprite), typeof(UIButton)); Part("Cell_EquipEquipped", typeof(UISprite));
 		Part("Popup_CreatureInfo", typeof(Cell_CreatureRarity));   // its grade stars
 		Part("CreatureLockBtn", typeof(UISprite));
+		Part("prefabCell", typeof(Cell_EquipClopedia));   // Equip_ClopediaMgr: the clopedia's cell
 		Part("EquipScroll", typeof(UIPanel));   // Popup_CreatureInfoEquip: the item list clips to its panel
 		Part("Cell_CreatureSell", typeof(UISprite), typeof(UIButton));   // Popup_CreatureSell: a creature's box is a button
 		Part("EquipInfo", typeof(UISprite)); Part("SummonEffect", typeof(ParticleControl)); Part("EquipUpgradeBgParticle", typeof(ParticleControl), typeof(ParticleSystem));   // Popup_EquipUpgrade(Result)

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -17,6 +19,27 @@ public class CreatureTests
 	{
 		using (var server = new GameServerProcess())
 			return GameRun.Example(server, StartTests.NewGuest.Concat(OpenGoblin).Concat(lines).ToArray());
+	}
+
+	// the same on a copy of data/ whose user.json is changed by edit (another player)
+	static string RunAs(Func<string, string> edit, params string[] lines)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(data, "user.json"), edit(File.ReadAllText(Path.Combine(data, "user.json"))));
+		try
+		{
+			using (var server = new GameServerProcess(data))
+				return GameRun.Example(server, StartTests.NewGuest.Concat(OpenGoblin).Concat(lines).ToArray());
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// a player past area 2 (where the bags can be extended) whose bags are full: 4 creatures in 4 places, 1 item in 1
+	static string FullBags(string user)
+	{
+		return user.Replace("\"1\": [3, 0] }", "\"1\": [3, 0], \"2\": [0] }").Replace("\"CreatureMax\": 50, \"EquipMax\": 50", "\"CreatureMax\": 4, \"EquipMax\": 1");
 	}
 
 	static string Screen(string output, int fromEnd = 0)
@@ -158,5 +181,92 @@ public class CreatureTests
 		string sold = Screen(output);
 		Assert.Contains("SquadCreatureCountLabel: 3/50", sold);
 		Assert.Contains("GOLDLabel: 5,100", sold);
+	}
+
+	[Fact]
+	public void The_creature_and_equipment_bags_are_extended_for_gems()
+	{
+		string output = RunAs(FullBags,
+			"call Popup_CreatureInfo.onClickExit",
+			"click CreatureExtendBtn",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 2",
+			"screen",
+			"click CreatureScroll/Cell_CreatureInfo",
+			"wait 1",
+			"click RightPageBtn",
+			"click EquipARMOR",   // no armour: the guide leads to the equipment screen
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",
+			"wait 1",
+			"click EquipTab",
+			"click EquipExtendBtn",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 2",
+			"screen");
+		Assert.Contains("SquadCreatureCountLabel: 4/9", Screen(output, 1));   // 5 places for 30 gems
+		Assert.Contains("CASHLabel: 70", Screen(output, 1));
+		Assert.Contains("EquipCountLabel: 1/6", Screen(output));
+		Assert.Contains("CASHLabel: 40", Screen(output));
+	}
+
+	// the stage entry finds the creature bag full, then the equipment bag: each is extended from the slot-full popup, and the battle starts
+	[Fact]
+	public void A_full_bag_stops_the_stage_entry_until_extended()
+	{
+		string output = RunAs(FullBags,
+			"call Popup_CreatureInfo.onClickExit",
+			"call Popup_Squad.onClickExit",
+			"wait 1",
+			"call LobbyObj.onClickWorldMap",
+			"wait 2",
+			"click Area1/MapWidget",
+			"wait 3",
+			"click StageInBtn",
+			"wait 2",
+			"click BattleStartBtn",
+			"screen",
+			"click Popup_SlotFull/ExtendButton",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 2",
+			"click BattleStartBtn",
+			"screen",
+			"click Popup_SlotFull/ExtendButton",
+			"call Popup_Confirm.onClickConfirm",
+			"wait 2",
+			"click BattleStartBtn",
+			"wait 3",
+			"screen");
+		Assert.Contains("MessageLabel: The creature bag is full (4/4).", Screen(output, 2));
+		Assert.Contains("MessageLabel: The equipment bag is full (1/1).", Screen(output, 1));
+		Assert.Contains("CASHLabel: 70", Screen(output, 1));
+		Assert.Contains("scene: GameScene / PlayGameScene", Screen(output));
+	}
+
+	// the equipment screen from the guide of an empty armour slot: the clopedia lists the design data's weapons for dealers;
+	// the bag is not extended before area 2 is cleared
+	[Fact]
+	public void The_equipment_clopedia_lists_the_weapons_and_the_bag_waits_for_area_2()
+	{
+		string output = Run(
+			"click RightPageBtn",
+			"click EquipARMOR",
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",
+			"wait 1",
+			"click ClopediaTab",
+			"wait 1",
+			"screen",
+			"click EquipTab",
+			"click EquipExtendBtn",
+			"screen");
+		string clopedia = Screen(output, 1);
+		Assert.Contains("NameLabel: Hunting Bow", clopedia);
+		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%", clopedia.Replace("\r", ""));
+		Assert.DoesNotContain("Iron Sword", clopedia);   // a sword is for tankers
+		Assert.Contains("MessageLabel: Clear area 2 to extend the bag.", Screen(output));
+		Assert.Contains("EquipCountLabel: 1/50", Screen(output));
 	}
 }

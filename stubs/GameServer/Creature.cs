@@ -143,4 +143,22 @@ partial class Game
 		creature[8] = int.Parse(isLock);
 		return BagReply("Creatures", creature.DeepClone());
 	}
+
+	// a CREATURE_EXTEND / EQUIP_EXTEND item (Popup_Squad, Cell_Equip, Popup_SlotFull): its price, then item_param more places
+	// in the bag per count, up to CreatureBagMax / EquipBagMax
+	JObject BuyBagExtend(JArray item, int count)
+	{
+		bool creatures = (string)item[4] == "CREATURE_EXTEND";
+		string key = creatures ? "CreatureMax" : "EquipMax";
+		int max = (int)CreatureClient(creatures ? "CreatureBagMax" : "EquipBagMax"), now = (int)user["Bag"][key];
+		JToken buy = JObject.Parse((string)item[3])["default"];
+		string buyType = (string)buy[0];
+		int price = (int)buy[1] * count;
+		JObject res = (JObject)user["Resource"];
+		if (now >= max || !ResourceKeys.ContainsKey(buyType)) return new JObject { { "rs", RsCreatureBad } };
+		if ((int)res[ResourceKeys[buyType]] < price) return new JObject { { "rs", LeakCodes.ContainsKey(buyType) ? LeakCodes[buyType] : RsItemLeak } };
+		res[ResourceKeys[buyType]] = (int)res[ResourceKeys[buyType]] - price;
+		user["Bag"][key] = Math.Min(max, now + (int)item[6] * count);
+		return new JObject { { "Resource", new JObject { { ResourceKeys[buyType], res[ResourceKeys[buyType]] } } }, { "Bag", new JObject { { key, user["Bag"][key] } } } };
+	}
 }

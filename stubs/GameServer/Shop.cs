@@ -52,6 +52,7 @@ partial class Game
 		int.TryParse(Get(p, "shop_no"), out shopNo);
 		if (!int.TryParse(Get(p, "buy_count"), out count) || count < 1 || count > 10) count = 0;
 		JArray item = DesignRows("INFO_ITEM").FirstOrDefault(r => (int)r[0] == no);
+		if (item != null && count > 0 && ((string)item[4]).EndsWith("_EXTEND")) return BuyBagExtend(item, count);   // sold outside the shops (Creature.cs)
 		if (item == null || count == 0 || !ShopItems(shopNo).Contains(no))
 			return new JObject { { "rs", RsNoProduct } };
 		string type = (string)item[4];
