@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -85,5 +87,35 @@ public class MailTests
 			Assert.Contains("GOLDLabel: 7,000", screens[3]);
 			Assert.DoesNotContain("popup: Popup_ItemGet", screens[3]);
 		}
+	}
+
+	// the example against a server whose seeded player is data/user.json changed by edit (a copy of data/)
+	static string RunWithUser(Func<string, string> edit, params string[] lines)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "mail-data-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(data, "user.json"), edit(File.ReadAllText(Path.Combine(data, "user.json"))));
+		try
+		{
+			using (var server = new GameServerProcess(data))
+				return GameRun.Example(server, StartTests.NewGuest.Concat(lines).ToArray());
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// a mail with an Iron Sword: received, the sword is shown and is the second in the knight's list of weapons
+	[Fact]
+	public void An_equipment_mail_puts_the_item_into_the_bag()
+	{
+		string output = RunWithUser(user => user.Replace("\"MailList\": [", "\"MailList\": [[true, 5, 0, [\"ITEM\", 30001, 1], 1999999999, 1, []],"),
+			"click MailBtn", "wait 2", "click Cell_Mail/RewardBtn#1", "wait 1", "screen",
+			"call Popup_SummonResult.onClickExit", "call Popup_Mail.onClickExit", "call LobbyObj.onClickSquad", "wait 2",
+			"click CreatureScroll/Cell_CreatureInfo", "wait 1", "click RightPageBtn", "click EquipWEAPON", "wait 1", "screen");
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Contains("MailCountLabel: 4/100", screens[2]);
+		Assert.Contains("popup: Popup_SummonResult\n  NameLabel: Iron Sword", screens[2]);
+		string list = screens[3].Substring(screens[3].IndexOf("popup: Popup_CreatureInfoEquip"));
+		Assert.Equal(2, list.Split(new[] { "EquipNameLabel: Iron Sword" }, StringSplitOptions.None).Length - 1);
 	}
 }

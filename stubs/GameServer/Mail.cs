@@ -110,7 +110,7 @@ partial class Game
 				for (int i = 0; i < count; i++)
 				{
 					int tag = equips.Select(e => (int)e[1]).DefaultIfEmpty(0).Max() + 1;
-					equips.Add(new JArray(true, tag, no, new JArray(new JArray(0, 0)), new JArray(), 0, 0, 0, 0));
+					equips.Add(new JArray(true, tag, no, new JArray((object)new JArray(0, 0)), new JArray(), 0, 0, 0, 0));   // main option [[index, grade]]
 					drop.Add(new JArray("EQUIP", tag, 1));
 				}
 				return;
