@@ -111,7 +111,7 @@ public static class Program
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
 				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
 				{
-					UserResource resource = Child(prefab, type.ToString(), typeof(UserResource)).GetComponent<UserResource>();
+					UserResource resource = Child(prefab, type.ToString(), typeof(UIButton), typeof(UserResource)).GetComponent<UserResource>();   // touched, it opens the shop
 					resource.ResourceType = type;
 					resource._ResourceLabel = Child(resource.gameObject, type + "Label", typeof(UILabel)).GetComponent<UILabel>();
 					resource._TimeLabel = Child(resource.gameObject, type + "TimeLabel", typeof(UILabel)).GetComponent<UILabel>();

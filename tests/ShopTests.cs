@@ -19,12 +19,12 @@ public class ShopTests
 		return next < 0 ? screen.Substring(at) : screen.Substring(at, next - at);
 	}
 
-	// the player (5,000 gold, 100 gems) taps the gold counter and buys the last gold pack: 6,000 gold for 50 gems
+	// the player (5,000 gold, 100 gems) taps the gold counter (the navigation's counters open the shop on their tab) and buys the last gold pack: 6,000 gold for 50 gems
 	[Fact]
 	public void The_player_buys_gold_with_gems_in_the_shop()
 	{
-		string[] screens = Screens("call UserResource.onClickAdd", "screen", "click Cell_Shop", "screen",
-			"call Popup_ShopBuyResult.onClickExit", "call Popup_Shop.onClickExit", "wait 2", "screen");
+		string[] screens = Screens("click GOLD", "screen", "click Cell_Shop", "screen",
+			"call Popup_ShopBuyResult.onClickExit", "call Popup_Shop.onClickExit", "wait 2", "screen", "click STAMINA", "screen");
 		string shop = Popup(screens[2], "Popup_Shop");
 		Assert.Contains("ItemNameLabel: 1,000 Gold", shop);
 		Assert.Contains("ItemNameLabel: 6,000 Gold", shop);
@@ -34,14 +34,15 @@ public class ShopTests
 		Assert.DoesNotContain("popup: Popup_Shop\n", screens[4]);
 		Assert.Contains("GOLDLabel: 11,000", screens[4]);
 		Assert.Contains("CASHLabel: 50", screens[4]);
+		Assert.Contains("ItemNameLabel: 30 Stamina", Popup(screens[5], "Popup_Shop"));   // the stamina counter opens its tab
 	}
 
-	// gems for real money: the store answers unpaid, the player sees the failure and gets nothing (the server's gems are
+	// gems for real money (the gem counter opens the shop on its gems): the store answers unpaid, the player sees the failure and gets nothing (the server's gems are
 	// still 100: two gold packs take them all); with no gems left the shop refuses before asking the server
 	[Fact]
 	public void Gems_for_money_are_not_given_unpaid_and_a_pack_needs_enough_gems()
 	{
-		string[] screens = Screens("call UserResource.onClickAdd", "click CashTab", "click Cell_Shop", "wait 2", "screen",
+		string[] screens = Screens("click CASH", "click Cell_Shop", "wait 2", "screen",
 			"call Popup_Message.onClickConfirm", "click GoldTab", "click Cell_Shop", "call Popup_ShopBuyResult.onClickExit",
 			"click Cell_Shop", "call Popup_ShopBuyResult.onClickExit", "click Cell_Shop", "screen");
 		Assert.Contains("ItemNameLabel: 100 Gems", Popup(screens[2], "Popup_Shop"));
