@@ -72,4 +72,22 @@ public class ShopTests
 		Assert.Matches("NameLabel: (Aren|Lysa|Mira|Goblin|Orc)\n", Popup(screens[4], "Popup_SummonResult"));
 		Assert.Contains("GOLDLabel: 4,000", screens[4]);
 	}
+
+	// the weapon summon (2,000 gold) gives a weapon, twice; the third is refused: 1,000 gold left is short
+	[Fact]
+	public void A_weapon_summon_gives_equipment_for_gold_until_the_gold_is_short()
+	{
+		string[] summon = { "click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 3", "screen", "click Popup_SummonResult/ConfirmButton" };
+		string[] screens = Screens(new[] { "call LobbyObj.onClickShop", "wait 2", "click Cell_ShopMode#3", "screen" }.Concat(summon).Concat(summon)
+			.Concat(new[] { "click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 2", "screen" }).ToArray());
+		Assert.Contains("NameLabel: Weapon Summon", Popup(screens[2], "Popup_SummonEquip"));
+		Assert.Contains("PriceLabel: 2,000", Popup(screens[2], "Popup_SummonEquip"));
+		Assert.Contains("NameLabel: Iron Sword", Popup(screens[3], "Popup_SummonResult"));
+		Assert.Contains("GOLDLabel: 3,000", screens[3]);
+		Assert.Contains("NameLabel: Iron Sword", Popup(screens[4], "Popup_SummonResult"));
+		Assert.Contains("GOLDLabel: 1,000", screens[4]);
+		Assert.Contains("MessageLabel: Not enough gold.", screens[5]);
+		Assert.DoesNotContain("popup: Popup_SummonResult", screens[5]);
+		Assert.Contains("GOLDLabel: 1,000", screens[5]);
+	}
 }

@@ -44,7 +44,8 @@ partial class Game
 
 	// item_no, item_type, buy_count, shop_no, is_ticket (+ is_free for a free summon): the price is taken (none for a free
 	// summon, which then waits its free time again) and the product given: SHOP_<resource> adds item_param of it per count,
-	// CREATURE_PULL puts count new creatures of its rarity range into the bag (the reply's Drop lists them)
+	// CREATURE_PULL puts count new creatures of its rarity range into the bag, EQUIP_PULL count new equipment of its
+	// rarity range and equip_type (the reply's Drop lists them)
 	JObject BuyShopItem(Dictionary<string, string> p)
 	{
 		int no, count, shopNo;
@@ -60,9 +61,9 @@ partial class Game
 		int price = (int)buy[1] * count;
 		JObject res = (JObject)user["Resource"], bag = (JObject)user["Bag"];
 
-		JArray pull = type == "CREATURE_PULL" ? DesignRows("INFO_RARITY_PULL").FirstOrDefault(r => (int)r[0] == (int)item[6]) : null;
+		JArray pull = type.EndsWith("_PULL") ? DesignRows("INFO_RARITY_PULL").FirstOrDefault(r => (int)r[0] == (int)item[6]) : null;
 		bool free = Get(p, "is_ticket") == "1";
-		if (type == "CREATURE_PULL" ? pull == null : !type.StartsWith("SHOP_") || !ResourceKeys.ContainsKey(type.Substring(5)))
+		if (type.EndsWith("_PULL") ? pull == null : !type.StartsWith("SHOP_") || !ResourceKeys.ContainsKey(type.Substring(5)))
 			return new JObject { { "rs", RsNoProduct } };
 		if (free && (pull == null || (int)pull[1] <= 0 || count != 1 || FreeSummonTime(no) > Now))
 			return new JObject { { "rs", RsItemLeak } };
@@ -71,13 +72,27 @@ partial class Game
 		if (!free && (int)res[ResourceKeys[buyType]] < price)
 			return new JObject { { "rs", LeakCodes.ContainsKey(buyType) ? LeakCodes[buyType] : RsItemLeak } };
 		var creatures = (JArray)bag["Creatures"];
-		if (pull != null && creatures.Count + count > (int)bag["CreatureMax"])
+		if (type == "CREATURE_PULL" && creatures.Count + count > (int)bag["CreatureMax"])
 			return new JObject { { "rs", RsCreatureFull } };
+		if (type == "EQUIP_PULL" && ((JArray)bag["Equips"]).Count + count > (int)bag["EquipMax"])
+			return new JObject { { "rs", RsEquipFull } };
+		JArray rarity = pull == null ? null : JArray.Parse((string)pull[4]);
+		// equipment of the summon's equip_type (INFO_EQUIP of the item's item_param) and a rarity in the range
+		var equipPool = type != "EQUIP_PULL" ? null : DesignRows("INFO_ITEM").Where(i => (string)i[4] == "EQUIP" && (int)i[2] >= (int)rarity[0] && (int)i[2] <= (int)rarity[rarity.Count - 1]
+			&& DesignRows("INFO_EQUIP").Any(e => (int)e[0] == (int)i[6] && (string)e[1] == (string)pull[3])).ToList();
+		if (equipPool != null && equipPool.Count == 0)
+			return new JObject { { "rs", RsNoProduct } };
 
 		if (free) SetFreeSummonTime(no, Now + (int)pull[1]);
 		else res[ResourceKeys[buyType]] = (int)res[ResourceKeys[buyType]] - price;
 		var given = new JArray();
 		var drop = new JArray();
+		if (equipPool != null)
+		{
+			for (int i = 0; i < count; i++)
+				GiveReward(new JArray("ITEM", equipPool[summonDice.Next(equipPool.Count)][0], 1), drop, new HashSet<int>());
+			return RewardReply(drop, new HashSet<int>());
+		}
 		if (pull == null)
 		{
 			string key = ResourceKeys[type.Substring(5)];
@@ -85,7 +100,6 @@ partial class Game
 		}
 		else
 		{
-			JArray rarity = JArray.Parse((string)pull[4]);
 			int min = (int)rarity[0], max = (int)rarity[rarity.Count - 1];
 			// enabled creatures (not giants, minions or the exp/limit-break ones) of a rarity in the range
 			var pool = DesignRows("INFO_CREATURE").Where(c => (int)c[6] == 1 && ((int)c[1] < 5 || (int)c[1] == 9) && (int)c[3] >= min && (int)c[3] <= max).ToList();
