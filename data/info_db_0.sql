@@ -327,6 +327,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
 ('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
 ('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
+('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
