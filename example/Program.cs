@@ -231,6 +231,12 @@ public static class Program
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
 			}
+			if (prefab.name == "GuildLobbyScene") // the left menu's eight buttons; the pages the arrows turn: the lobby, then the battle modes
+			{
+				Items(prefab.GetComponent<GuildLobbyObj>(), "LeftBtns", 8);
+				typeof(GuildLobbyObj).GetField("GuildOrderList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<GuildLobbyObj>(), new List<GuildCellBasic> {
+					Child(prefab, "GuildCell_Lobby", typeof(GuildCell_Lobby)).GetComponent<GuildCellBasic>(), Child(prefab, "GuildCell_BattleMode", typeof(GuildCell_BattleMode)).GetComponent<GuildCellBasic>() });
+			}
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
 			{
 				LobbyObj lobby = prefab.GetComponent<LobbyObj>();

@@ -56,7 +56,13 @@ public class GuildLobbyObj : SceneObj
             LeftBtns[ 5 ].cachedGameObject.SetActive( true );
             LeftBtns[ 6 ].cachedGameObject.SetActive( false );
             LeftBtns[ 7 ].cachedGameObject.SetActive( true );
+
+            LeftBtns[ 0 ].onClick.Add( new EventDelegate( this, "onClickDonation" ) );
+            LeftBtns[ 1 ].onClick.Add( new EventDelegate( this, "onClickGuildShop" ) );
+            LeftBtns[ 3 ].onClick.Add( new EventDelegate( this, "onClickSquad" ) );
         }
+        LobbyBtn.onClick.Add( new EventDelegate( this, "onClickGuildShow" ) );
+        GuildExChangeButton.onClick.Add( new EventDelegate( this, "onClickExChange" ) );
 
 
 
@@ -460,6 +466,26 @@ public class GuildLobbyObj : SceneObj
 	void onClickSquad()
 	{
 		PopupInstance<Popup_Squad>.Show();
+	}
+
+	void onClickGuildShow()
+	{
+		PopupInstance<Popup_GuildShow>.Show();
+	}
+
+	void onClickDonation()
+	{
+		PopupInstance<Popup_GuildDonation>.Show();
+	}
+
+	void onClickGuildShop()
+	{
+		PopupInstance<Popup_GuildShop>.Show();
+	}
+
+	void onClickExChange()
+	{
+		PopupInstance<Popup_GuildExChangeShop>.Show();
 	}
 
 	public void OnClickToLobby()

@@ -1,7 +1,8 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Guilds, from the lobby's guild door (LobbyDoorButton): the list, making a guild, its lobby, attendance, donation.</summary>
+/// <summary>Guilds, from the lobby's guild door (LobbyDoorButton): the list, making a guild, its lobby (LobbyBtn the guild's info,
+/// LeftBtns 0 donation, 1 shop, 3 squad, GuildExChangeButton the exchange, the page arrows), attendance, donation.</summary>
 public class GuildTests
 {
 	static string[] Screens(params string[] lines)
@@ -21,8 +22,8 @@ public class GuildTests
 	{
 		string[] screens = Screens(new[] { "click LobbyDoorButton", "screen", "click GuildJoinButton", "wait 1", "screen", "call Popup_GuildNew.onClickExit" }
 			.Concat(MakeGuild).Concat(new[] {
-				"call Popup_GuildShow.Show", "wait 2", "click _guildInfoTab", "wait 1", "screen", "call Popup_GuildShow.onClickExit", "wait 1",
-				"call Popup_GuildDonation.Show", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 0.5", "click goldDonationBtn", "screen",
+				"click LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1", "screen", "call Popup_GuildShow.onClickExit", "wait 1",
+				"click LeftBtns0", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 0.5", "click goldDonationBtn", "screen",
 				"call Popup_GuildDonation.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2", "screen",
 			}).ToArray());
 		Assert.Contains("popup: Popup_GuildReady", screens[2]);
@@ -62,7 +63,7 @@ public class GuildTests
 	public void Donations_stop_at_the_daily_most_and_attendance_pays_once_a_day()
 	{
 		string[] screens = Screens(MakeGuild.Concat(new[] {
-			"call Popup_GuildDonation.Show", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 1", "click goldDonationBtn",
+			"click LeftBtns0", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 1", "click goldDonationBtn",
 			"call Popup_GuildDonation.onGoldSlideValueChange 1", "click goldDonationBtn", "screen",
 			"call Popup_Message.onClickExit", "call Popup_GuildDonation.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2",
 			"click LobbyDoorButton", "wait 2", "screen",
@@ -73,5 +74,18 @@ public class GuildTests
 		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[4]);
 		Assert.DoesNotContain("Popup_GuildAttendReward", screens[4]);
 		Assert.Contains("GOLDLabel: 1,200", screens[4]);
+	}
+
+	[Fact]
+	public void The_guild_lobby_arrows_turn_to_the_battle_page_and_back_and_its_left_menu_opens_the_squad()
+	{
+		string[] screens = Screens(MakeGuild.Concat(new[] {
+			"click RightPageBtn", "wait 2", "click RightPageBtn", "screen", "click LeftPageBtn", "wait 2", "click LeftPageBtn", "screen",
+			"click LeftBtns3", "wait 2", "screen",
+		}).ToArray());
+		// the right arrow turns to the battle page, which has no page to its right; the left arrow turns back to the first page
+		Assert.Equal(new[] { "RightPageBtn", "LeftPageBtn" }, System.Text.RegularExpressions.Regex.Matches(screens[2] + screens[3], "nothing active at (\\w+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
+		Assert.Contains("popup: Popup_Squad", screens[5]);
+		Assert.Contains("SquadCreatureCountLabel: 4/50", screens[5]);
 	}
 }
