@@ -301,6 +301,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('LegendRarity', 'Legend {0}'), ('LegendTitle', 'Legend {0} Benefits'),
+('Legend_d_stamina', 'Daily stamina +{0}'), ('Legend_extend_creature', 'Creature slots +{0}'), ('Legend_beyond_time_rate', 'Beyond time -{0}%');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
