@@ -67,6 +67,9 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleStamina', '5'),
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('GiantSkillPrice', '[10,20,30]'),
+('GiantSkillMaxUpgrade', '3');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -304,6 +307,18 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('LegendRarity', 'Legend {0}'), ('LegendTitle', 'Legend {0} Benefits'),
 ('Legend_d_stamina', 'Daily stamina +{0}'), ('Legend_extend_creature', 'Creature slots +{0}'), ('Legend_beyond_time_rate', 'Beyond time -{0}%');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Giant', 'Giant'), ('GiantSelectTitle', 'Giants'), ('GiantBuyMessage', 'Call this giant with giant points?'), ('Buy', 'Buy'),
+('CoolTime', 'Cool time'), ('Sec', '{0} sec'), ('GiantInfoSkillLevelUpError', 'This skill is at its highest upgrade.'),
+('GiantInfoSummonTimeName', 'Summon Time'), ('GiantInfoSummonTimeComment', 'Stays {0} seconds on the field.'),
+('GiantInfoSummonGaugeName', 'Summon Gauge'), ('GiantInfoSummonGaugeComment', 'The summon gauge fills {0}% faster.'),
+('GiantInfoSummonBattlePointName', 'Battle Point'), ('GiantInfoSummonBattlePointComment', 'Fights with {0}% of the squad''s battle point.'),
+('CreatureName_902', 'Brom'), ('CreatureTitle_902', 'Sea Giant'),
+('CreatureSkillName_901', 'Earthquake'), ('CreatureSkillComment_901', 'Shakes the ground under every enemy.'),
+('CreatureSkillName_902', 'Tidal Wave'), ('CreatureSkillComment_902', 'Sweeps the enemy line.'),
+('CreaturePassiveName_901-1', 'Stone Skin'), ('CreaturePassiveComment_901-1', 'The little giant gathers soul as it follows.'),
+('CreaturePassiveName_902-1', 'Salt Blood'), ('CreaturePassiveComment_902-1', 'The little giant gathers soul as it follows.'),
+('ContentLimitCommentTest', 'This opens later in the story.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -5,3 +5,5 @@
 CREATE TABLE INFO_GIANT (giant_no INTEGER PRIMARY KEY, giant_creature_no INTEGER, giant_buy_piece INTEGER, giant_summon_time REAL, giant_summon_time_per_level REAL, giant_gauge_reduce_per_level REAL, giant_battle_point_rate REAL, giant_battle_point_rate_per_level REAL, giant_is_updated INTEGER);
 INSERT INTO INFO_GIANT VALUES
 (1, 901, 0, 10.0, 0.5, 1.0, 0.5, 0.05, 0);
+INSERT INTO INFO_GIANT VALUES
+(2, 902, 50, 12.0, 0.5, 1.0, 0.6, 0.05, 0);

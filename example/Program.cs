@@ -98,7 +98,12 @@ public static class Program
 		Part("StageInfoBg", typeof(TweenPosition));
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
+		Part("GiantInfo", typeof(UIButton));   // the lobby's giant card is a button (it opens the giant select)
+		Part("GiantStoryWidget", typeof(TweenAlpha)); Part("GiantStoryTouchTween", typeof(UIWidget)); Part("GiantSkillUpgradeParticle", typeof(ParticleControl));   // Popup_GiantInfo: the story's fades, the upgrade's particles
 		EngineHost.PrefabBuilt = prefab => {
+			if (prefab.name == "LobbyScene") NGUITools.AddChild(prefab, Resources.Load("GiantInfo") as GameObject).name = "GiantInfo";   // the lobby shows the player's giant on its card
+			if (prefab.name == "Popup_GiantInfo") // the giant's five skill cells (Cell_GiantInfoSkillInfo.ENUM_GIANTSKILL_TYPE order)
+				foreach (string type in Enum.GetNames(typeof(Cell_GiantInfoSkillInfo.ENUM_GIANTSKILL_TYPE))) NGUITools.AddChild(prefab, Resources.Load("Cell_GiantInfoSkillInfo") as GameObject).name = type;
 			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
 			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label
 			{ Popup_Setting setting = prefab.GetComponent<Popup_Setting>(); Items(setting, "SettingTabs", 3); Items(setting, "SettingObjs", 3); Items(setting, "LangBtns", 6); Child(setting.DropBtn.gameObject, "Label", typeof(UILabel)); }
@@ -109,7 +114,7 @@ public static class Program
 			if (prefab.name == "Popup_GuildShow") // the guild info tab's four buttons (what they do depends on the player's class), their labels and colliders
 				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
-				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
+				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE })
 				{
 					UserResource resource = Child(prefab, type.ToString(), typeof(UserResource)).GetComponent<UserResource>();
 					resource.ResourceType = type;

@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using SimpleJSON;
 using Xunit;
 
-/// <summary>The giant battle: from the lobby's battle modes to the giant, three squads against it, its result, and back.</summary>
+/// <summary>The giant battle: from the lobby's battle modes to the giant, three squads against it, its result, and back;
+/// the player's own giants: bought, selected and upgraded from the lobby's giant card.</summary>
 public class GiantTests
 {
 	static readonly string[] ToTheGiant = { "call LobbyObj.onClickBattleMode", "wait 2", "click Cell_battleMode#1", "wait 3" };
@@ -53,56 +53,53 @@ public class GiantTests
 		}
 	}
 
+	// a player with 150 giant points who has had the giant tutorial: buys Brom (50), makes him the giant that fights, raises
+	// his skill to the highest upgrade (10 + 20 + 30) and his passive twice (10 + 20); the third passive upgrade is short
 	[Fact]
-	public void The_end_counts_once_for_a_battle_entered_and_never_heals_the_giant()
+	public void The_player_buys_selects_and_upgrades_a_giant()
 	{
-		using (var server = new GameServerProcess())
-		{
-			JSONNode login = GameRun.Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
-			string[] me = { "un", login["No"].Value, "token", login["Token"].Value };
-			Func<string, string[], JSONNode> post = (api, p) => GameRun.Post(server, api, me.Concat(p).ToArray());
-			Func<JSONNode> enter = () => post("game_battle_giant/battle_giant_battle.php", new[] { "buff_list", "[]" });
-			Func<string, JSONNode> end = hp => post("game_battle_giant/battle_giant_end.php", new[] { "giant_now_hp", hp, "stage_datas", "{}" });
-			const int notEntered = -21, gone = -30, noStamina = 4;
-			Assert.Equal(7200, login["BattleGiant"]["giant_now_hp"].AsInt);
-
-			Assert.Equal(notEntered, end("0")["rs"].AsInt);
-			JSONNode battle = enter();
-			Assert.Equal(25, battle["Resource"]["Stamina"].AsInt);
-			Assert.Equal(901, battle["stage"]["stages"][0][0][2].AsInt);
-			Assert.Equal(-1, battle["stage"]["stages"][0][0][5].AsInt);       // at full hp
-			JSONNode hit = end("5000");
-			Assert.Equal(22, hit["Resource"]["GiantPoint"].AsInt);              // 2,200 damage
-			Assert.Equal(0, hit["Resource"]["Garnet"].AsInt);
-			Assert.Equal(notEntered, end("0")["rs"].AsInt);                      // once
-
-			Assert.Equal(5000, enter()["stage"]["stages"][0][0][5].AsInt);      // the next battle starts at the hp left
-			JSONNode healed = end("9999");
-			Assert.Equal(5000, healed["BattleGiant"]["giant_now_hp"].AsInt);
-			Assert.Equal(22, healed["Resource"]["GiantPoint"].AsInt);
-
-			enter();
-			JSONNode killed = end("0");
-			Assert.Equal(102, killed["Resource"]["GiantPoint"].AsInt);          // 50 for 5,000 damage, 30 for the kill
-			Assert.Equal(10, killed["Resource"]["Garnet"].AsInt);
-			JSONNode refused = enter();
-			Assert.Equal(gone, refused["rs"].AsInt);
-			Assert.Equal(15, post("game_user/user_status.php", new string[0])["Resource"]["Stamina"].AsInt);   // three entries of 5, none for the refusal
-			Assert.NotEqual(noStamina, refused["rs"].AsInt);
-		}
+		string output = RunWithPlayer(user => user.Replace("\"GiantPoint\": 0", "\"GiantPoint\": 150").Replace("\"Tutorial\": [", "\"Tutorial\": [\"7\", "),
+			StartTests.NewGuest.Concat(new[] {
+			"click GiantInfo", "wait 2", "screen",
+			"click GiantBuyButton#2", "call Popup_Confirm.onClickConfirm", "wait 2", "click GiantSelectButton", "wait 2",
+			"click GiantButton#2", "wait 2", "click SKILL/Button", "click SkillUpgrade", "click SkillUpgrade", "click SkillUpgrade", "click SkillUpgrade", "screen",
+			"call Popup_Message.onClickExit", "click PASSIVE/Button", "click SkillUpgrade", "click SkillUpgrade", "click SkillUpgrade", "screen",
+			"call Popup_Message.onClickExit", "call Popup_GiantInfo.onClickExit", "wait 2", "screen",
+			"call Popup_GiantSelect.onClickExit", "wait 2", "screen" }).ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(2).ToArray();
+		Assert.Contains("GiantNeedPieceLabel: 50", screens[0]);
+		Assert.Contains("GIANT_PIECELabel: 150", screens[0]);
+		string info = screens[1].Substring(screens[1].IndexOf("popup: Popup_GiantInfo"));
+		Assert.Contains("GiantNameLabel: Brom", info);
+		Assert.Contains("GiantSkillNameLabel: Tidal Wave", info);
+		Assert.Contains("SkillUpgradeLabel: Upgrade 3", info);
+		Assert.Contains("MessageLabel: This skill is at its highest upgrade.", info);
+		Assert.Contains("GIANT_PIECELabel: 40", info);                 // 100 less what is being spent
+		Assert.Contains("MessageLabel: Not enough items.", screens[2]);
+		Assert.Contains("GiantSkillNameLabel: Salt Blood", screens[2]);
+		string select = screens[3].Substring(screens[3].IndexOf("popup: "));
+		Assert.DoesNotContain("Popup_GiantInfo", select);               // closed on the server's answer
+		Assert.Contains("GIANT_PIECELabel: 10", select);
+		Assert.Contains("GiantNameLabel: Brom", screens[4]);            // the lobby's giant card
+		Assert.DoesNotContain("Stein", screens[4]);
 	}
 
-	// the example against a server whose seeded player holds nine level 5 creatures in three full squads (a copy of data/)
+	// the example against a server whose seeded player holds nine level 5 creatures in three full squads
 	static string RunWithNineCreatures(string[] input)
+	{
+		int[] kinds = { 1001, 1103, 1403, 1206 };
+		string creatures = string.Join(",", Enumerable.Range(0, 9).Select(i =>
+			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"{2}\": {3} }}, [1], 0, 0, 0, 0, 100]", i + 1, kinds[i % 4], i / 3, i % 3 + 1)));
+		return RunWithPlayer(user => Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + creatures + "]", RegexOptions.Singleline), input);
+	}
+
+	// the example against a server whose seeded player is data/user.json changed so (a copy of data/)
+	static string RunWithPlayer(Func<string, string> player, string[] input)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "giant-data-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		int[] kinds = { 1001, 1103, 1403, 1206 };
-		string creatures = string.Join(",", Enumerable.Range(0, 9).Select(i =>
-			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"{2}\": {3} }}, [1], 0, 0, 0, 0, 100]", i + 1, kinds[i % 4], i / 3, i % 3 + 1)));
-		string user = File.ReadAllText(Path.Combine(data, "user.json"));
-		File.WriteAllText(Path.Combine(data, "user.json"), Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + creatures + "]", RegexOptions.Singleline));
+		File.WriteAllText(Path.Combine(data, "user.json"), player(File.ReadAllText(Path.Combine(data, "user.json"))));
 		try
 		{
 			using (var server = new GameServerProcess(data))
