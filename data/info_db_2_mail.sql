@@ -5,3 +5,5 @@ CREATE TABLE INFO_MAIL (mail_type_no INTEGER, mail_lang TEXT, mail_message TEXT,
 INSERT INTO INFO_MAIL VALUES
 (1, 'en', 'A welcome gift: {r}', 0),
 (2, 'en', 'Reward of the {p} event', 0);
+INSERT INTO INFO_MAIL VALUES
+(3, 'en', 'Coupon reward: {r}', 0);

@@ -52,6 +52,7 @@ public static class Program
 		Part("CancelButton", typeof(UILabel));
 		Part("PriceBg", typeof(CommonPrice));
 		Part("LobbyScene", typeof(LobbyObj));
+		Part("CouponBtnObj", typeof(UIButton));   // the lobby's coupon button
 		Part("WorldMapScene", typeof(WorldMapObj));
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));

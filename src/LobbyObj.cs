@@ -124,6 +124,13 @@ public class LobbyObj : SceneObj
             LeftBtns[(int)LEFT_BTN_TYPE.CHALLENGE].cachedGameObject.SetActive(true);
         }
 
+        if (CouponBtnObj != null)
+        {
+            EventDelegate ED = new EventDelegate();
+            ED.Set(this, "onClickCoupon");
+            CouponBtnObj.GetComponent<UIButton>().onClick.Add(ED);
+        }
+
         if (AchieveBtn != null)
         {
             AchieveBtn.cachedGameObject.SetActive((declare.ACHIEVE_USE == true && SingleInstance<GameManager>.Instance.LoginType == GameManager.ENUM_LOGIN_PLATFORM.ANDROID) );
@@ -783,5 +790,11 @@ public class LobbyObj : SceneObj
     private void onClickAchieve()
     {
 
+    }
+
+    // CouponBtnObj: the coupon input
+    private void onClickCoupon()
+    {
+        PopupInstance<Popup_Coupon>.Show();
     }
 }

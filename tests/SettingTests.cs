@@ -52,4 +52,29 @@ public class SettingTests
 		}
 		finally { if (Directory.Exists(save)) Directory.Delete(save, true); }
 	}
+
+	// data/coupon.json: WELCOMEKNIGHT mails Gems 50 and Gold 1000, once a player; the seeded mailbox holds 4 mails
+	[Fact]
+	public void A_coupon_from_the_lobby_mails_its_reward_once_and_other_codes_are_refused()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click CouponBtnObj", "type Popup_Coupon WELCOMEKNIGHT", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_ItemGet.onClickExit", "click CouponBtnObj", "type Popup_Coupon WELCOMEKNIGHT", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_Message.onClickExit", "click CouponBtnObj", "type Popup_Coupon NOSUCHCODE", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_Message.onClickExit", "click MailBtn", "wait 2", "screen" }).ToArray()));
+			string got = screens[1].Substring(screens[1].IndexOf("popup: Popup_ItemGet"));
+			Assert.Contains("MailLabel: Sent to your mailbox", got);
+			Assert.Contains("ItemNameLabel: Gems", got);
+			Assert.Contains("ItemNameLabel: Gold", got);
+			Assert.Contains("MessageLabel: This coupon has already been used.", screens[2]);
+			Assert.DoesNotContain("Popup_ItemGet", screens[2]);
+			Assert.Contains("MessageLabel: This coupon code is not valid.", screens[3]);
+			Assert.DoesNotContain("Popup_Coupon", screens[3]);
+			Assert.Contains("MailCountLabel: 6/100", screens[4]);
+			Assert.Contains("DetailLabel: Coupon reward: Gems", screens[4]);
+			Assert.Contains("DetailLabel: Coupon reward: Gold", screens[4]);
+		}
+	}
 }
