@@ -302,7 +302,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 INSERT OR IGNORE INTO INFO_STRING VALUES
-('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.');
+('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
+('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

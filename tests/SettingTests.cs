@@ -77,4 +77,24 @@ public class SettingTests
 			Assert.Contains("DetailLabel: Coupon reward: Gold", screens[4]);
 		}
 	}
+
+	// the leave button is off for guests: a platform player leaves, and the next login offers to cancel (declined: logged out)
+	[Fact]
+	public void A_dropped_account_logs_in_only_after_its_deletion_is_cancelled()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, new[] { "click AgreeButton", "call Intro_Animation.requestDataUser" }.Concat(StartTests.NewGuest.Skip(4)).Concat(new[] {
+				"click SettingBtn", "click DropBtn", "screen", "call Popup_Confirm.onClickConfirm", "wait 3",
+				"click OsLoginBtn", "wait 3", "screen", "click CancelButton", "wait 3",
+				"click OsLoginBtn", "wait 3", "call Popup_Message.onClickConfirm", "screen",
+				"call Popup_Message.onClickExit", "click OsLoginBtn", "wait 5", "screen" }).ToArray()));
+			Assert.Contains("MessageLabel: Delete this account?", screens[1]);
+			Assert.Contains("scene: IntroScene", screens[2]);
+			Assert.Contains("MessageLabel: This account will be deleted on " + System.DateTime.UtcNow.AddDays(7).ToString("yyyy-MM-dd"), screens[2]);
+			Assert.Contains("MessageLabel: The deletion was cancelled.", screens[3]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[4]);
+			Assert.Contains("UserNickLabel: Hero", screens[4]);
+		}
+	}
 }

@@ -57,7 +57,7 @@ partial class Game
 			return new JObject { { "rs", -1 } };   // the client's data-error message (NetworkManager: default case)
 		}
 		// after the login every call carries the user number and token it was given (NetworkManager: "un", "token")
-		if (!api.StartsWith("gamedata/") && api != "game_user/user_login.php"
+		if (!api.StartsWith("gamedata/") && api != "game_user/user_login.php" && api != "game_user/user_drop_cancel.php"
 			&& (Get(p, "un") != (string)user["No"] || string.IsNullOrEmpty(Get(p, "token")) || Get(p, "token") != (string)user["Token"]))
 			return new JObject { { "rs", -3 } };
 		return SaveScenario(p, handler(p));
