@@ -67,6 +67,10 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleStamina', '5'),
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('ServiceCenterUrl', 'https://support.example.com/'),
+('OnPlayWebHomeUrl', 'https://community.example.com/en'),
+('OnPlayWebHomeUrlph', 'https://community.example.com/ph');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -303,7 +307,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
-('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.');
+('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.'),
+('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

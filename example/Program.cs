@@ -369,6 +369,9 @@ public static class Program
 				if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
 			foreach (BtnCheck check in part.GetComponentsInChildren<BtnCheck>()) text.AppendLine("  " + check.name + ": " + (check.IsEnable ? "on" : "off"));   // a check button shows its state
 		}
+		foreach (WebViewObject web in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) if (web.Visibility) text.AppendLine("web view: " + web.Url);   // the phone's own screens
+		if (EngineHost.OpenedUrl != null) text.AppendLine("browser: " + EngineHost.OpenedUrl);
+		if (Selberix.PLJavaPlugins.Clipboard != null) text.AppendLine("clipboard: " + Selberix.PLJavaPlugins.Clipboard);
 		return text.ToString();
 	}
 }

@@ -97,4 +97,20 @@ public class SettingTests
 			Assert.Contains("UserNickLabel: Hero", screens[4]);
 		}
 	}
+
+	// INFO_CLIENT ServiceCenterUrl (in the web view, with the player's code), OnPlayWebHomeUrl (English: the browser)
+	[Fact]
+	public void Support_community_and_copy_code_reach_the_web_view_the_browser_and_the_clipboard()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click SettingBtn", "click UniqueCodeCopyBtn", "screen", "call Popup_Message.onClickExit", "click ServiceCenterBtn", "click CafeBtn", "screen" }).ToArray()));
+			Assert.Contains("MessageLabel: Your user code was copied.", screens[1]);
+			Assert.Contains("clipboard: U0000002", screens[1]);
+			Assert.Contains("web view: https://support.example.com/?os=", screens[2]);
+			Assert.Contains("&uc=U0000002&gv=1.3.8&", screens[2]);
+			Assert.Contains("browser: https://community.example.com/en", screens[2]);
+		}
+	}
 }

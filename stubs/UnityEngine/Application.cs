@@ -19,6 +19,7 @@ namespace UnityEngine {
 		public static void LoadLevel(string name) { EngineHost.LoadScene(name); }
 		/// <summary>Calls OnApplicationQuit on the behaviours and raises EngineHost.QuitRequested; the host decides to stop.</summary>
 		public static void Quit() { EngineHost.Quit(); }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
+		/// <summary>The phone's browser opens the page (EngineHost.OpenedUrl).</summary>
+		public static void OpenURL(string url) { EngineHost.OpenedUrl = url; Debug.Log("Application.OpenURL " + url); }
 	}
 }

@@ -67,15 +67,16 @@ namespace UnityEngine {
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 
-	/// <summary>Java bridge: no Java VM here, calls do nothing and return defaults (Java objects come back as empty stand-ins).</summary>
+	/// <summary>Java bridge: no Java VM here, calls do nothing and return defaults (Java objects come back as empty stand-ins);
+	/// runOnUiThread runs its runnable, and static calls of the publisher's plug-ins go to their stand-in (Selberix.PLJavaPlugins).</summary>
 	public class AndroidJavaObject : IDisposable {
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		public readonly string className;
 		static T Default<T>(string name) { return typeof(T) == typeof(AndroidJavaClass) ? (T)(object)new AndroidJavaClass(name) : typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T); }
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])(); }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(methodName); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(methodName); }
+		public void CallStatic(string methodName, params object[] args) { Selberix.PLJavaPlugins.CallStatic(className, methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { object r = Selberix.PLJavaPlugins.CallStatic(className, methodName, args); return r is T ? (T)r : Default<T>(methodName); }
 		public T Get<T>(string fieldName) { return Default<T>(fieldName); }
 		public T GetStatic<T>(string fieldName) { return Default<T>(fieldName); }
 		public void Set<T>(string fieldName, T value) { }

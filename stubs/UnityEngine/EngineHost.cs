@@ -26,6 +26,8 @@ namespace UnityEngine {
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		/// <summary>Application.internetReachability.</summary>
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		/// <summary>The page Application.OpenURL last opened in the phone's browser.</summary>
+		public static string OpenedUrl;
 		/// <summary>Set by Application.Quit (after OnApplicationQuit has been sent); the host stops its loop.</summary>
 		public static bool QuitRequested { get; private set; }
 		/// <summary>Name of the scene last loaded.</summary>
