@@ -70,6 +70,9 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantSkillPrice', '[10,20,30]'),
 ('GiantSkillMaxUpgrade', '3');
+('ServiceCenterUrl', 'https://support.example.com/'),
+('OnPlayWebHomeUrl', 'https://community.example.com/en'),
+('OnPlayWebHomeUrlph', 'https://community.example.com/ph');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -345,6 +348,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreaturePassiveName_901-1', 'Stone Skin'), ('CreaturePassiveComment_901-1', 'The little giant gathers soul as it follows.'),
 ('CreaturePassiveName_902-1', 'Salt Blood'), ('CreaturePassiveComment_902-1', 'The little giant gathers soul as it follows.'),
 ('ContentLimitCommentTest', 'This opens later in the story.');
+('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
+('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.'),
+('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

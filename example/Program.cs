@@ -52,6 +52,7 @@ public static class Program
 		Part("CancelButton", typeof(UILabel));
 		Part("PriceBg", typeof(CommonPrice));
 		Part("LobbyScene", typeof(LobbyObj));
+		Part("CouponBtnObj", typeof(UIButton));   // the lobby's coupon button
 		Part("WorldMapScene", typeof(WorldMapObj));
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
@@ -384,6 +385,9 @@ public static class Program
 				if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
 			foreach (BtnCheck check in part.GetComponentsInChildren<BtnCheck>()) text.AppendLine("  " + check.name + ": " + (check.IsEnable ? "on" : "off"));   // a check button shows its state
 		}
+		foreach (WebViewObject web in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) if (web.Visibility) text.AppendLine("web view: " + web.Url);   // the phone's own screens
+		if (EngineHost.OpenedUrl != null) text.AppendLine("browser: " + EngineHost.OpenedUrl);
+		if (Selberix.PLJavaPlugins.Clipboard != null) text.AppendLine("clipboard: " + Selberix.PLJavaPlugins.Clipboard);
 		return text.ToString();
 	}
 }

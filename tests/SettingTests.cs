@@ -52,4 +52,65 @@ public class SettingTests
 		}
 		finally { if (Directory.Exists(save)) Directory.Delete(save, true); }
 	}
+
+	// data/coupon.json: WELCOMEKNIGHT mails Gems 50 and Gold 1000, once a player; the seeded mailbox holds 4 mails
+	[Fact]
+	public void A_coupon_from_the_lobby_mails_its_reward_once_and_other_codes_are_refused()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click CouponBtnObj", "type Popup_Coupon WELCOMEKNIGHT", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_ItemGet.onClickExit", "click CouponBtnObj", "type Popup_Coupon WELCOMEKNIGHT", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_Message.onClickExit", "click CouponBtnObj", "type Popup_Coupon NOSUCHCODE", "click Popup_Coupon/ConfirmBtn", "screen",
+				"call Popup_Message.onClickExit", "click MailBtn", "wait 2", "screen" }).ToArray()));
+			string got = screens[1].Substring(screens[1].IndexOf("popup: Popup_ItemGet"));
+			Assert.Contains("MailLabel: Sent to your mailbox", got);
+			Assert.Contains("ItemNameLabel: Gems", got);
+			Assert.Contains("ItemNameLabel: Gold", got);
+			Assert.Contains("MessageLabel: This coupon has already been used.", screens[2]);
+			Assert.DoesNotContain("Popup_ItemGet", screens[2]);
+			Assert.Contains("MessageLabel: This coupon code is not valid.", screens[3]);
+			Assert.DoesNotContain("Popup_Coupon", screens[3]);
+			Assert.Contains("MailCountLabel: 6/100", screens[4]);
+			Assert.Contains("DetailLabel: Coupon reward: Gems", screens[4]);
+			Assert.Contains("DetailLabel: Coupon reward: Gold", screens[4]);
+		}
+	}
+
+	// the leave button is off for guests: a platform player leaves, and the next login offers to cancel (declined: logged out)
+	[Fact]
+	public void A_dropped_account_logs_in_only_after_its_deletion_is_cancelled()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, new[] { "click AgreeButton", "call Intro_Animation.requestDataUser" }.Concat(StartTests.NewGuest.Skip(4)).Concat(new[] {
+				"click SettingBtn", "click DropBtn", "screen", "call Popup_Confirm.onClickConfirm", "wait 3",
+				"click OsLoginBtn", "wait 3", "screen", "click CancelButton", "wait 3",
+				"click OsLoginBtn", "wait 3", "call Popup_Message.onClickConfirm", "screen",
+				"call Popup_Message.onClickExit", "click OsLoginBtn", "wait 5", "screen" }).ToArray()));
+			Assert.Contains("MessageLabel: Delete this account?", screens[1]);
+			Assert.Contains("scene: IntroScene", screens[2]);
+			Assert.Contains("MessageLabel: This account will be deleted on " + System.DateTime.UtcNow.AddDays(7).ToString("yyyy-MM-dd"), screens[2]);
+			Assert.Contains("MessageLabel: The deletion was cancelled.", screens[3]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[4]);
+			Assert.Contains("UserNickLabel: Hero", screens[4]);
+		}
+	}
+
+	// INFO_CLIENT ServiceCenterUrl (in the web view, with the player's code), OnPlayWebHomeUrl (English: the browser)
+	[Fact]
+	public void Support_community_and_copy_code_reach_the_web_view_the_browser_and_the_clipboard()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click SettingBtn", "click UniqueCodeCopyBtn", "screen", "call Popup_Message.onClickExit", "click ServiceCenterBtn", "click CafeBtn", "screen" }).ToArray()));
+			Assert.Contains("MessageLabel: Your user code was copied.", screens[1]);
+			Assert.Contains("clipboard: U0000002", screens[1]);
+			Assert.Contains("web view: https://support.example.com/?os=", screens[2]);
+			Assert.Contains("&uc=U0000002&gv=1.3.8&", screens[2]);
+			Assert.Contains("browser: https://community.example.com/en", screens[2]);
+		}
+	}
 }
