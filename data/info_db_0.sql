@@ -306,10 +306,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
 -- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's
 -- ScenarioData once the step is played; sent as scenario_no with the next call)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]);
--- 1 = chapter 1: the seeded player [1, 0] has no step due; step 1 is a talk in the lobby.
+-- 1 = chapter 1: the seeded player [1, 0] has no step due; step 1 is a talk in the lobby; step 28 a lobby talk with its character event (ScenarioCharacterEvent_1_28).
 INSERT INTO INFO_SCENARIO VALUES
 (0, 1, '[{"step":0,"scene":"PlayGameScene"}]'),
-(1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]}]');
+(1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]},{"step":28,"scene":"LobbyScene","talk":"1_28","save_point":[1,29]}]');
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);

@@ -35,7 +35,7 @@ public static class Program
 		{
 			Type popupInstance = t.BaseType;
 			while (popupInstance != null && !(popupInstance.IsGenericType && popupInstance.GetGenericTypeDefinition() == typeof(PopupInstance<>))) popupInstance = popupInstance.BaseType;
-			if (popupInstance == null) continue;
+			if (popupInstance == null || popupInstance.GetGenericArguments()[0] != t) continue;   // a class sharing its base's name sets it when first used (the character events, below)
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 			string path = popupInstance.GetField("_PopupName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as string;
 			if (string.IsNullOrEmpty(path)) continue;
@@ -43,7 +43,7 @@ public static class Program
 			Part(path, typeof(UISprite));
 		}
 		foreach (Type t in typeof(Scene).Assembly.GetTypes().Where(t => t.Name.StartsWith("ScenarioCharacterEvent_")))
-			Part("Sernario" + t.Name.Substring("Scenario".Length), t);
+			Part("Sernario" + t.Name.Substring("Scenario".Length), t, typeof(UISprite));
 		Part("Popup_Panel", typeof(PopupScript), typeof(UIPanel));
 		Part("Popup_Bg", typeof(UISprite));
 		Part("GAv4", typeof(GoogleAnalyticsV4));

@@ -3,22 +3,22 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>The story: a scenario step due in the lobby (INFO_SCENARIO 1 step 1, talk Scenario_1_1) is read through and saved.</summary>
+/// <summary>The story: a scenario step due in the lobby (INFO_SCENARIO 1 step 1, talk Scenario_1_1) is read through and saved; a step with a character event shows it.</summary>
 public class ScenarioTests
 {
-	// a second seeded case: the player stands at [1, 1] (data/user.json's is [1, 0], past the prologue with nothing due);
+	// a second seeded case: the player stands at a later step, [1, 1] by default (data/user.json's is [1, 0], past the prologue with nothing due);
 	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
 	sealed class ServerAtStep : IDisposable
 	{
 		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
 		readonly GameServerProcess server;
-		public ServerAtStep()
+		public ServerAtStep(string step = "1, 1")
 		{
 			Directory.CreateDirectory(data);
 			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			string user = File.ReadAllText(Path.Combine(data, "user.json"));
 			Assert.Contains("\"ScenarioData\": [1, 0]", user);
-			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 1]"));
+			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]"));
 			server = new GameServerProcess(data);
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
@@ -66,5 +66,19 @@ public class ScenarioTests
 		}
 		using (var server = new GameServerProcess())
 			Assert.DoesNotContain("ScenarioMaker", Last(GameRun.Example(server, FirstLogin)));
+	}
+
+	[Fact]
+	public void The_character_event_of_the_players_step_opens_with_its_talk_and_closes_after_it()
+	{
+		using (var at = new ServerAtStep("1, 28"))   // INFO_SCENARIO 1 step 28: ScenarioCharacterEvent_1_28
+		{
+			string screen = at.Example(FirstLogin.Concat(new[] { "call ScenarioMaker.SetClickNext", "wait 4", "screen" }).ToArray());
+			string[] parts = screen.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("popup: ScenarioCharacterEvent_1_28", parts[1]);
+			Assert.Contains("commentLabel: The beast is fleeing into the forest", parts[1]);
+			Assert.DoesNotContain("ScenarioCharacterEvent", parts[2]);
+			Assert.DoesNotContain("ScenarioMaker", parts[2]);
+		}
 	}
 }
