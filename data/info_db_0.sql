@@ -311,8 +311,13 @@ INSERT INTO INFO_SCENARIO VALUES
 (0, 1, '[{"step":0,"scene":"PlayGameScene"}]'),
 (1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]},{"step":28,"scene":"LobbyScene","talk":"1_28","save_point":[1,29]}]');
 
--- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
+-- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData): tutorial_key "<area>-<clear>" starts it once that stage
+-- is cleared, if the player's "Tutorial" list hasn't its number (the seeded player has 9 and 11); tutorial_focus_target
+-- {"focus_target": [[[ScenarioTargetObj key, index]] per focus step]}. 11: the giant battle's guide from the lobby
+-- (its talks Tutorial_1_1_1, its focus the lobby's BattleBtn).
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);
+INSERT INTO INFO_TUTORIAL VALUES
+(11, '', '1-3', '{}', 11, 0, '{"focus_target":[[["BattleBtn",0]]]}');
 
 -- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB): titles/comments are INFO_STRING Quest_<key> ({count} = the count to reach),
 -- quest_count [count per step], quest_reward [reward per step]; the player's progress is the User JSON's "Quest": [[quest_no, count, step]].

@@ -231,6 +231,8 @@ public static class Program
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
 			}
+			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target
+			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; }
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
 			{
 				LobbyObj lobby = prefab.GetComponent<LobbyObj>();

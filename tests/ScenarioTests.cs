@@ -6,19 +6,21 @@ using Xunit;
 /// <summary>The story: a scenario step due in the lobby (INFO_SCENARIO 1 step 1, talk Scenario_1_1) is read through and saved; a step with a character event shows it.</summary>
 public class ScenarioTests
 {
-	// a second seeded case: the player stands at a later step, [1, 1] by default (data/user.json's is [1, 0], past the prologue with nothing due);
+	// a second seeded case: the player stands at a later step, [1, 1] by default (data/user.json's is [1, 0], past the prologue with nothing due),
+	// and has finished the given guide tutorials (data/user.json's "9", "11");
 	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
 	sealed class ServerAtStep : IDisposable
 	{
 		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
 		readonly GameServerProcess server;
-		public ServerAtStep(string step = "1, 1")
+		public ServerAtStep(string step = "1, 1", string tutorials = "\"9\", \"11\"")
 		{
 			Directory.CreateDirectory(data);
 			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			string user = File.ReadAllText(Path.Combine(data, "user.json"));
 			Assert.Contains("\"ScenarioData\": [1, 0]", user);
-			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]"));
+			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
+				.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [" + tutorials + "]"));
 			server = new GameServerProcess(data);
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
@@ -79,6 +81,29 @@ public class ScenarioTests
 			Assert.Contains("commentLabel: The beast is fleeing into the forest", parts[1]);
 			Assert.DoesNotContain("ScenarioCharacterEvent", parts[2]);
 			Assert.DoesNotContain("ScenarioMaker", parts[2]);
+		}
+	}
+
+	[Fact]
+	public void A_player_in_the_giant_tutorial_is_guided_to_the_battle_modes_once()
+	{
+		using (var at = new ServerAtStep("1, 0", "\"9\""))   // INFO_TUTORIAL 11 not finished
+		{
+			string screen = at.Example(FirstLogin.Concat(new[] { "call ScenarioMaker.SetClickNext", "wait 2", "screen",
+				"click BattleBtn", "wait 3", "screen", "call ScenarioMaker.SetClickNext", "wait 2", "screen" }).ToArray());
+			string[] parts = screen.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("popup: ScenarioMaker", parts[1]);
+			Assert.Contains("commentLabel: Giants roam beyond the village, [FFDF33]Hero[-]. The battle modes lead to them.", parts[1]);
+			Assert.Contains("popup: Popup_ScenarioFocus", parts[2]);   // the focus on the lobby's battle button
+			Assert.DoesNotContain("ScenarioMaker", parts[2]);
+			Assert.Contains("popup: Popup_BattleMode", parts[3]);
+			Assert.Contains("popup: ScenarioMaker", parts[3]);         // the guide's last talk
+			Assert.DoesNotContain("Popup_ScenarioFocus", parts[3]);
+			Assert.DoesNotContain("ScenarioMaker", parts[4]);
+
+			string again = Last(at.Example(NextLogin));                // saved by user_tutorial.php: not guided again
+			Assert.Contains("scene: GameScene / LobbyScene", again);
+			Assert.DoesNotContain("ScenarioMaker", again);
 		}
 	}
 }
