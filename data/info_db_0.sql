@@ -70,6 +70,7 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantSkillPrice', '[10,20,30]'),
 ('GiantSkillMaxUpgrade', '3');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('ServiceCenterUrl', 'https://support.example.com/'),
 ('OnPlayWebHomeUrl', 'https://community.example.com/en'),
 ('OnPlayWebHomeUrlph', 'https://community.example.com/ph');
@@ -311,21 +312,19 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('WorldMapArea0', 'Lobby'), ('WorldMapArea2', 'Desert'), ('WorldMapAreaNotOpen', 'This area is not open yet.'),
 ('WorldMapAreaClearMessage', 'Clear act {0}, {1}, at [{2}]{3}[-] first.'),
 ('BattleWin', 'Victory'), ('BattleLose', 'Defeat'),
-('SlotFullCreature', 'The creature storage is full ({0}/{1}). Sell creatures or extend the storage.'),
-('SlotFullEquip', 'The equipment storage is full ({0}/{1}). Sell equipment or extend the storage.'),
 ('StageFailBeginerMessage', 'Level up your creatures and equip them, then try again.'),
 ('StageFailGiantMessage', 'Summon the giant in battle to turn the fight.'),
 ('SquadSettingExcludeError', 'A squad needs at least one creature.'), ('SquadSettingAlreadyCreatureError', 'This creature is already in the squad.'),
-('EquipTitle', 'Equipment'), ('EquipAllSellComment', 'Sell {0} items?'),
+('EquipAllSellComment', 'Sell {0} items?'),
 ('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon from the equipment summon or the PX market.'),
 ('CreatureInfoEquipGuideArmorMessage', 'Make armour or buy it in the PX market.'),
 ('CreatureInfoEquipGuideAccMessage', 'Get an accessory from the equipment summon or the PX market.'),
 ('CreatureInfoEquipGuideWeaponCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX market'),
 ('CreatureInfoEquipGuideArmorCallback1', 'Make equipment'), ('CreatureInfoEquipGuideArmorCallback2', 'PX market'),
 ('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market'),
-('ConfirmLogOut', 'Log out and return to the title?'), ('SettingCopyUniqueCode', 'Your code was copied.'),
+('ConfirmLogOut', 'Log out and return to the title?'),
 ('SettingOsLinkUserMessage', 'Linked to Google'), ('SettingFacebookLinkUserMessage', 'Linked to Facebook');
-('WorldMapArea0', 'Lobby');
+INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoLock', 'Lock this creature? A locked creature cannot be sold.'), ('CreatureInfoUnLock', 'Unlock this creature?');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemName_creature_extend', 'Creature Slots +5'), ('ItemName_equip_extend', 'Equipment Slots +5'),
@@ -333,11 +332,13 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
 ('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
 ('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
+INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon');
+INSERT OR IGNORE INTO INFO_STRING VALUES
 ('LegendRarity', 'Legend {0}'), ('LegendTitle', 'Legend {0} Benefits'),
 ('Legend_d_stamina', 'Daily stamina +{0}'), ('Legend_extend_creature', 'Creature slots +{0}'), ('Legend_beyond_time_rate', 'Beyond time -{0}%');
 INSERT OR IGNORE INTO INFO_STRING VALUES
-('Giant', 'Giant'), ('GiantSelectTitle', 'Giants'), ('GiantBuyMessage', 'Call this giant with giant points?'), ('Buy', 'Buy'),
+('Giant', 'Giant'), ('GiantSelectTitle', 'Giants'), ('GiantBuyMessage', 'Call this giant with giant points?'),
 ('CoolTime', 'Cool time'), ('Sec', '{0} sec'), ('GiantInfoSkillLevelUpError', 'This skill is at its highest upgrade.'),
 ('GiantInfoSummonTimeName', 'Summon Time'), ('GiantInfoSummonTimeComment', 'Stays {0} seconds on the field.'),
 ('GiantInfoSummonGaugeName', 'Summon Gauge'), ('GiantInfoSummonGaugeComment', 'The summon gauge fills {0}% faster.'),
@@ -348,6 +349,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreaturePassiveName_901-1', 'Stone Skin'), ('CreaturePassiveComment_901-1', 'The little giant gathers soul as it follows.'),
 ('CreaturePassiveName_902-1', 'Salt Blood'), ('CreaturePassiveComment_902-1', 'The little giant gathers soul as it follows.'),
 ('ContentLimitCommentTest', 'This opens later in the story.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
 ('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.'),
 ('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.');

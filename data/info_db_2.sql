@@ -22,7 +22,7 @@ INSERT INTO INFO_ITEM VALUES
 (70002, 'equip_extend', 1, '{"default":["CASH",30]}', 'EQUIP_EXTEND', 'equip_extend', 5, 0, 0);
 INSERT INTO INFO_ITEM VALUES
 (30002, 'bow_1', 3, '{}', 'EQUIP', 'bow_1', 2, 0, 0);
-(60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0),
+INSERT OR IGNORE INTO INFO_ITEM VALUES
 (60011, 'summon_weapon', 2, '{"default":["GOLD",2000]}', 'EQUIP_PULL', 'summon_weapon', 3, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
