@@ -308,7 +308,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
 ('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.'),
-('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.');
+('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.'),
+('SettingLangWarningMessage', 'The game logs out to change the language. Continue?'), ('ConfirmLogOut', 'Log out?'),
+('SettingOsLinkUserMessage', 'Link this account to Google?'), ('SettingFacebookLinkUserMessage', 'Link this account to Facebook?'),
+('SettingLoginUserMessage', 'An account exists for it. Log in to that account?'), ('SettingPlatformLinkError', 'That account is already linked.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

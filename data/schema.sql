@@ -9,3 +9,5 @@ CREATE TABLE IF NOT EXISTS INFO_CLIENT (info_name TEXT PRIMARY KEY, info_data TE
 CREATE TABLE IF NOT EXISTS INFO_CLIENT_ACCESS_TERMS (lang TEXT PRIMARY KEY, update_date TEXT, personal_comment TEXT, service_comment TEXT);
 -- Texts by key (StringManager; replaced by gamedata/load_info_db.php).
 CREATE TABLE IF NOT EXISTS INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
+-- Texts of the other languages by language and key (StringManager; replaced by gamedata/load_info_db.php).
+CREATE TABLE IF NOT EXISTS INFO_STRING_LANG (string_lang TEXT, string_key TEXT, string_value TEXT, PRIMARY KEY (string_lang, string_key));

@@ -5,6 +5,7 @@ using System.Text;
 /// <summary>
 /// 문구 관리. 기획 데이터 INFO_STRING(string_key, string_value)에서 읽는다.
 /// 종류별 문구는 키 앞에 종류 이름을 붙인다 (CreatureName_1001, ItemName_xxx, Quest_xxx ...)
+/// INFO_STRING holds the default language's texts; INFO_STRING_LANG(string_lang, string_key, string_value) the other languages'.
 /// </summary>
 public class StringManager : SingleInstance<StringManager>
 {
@@ -47,6 +48,16 @@ public class StringManager : SingleInstance<StringManager>
 	{
 		StringDic = new Dictionary<string, string>();
 		DataTable table = SingleInstance<DBManager>.Instance.ExecuteQuery("select string_key, string_value from INFO_STRING");
+		for (int i = 0; i < table.Rows.Count; i++)
+		{
+			string key = (string)table.Rows[i]["string_key"];
+			if (key != null)
+				StringDic[key] = (string)table.Rows[i]["string_value"] ?? string.Empty;
+		}
+
+		// the chosen language's texts over them; a key it lacks keeps the default language's text
+		string lang = SingleInstance<GameManager>.Instance.GameLanguage ?? string.Empty;
+		table = SingleInstance<DBManager>.Instance.ExecuteQuery("select string_key, string_value from INFO_STRING_LANG where string_lang = '" + lang.Replace("'", "''") + "'");
 		for (int i = 0; i < table.Rows.Count; i++)
 		{
 			string key = (string)table.Rows[i]["string_key"];

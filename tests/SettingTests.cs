@@ -113,4 +113,23 @@ public class SettingTests
 			Assert.Contains("browser: https://community.example.com/en", screens[2]);
 		}
 	}
+
+	// the second language's button (ph): the game logs out, and the start, the settings and the terms (asked for again) are in Filipino
+	[Fact]
+	public void A_language_chosen_in_settings_gives_the_start_settings_and_terms_in_that_language()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string[] screens = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"click SettingBtn", "click LangBtns5", "screen", "call Popup_Message.onClickConfirm", "wait 3", "screen",
+				"call Intro_Animation.requestDataUser", "wait 5", "click SettingBtn", "click AccessTermBtn", "wait 2", "screen" }).ToArray()));
+			Assert.Contains("MessageLabel: The game logs out to change the language. Continue?", screens[1]);
+			Assert.Contains("scene: IntroScene", screens[2]);
+			Assert.Contains("ProgressLabel: Pindutin para magsimula bilang guest", screens[2]);
+			string settings = screens[3].Substring(screens[3].IndexOf("popup: Popup_Setting"));
+			Assert.Contains("TitleLabel: Mga Setting", settings);
+			Assert.Contains("OsLinkLabel: Hindi naka-link", settings);
+			Assert.Contains("PersonalLabel: Personal na impormasyon:", screens[3].Substring(screens[3].IndexOf("popup: Popup_AccessTerms")));
+		}
+	}
 }

@@ -122,7 +122,7 @@ partial class Game
 		return list;
 	}
 
-	// access_terms[0] = [personal, service, update date], access_terms[1] = the terms' time; only when newer than the client's AccessTime
+	// access_terms[0] = [personal, service, update date] (in the request's "lang"), access_terms[1] = the terms' time; only when newer than the client's AccessTime
 	JObject AccessTerms(Dictionary<string, string> p)
 	{
 		JObject terms = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "access_terms.json")));
@@ -130,8 +130,9 @@ partial class Game
 		int.TryParse(Get(p, "AccessTime"), out accessTime);
 		if (accessTime >= (int)terms["time"])
 			return new JObject();
+		JToken texts = terms[Get(p, "lang") ?? ""] ?? terms;   // the request's language, else English
 		return new JObject { { "access_terms", new JArray(
-			new JArray(terms["personal_comment"], terms["service_comment"], terms["update_date"]), terms["time"]) } };
+			new JArray(texts["personal_comment"], texts["service_comment"], terms["update_date"]), terms["time"]) } };
 	}
 	#endregion
 

@@ -1,4 +1,5 @@
-// The game server's stand-in: what the settings and the lobby's coupon button call. A coupon (game_coupon/coupon_use)
+// The game server's stand-in: what the settings and the lobby's coupon button call (the terms' second view in the
+// client's language: gamedata/setting_access_terms). A coupon (game_coupon/coupon_use)
 // of data/coupon.json "codes" sends its rewards to the player's mailbox once per player ("MailDrop": what was mailed).
 // A dropped account (user_drop) is deleted DropDays later; until then its login answers rs -5 with that date, and
 // user_drop_cancel (sent from that answer, before any login, so with no token) brings it back.
@@ -21,10 +22,19 @@ partial class Game
 	void AddSettingHandlers()
 	{
 		handlers.Add("game_coupon/coupon_use.php", CouponUse);
+		handlers.Add("gamedata/setting_access_terms.php", SettingAccessTerms);
 		handlers.Add("game_user/user_drop.php", p => { drops[(string)user["No"]] = DateTime.UtcNow.AddDays(DropDays).ToString("yyyy-MM-dd"); return new JObject(); });
 		handlers.Add("game_user/user_drop_cancel.php", p => drops.Remove(Get(p, "drop_user_no") ?? "") ? new JObject() : new JObject { { "rs", -1 } });
 		Func<Dictionary<string, string>, JObject> login = handlers["game_user/user_login.php"];
 		handlers["game_user/user_login.php"] = p => DroppedLogin(p) ?? login(p);
+	}
+
+	// UpdateDate: the date of the terms the client holds in its language; the terms in the request's "lang" when they differ
+	JObject SettingAccessTerms(Dictionary<string, string> p)
+	{
+		if (Get(p, "UpdateDate") == (string)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "access_terms.json")))["update_date"])
+			return new JObject();
+		return AccessTerms(new Dictionary<string, string> { { "lang", Get(p, "lang") } });
 	}
 
 	// the login of a dropped account: rs -5, its deletion date and number
