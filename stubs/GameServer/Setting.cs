@@ -1,6 +1,6 @@
-// The game server's stand-in: what the settings and the lobby's coupon button call (the terms' second view in the
-// client's language: gamedata/setting_access_terms). A coupon (game_coupon/coupon_use)
-// of data/coupon.json "codes" sends its rewards to the player's mailbox once per player ("MailDrop": what was mailed).
+// The game server's stand-in: what the settings and the lobby's coupon button call. The terms' second view
+// (gamedata/setting_access_terms) answers in the client's language. A coupon (game_coupon/coupon_use) of
+// data/coupon.json "codes" sends its rewards to the player's mailbox once per player ("MailDrop": what was mailed).
 // A dropped account (user_drop) is deleted DropDays later; until then its login answers rs -5 with that date, and
 // user_drop_cancel (sent from that answer, before any login, so with no token) brings it back.
 using System;

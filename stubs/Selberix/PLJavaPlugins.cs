@@ -10,18 +10,16 @@ namespace Selberix
 		/// <summary>The text on the phone's clipboard.</summary>
 		public static string Clipboard;
 
-		internal static object CallStatic(string className, string method, object[] args)
+		internal static void CallStatic(string className, string method, object[] args)
 		{
 			switch (className + "." + method)
 			{
 				case "com.selberix.util.MyClipboardManager.copyText": Clipboard = (string)args[0]; break;
-				case "com.selberix.util.MyClipboardManager.readCopyText": return Clipboard;
 				case "com.selberix.webview.WebPlugin.loadActivity":
 					GameObject web = GameObject.Find("WebViewObject");
 					if (web != null) web.SendMessage("runActivityComplete");
 					break;
 			}
-			return null;
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace UnityEngine {
 		public void Call(string methodName, params object[] args) { if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])(); }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { Selberix.PLJavaPlugins.CallStatic(className, methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { object r = Selberix.PLJavaPlugins.CallStatic(className, methodName, args); return r is T ? (T)r : Default<T>(methodName); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(methodName); }
 		public T Get<T>(string fieldName) { return Default<T>(fieldName); }
 		public T GetStatic<T>(string fieldName) { return Default<T>(fieldName); }
 		public void Set<T>(string fieldName, T value) { }
