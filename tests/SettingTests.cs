@@ -2,7 +2,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Settings (Popup_Setting from the lobby's navigation): account info, the sound switches kept in the client's tables.</summary>
+/// <summary>Settings (Popup_Setting from the lobby's navigation): account info, the sound switches kept in the client's tables, language,
+/// account delete, support links; the lobby's coupon button.</summary>
 public class SettingTests
 {
 	// the text of each "screen" of an output, from its last popup on (the lobby's own labels come before)
