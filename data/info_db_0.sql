@@ -321,9 +321,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoEquipGuideAccMessage', 'Get an accessory from the equipment summon or the PX market.'),
 ('CreatureInfoEquipGuideWeaponCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX market'),
 ('CreatureInfoEquipGuideArmorCallback1', 'Make equipment'), ('CreatureInfoEquipGuideArmorCallback2', 'PX market'),
-('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market'),
-('ConfirmLogOut', 'Log out and return to the title?'),
-('SettingOsLinkUserMessage', 'Linked to Google'), ('SettingFacebookLinkUserMessage', 'Linked to Facebook');
+('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoLock', 'Lock this creature? A locked creature cannot be sold.'), ('CreatureInfoUnLock', 'Unlock this creature?');
 INSERT OR IGNORE INTO INFO_STRING VALUES
@@ -352,7 +350,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemGetMail', 'Sent to your mailbox'), ('CouponKeyError', 'This coupon code is not valid.'), ('CouponAlreadyUsed', 'This coupon has already been used.'),
 ('SettingDropMessage', 'Delete this account? Logging in again before the deletion date cancels it.'),
-('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.');
+('SettingInfoServiceCenter', 'Customer support'), ('SettingCopyUniqueCode', 'Your user code was copied.'),
+('SettingLangWarningMessage', 'The game logs out to change the language. Continue?'), ('ConfirmLogOut', 'Log out?'),
+('SettingOsLinkUserMessage', 'Link this account to Google?'), ('SettingFacebookLinkUserMessage', 'Link this account to Facebook?'),
+('SettingLoginUserMessage', 'An account exists for it. Log in to that account?'), ('SettingPlatformLinkError', 'That account is already linked.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

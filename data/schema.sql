@@ -26,3 +26,5 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('IntroTouchToStart', 'Touch to start'),
 ('ServerName0', 'Erashed'),
 ('ServerName1', 'Grashed');
+-- Texts of the other languages by language and key (StringManager; replaced by gamedata/load_info_db.php).
+CREATE TABLE IF NOT EXISTS INFO_STRING_LANG (string_lang TEXT, string_key TEXT, string_value TEXT, PRIMARY KEY (string_lang, string_key));
