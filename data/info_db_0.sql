@@ -70,6 +70,9 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantSkillPrice', '[10,20,30]'),
 ('GiantSkillMaxUpgrade', '3');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('BeyondCount', '3'),
+('BeyondImmediateCash', '5');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -319,6 +322,11 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreaturePassiveName_901-1', 'Stone Skin'), ('CreaturePassiveComment_901-1', 'The little giant gathers soul as it follows.'),
 ('CreaturePassiveName_902-1', 'Salt Blood'), ('CreaturePassiveComment_902-1', 'The little giant gathers soul as it follows.'),
 ('ContentLimitCommentTest', 'This opens later in the story.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Beyond', 'Beyond'), ('BeyondNullMessage', 'Creatures of level {0} can go beyond.'), ('BeyondStartError', 'Put a creature in first.'),
+('Beyond_WAITING', 'Empty'), ('Beyond_BEYOND_START', 'Start'), ('Beyond_BEYOND_IMMEDIATE', 'Finish now'), ('Beyond_BEYOND_END', 'Finish'),
+('BeyondImmediateMessage', 'Finish the beyond now with gems?'), ('BeyondSuccess', 'Success!'), ('BeyondFail', 'Failed'),
+('UserBeyond', 'Beyond'), ('UserBeyondPoint', 'Beyond points: {0}');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -102,8 +102,11 @@ public static class Program
 		Part("GiantStoryWidget", typeof(TweenAlpha)); Part("GiantStoryTouchTween", typeof(UIWidget)); Part("GiantSkillUpgradeParticle", typeof(ParticleControl));   // Popup_GiantInfo: the story's fades, the upgrade's particles
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "LobbyScene") NGUITools.AddChild(prefab, Resources.Load("GiantInfo") as GameObject).name = "GiantInfo";   // the lobby shows the player's giant on its card
+			if (prefab.name == "LobbyScene") // the beyond button, marked by BeyondNewIcon, opens creature beyond
+			{ GameObject beyond = Child(prefab, "BeyondBtn", typeof(UIButton), typeof(UISprite)); Child(beyond, "BeyondNewIcon", typeof(UISprite), typeof(BeyondNewIcon)); beyond.GetComponent<UIButton>().onClick.Add(new EventDelegate(prefab.GetComponent<LobbyObj>(), "onClickBeyond")); }
 			if (prefab.name == "Popup_GiantInfo") // the giant's five skill cells (Cell_GiantInfoSkillInfo.ENUM_GIANTSKILL_TYPE order)
 				foreach (string type in Enum.GetNames(typeof(Cell_GiantInfoSkillInfo.ENUM_GIANTSKILL_TYPE))) NGUITools.AddChild(prefab, Resources.Load("Cell_GiantInfoSkillInfo") as GameObject).name = type;
+			if (prefab.name == "Cell_Beyond") prefab.GetComponent<Cell_Beyond>().CreatureInfo.gameObject.AddComponent<UISprite>();   // a beyond slot's creature card is its box sprite
 			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
 			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label
 			{ Popup_Setting setting = prefab.GetComponent<Popup_Setting>(); Items(setting, "SettingTabs", 3); Items(setting, "SettingObjs", 3); Items(setting, "LangBtns", 6); Child(setting.DropBtn.gameObject, "Label", typeof(UILabel)); }
@@ -114,7 +117,7 @@ public static class Program
 			if (prefab.name == "Popup_GuildShow") // the guild info tab's four buttons (what they do depends on the player's class), their labels and colliders
 				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
-				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE })
+				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, Item.ENUM_ITEM_BUY_TYPE.BEYOND })
 				{
 					UserResource resource = Child(prefab, type.ToString(), typeof(UserResource)).GetComponent<UserResource>();
 					resource.ResourceType = type;

@@ -111,5 +111,12 @@ public class Cell_Beyond : Common_Init
 		ResultLabel.cachedGameObject.SetActive(true);
 		ResultLabel.text = SingleInstance<StringManager>.Instance.getString(IsSuccess ? "BeyondSuccess" : "BeyondFail");
 		ResultLabel.color = IsSuccess ? Color.yellow : Color.white;
+		if (!IsSuccess && Creature != null)
+		{
+			// a failure: the result popup with the success bonus the creature has gained
+			Popup_BeyondResult Result = PopupInstance<Popup_BeyondResult>.Show();
+			Result.setEvent(Creature);
+			Result.StartAnimation();
+		}
 	}
 }

@@ -718,6 +718,12 @@ public class LobbyObj : SceneObj
 		PopupInstance<Popup_RumbleBattle>.Show();
 	}
 
+	/// <summary>The beyond button that BeyondNewIcon marks (wired in the prefab): creature beyond</summary>
+	public void onClickBeyond()
+	{
+		PopupInstance<Popup_Beyond>.Show();
+	}
+
 	private IEnumerator AlphaRoutine()
 	{
         // 할로윈 이벤트 번들경로

@@ -94,7 +94,7 @@ public class GiantTests
 	}
 
 	// the example against a server whose seeded player is data/user.json changed so (a copy of data/)
-	static string RunWithPlayer(Func<string, string> player, string[] input)
+	internal static string RunWithPlayer(Func<string, string> player, string[] input)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "giant-data-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
