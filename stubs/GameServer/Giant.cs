@@ -15,6 +15,7 @@ partial class Game
 {
 	const int RsGiantGone = -30;     // no giant to fight (fallen, or gone)
 	const int RsGiantBad = 99;       // not the player's giant (or already bought), or a skill level past the highest: a data error
+	const int RsGiantPointLeak = 5;  // NetworkManager: MessageItemLeak
 
 	bool giantEntered;
 
@@ -116,7 +117,7 @@ partial class Game
 		if (row == null || MyGiant(row["giant_no"]) != null)
 			return new JObject { { "rs", RsGiantBad } };
 		if (!PayGiantPoints(int.Parse(row["giant_buy_piece"])))
-			return new JObject { { "rs", RsItemLeak } };
+			return new JObject { { "rs", RsGiantPointLeak } };
 		MyGiants.Add(new JArray(int.Parse(row["giant_no"]), new JArray(0, 0, 0, 0, 0)));
 		return GiantReply();
 	}
@@ -134,7 +135,7 @@ partial class Game
 			for (int level = (int)giant[1][l.Key]; level < l.Value; level++)
 				price += (int)prices[Math.Min(level, prices.Count - 1)];
 		if (!PayGiantPoints(price))
-			return new JObject { { "rs", RsItemLeak } };
+			return new JObject { { "rs", RsGiantPointLeak } };
 		foreach (KeyValuePair<int, int> l in levels)
 			giant[1][l.Key] = l.Value;
 		return GiantReply();
