@@ -84,22 +84,40 @@ public class GiantTests
 		Assert.DoesNotContain("Stein", screens[4]);
 	}
 
+	// a giant of 90,000 battle points (720,000 hp, its creature's hp rate being 8) outlasts the squads: the lobby shows
+	// the hp it has left, and the next battle starts there
+	[Fact]
+	public void A_giant_left_standing_keeps_its_hp_for_the_next_battle()
+	{
+		string output = RunWithNineCreatures(StartTests.NewGuest.Concat(ToTheGiant).Concat(new[] {
+			"click BattleStartBtn", "wait 200", "call Popup_GiantBattleResult.ClickExitButton", "wait 5", "screen",
+			"click BattleStartBtn", "wait 200", "screen" }).ToArray(), giant => giant.Replace("\"BattlePoint\": 900,", "\"BattlePoint\": 90000,"));
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(2).ToArray();
+		int left = int.Parse(Regex.Match(screens[0], @"TargetGiantHpLabel: (\d+)/720000").Groups[1].Value);
+		Assert.InRange(left, 1, 719999);
+		Assert.Contains("STAMINALabel: 25/30", screens[0]);
+		Assert.Contains("giantHpRightLabel: 720000", screens[1]);
+		int damage = 720000 - left;   // each battle does about the same: well under the hp left, not under a full giant's
+		Assert.InRange(int.Parse(Regex.Match(screens[1], @"giantHpLeftLabel: (\d+)").Groups[1].Value), 0, left - damage / 2);
+	}
+
 	// the example against a server whose seeded player holds nine level 5 creatures in three full squads
-	static string RunWithNineCreatures(string[] input)
+	static string RunWithNineCreatures(string[] input, Func<string, string> giant = null)
 	{
 		int[] kinds = { 1001, 1103, 1403, 1206 };
 		string creatures = string.Join(",", Enumerable.Range(0, 9).Select(i =>
 			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"{2}\": {3} }}, [1], 0, 0, 0, 0, 100]", i + 1, kinds[i % 4], i / 3, i % 3 + 1)));
-		return RunWithPlayer(user => Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + creatures + "]", RegexOptions.Singleline), input);
+		return RunWithPlayer(user => Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + creatures + "]", RegexOptions.Singleline), input, giant);
 	}
 
-	// the example against a server whose seeded player is data/user.json changed so (a copy of data/)
-	internal static string RunWithPlayer(Func<string, string> player, string[] input)
+	// the example against a server whose seeded player is data/user.json changed so, and its giant data/giant.json (a copy of data/)
+	internal static string RunWithPlayer(Func<string, string> player, string[] input, Func<string, string> giant = null)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "giant-data-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 		File.WriteAllText(Path.Combine(data, "user.json"), player(File.ReadAllText(Path.Combine(data, "user.json"))));
+		if (giant != null) File.WriteAllText(Path.Combine(data, "giant.json"), giant(File.ReadAllText(Path.Combine(data, "giant.json"))));
 		try
 		{
 			using (var server = new GameServerProcess(data))
