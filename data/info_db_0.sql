@@ -74,6 +74,9 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('ServiceCenterUrl', 'https://support.example.com/'),
 ('OnPlayWebHomeUrl', 'https://community.example.com/en'),
 ('OnPlayWebHomeUrlph', 'https://community.example.com/ph');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('BeyondCount', '3'),
+('BeyondImmediateCash', '5');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -354,6 +357,11 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SettingLangWarningMessage', 'The game logs out to change the language. Continue?'), ('ConfirmLogOut', 'Log out?'),
 ('SettingOsLinkUserMessage', 'Link this account to Google?'), ('SettingFacebookLinkUserMessage', 'Link this account to Facebook?'),
 ('SettingLoginUserMessage', 'An account exists for it. Log in to that account?'), ('SettingPlatformLinkError', 'That account is already linked.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Beyond', 'Beyond'), ('BeyondNullMessage', 'Creatures of level {0} can go beyond.'), ('BeyondStartError', 'Put a creature in first.'),
+('Beyond_WAITING', 'Empty'), ('Beyond_BEYOND_START', 'Start'), ('Beyond_BEYOND_IMMEDIATE', 'Finish now'), ('Beyond_BEYOND_END', 'Finish'),
+('BeyondImmediateMessage', 'Finish the beyond now with gems?'), ('BeyondSuccess', 'Success!'), ('BeyondFail', 'Failed'),
+('UserBeyond', 'Beyond'), ('UserBeyondPoint', 'Beyond points: {0}');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
