@@ -98,6 +98,7 @@ public static class Program
 		Part("StageInfoBg", typeof(TweenPosition));
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
+		Part("EyeEffect", typeof(UIPanel));   // the prologue battle's eye opening and closing
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
 			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label
@@ -231,6 +232,17 @@ public static class Program
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
 			}
+			if (prefab.name == "SpriteObj" || prefab.name.StartsWith("LabelObj_")) // a prologue picture or line: its widget on the root
+			{
+				PrologueObj obj = prefab.GetComponent<PrologueObj>() ?? prefab.AddComponent<PrologueObj>();
+				obj.Type = prefab.name == "SpriteObj" ? PrologueObj.PrologueObjType.SpriteObj : PrologueObj.PrologueObjType.LabelObj;
+				obj.ThisWiget = obj.Type == PrologueObj.PrologueObjType.SpriteObj ? (UIWidget)(obj.ThisSprite = prefab.AddComponent<UISprite>()) : (obj.ThisLabel = prefab.AddComponent<UILabel>());
+				obj.ThisCommonAction = prefab.AddComponent<Common_Action>();
+			}
+			if (prefab.name == "PrologueMaker") // the pass button calls its handler
+			{ PrologueMaker prologue = prefab.GetComponent<PrologueMaker>(); prologue.PassButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(prologue, "OnClickPassButton")); }
+			if (prefab.name == "EyeEffect") // the black cover, the two eyelids, the two lines of text
+			{ EyeEffect eye = prefab.GetComponent<EyeEffect>(); Child(eye.blackArea, "BlackSprite", typeof(UISprite)); Child(eye.eyeArea, "EyeTop", typeof(UISprite)); Child(eye.eyeArea, "EyeBottom", typeof(UISprite)); Child(eye.labelArea, "Label1", typeof(UILabel)); Child(eye.labelArea, "Label2", typeof(UILabel)); }
 			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target
 			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; }
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
@@ -362,6 +374,7 @@ public static class Program
 		var shown = new List<MonoBehaviour>();
 		if (Scene.FocusScene != null) shown.Add(Scene.FocusScene);
 		else shown.AddRange(UnityEngine.Object.FindObjectsOfType<Intro_Animation>());
+		shown.AddRange(UnityEngine.Object.FindObjectsOfType<PrologueMaker>());   // the prologue movie over the intro
 		shown.AddRange(UnityEngine.Object.FindObjectsOfType<Common_Popup>().Where(p => p.gameObject.activeInHierarchy));
 		foreach (MonoBehaviour part in shown)
 		{

@@ -11,20 +11,21 @@ public class ScenarioTests
 	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
 	sealed class ServerAtStep : IDisposable
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
 		readonly GameServerProcess server;
 		public ServerAtStep(string step = "1, 1", string tutorials = "\"9\", \"11\"")
 		{
-			Directory.CreateDirectory(data);
-			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
-			string user = File.ReadAllText(Path.Combine(data, "user.json"));
+			Directory.CreateDirectory(Data);
+			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(Data, Path.GetFileName(f)));
+			string user = File.ReadAllText(Path.Combine(Data, "user.json"));
 			Assert.Contains("\"ScenarioData\": [1, 0]", user);
-			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
+			File.WriteAllText(Path.Combine(Data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
 				.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [" + tutorials + "]"));
-			server = new GameServerProcess(data);
+			server = new GameServerProcess(Data);
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
-		public void Dispose() { server.Dispose(); Directory.Delete(data, true); }
+		public string Example(string save, params string[] input) { return GameRun.Example(save, server, input); }
+		public void Dispose() { server.Dispose(); Directory.Delete(Data, true); }
 	}
 
 	// the platform login keeps one account on the server, so a second run logs the same player in again
@@ -105,5 +106,31 @@ public class ScenarioTests
 			Assert.Contains("scene: GameScene / LobbyScene", again);
 			Assert.DoesNotContain("ScenarioMaker", again);
 		}
+	}
+
+	[Fact]
+	public void A_resource_download_offered_at_the_start_plays_the_prologue_once()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "scenario-save-" + Guid.NewGuid().ToString("N"));
+		using (var at = new ServerAtStep("1, 0"))
+		{
+			at.Example(save, FirstLogin);   // nothing to download yet: the design data and their texts come in
+			Directory.CreateDirectory(Path.Combine(at.Data, "resource"));   // then the server offers resource version 1
+			using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(at.Data, "resource", "1.zip")), System.IO.Compression.ZipArchiveMode.Create))
+			using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
+				entry.Write("the prologue's pictures");
+			string[] parts = at.Example(save, "screen", "click ConfirmButton", "wait 2", "screen", "click PassButton", "wait 3",
+				"call Intro_Animation.requestDataUser", "wait 5", "screen").Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("MessageLabel: Download 1.0MB of resources?", parts[1]);
+			Assert.Contains("[PrologueMaker]", parts[2]);
+			Assert.Contains("Long ago, the land was quiet.", parts[2]);
+			Assert.Contains("scene: GameScene / LobbyScene", parts[3]);
+			Assert.True(File.Exists(Path.Combine(save, "AssetBundle", "Prologue", "Prologue_1_Atlas.txt")));   // unzipped into the phone's storage
+
+			string again = at.Example(save, "screen");   // version 1 is kept: nothing is offered
+			Assert.DoesNotContain("Popup_Message", again);
+			Assert.DoesNotContain("PrologueMaker", again);
+		}
+		Directory.Delete(save, true);
 	}
 }

@@ -35,7 +35,6 @@ partial class Game
 		handlers = new Dictionary<string, Func<Dictionary<string, string>, JObject>>
 		{
 			{ "gamedata/check_version.php", p => new JObject() },                          // no "update": the version is current
-			{ "gamedata/load_game_resource.php", p => new JObject { { "resources", new JArray() } } },   // nothing to download
 			{ "gamedata/load_info_db.php", LoadInfoDb },
 			{ "gamedata/access_terms.php", AccessTerms },
 			{ "game_user/user_login.php", Login },

@@ -33,6 +33,7 @@ static class Program
 		}
 
 		game = new Game(data);
+		game.Url = "http://127.0.0.1:" + port + "/";
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/");
@@ -82,6 +83,13 @@ static class Program
 		string path = request.Length > 1 ? request[1].Split('?')[0] : "/";
 		string[] parts = path.Trim('/').Split('/');
 		string api = parts.Length >= 2 ? parts[parts.Length - 2] + "/" + parts[parts.Length - 1] : parts[0];
+		byte[] file = parts[0] == "resource" ? game.Resource(parts[parts.Length - 1]) : null;   // a resource download (Resource.cs)
+		if (file != null)
+		{
+			conn.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/zip\r\nContent-Length: " + file.Length + "\r\nConnection: close\r\n\r\n"));
+			conn.Write(file);
+			return;
+		}
 
 		JObject reply;
 		try
