@@ -369,10 +369,12 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
 -- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's
--- ScenarioData once the step is played; sent as scenario_no with the next call)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]);
+-- ScenarioData once the step is played; sent as scenario_no with the next call), "condition" "<mode>/<trigger>/<wave>" (SceneControl.CheckBattleScenarioInfo;
+-- "always" any trigger, wave 0 any wave)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]): step 0 starts the battle scene
+-- (scene_start), 1 and 2 guide the fighter's skill in wave 1, 6 and 7 the giant in wave 2 (SceneControl.ScenarioFinishExecuteInfo), 8 to 10 the rival giant and the way home;
 -- 1 = chapter 1: the seeded player [1, 0] has no step due; step 1 is a talk in the lobby; step 28 a lobby talk with its character event (ScenarioCharacterEvent_1_28).
 INSERT INTO INFO_SCENARIO VALUES
-(0, 1, '[{"step":0,"scene":"PlayGameScene"}]'),
+(0, 1, '[{"step":0,"scene":"PlayGameScene","condition":"adventure/scene_start/1"},{"step":1,"scene":"PlayGameScene","condition":"adventure/always/1","talk":"0_1"},{"step":2,"scene":"PlayGameScene","condition":"adventure/always/1","talk":"0_2"},{"step":6,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_6"},{"step":7,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_7"},{"step":8,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_8"},{"step":9,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_9"},{"step":10,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_10"}]'),
 (1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]},{"step":28,"scene":"LobbyScene","talk":"1_28","save_point":[1,29]}]');
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData): tutorial_key "<area>-<clear>" starts it once that stage

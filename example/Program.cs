@@ -99,6 +99,7 @@ public static class Program
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		Part("EyeEffect", typeof(UIPanel));   // the prologue battle's eye opening and closing
+		Part("GiantButton", typeof(BoxCollider));   // the battle interface's giant button is touched through its collider
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
 			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label

@@ -133,4 +133,23 @@ public class ScenarioTests
 		}
 		Directory.Delete(save, true);
 	}
+
+	[Fact]
+	public void The_prologue_battle_of_a_player_at_scenario_0_starts_and_guides_the_skill_and_the_giant()
+	{
+		using (var at = new ServerAtStep("0, 0"))   // step 0 starts the battle scene, then each guide waits for its touch
+		{
+			string[] parts = at.Example(FirstLogin.Concat(new[] { "wait 5", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 30", "screen", "call ScenarioMaker.SetClickNext", "wait 5", "screen",
+				"click FocusPanel/skillButton", "wait 40", "screen", "call ScenarioMaker.SetClickNext", "wait 20", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 5", "screen" }).ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("scene: GameScene / PlayGameScene", parts[2]);
+			Assert.Contains("commentLabel: Monsters at the gate! Hold the line, [FFDF33]Hero[-]!", parts[2]);
+			Assert.Contains("commentLabel: The fighter's strength is ready. Touch the skill to unleash it!", parts[3]);
+			Assert.Contains("popup: Popup_ScenarioFocus", parts[4]);   // on the fighter's skill button
+			Assert.Contains("commentLabel: More are coming, and their captain is with them.", parts[5]);   // wave 1 won, wave 2 begun
+			Assert.Contains("commentLabel: Our giant has woken. Touch it to call it into battle!", parts[6]);
+			Assert.Contains("popup: Popup_ScenarioFocus", parts[7]);   // on the giant button
+		}
+	}
 }
