@@ -363,13 +363,79 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BeyondImmediateMessage', 'Finish the beyond now with gems?'), ('BeyondSuccess', 'Success!'), ('BeyondFail', 'Failed'),
 ('UserBeyond', 'Beyond'), ('UserBeyondPoint', 'Beyond points: {0}');
 
+-- the prologue movie's lines (PrologueMaker, StringManager.getPrologueString) and its download progress
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('Prologue_comment1', 'Long ago, the land was quiet.'),
+('Prologue_comment2', 'Villages stood by the rivers,'),
+('Prologue_comment3', 'and their people worked the fields'),
+('Prologue_comment4', 'under a gentle sky.'),
+('Prologue_comment5', 'Then the giants woke.'),
+('Prologue_comment6', 'They came down from the mountains'),
+('Prologue_comment7', 'and the ground shook under their feet.'),
+('Prologue_comment8', 'Walls fell. Fields burned.'),
+('Prologue_comment9', 'The people fled to the old keep,'),
+('Prologue_comment10', 'and the keep held, for a while.'),
+('Prologue_comment11', 'But the giants did not tire.'),
+('Prologue_comment12', 'One night a light fell from the sky.'),
+('Prologue_comment13', 'Where it touched the earth, heroes rose.'),
+('Prologue_comment14', 'They were few, but they did not run.'),
+('Prologue_comment15', 'A butcher with a cleaver,'),
+('Prologue_comment16', 'a forester with a bow,'),
+('Prologue_comment17', 'and a fighter who feared nothing.'),
+('Prologue_comment18', 'They stood at the gate of the keep.'),
+('Prologue_comment19', 'The giants laughed at them.'),
+('Prologue_comment20', 'The heroes answered with steel.'),
+('Prologue_comment21', 'The first giant fell before dawn.'),
+('Prologue_comment22', 'The people came out of the keep'),
+('Prologue_comment23', 'and looked at the broken giant.'),
+('Prologue_comment24', 'Hope had come back to the land.'),
+('Prologue_comment25', 'But far away, in the mountains,'),
+('Prologue_comment26', 'a greater giant opened its eyes.'),
+('Prologue_comment27', 'It called its kin to war.'),
+('Prologue_comment28', 'The heroes knew the fight had only begun.'),
+('Prologue_comment29', 'They needed more hands.'),
+('Prologue_comment30', 'They needed a leader.'),
+('Prologue_comment31', 'The elder of the village spoke:'),
+('Prologue_comment32', '"One will come who calls the giants of our own."'),
+('Prologue_comment33', '"One who leads heroes and giants alike."'),
+('Prologue_comment34', 'The heroes waited.'),
+('Prologue_comment35', 'Days passed, and the giants gathered.'),
+('Prologue_comment36', 'Their drums sounded in the valleys.'),
+('Prologue_comment37', 'The sky turned red over the mountains.'),
+('Prologue_comment38', 'The rivers ran dark.'),
+('Prologue_comment39', 'Scouts returned with grim news:'),
+('Prologue_comment40', 'an army of monsters marched ahead of the giants.'),
+('Prologue_comment41', 'Their captain was cruel and strong.'),
+('Prologue_comment42', 'He would reach the village by nightfall.'),
+('Prologue_comment43', 'The heroes readied their arms.'),
+('Prologue_comment44', 'The villagers lit the beacons.'),
+('Prologue_comment45', 'Every hand held a weapon.'),
+('Prologue_comment46', 'Then, from the road, a stranger came.'),
+('Prologue_comment47', 'The heroes turned to look.'),
+('Prologue_comment48', 'The elder smiled.'),
+('Prologue_comment49', '"You have come."'),
+('Prologue_comment50', 'The stranger said nothing,'),
+('Prologue_comment51', 'and walked to the gate.'),
+('Prologue_comment52', 'The monsters'' drums grew louder.'),
+('Prologue_comment53', 'The first torches appeared on the hill.'),
+('Prologue_comment54', 'The heroes stood beside the stranger.'),
+('Prologue_comment55', '"Lead us," they said.'),
+('Prologue_comment56', 'And the stranger drew a sword.'),
+('Prologue_comment57', 'The battle for the land'),
+('Prologue_comment58', 'begins now.'),
+('Prologue_comment59', 'Your story starts here.'),
+('Prologue_comment60', 'Commander,'),
+('Prologue_comment61', 'the heroes await your word.'),
+('PrologueProgress1', 'Downloading {0}/{1} ({2}%)'), ('PrologueProgress2', 'Download complete');
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
 -- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's
--- ScenarioData once the step is played; sent as scenario_no with the next call)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]);
+-- ScenarioData once the step is played; sent as scenario_no with the next call), "condition" "<mode>/<trigger>/<wave>" (SceneControl.CheckBattleScenarioInfo;
+-- "always" any trigger, wave 0 any wave)}]. 0 = the prologue (played in battle while ScenarioData is [0, x]): step 0 starts the battle scene
+-- (scene_start), 1 and 2 guide the fighter's skill in wave 1, 6 and 7 the giant in wave 2 (SceneControl.ScenarioFinishExecuteInfo), 8 to 10 the rival giant and the way home;
 -- 1 = chapter 1: the seeded player [1, 0] has no step due; step 1 is a talk in the lobby; step 28 a lobby talk with its character event (ScenarioCharacterEvent_1_28).
 INSERT INTO INFO_SCENARIO VALUES
-(0, 1, '[{"step":0,"scene":"PlayGameScene"}]'),
+(0, 1, '[{"step":0,"scene":"PlayGameScene","condition":"adventure/scene_start/1"},{"step":1,"scene":"PlayGameScene","condition":"adventure/always/1","talk":"0_1"},{"step":2,"scene":"PlayGameScene","condition":"adventure/always/1","talk":"0_2"},{"step":6,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_6"},{"step":7,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_7"},{"step":8,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_8"},{"step":9,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_9"},{"step":10,"scene":"PlayGameScene","condition":"adventure/always/2","talk":"0_10"}]'),
 (1, 1, '[{"step":1,"scene":"LobbyScene","talk":"1_1","save_point":[1,2]},{"step":28,"scene":"LobbyScene","talk":"1_28","save_point":[1,29]}]');
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData): tutorial_key "<area>-<clear>" starts it once that stage

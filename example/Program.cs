@@ -103,6 +103,8 @@ public static class Program
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		Part("GiantInfo", typeof(UIButton));   // the lobby's giant card is a button (it opens the giant select)
 		Part("GiantStoryWidget", typeof(TweenAlpha)); Part("GiantStoryTouchTween", typeof(UIWidget)); Part("GiantSkillUpgradeParticle", typeof(ParticleControl));   // Popup_GiantInfo: the story's fades, the upgrade's particles
+		Part("EyeEffect", typeof(UIPanel));   // the prologue battle's eye opening and closing
+		Part("GiantButton", typeof(BoxCollider));   // the battle interface's giant button is touched through its collider
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "LobbyScene") NGUITools.AddChild(prefab, Resources.Load("GiantInfo") as GameObject).name = "GiantInfo";   // the lobby shows the player's giant on its card
 			if (prefab.name == "LobbyScene") // the beyond button, marked by BeyondNewIcon, opens creature beyond
@@ -251,6 +253,17 @@ public static class Program
 				typeof(GuildLobbyObj).GetField("GuildOrderList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<GuildLobbyObj>(), new List<GuildCellBasic> {
 					Child(prefab, "GuildCell_Lobby", typeof(GuildCell_Lobby)).GetComponent<GuildCellBasic>(), Child(prefab, "GuildCell_BattleMode", typeof(GuildCell_BattleMode)).GetComponent<GuildCellBasic>() });
 			}
+			if (prefab.name == "SpriteObj" || prefab.name.StartsWith("LabelObj_")) // a prologue picture or line: its widget on the root
+			{
+				PrologueObj obj = prefab.GetComponent<PrologueObj>() ?? prefab.AddComponent<PrologueObj>();
+				obj.Type = prefab.name == "SpriteObj" ? PrologueObj.PrologueObjType.SpriteObj : PrologueObj.PrologueObjType.LabelObj;
+				obj.ThisWiget = obj.Type == PrologueObj.PrologueObjType.SpriteObj ? (UIWidget)(obj.ThisSprite = prefab.AddComponent<UISprite>()) : (obj.ThisLabel = prefab.AddComponent<UILabel>());
+				obj.ThisCommonAction = prefab.AddComponent<Common_Action>();
+			}
+			if (prefab.name == "PrologueMaker") // the pass button calls its handler
+			{ PrologueMaker prologue = prefab.GetComponent<PrologueMaker>(); prologue.PassButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(prologue, "OnClickPassButton")); }
+			if (prefab.name == "EyeEffect") // the black cover, the two eyelids, the two lines of text
+			{ EyeEffect eye = prefab.GetComponent<EyeEffect>(); Child(eye.blackArea, "BlackSprite", typeof(UISprite)); Child(eye.eyeArea, "EyeTop", typeof(UISprite)); Child(eye.eyeArea, "EyeBottom", typeof(UISprite)); Child(eye.labelArea, "Label1", typeof(UILabel)); Child(eye.labelArea, "Label2", typeof(UILabel)); }
 			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target
 			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; }
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
@@ -382,6 +395,7 @@ public static class Program
 		var shown = new List<MonoBehaviour>();
 		if (Scene.FocusScene != null) shown.Add(Scene.FocusScene);
 		else shown.AddRange(UnityEngine.Object.FindObjectsOfType<Intro_Animation>());
+		shown.AddRange(UnityEngine.Object.FindObjectsOfType<PrologueMaker>());   // the prologue movie over the intro
 		shown.AddRange(UnityEngine.Object.FindObjectsOfType<Common_Popup>().Where(p => p.gameObject.activeInHierarchy));
 		foreach (MonoBehaviour part in shown)
 		{

@@ -11,20 +11,21 @@ public class ScenarioTests
 	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
 	sealed class ServerAtStep : IDisposable
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
 		readonly GameServerProcess server;
 		public ServerAtStep(string step = "1, 1", string tutorials = "\"9\", \"11\"")
 		{
-			Directory.CreateDirectory(data);
-			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
-			string user = File.ReadAllText(Path.Combine(data, "user.json"));
+			Directory.CreateDirectory(Data);
+			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(Data, Path.GetFileName(f)));
+			string user = File.ReadAllText(Path.Combine(Data, "user.json"));
 			Assert.Contains("\"ScenarioData\": [1, 0]", user);
-			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
+			File.WriteAllText(Path.Combine(Data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
 				.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [" + tutorials + "]"));
-			server = new GameServerProcess(data);
+			server = new GameServerProcess(Data);
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
-		public void Dispose() { server.Dispose(); Directory.Delete(data, true); }
+		public string Example(string save, params string[] input) { return GameRun.Example(save, server, input); }
+		public void Dispose() { server.Dispose(); Directory.Delete(Data, true); }
 	}
 
 	// the platform login keeps one account on the server, so a second run logs the same player in again
@@ -104,6 +105,51 @@ public class ScenarioTests
 			string again = Last(at.Example(NextLogin));                // saved by user_tutorial.php: not guided again
 			Assert.Contains("scene: GameScene / LobbyScene", again);
 			Assert.DoesNotContain("ScenarioMaker", again);
+		}
+	}
+
+	[Fact]
+	public void A_resource_download_offered_at_the_start_plays_the_prologue_once()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "scenario-save-" + Guid.NewGuid().ToString("N"));
+		using (var at = new ServerAtStep("1, 0"))
+		{
+			at.Example(save, FirstLogin);   // nothing to download yet: the design data and their texts come in
+			Directory.CreateDirectory(Path.Combine(at.Data, "resource"));   // then the server offers resource version 1
+			using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(at.Data, "resource", "1.zip")), System.IO.Compression.ZipArchiveMode.Create))
+			using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
+				entry.Write("the prologue's pictures");
+			string[] parts = at.Example(save, "screen", "click ConfirmButton", "wait 2", "screen", "click PassButton", "wait 3",
+				"call Intro_Animation.requestDataUser", "wait 5", "screen").Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("MessageLabel: Download 1.0MB of resources?", parts[1]);
+			Assert.Contains("[PrologueMaker]", parts[2]);
+			Assert.Contains("Long ago, the land was quiet.", parts[2]);
+			Assert.Contains("scene: GameScene / LobbyScene", parts[3]);
+			Assert.True(File.Exists(Path.Combine(save, "AssetBundle", "Prologue", "Prologue_1_Atlas.txt")));   // unzipped into the phone's storage
+
+			string again = at.Example(save, "screen");   // version 1 is kept: nothing is offered
+			Assert.DoesNotContain("Popup_Message", again);
+			Assert.DoesNotContain("PrologueMaker", again);
+		}
+		Directory.Delete(save, true);
+	}
+
+	[Fact]
+	public void The_prologue_battle_of_a_player_at_scenario_0_starts_and_guides_the_skill_and_the_giant()
+	{
+		using (var at = new ServerAtStep("0, 0"))   // step 0 starts the battle scene, then each guide waits for its touch
+		{
+			string[] parts = at.Example(FirstLogin.Concat(new[] { "wait 5", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 30", "screen", "call ScenarioMaker.SetClickNext", "wait 5", "screen",
+				"click FocusPanel/skillButton", "wait 40", "screen", "call ScenarioMaker.SetClickNext", "wait 20", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 5", "screen" }).ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("scene: GameScene / PlayGameScene", parts[2]);
+			Assert.Contains("commentLabel: Monsters at the gate! Hold the line, [FFDF33]Hero[-]!", parts[2]);
+			Assert.Contains("commentLabel: The fighter's strength is ready. Touch the skill to unleash it!", parts[3]);
+			Assert.Contains("popup: Popup_ScenarioFocus", parts[4]);   // on the fighter's skill button
+			Assert.Contains("commentLabel: More are coming, and their captain is with them.", parts[5]);   // wave 1 won, wave 2 begun
+			Assert.Contains("commentLabel: Our giant has woken. Touch it to call it into battle!", parts[6]);
+			Assert.Contains("popup: Popup_ScenarioFocus", parts[7]);   // on the giant button
 		}
 	}
 }
