@@ -67,6 +67,8 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleStamina', '5'),
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('CSkillMaxLevel', '[3,4,5,6,7,8]');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -309,6 +311,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
 ('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
 ('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('CoolTime', 'Cool time'), ('Sec', '{0}s'), ('CreatureSkillPointError', 'No skill points left.'),
+('CreatureSkillName_1001', 'Shield Bash'), ('CreatureSkillName_1103', 'Blade Storm'), ('CreatureSkillName_1403', 'Healing Light'), ('CreatureSkillName_1206', 'Arrow Rain'),
+('CreatureActionName_1001-1', 'Guard'), ('CreatureActionName_1103-1', 'Dash'), ('CreatureActionName_1403-1', 'Blessing'), ('CreatureActionName_1206-1', 'Quick Shot');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -269,4 +269,31 @@ public class CreatureTests
 		Assert.Contains("MessageLabel: Clear area 2 to extend the bag.", Screen(output));
 		Assert.Contains("EquipCountLabel: 1/50", Screen(output));
 	}
+
+	// the Goblin (rarity 1: skill levels up to 3) takes all five skill points; the Knight then gets none
+	[Fact]
+	public void Skills_level_up_for_skill_points_until_none_are_left()
+	{
+		string output = Run(
+			"click CreatureSkillBtn",
+			"wait 1",
+			"click SkillUpgradeBtn", "click SkillUpgradeBtn",
+			"click ActionUpgradeBtn", "click ActionUpgradeBtn", "click ActionUpgradeBtn",
+			"wait 1",
+			"screen",
+			"click Popup_CreatureInfoSkillUpgrade/CloseButton",
+			"click RightPageBtn",
+			"click CreatureSkillBtn",
+			"wait 1",
+			"click SkillUpgradeBtn",
+			"screen");
+		string goblin = Screen(output, 1);
+		Assert.Contains("SkillNameLabel: [b]Arrow Rain[/b]", goblin);
+		Assert.Contains("SkillLevelLabel: Lv.3/3", goblin);
+		Assert.Contains("ActionLevelLabel: Lv.3/3", goblin);
+		Assert.Contains("SkillPointLabel: 0/5", goblin);
+		string knight = Screen(output);
+		Assert.Contains("SkillLevelLabel: Lv.1/5", knight);
+		Assert.Contains("MessageLabel: No skill points left.", knight);
+	}
 }

@@ -19,6 +19,7 @@ partial class Game
 		handlers.Add("game_creature/creature_equip_clear.php", CreatureEquipClear);
 		handlers.Add("game_equip/equip_upgrade.php", EquipUpgrade);
 		handlers.Add("game_creature/creature_lock.php", CreatureLock);
+		handlers.Add("game_creature/creature_skill_level_up.php", CreatureSkillLevelUp);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -160,5 +161,32 @@ partial class Game
 		res[ResourceKeys[buyType]] = (int)res[ResourceKeys[buyType]] - price;
 		user["Bag"][key] = Math.Min(max, now + (int)item[6] * count);
 		return new JObject { { "Resource", new JObject { { ResourceKeys[buyType], res[ResourceKeys[buyType]] } } }, { "Bag", new JObject { { key, user["Bag"][key] } } } };
+	}
+
+	// creature_no (tag), skill_type 0 the skill / 1 the action (row[10] [skill, action levels]): one skill point for one level, up to
+	// CSkillMaxLevel by the creature's rarity. Resource "Skill" is [points, when they are full again, max], one point back every
+	// SkillPointTime seconds (User.SkillPoint)
+	JObject CreatureSkillLevelUp(Dictionary<string, string> p)
+	{
+		JArray creature = ByTag(BagCreatures, Get(p, "creature_no"));
+		int type;
+		if (creature == null || !int.TryParse(Get(p, "skill_type"), out type) || type < 0 || type > 1) return new JObject { { "rs", RsCreatureBad } };
+		JArray levels = (JArray)creature[10], maxLevels = JArray.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == "CSkillMaxLevel")["info_data"]);
+		int rarity = (int)creature[5] > 0 ? (int)creature[5] : int.Parse(InfoRows("INFO_CREATURE").First(r => r["creature_no"] == (string)creature[2])["creature_rarity"]);
+		while (levels.Count <= type) levels.Add(0);
+		if ((int)levels[type] >= (int)maxLevels[Math.Min(Math.Max(rarity - 1, 0), maxLevels.Count - 1)]) return new JObject { { "rs", RsCreatureBad } };
+		JArray skill = (JArray)user["Resource"]["Skill"];
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		int have = (int)skill[0], max = (int)skill[2], per = ClientSettingInt("SkillPointTime", 600);
+		double full = (double)skill[1];
+		if (full > 0) have += ((max - have) * per - (int)Math.Max(0, full - now)) / per;
+		if (have < 1) return new JObject { { "rs", RsCreatureItemLeak } };
+		if (full <= now) full = now;
+		skill[0] = have - 1;
+		skill[1] = full + per;
+		levels[type] = (int)levels[type] + 1;
+		JObject reply = BagReply("Creatures", creature.DeepClone());
+		reply["Resource"] = new JObject { { "Skill", skill.DeepClone() } };
+		return reply;
 	}
 }
