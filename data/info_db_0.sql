@@ -315,6 +315,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CoolTime', 'Cool time'), ('Sec', '{0}s'), ('CreatureSkillPointError', 'No skill points left.'),
 ('CreatureSkillName_1001', 'Shield Bash'), ('CreatureSkillName_1103', 'Blade Storm'), ('CreatureSkillName_1403', 'Healing Light'), ('CreatureSkillName_1206', 'Arrow Rain'),
 ('CreatureActionName_1001-1', 'Guard'), ('CreatureActionName_1103-1', 'Dash'), ('CreatureActionName_1403-1', 'Blessing'), ('CreatureActionName_1206-1', 'Quick Shot');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('BookName0', 'All'), ('BookName1', 'Knights'), ('BookName2', 'Blades'), ('BookName3', 'Healers'), ('BookName4', 'Goblins'), ('BookName5', 'Orcs'),
+('TargetArea', 'Area {0}'), ('BookComplete', '{0}: complete'), ('BookCompleteError', 'Collect every creature of the area first.'),
+('CreatureBookHave', 'Collected'), ('CreatureBookNotHave', 'Not collected');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

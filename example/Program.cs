@@ -67,6 +67,7 @@ public static class Program
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
 		Part("Skill1", typeof(UISprite), typeof(UIButton)); Part("Skill2", typeof(UISprite), typeof(UIButton));   // Cell_CreatureDetailInfo: Cell_SkillIcon is a button on its skill sprite
 		Part("SkillCell", typeof(UISprite), typeof(UIButton)); Part("ActionCell", typeof(UISprite), typeof(UIButton));   // Popup_CreatureInfoSkillUpgrade's skill icons
+		Part("Cell_SkillIconDetail", typeof(UISprite), typeof(UIButton));   // Popup_CreatureBook's skill icons
 		Part("Cell_SkillIcon", typeof(UISprite), typeof(UIButton)); Part("Cell_EquipEquipped", typeof(UISprite));
 		Part("Popup_CreatureInfo", typeof(Cell_CreatureRarity));   // its grade stars
 		Part("CreatureLockBtn", typeof(UISprite));

@@ -87,7 +87,12 @@ public class Popup_CreatureBook : PopupInstance<Popup_CreatureBook>
 		GradeGrid.Reposition();
 
 		for (int i = 0; i < SkillCells.Count; i++)
-			SkillCells[i].setUserCreatureSkill(UserCreature, SkillTypes[i], false, true);
+		{
+			bool IsSkill = i < 2 || UserCreature.mPassiveList.Count > i - 2;   // the passives only that the creature has
+			SkillCells[i].cachedGameObject.SetActive(IsSkill);
+			if (IsSkill)
+				SkillCells[i].setUserCreatureSkill(UserCreature, SkillTypes[i], false, true);
+		}
 		SkillGrid.Reposition();
 
 		CollectLabel.cachedGameObject.SetActive(IsViewCollect);

@@ -296,4 +296,39 @@ public class CreatureTests
 		Assert.Contains("SkillLevelLabel: Lv.1/5", knight);
 		Assert.Contains("MessageLabel: No skill points left.", knight);
 	}
+
+	// the book opens at area 1, whose one creature (the Knight) the player has: its reward is taken once
+	[Fact]
+	public void The_creature_book_shows_its_creatures_and_an_area_reward_is_taken_once()
+	{
+		string output = Run(
+			"call Popup_CreatureInfo.onClickExit",
+			"click CreatureBookTab",
+			"wait 1",
+			"screen",
+			"click BookRewardBtn",
+			"wait 2",
+			"screen",
+			"call Popup_ItemGet.onClickExit",
+			"click BookScroll/Cell_CreatureBook",
+			"wait 1",
+			"screen",
+			"click Popup_CreatureBook/CloseButton",
+			"click Cell_CreatureBookTab/Button#2",   // area 1 again
+			"click BookRewardBtn",
+			"screen");
+		string book = Screen(output, 3);
+		Assert.Contains("BookAreaLabel: Area 1", book);
+		Assert.Contains("BookAreaCompleteLabel: Knights: complete", book);
+		Assert.Contains("PriceLabel: 50", book);
+		string reward = Screen(output, 2);
+		Assert.Contains("popup: Popup_ItemGet", reward);
+		Assert.Contains("UILabel: x50", reward);
+		Assert.Contains("CASHLabel: 150", reward);
+		string creature = Screen(output, 1);
+		Assert.Contains("NameLabel: Aren", creature);
+		Assert.Contains("SkillNameLabel: [b]Shield Bash[/b]", creature);
+		Assert.Contains("error: System.ArgumentException: nothing active at BookRewardBtn", output);   // no reward button once taken
+		Assert.Contains("CASHLabel: 150", Screen(output));
+	}
 }

@@ -20,6 +20,7 @@ partial class Game
 		handlers.Add("game_equip/equip_upgrade.php", EquipUpgrade);
 		handlers.Add("game_creature/creature_lock.php", CreatureLock);
 		handlers.Add("game_creature/creature_skill_level_up.php", CreatureSkillLevelUp);
+		handlers.Add("game_book/book_clear.php", BookClear);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -188,5 +189,26 @@ partial class Game
 		JObject reply = BagReply("Creatures", creature.DeepClone());
 		reply["Resource"] = new JObject { { "Skill", skill.DeepClone() } };
 		return reply;
+	}
+
+	// book_no: once every creature of the book's area (INFO_CREATURE creature_book, creature_type < 5) is in the player's
+	// "Book" "book", its book_clear_reward (INFO_BOOK_ETC) in cash, once; the area goes to "Book" "clear"
+	JObject BookClear(Dictionary<string, string> p)
+	{
+		string no = Get(p, "book_no");
+		JObject book = (JObject)user["Book"];
+		Dictionary<string, string> area = InfoRows("INFO_BOOK_ETC").FirstOrDefault(r => r["book_no"] == no);
+		if (area == null || book == null || ((JArray)book["clear"]).Any(c => (string)c == no)) return new JObject { { "rs", RsCreatureBad } };
+		var seen = new HashSet<string>(((JArray)book["book"]).Select(c => (string)c));
+		if (!InfoRows("INFO_CREATURE").Where(c => c["creature_book"] == no && int.Parse(c["creature_type"]) < 5).All(c => seen.Contains(c["creature_no"])))
+			return new JObject { { "rs", RsCreatureBad } };
+		((JArray)book["clear"]).Add(int.Parse(no));
+		int cash = int.Parse(area["book_clear_reward"]);
+		user["Resource"]["Cash"] = (int)user["Resource"]["Cash"] + cash;
+		JArray item = DesignRows("INFO_ITEM").First(r => (string)r[4] == "CASH");
+		return new JObject {
+			{ "Resource", new JObject { { "Cash", user["Resource"]["Cash"] } } },
+			{ "Book", new JObject { { "clear", new JArray(int.Parse(no)) } } },
+			{ "Bag", new JObject { { "Drop", new JArray { new JArray("ITEM", item[0], cash) } } } } };
 	}
 }
