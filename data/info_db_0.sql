@@ -69,6 +69,14 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('CSkillMaxLevel', '[3,4,5,6,7,8]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('CUpgradeExpValue', '100'), ('CUpgradeExpPerLevel', '0.1'), ('CUpgradeExpPerUpgrade', '0.5'), ('CUpgradeExpPerBeyond', '0.5'), ('CUpgradeBonusExp', '2'),
+('CUpgradeNeedExpPerA', '1.5'), ('CUpgradeNeedExpPerB', '0'), ('CUpgradeNeedExpPerRarity', '1.5'), ('CUpgradeMedalPrice', '0.01'),
+('CUpgradePriceA', '0'), ('CUpgradePriceB', '100'), ('CUpgradePriceC', '200'),
+('CreatureRebirthPrice', '1000'), ('CreatureRebirthPricePerGarnet', '0'),
+('CRebirthSevenTotalNeedExp', '1000'), ('CRebirthSevenMaterialBaseExp', '100'), ('CRebirthSevenWeightA', '10'), ('CRebirthSevenWeightB', '10'), ('CRebirthSevenWeightC', '10'),
+('CRebirthSevenMathPow1', '2'), ('CRebirthSevenMathPow2', '2'), ('CRebirthSevenCostGold', '1000'), ('CRebirthSevenCostGarnet', '10'), ('CRebirthSevenCostMedal', '10'),
+('CLimitBreakLevelUpA', '2'), ('CLimitBreakLevelUpB', '1'), ('CLimitBreakLevelUpC', '1'), ('CLimitBreakLevelPerGarnet', '0'), ('CLimitBreakLevelPerGold', '500'), ('CLimitBreakLevelPerMedal', '1');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -319,6 +327,13 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BookName0', 'All'), ('BookName1', 'Knights'), ('BookName2', 'Blades'), ('BookName3', 'Healers'), ('BookName4', 'Goblins'), ('BookName5', 'Orcs'),
 ('TargetArea', 'Area {0}'), ('BookComplete', '{0}: complete'), ('BookCompleteError', 'Collect every creature of the area first.'),
 ('CreatureBookHave', 'Collected'), ('CreatureBookNotHave', 'Not collected');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('EquipUpgradeNowUpgrade', 'Upgrade {0}'), ('EquipUpgradeUpgradeResult', 'After'), ('EquipUpgradeMaxUpgrade', 'Max {0}'), ('Rebirth', 'Rebirth'), ('UpgradeLimit', 'Limit Break'),
+('CreatureUpgradeMaterialNull', 'Choose the creatures to use first.'), ('CreatureRebirthMaterialNull', 'Choose five creatures of the same rarity first.'),
+('CreatureUpgradeNeedHero', '{0} creatures of the same rarity'), ('CreatureUpgradeRebirthTip', 'The creature is born again one rarity higher, at level 1.'),
+('CreatureInfoRebirthMax', 'The creature is at the highest rarity.'), ('CreatureInfoRebirthLimit', 'Rebirth needs level {0} and upgrade {1}.'),
+('CreatureInfoUpgradeError', 'The creature is fully upgraded.'), ('CreatureUpgradeUpgradeMax', 'These are enough for the last upgrade.'), ('UpgradeLimitReachMax', 'The level limit is at its highest.'),
+('ContentLimitComment', 'This opens once stage {1} is cleared.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
@@ -331,6 +346,10 @@ INSERT INTO INFO_SCENARIO VALUES
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);
+-- 2, 3: creature upgrade and rebirth open once stage 3-1 / 3-2 is cleared (TutorialManager.IsAbleContent; a key is one tutorial's)
+INSERT OR IGNORE INTO INFO_TUTORIAL VALUES
+(2, '', '3-1', '{"creature_no":1206,"material_no":1206}', 2, 0, ''),
+(3, '', '3-2', '{"creature_no":1206,"material_no":1206}', 3, 0, '');
 
 -- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB): titles/comments are INFO_STRING Quest_<key> ({count} = the count to reach),
 -- quest_count [count per step], quest_reward [reward per step]; the player's progress is the User JSON's "Quest": [[quest_no, count, step]].

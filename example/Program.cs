@@ -72,6 +72,9 @@ public static class Program
 		Part("Popup_CreatureInfo", typeof(Cell_CreatureRarity));   // its grade stars
 		Part("CreatureLockBtn", typeof(UISprite));
 		Part("prefabCell", typeof(Cell_EquipClopedia));   // Equip_ClopediaMgr: the clopedia's cell
+		Part("CreatureUpgradeTail", typeof(ParticleControl)); Part("UpgradeBoomBurstEffect", typeof(ParticleControl)); Part("UI_CreatureUpgrade_Effect", typeof(SkeletonAnimation));   // Popup_CreatureUpgrade's effects
+		foreach (string particle in new[] { "CreatureUpgradeParticle", "CardEffect4", "UpgradeBoomEffect" }) Part(particle, typeof(ParticleControl));   // and its result's
+		Part("CreatureUpgradeParticle", typeof(ParticleSystem)); Part("UI_CreatureRebirth_Effect", typeof(SkeletonAnimation));   // Popup_RebirthEffect's
 		Part("EquipScroll", typeof(UIPanel));   // Popup_CreatureInfoEquip: the item list clips to its panel
 		Part("Cell_CreatureSell", typeof(UISprite), typeof(UIButton));   // Popup_CreatureSell: a creature's box is a button
 		Part("EquipInfo", typeof(UISprite)); Part("SummonEffect", typeof(ParticleControl)); Part("EquipUpgradeBgParticle", typeof(ParticleControl), typeof(ParticleSystem));   // Popup_EquipUpgrade(Result)
@@ -181,6 +184,36 @@ public static class Program
 				Child(squad.TopTabObj, "CreatureBookTab", typeof(UIButton));
 				Child(squad.BookCreatureListObj, "BookScroll", typeof(UltimateScroll));
 			}
+			if (prefab.name == "Popup_CreatureUpgrade") // the upgrade's and limit break's named parts (levels, gauges, the button), rebirth's count of materials
+			{
+				Popup_CreatureUpgrade upgrade = prefab.GetComponent<Popup_CreatureUpgrade>();
+				foreach (Component area in new Component[] { upgrade.UpgradeObj, upgrade.UpLimitObj })
+				{
+					foreach (string label in new[] { "Label_NowUpgrade", "Label_ResultUpgrade", "Label_MaxUpgrade" }) Child(area.gameObject, label, typeof(UILabel));
+					foreach (string bar in new[] { "ExpBar", "ExpBar2" }) Child(area.gameObject, bar, typeof(UISprite));
+					Child(area.gameObject, "Btn_Upgrade", typeof(UISprite), typeof(UIButton));
+				}
+				Child(upgrade.RebirthObj.gameObject, "Label_NeedHero", typeof(UILabel));
+				foreach (Popup_CreatureUpgrade placeholder in new[] { upgrade.UpgradeObj.UpgradeParent, upgrade.RebirthObj.UpgradeParent, upgrade.UpLimitObj.UpgradeParent })
+					UnityEngine.Object.DestroyImmediate(placeholder.gameObject);   // each area's parent is the popup
+				upgrade.UpgradeObj.UpgradeParent = upgrade.RebirthObj.UpgradeParent = upgrade.UpLimitObj.UpgradeParent = upgrade;
+			}
+			if (prefab.name == "UI_CreatureRebirth_Effect") // the rebirth effect's animation fades in the reborn creature (its Spine event)
+			{
+				SkeletonAnimation effect = prefab.GetComponent<SkeletonAnimation>();
+				effect.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+				effect.skeletonDataAsset.GetSkeletonData(false).FindAnimation("animation").Events.Add(new KeyValuePair<float, string>(0.5f, "fadein"));
+				effect.Reset();
+			}
+			if (prefab.name == "Popup_CreatureUpgradeLimitResult") prefab.GetComponent<Popup_CreatureUpgradeLimitResult>().ExitBtn.gameObject.AddComponent<UISprite>();   // its exit button's sprite
+			if (prefab.name == "Popup_RebirthEffect") prefab.GetComponent<Popup_RebirthEffect>().ConfirmBtn.onClick.Add(new EventDelegate(prefab.GetComponent<Popup_RebirthEffect>(), "onClickExit"));   // its confirm button closes it
+			if (prefab.name == "Popup_CreatureUpgradeResult") // each stat's value after the upgrade and its rise, the exit button's sprite
+			{
+				Popup_CreatureUpgradeReslt result = prefab.GetComponent<Popup_CreatureUpgradeReslt>();
+				foreach (GameObject stat in new[] { result.UpgradeAttObj, result.UpgradeDefObj, result.UpgradeHpObj, result.UpgradeBattlePointObj })
+					foreach (string label in new[] { "UpgradeValue", "UpgradeAdd" }) Child(stat, label, typeof(UILabel));
+				result.ExitBtn.gameObject.AddComponent<UISprite>();
+			}
 			if (prefab.name == "Popup_CreatureInfoLevelUp") // each stat's value after the level up (fading) and its rise
 			{
 				Popup_CreatureInfoLevelUp levelUp = prefab.GetComponent<Popup_CreatureInfoLevelUp>();
@@ -206,6 +239,7 @@ public static class Program
 			{
 				Popup_CreatureInfo info = prefab.GetComponent<Popup_CreatureInfo>();
 				info.UpgradeLabel.transform.SetParent(Child(prefab, "UpgradeBg").transform, false);   // the upgrade box, shown when upgraded
+				info.upgradeLimitButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(info, "onClickUpgradeLimit"));   // the limit break button
 				foreach (UIButton button in new[] { info.CreatureUpgradeBtn, info.CreatureRebirthBtn, info.CreatureSkillUpgradeBtn }) Child(button.gameObject, "Label", typeof(UILabel));
 				for (int i = 0; i < 2; i++) NGUITools.AddChild(info.SkillIconObj, Resources.Load("Cell_SkillIcon") as GameObject).name = i == 0 ? "SkillIcon" : "ActionIcon";
 				foreach (Equip.ENUM_EQUIP_TYPE type in new[] { Equip.ENUM_EQUIP_TYPE.WEAPON, Equip.ENUM_EQUIP_TYPE.ARMOR, Equip.ENUM_EQUIP_TYPE.ACC })

@@ -42,6 +42,18 @@ public class CreatureTests
 		return user.Replace("\"1\": [3, 0] }", "\"1\": [3, 0], \"2\": [0] }").Replace("\"CreatureMax\": 50, \"EquipMax\": 50", "\"CreatureMax\": 4, \"EquipMax\": 1");
 	}
 
+	// a player past the upgrade and rebirth tutorials with more creatures: Goblins of level 1 (materials), a Goblin at level 60 and
+	// upgrade 5 (for a rebirth), a Lysa of rarity 6 at level 60 and one of rarity 5 (for a limit break). The squad lists the team, then
+	// the rest by power: from the last Goblin, the fourth page right is the rarity 6 Lysa, the fifth the level 60 Goblin.
+	static string Breeder(string user)
+	{
+		string goblin = ", [true, {0}, 1206, 1, 0, 1, 0, 0, 0, {{}}, [1], 0, 0, 0, 0, 100]";
+		string more = string.Concat(new[] { 5, 7, 8, 9 }.Select(tag => string.Format(goblin, tag)))
+			+ ", [true, 6, 1206, 60, 0, 1, 5, 0, 0, {}, [1], 0, 0, 0, 0, 100], [true, 10, 1103, 60, 0, 6, 5, 0, 0, {}, [1], 0, 0, 0, 0, 100], [true, 11, 1103, 1, 0, 5, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]";
+		return user.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"2\", \"3\"]")
+			.Replace("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]" + more);
+	}
+
 	static string Screen(string output, int fromEnd = 0)
 	{
 		string[] screens = output.Split(new[] { "> screen" }, System.StringSplitOptions.None);
@@ -330,5 +342,116 @@ public class CreatureTests
 		Assert.Contains("SkillNameLabel: [b]Shield Bash[/b]", creature);
 		Assert.Contains("error: System.ArgumentException: nothing active at BookRewardBtn", output);   // no reward button once taken
 		Assert.Contains("CASHLabel: 150", Screen(output));
+	}
+
+	// a Goblin of level 1 gives the last Goblin its first upgrade for 300 gold and 3 medals, and leaves the bag
+	[Fact]
+	public void A_creature_is_upgraded_with_another_for_gold_and_medals()
+	{
+		string output = RunAs(Breeder,
+			"click CreatureUpgradeBtn",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#7",   // after the two at upgrade 5, the rarity 5 Lysa and the team: a Goblin
+			"screen",
+			"click Btn_Upgrade",
+			"wait 8",
+			"screen",
+			"click Popup_CreatureUpgradeResult/ExitBtn",
+			"call Popup_CreatureUpgrade.onClickExit",
+			"wait 1",
+			"screen",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		string chosen = Screen(output, 3);
+		Assert.Contains("Label_ResultUpgrade: After :1", chosen);
+		Assert.Contains("PriceLabel: 300", chosen);
+		Assert.Contains("PriceLabel: 3\n", chosen.Replace("\r", ""));
+		string result = Screen(output, 2);
+		Assert.Contains("popup: Popup_CreatureUpgradeReslt", result);
+		Assert.Contains("BeforeAttLabel: 600", result);
+		Assert.Contains("UpgradeAdd: (+60)", result);
+		Assert.Contains("UpgradeLabel: Upgrade: 1", Screen(output, 1));
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 10/50", squad);
+		Assert.Contains("GOLDLabel: 4,700", squad);
+		Assert.Contains("MEDALLabel: 7", squad);
+	}
+
+	// Lysa of the team is refused (level 4); the level 60 Goblin takes the five Goblins of level 1 and 1,000 gold and is reborn at rarity 2, level 1
+	[Fact]
+	public void A_creature_at_its_limits_is_reborn_from_five_of_its_rarity()
+	{
+		string output = RunAs(Breeder,
+			"click RightPageBtn", "click RightPageBtn",
+			"click CreatureRebirthBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"click RightPageBtn", "click RightPageBtn", "click RightPageBtn",
+			"click CreatureRebirthBtn",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1",
+			"click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1",
+			"screen",
+			"click RebirthBtn",
+			"wait 8",
+			"screen",
+			"click Popup_RebirthEffect/ConfirmBtn",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		Assert.Contains("MessageLabel: Rebirth needs level 60 and upgrade 5.", Screen(output, 3));
+		Assert.Contains("PriceLabel: 1,000", Screen(output, 2));
+		string reborn = Screen(output, 1);
+		Assert.Contains("popup: Popup_RebirthEffect", reborn);
+		Assert.Contains("CreatureNameLabel: Goblin", reborn);
+		Assert.Contains("CreatureLevelLabel: Lv.1", reborn);
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 6/50", squad);
+		Assert.Contains("GOLDLabel: 4,000", squad);
+	}
+
+	// the rarity 6 Lysa at level 60 takes the rarity 5 Lysa: her level limit rises by 2 to 62 for 1,000 gold and 2 medals
+	[Fact]
+	public void A_limit_break_raises_the_level_limit_with_the_same_creature()
+	{
+		string output = RunAs(Breeder,
+			"click RightPageBtn", "click RightPageBtn", "click RightPageBtn", "click RightPageBtn",
+			"click upgradeLimitButton",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#1",
+			"screen",
+			"click UpLimitObj/Btn_Upgrade",
+			"wait 8",
+			"screen",
+			"click Popup_CreatureUpgradeLimitResult/ExitBtn",
+			"call Popup_CreatureUpgrade.onClickExit",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		string chosen = Screen(output, 2);
+		Assert.Contains("Label_NowUpgrade: Lv 60", chosen);
+		Assert.Contains("Label_ResultUpgrade: Lv 62", chosen);
+		Assert.Contains("PriceLabel: 1,000", chosen);
+		Assert.Contains("LvLabel: Lv 62", Screen(output, 1));
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 10/50", squad);
+		Assert.Contains("GOLDLabel: 4,000", squad);
+		Assert.Contains("MEDALLabel: 8", squad);
+	}
+
+	// the seeded player has had neither tutorial: each says where it opens
+	[Fact]
+	public void Upgrade_and_rebirth_wait_for_their_tutorials()
+	{
+		string output = Run(
+			"click CreatureUpgradeBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"click CreatureRebirthBtn",
+			"screen");
+		Assert.Contains("MessageLabel: This opens once stage 3-1 is cleared.", Screen(output, 1));
+		Assert.DoesNotContain("popup: Popup_CreatureUpgrade", Screen(output, 1));
+		Assert.Contains("MessageLabel: This opens once stage 3-2 is cleared.", Screen(output));
 	}
 }

@@ -21,6 +21,9 @@ partial class Game
 		handlers.Add("game_creature/creature_lock.php", CreatureLock);
 		handlers.Add("game_creature/creature_skill_level_up.php", CreatureSkillLevelUp);
 		handlers.Add("game_book/book_clear.php", BookClear);
+		handlers.Add("game_creature/creature_upgrade.php", CreatureUpgrade);
+		handlers.Add("game_creature/creature_rebirth.php", CreatureRebirth);
+		handlers.Add("game_creature/creature_limit_break.php", CreatureLimitBreak);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -211,4 +214,116 @@ partial class Game
 			{ "Book", new JObject { { "clear", new JArray(int.Parse(no)) } } },
 			{ "Bag", new JObject { { "Drop", new JArray { new JArray("ITEM", item[0], cash) } } } } };
 	}
+
+	#region upgrade, rebirth, limit break (Cell_CreatureUpgrade, Cell_CreatureRebirth, Cell_CreatureUpgradeLimit count the same)
+	Dictionary<string, string> CreatureInfo(JArray creature) { return InfoRows("INFO_CREATURE").First(r => r["creature_no"] == (string)creature[2]); }
+	int CreatureRarity(JArray creature) { return (int)creature[5] > 0 ? (int)creature[5] : int.Parse(CreatureInfo(creature)["creature_rarity"]); }
+
+	// creature_no (tag), material_tags "tag,tag,...": the target and its materials, none of them in a team or locked; null if not so
+	List<JArray> CreatureAndMaterials(Dictionary<string, string> p)
+	{
+		JArray creature = ByTag(BagCreatures, Get(p, "creature_no"));
+		var list = new List<JArray> { creature };
+		foreach (string tag in (Get(p, "material_tags") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			list.Add(ByTag(BagCreatures, tag.Trim()));
+		if (list.Count < 2 || list.Any(c => c == null) || list.Distinct().Count() != list.Count) return null;
+		if (list.Skip(1).Any(c => (int)c[8] == 1 || ((JObject)c[9]).Properties().Any(t => (int)t.Value > 0))) return null;
+		return list;
+	}
+
+	// takes each price (resource key, amount) if all are there: null, or the rs of the first that is short
+	JObject TakePrices(params KeyValuePair<string, int>[] prices)
+	{
+		JObject res = (JObject)user["Resource"];
+		foreach (KeyValuePair<string, int> price in prices)
+			if ((int)res[ResourceKeys[price.Key]] < price.Value) return new JObject { { "rs", LeakCodes.ContainsKey(price.Key) ? LeakCodes[price.Key] : RsItemLeak } };
+		foreach (KeyValuePair<string, int> price in prices)
+			res[ResourceKeys[price.Key]] = (int)res[ResourceKeys[price.Key]] - price.Value;
+		return null;
+	}
+
+	// the materials leave the bag; the reply has the target's row, the removed ones and the resources
+	JObject CreatureResultReply(List<JArray> list)
+	{
+		foreach (JArray material in list.Skip(1)) material.Remove();
+		JObject reply = BagReply("Creatures", new JToken[] { list[0].DeepClone() }.Concat(list.Skip(1).Select(m => (JToken)new JArray(false, m[1]))).ToArray());
+		reply["Resource"] = user["Resource"].DeepClone();
+		return reply;
+	}
+
+	// upgrade exp of rarity r: CUpgradeExpValue * CUpgradeNeedExpPerRarity^(r-1)
+	double UpgradeBase(int rarity) { double d = CreatureClient("CUpgradeExpValue"); for (int i = 1; i < rarity; i++) d *= CreatureClient("CUpgradeNeedExpPerRarity"); return d; }
+
+	// each material gives its exp (by rarity, level, upgrade, beyond; EXP_BONUS creatures CUpgradeBonusExp times); the target's upgrade rises
+	// while the exp reaches the next (base * A + B per upgrade), up to CMaxUpgrade; per material rarity * C - A * rarity^2 + B gold and
+	// CUpgradeMedalPrice of that in medals
+	JObject CreatureUpgrade(Dictionary<string, string> p)
+	{
+		List<JArray> list = CreatureAndMaterials(p);
+		int max = (int)CreatureClient("CMaxUpgrade");
+		if (list == null || (int)list[0][6] >= max || list.Skip(1).Any(m => CreatureInfo(m)["creature_type"] == "8")) return new JObject { { "rs", RsCreatureBad } };
+		int exp = (int)list[0][7], gold = 0;
+		foreach (JArray m in list.Skip(1))
+		{
+			int r = CreatureRarity(m);
+			double d = UpgradeBase(r);
+			int e = (int)Math.Floor(d + d * ((int)m[3] - 1) * CreatureClient("CUpgradeExpPerLevel") + d * (int)m[6] * CreatureClient("CUpgradeExpPerUpgrade") + d * (int)m[11] * CreatureClient("CUpgradeExpPerBeyond"));
+			exp += CreatureInfo(m)["creature_type"] == "7" ? e * (int)CreatureClient("CUpgradeBonusExp") : e;
+			gold += r * (int)CreatureClient("CUpgradePriceC") - (int)CreatureClient("CUpgradePriceA") * r * r + (int)CreatureClient("CUpgradePriceB");
+		}
+		JObject leak = TakePrices(new KeyValuePair<string, int>("GOLD", gold), new KeyValuePair<string, int>("MEDAL", (int)Math.Floor(gold * CreatureClient("CUpgradeMedalPrice"))));
+		if (leak != null) return leak;
+		int upgrade = (int)list[0][6];
+		Func<int, int> need = u => { double d = UpgradeBase(CreatureRarity(list[0])); for (int i = 0; i < u; i++) d = d * CreatureClient("CUpgradeNeedExpPerA") + CreatureClient("CUpgradeNeedExpPerB"); return (int)Math.Floor(d); };
+		while (upgrade < max && exp >= need(upgrade)) exp -= need(upgrade++);
+		list[0][6] = upgrade;
+		list[0][7] = exp;
+		return CreatureResultReply(list);
+	}
+
+	// five materials of the target's rarity for a target at CMaxLevel and CMaxUpgrade, below CMaxRarity: its rarity rises by one and it
+	// starts again at level 1, upgrade 0; CreatureRebirthPrice * rarity gold and CreatureRebirthPricePerGarnet of that in garnets
+	JObject CreatureRebirth(Dictionary<string, string> p)
+	{
+		List<JArray> list = CreatureAndMaterials(p);
+		if (list == null || list.Count != 6) return new JObject { { "rs", RsCreatureBad } };
+		int rarity = CreatureRarity(list[0]);
+		if (rarity >= (int)CreatureClient("CMaxRarity") || (int)list[0][3] < (int)CreatureClient("CMaxLevel") || (int)list[0][6] < (int)CreatureClient("CMaxUpgrade")
+			|| list.Skip(1).Any(m => CreatureRarity(m) != rarity || CreatureInfo(m)["creature_type"] == "8"))
+			return new JObject { { "rs", RsCreatureBad } };
+		int gold = (int)CreatureClient("CreatureRebirthPrice") * rarity;
+		JObject leak = TakePrices(new KeyValuePair<string, int>("GOLD", gold), new KeyValuePair<string, int>("GARNET", (int)Math.Floor(gold * CreatureClient("CreatureRebirthPricePerGarnet"))));
+		if (leak != null) return leak;
+		list[0][5] = rarity + 1;
+		list[0][3] = 1;
+		list[0][4] = 0;
+		list[0][6] = 0;
+		list[0][7] = 0;
+		return CreatureResultReply(list);
+	}
+
+	// for a target of rarity 6 or more at CMaxLevel: each material of rarity 5 or more, the same creature (CLimitBreakLevelUpA levels) or a
+	// LIMIT_BREAK one (B, or C when the target is not creature_enable_dup), raises the level limit up to CLimitBreakMaxLevel; per level
+	// CLimitBreakLevelPerGold gold, ...PerMedal medals and ...PerGarnet garnets
+	JObject CreatureLimitBreak(Dictionary<string, string> p)
+	{
+		List<JArray> list = CreatureAndMaterials(p);
+		if (list == null || CreatureRarity(list[0]) < 6 || (int)list[0][3] < (int)CreatureClient("CMaxLevel")) return new JObject { { "rs", RsCreatureBad } };
+		int levels = 0;
+		foreach (JArray m in list.Skip(1))
+		{
+			if (CreatureRarity(m) <= 4) return new JObject { { "rs", RsCreatureBad } };
+			if ((string)m[2] == (string)list[0][2]) levels += (int)CreatureClient("CLimitBreakLevelUpA");
+			else if (CreatureInfo(m)["creature_type"] == "8") levels += (int)CreatureClient(CreatureInfo(list[0])["creature_enable_dup"] == "1" ? "CLimitBreakLevelUpB" : "CLimitBreakLevelUpC");
+			else return new JObject { { "rs", RsCreatureBad } };
+		}
+		levels = Math.Min(levels, (int)CreatureClient("CLimitBreakMaxLevel") - (int)list[0][13]);
+		if (levels <= 0) return new JObject { { "rs", RsCreatureBad } };
+		JObject leak = TakePrices(new KeyValuePair<string, int>("GOLD", levels * (int)CreatureClient("CLimitBreakLevelPerGold")),
+			new KeyValuePair<string, int>("MEDAL", levels * (int)CreatureClient("CLimitBreakLevelPerMedal")), new KeyValuePair<string, int>("GARNET", levels * (int)CreatureClient("CLimitBreakLevelPerGarnet")));
+		if (leak != null) return leak;
+		list[0][13] = (int)list[0][13] + levels;
+		return CreatureResultReply(list);
+	}
+	#endregion
 }

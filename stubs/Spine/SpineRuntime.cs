@@ -1,6 +1,7 @@
 // Stand-in for the Spine runtime (spine-csharp): AnimationState, TrackEntry, Animation, Event, Skeleton, SkeletonData.
 // Plain: blank skeleton data (every named animation exists and lasts SkeletonData.DefaultDuration seconds);
-// AnimationState keeps its tracks on the simulated clock and raises Start / Complete / End; no Spine events are raised.
+// AnimationState keeps its tracks on the simulated clock and raises Start / Complete / End, and the Spine events that the host's
+// table keys in an animation (Animation.Events; none in blank data).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,8 @@ namespace Spine
 		public string name;
 		public float duration;
 		public Animation(string name, float duration) { this.name = name; this.duration = duration; }
+		/// <summary>The events keyed in the animation: (time, event name).</summary>
+		public readonly List<KeyValuePair<float, string>> Events = new List<KeyValuePair<float, string>>();
 		public float Duration { get { return duration; } set { duration = value; } }
 		public override string ToString() { return name; }
 	}
@@ -124,6 +127,8 @@ namespace Spine
 				if (current == null) continue;
 				float last = Mathf.Max(current.lastTime, 0f), time = current.time + delta * current.timeScale, end = Mathf.Max(current.endTime, 0.0001f);
 				current.time = time;
+				foreach (KeyValuePair<float, string> key in current.animation.Events)
+					if (key.Key >= last && key.Key < time && Event != null) Event(this, i, new Event(new EventData(key.Value)));
 				if (current.loop ? (int)(time / end) > (int)(last / end) : (last < end && time >= end)) {
 					int count = (int)(time / end);
 					if (Complete != null) Complete(this, i, count);
