@@ -77,6 +77,8 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('CRebirthSevenTotalNeedExp', '1000'), ('CRebirthSevenMaterialBaseExp', '100'), ('CRebirthSevenWeightA', '10'), ('CRebirthSevenWeightB', '10'), ('CRebirthSevenWeightC', '10'),
 ('CRebirthSevenMathPow1', '2'), ('CRebirthSevenMathPow2', '2'), ('CRebirthSevenCostGold', '1000'), ('CRebirthSevenCostGarnet', '10'), ('CRebirthSevenCostMedal', '10'),
 ('CLimitBreakLevelUpA', '2'), ('CLimitBreakLevelUpB', '1'), ('CLimitBreakLevelUpC', '1'), ('CLimitBreakLevelPerGarnet', '0'), ('CLimitBreakLevelPerGold', '500'), ('CLimitBreakLevelPerMedal', '1');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('EquipMaxResetCount', '5'), ('EquipResetPriceA', '5'), ('EquipResetPriceB', '5');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -334,6 +336,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoRebirthMax', 'The creature is at the highest rarity.'), ('CreatureInfoRebirthLimit', 'Rebirth needs level {0} and upgrade {1}.'),
 ('CreatureInfoUpgradeError', 'The creature is fully upgraded.'), ('CreatureUpgradeUpgradeMax', 'These are enough for the last upgrade.'), ('UpgradeLimitReachMax', 'The level limit is at its highest.'),
 ('ContentLimitComment', 'This opens once stage {1} is cleared.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('EquipOptionResetRemainCount', 'Resets left: {0}'), ('EquipOptionResetComment', 'The {1} options are rolled again from these {0}.'),
+('EquipOptionResetCountLeak', 'This item has no resets left.'), ('CountFree', 'Free ({0})');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

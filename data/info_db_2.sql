@@ -28,7 +28,7 @@ CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_de
 INSERT INTO INFO_EQUIP VALUES
 (1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]');
 INSERT INTO INFO_EQUIP VALUES
-(2, 'WEAPON', 'BOW', 1, 2, '[["ATT","+",[40,50,60]]]', '[["CRI","%",[1,2,3]],["HP","+",[100,200,300]],["ATT","+",[10,20,30]]]');
+(2, 'WEAPON', 'BOW', 1, 2, '[["ATT","+",[40,50,60]]]', '[["CRI","%",[1,2,3]],["HP","%",[2,4,6]],["ATT","%",[2,4,6]]]');
 
 -- Stages by area (stage_main_no) and number (stage_sub_no).
 CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area_info TEXT);

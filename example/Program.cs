@@ -206,6 +206,7 @@ public static class Program
 				effect.Reset();
 			}
 			if (prefab.name == "Popup_CreatureUpgradeLimitResult") prefab.GetComponent<Popup_CreatureUpgradeLimitResult>().ExitBtn.gameObject.AddComponent<UISprite>();   // its exit button's sprite
+			if (prefab.name == "Popup_EquipOptionReset") { Items(prefab.GetComponent<Popup_EquipOptionReset>(), "NowOptionLabels", 3); Items(prefab.GetComponent<Popup_EquipOptionReset>(), "ResetOptionLabels", 3); }   // the option rows, now and possible
 			if (prefab.name == "Popup_RebirthEffect") prefab.GetComponent<Popup_RebirthEffect>().ConfirmBtn.onClick.Add(new EventDelegate(prefab.GetComponent<Popup_RebirthEffect>(), "onClickExit"));   // its confirm button closes it
 			if (prefab.name == "Popup_CreatureUpgradeResult") // each stat's value after the upgrade and its rise, the exit button's sprite
 			{

@@ -276,7 +276,7 @@ public class CreatureTests
 			"screen");
 		string clopedia = Screen(output, 1);
 		Assert.Contains("NameLabel: Hunting Bow", clopedia);
-		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%", clopedia.Replace("\r", ""));
+		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%\nHP 2% ~ 6%", clopedia.Replace("\r", ""));
 		Assert.DoesNotContain("Iron Sword", clopedia);   // a sword is for tankers
 		Assert.Contains("MessageLabel: Clear area 2 to extend the bag.", Screen(output));
 		Assert.Contains("EquipCountLabel: 1/50", Screen(output));
@@ -453,5 +453,46 @@ public class CreatureTests
 		Assert.Contains("MessageLabel: This opens once stage 3-1 is cleared.", Screen(output, 1));
 		Assert.DoesNotContain("popup: Popup_CreatureUpgrade", Screen(output, 1));
 		Assert.Contains("MessageLabel: This opens once stage 3-2 is cleared.", Screen(output));
+	}
+
+	// a player with a Hunting Bow (Critical 1%, HP 6%): its options are rolled again for 45 gems; the next reset costs 60, more than is left
+	[Fact]
+	public void An_items_options_are_reset_for_gems_until_they_run_short()
+	{
+		string output = RunAs(user => user.Replace("[true, 1, 30001, [[0, 0]], [], 0, 0, 0, 0]", "[true, 1, 30001, [[0, 0]], [], 0, 0, 0, 0], [true, 2, 30002, [[0, 1]], [[0, 0], [1, 2]], 0, 0, 0, 0]"),
+			"click RightPageBtn",
+			"click EquipARMOR",
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",
+			"wait 1",
+			"click EquipTab",
+			"wait 1",
+			"click Cell_EquipInfo/EquipOptionChangeBtn#1",   // the bow, of rarity 3, before the sword
+			"wait 1",
+			"screen",
+			"click ResetButton",
+			"wait 2",
+			"screen",
+			"call Popup_SummonResult.onClickExit",
+			"wait 1",
+			"screen",
+			"click ResetButton",
+			"wait 2",
+			"screen");
+		string before = Screen(output, 3);
+		Assert.Contains("PriceLabel: 45", before);
+		Assert.Contains("RemainResetCountLabel: Resets left: 5", before);
+		Assert.Contains("NowOptionLabels0: Critical 1%", before);
+		Assert.Contains("NowOptionLabels1: HP 6%", before);
+		Assert.Contains("ResetOptionLabels2: Attack 2% ~ 6%", before);
+		Assert.Contains("popup: Popup_SummonResult", Screen(output, 2));
+		string after = Screen(output, 1);
+		Assert.Contains("CASHLabel: 55", after);
+		Assert.Contains("PriceLabel: 60", after);
+		Assert.Contains("RemainResetCountLabel: Resets left: 4", after);
+		Assert.DoesNotContain("NowOptionLabels0: Critical 1%\n  NowOptionLabels1: HP 6%", after.Replace("\r", ""));   // rolled again
+		Assert.Contains("MessageLabel: Not enough cash.", Screen(output));
+		Assert.Contains("CASHLabel: 55", Screen(output));
 	}
 }

@@ -24,6 +24,7 @@ partial class Game
 		handlers.Add("game_creature/creature_upgrade.php", CreatureUpgrade);
 		handlers.Add("game_creature/creature_rebirth.php", CreatureRebirth);
 		handlers.Add("game_creature/creature_limit_break.php", CreatureLimitBreak);
+		handlers.Add("game_equip/equip_option_reset.php", EquipOptionReset);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -326,4 +327,30 @@ partial class Game
 		return CreatureResultReply(list);
 	}
 	#endregion
+
+	readonly Random optionDice = new Random(11);
+
+	// equip_tag, is_free: the item's random options (row[4] [[option index, value index], ...], INFO_EQUIP equip_rand_option_count of
+	// the equip_rand_option list) are rolled again, EquipMaxResetCount times at most (row[8] counts them); the price is
+	// EquipResetPriceA * rarity^2 + EquipResetPriceB * rarity * resets so far in cash (no free resets: the player has no legend grade)
+	JObject EquipOptionReset(Dictionary<string, string> p)
+	{
+		JArray item = ByTag(BagEquips, Get(p, "equip_tag"));
+		if (item == null || Get(p, "is_free") == "1" || (int)item[8] >= (int)CreatureClient("EquipMaxResetCount")) return new JObject { { "rs", RsCreatureBad } };
+		Dictionary<string, string> info = InfoRows("INFO_ITEM").First(r => r["item_no"] == (string)item[2]);
+		Dictionary<string, string> equip = InfoRows("INFO_EQUIP").First(r => r["equip_no"] == info["item_param"]);
+		JArray options = JArray.Parse(equip["equip_rand_option"]);
+		int rarity = int.Parse(info["item_rarity"]), count = Math.Min(int.Parse(equip["equip_rand_option_count"]), options.Count);
+		if (count == 0) return new JObject { { "rs", RsCreatureBad } };
+		JObject leak = TakePrices(new KeyValuePair<string, int>("CASH", (int)CreatureClient("EquipResetPriceA") * rarity * rarity + (int)CreatureClient("EquipResetPriceB") * rarity * (int)item[8]));
+		if (leak != null) return leak;
+		var rolled = new JArray();
+		foreach (int index in Enumerable.Range(0, options.Count).OrderBy(i => optionDice.Next()).Take(count).OrderBy(i => i))
+			rolled.Add(new JArray(index, optionDice.Next(((JArray)options[index][2]).Count)));
+		item[4] = rolled;
+		item[8] = (int)item[8] + 1;
+		JObject reply = BagReply("Equips", item.DeepClone());
+		reply["Resource"] = new JObject { { "Cash", user["Resource"]["Cash"] } };
+		return reply;
+	}
 }
