@@ -319,7 +319,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemName_creature_extend', 'Creature Slots +5'), ('ItemName_equip_extend', 'Equipment Slots +5'),
 ('ConfirmBuyExtend', 'Extend the bag? It holds up to {0}.'), ('MessageBagExtend', 'Clear area {0} to extend the bag.'),
 ('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
-('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
+('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'Critical'), ('EquipOption3', 'Block'), ('EquipTitle', 'Equipment'),
 ('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CoolTime', 'Cool time'), ('Sec', '{0}s'), ('CreatureSkillPointError', 'No skill points left.'),
@@ -339,6 +339,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('EquipOptionResetRemainCount', 'Resets left: {0}'), ('EquipOptionResetComment', 'The {1} options are rolled again from these {0}.'),
 ('EquipOptionResetCountLeak', 'This item has no resets left.'), ('CountFree', 'Free ({0})');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('ItemName_plate_1', 'Iron Plate'), ('ItemName_recipe_plate_1', 'Iron Plate Recipe'), ('ItemName_combine_plate_1', 'Iron Plate'),
+('EquipMakeTitle', 'Equipment Make'), ('EquipMakeRandOptionComment', 'Random options: {0} kinds.'), ('EquipMakeMakeError', 'The recipe and every material are needed.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
@@ -351,10 +354,11 @@ INSERT INTO INFO_SCENARIO VALUES
 
 -- Guide tutorials (TutorialManager, ClientDataManager.getTutorialDicData); none.
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);
--- 2, 3: creature upgrade and rebirth open once stage 3-1 / 3-2 is cleared (TutorialManager.IsAbleContent; a key is one tutorial's)
+-- 2, 3, 5: creature upgrade, rebirth and equipment make open once stage 3-1 / 3-2 / 3-3 is cleared (TutorialManager.IsAbleContent; a key is one tutorial's)
 INSERT OR IGNORE INTO INFO_TUTORIAL VALUES
 (2, '', '3-1', '{"creature_no":1206,"material_no":1206}', 2, 0, ''),
-(3, '', '3-2', '{"creature_no":1206,"material_no":1206}', 3, 0, '');
+(3, '', '3-2', '{"creature_no":1206,"material_no":1206}', 3, 0, ''),
+(5, '', '3-3', '{"combine_no":1}', 5, 0, '');
 
 -- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB): titles/comments are INFO_STRING Quest_<key> ({count} = the count to reach),
 -- quest_count [count per step], quest_reward [reward per step]; the player's progress is the User JSON's "Quest": [[quest_no, count, step]].

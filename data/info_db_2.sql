@@ -22,6 +22,10 @@ INSERT INTO INFO_ITEM VALUES
 (70002, 'equip_extend', 1, '{"default":["CASH",30]}', 'EQUIP_EXTEND', 'equip_extend', 5, 0, 0);
 INSERT INTO INFO_ITEM VALUES
 (30002, 'bow_1', 3, '{}', 'EQUIP', 'bow_1', 2, 0, 0);
+INSERT INTO INFO_ITEM VALUES
+(30003, 'plate_1', 3, '{}', 'EQUIP', 'plate_1', 3, 0, 0),
+(41001, 'recipe_plate_1', 2, '{}', 'MATERIAL_RECIPE', 'recipe_plate_1', 0, 0, 0),
+(70011, 'combine_plate_1', 3, '{}', 'COMBINE', 'combine_plate_1', 1, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
@@ -29,6 +33,8 @@ INSERT INTO INFO_EQUIP VALUES
 (1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]');
 INSERT INTO INFO_EQUIP VALUES
 (2, 'WEAPON', 'BOW', 1, 2, '[["ATT","+",[40,50,60]]]', '[["CRI","%",[1,2,3]],["HP","%",[2,4,6]],["ATT","%",[2,4,6]]]');
+INSERT INTO INFO_EQUIP VALUES
+(3, 'ARMOR', 'PLATE', 1, 1, '[["DEF","+",[30,40,50]]]', '[["HP","%",[2,4,6]],["BLOCK","%",[1,2,3]]]');
 
 -- Stages by area (stage_main_no) and number (stage_sub_no).
 CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area_info TEXT);

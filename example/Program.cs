@@ -75,6 +75,7 @@ public static class Program
 		Part("CreatureUpgradeTail", typeof(ParticleControl)); Part("UpgradeBoomBurstEffect", typeof(ParticleControl)); Part("UI_CreatureUpgrade_Effect", typeof(SkeletonAnimation));   // Popup_CreatureUpgrade's effects
 		foreach (string particle in new[] { "CreatureUpgradeParticle", "CardEffect4", "UpgradeBoomEffect" }) Part(particle, typeof(ParticleControl));   // and its result's
 		Part("CreatureUpgradeParticle", typeof(ParticleSystem)); Part("UI_CreatureRebirth_Effect", typeof(SkeletonAnimation));   // Popup_RebirthEffect's
+		Part("EquipManufacture_Spine", typeof(SkeletonAnimation));   // Popup_EquipMakeEffect's
 		Part("EquipScroll", typeof(UIPanel));   // Popup_CreatureInfoEquip: the item list clips to its panel
 		Part("Cell_CreatureSell", typeof(UISprite), typeof(UIButton));   // Popup_CreatureSell: a creature's box is a button
 		Part("EquipInfo", typeof(UISprite)); Part("SummonEffect", typeof(ParticleControl)); Part("EquipUpgradeBgParticle", typeof(ParticleControl), typeof(ParticleSystem));   // Popup_EquipUpgrade(Result)
@@ -207,6 +208,14 @@ public static class Program
 			}
 			if (prefab.name == "Popup_CreatureUpgradeLimitResult") prefab.GetComponent<Popup_CreatureUpgradeLimitResult>().ExitBtn.gameObject.AddComponent<UISprite>();   // its exit button's sprite
 			if (prefab.name == "Popup_EquipOptionReset") { Items(prefab.GetComponent<Popup_EquipOptionReset>(), "NowOptionLabels", 3); Items(prefab.GetComponent<Popup_EquipOptionReset>(), "ResetOptionLabels", 3); }   // the option rows, now and possible
+			if (prefab.name == "Popup_EquipMakeDetail") { Items(prefab.GetComponent<Popup_EquipMakeDetail>(), "EquipOptionLabel", 3); Items(prefab.GetComponent<Popup_EquipMakeDetail>(), "EquipOptionValueLabel", 3); }   // the item's option rows
+			if (prefab.name == "EquipManufacture_Spine") // the make effect's animation lights three lights (its Spine events)
+			{
+				SkeletonAnimation effect = prefab.GetComponent<SkeletonAnimation>();
+				effect.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+				for (int light = 1; light <= 3; light++) effect.skeletonDataAsset.GetSkeletonData(false).FindAnimation("animation").Events.Add(new KeyValuePair<float, string>(0.2f * light, "light_on" + light));
+				effect.Reset();
+			}
 			if (prefab.name == "Popup_RebirthEffect") prefab.GetComponent<Popup_RebirthEffect>().ConfirmBtn.onClick.Add(new EventDelegate(prefab.GetComponent<Popup_RebirthEffect>(), "onClickExit"));   // its confirm button closes it
 			if (prefab.name == "Popup_CreatureUpgradeResult") // each stat's value after the upgrade and its rise, the exit button's sprite
 			{

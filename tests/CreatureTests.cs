@@ -256,8 +256,8 @@ public class CreatureTests
 		Assert.Contains("scene: GameScene / PlayGameScene", Screen(output));
 	}
 
-	// the equipment screen from the guide of an empty armour slot: the clopedia lists the design data's weapons for dealers;
-	// the bag is not extended before area 2 is cleared
+	// the equipment screen from the guide of an empty armour slot: making waits for its tutorial; the clopedia lists the design
+	// data's weapons for dealers; the bag is not extended before area 2 is cleared
 	[Fact]
 	public void The_equipment_clopedia_lists_the_weapons_and_the_bag_waits_for_area_2()
 	{
@@ -268,12 +268,17 @@ public class CreatureTests
 			"click GuideBtn",
 			"click ButtonGrid/GuideButton#1",
 			"wait 1",
+			"click Cell_EquipMakeInfo/EquipMakeBtn#1",   // the make tab: the Iron Plate's recipe, not open before its tutorial
+			"screen",
+			"call Popup_Message.onClickConfirm",
 			"click ClopediaTab",
 			"wait 1",
 			"screen",
 			"click EquipTab",
 			"click EquipExtendBtn",
 			"screen");
+		Assert.Contains("MessageLabel: This opens once stage 3-3 is cleared.", Screen(output, 2));
+		Assert.DoesNotContain("popup: Popup_EquipMakeDetail", Screen(output, 2));
 		string clopedia = Screen(output, 1);
 		Assert.Contains("NameLabel: Hunting Bow", clopedia);
 		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%\nHP 2% ~ 6%", clopedia.Replace("\r", ""));
@@ -494,5 +499,45 @@ public class CreatureTests
 		Assert.DoesNotContain("NowOptionLabels0: Critical 1%\n  NowOptionLabels1: HP 6%", after.Replace("\r", ""));   // rolled again
 		Assert.Contains("MessageLabel: Not enough cash.", Screen(output));
 		Assert.Contains("CASHLabel: 55", Screen(output));
+	}
+
+	// a player past the make tutorial with the Iron Plate's recipe: the plate is made from it and the five Iron Ores; then both are gone
+	[Fact]
+	public void Equipment_is_made_from_a_recipe_and_materials()
+	{
+		string output = RunAs(user => user.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"5\"]").Replace("[40001, 5]", "[40001, 5], [41001, 1]"),
+			"click RightPageBtn",
+			"click EquipARMOR",
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",   // the equipment screen's make tab
+			"wait 1",
+			"click Cell_EquipMakeInfo/EquipMakeBtn#1",
+			"wait 1",
+			"screen",
+			"click Popup_EquipMakeDetail/EquipMakeBtn",
+			"wait 8",
+			"screen",
+			"call Popup_SummonResult.onClickExit",
+			"click Popup_EquipMakeDetail/EquipMakeBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"call Popup_EquipMakeDetail.onClickExit",
+			"click EquipTab",
+			"click ArmorTab",
+			"wait 1",
+			"screen");
+		string detail = Screen(output, 3);
+		Assert.Contains("EquipNameLabel: Iron Plate", detail);
+		Assert.Contains("EquipOptionLabel0: Defence", detail);
+		Assert.Contains("ItemCountLabel: [FFFFFF]5[-]/5", detail);
+		string made = Screen(output, 2);
+		Assert.Contains("popup: Popup_SummonResult", made);
+		Assert.Contains("NameLabel: Iron Plate", made.Substring(made.IndexOf("popup: Popup_SummonResult")));
+		Assert.Contains("ItemCountLabel: [FF0000]0[-]/5", made);
+		Assert.Contains("MessageLabel: The recipe and every material are needed.", Screen(output, 1));
+		string armour = Screen(output);
+		Assert.Contains("EquipCountLabel: 2/50", armour);
+		Assert.Contains("EquipNameLabel: Iron Plate", armour);
 	}
 }

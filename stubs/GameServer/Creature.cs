@@ -25,6 +25,7 @@ partial class Game
 		handlers.Add("game_creature/creature_rebirth.php", CreatureRebirth);
 		handlers.Add("game_creature/creature_limit_break.php", CreatureLimitBreak);
 		handlers.Add("game_equip/equip_option_reset.php", EquipOptionReset);
+		handlers.Add("game_equip/equip_make.php", EquipMake);
 	}
 
 	JArray BagCreatures { get { return (JArray)user["Bag"]["Creatures"]; } }
@@ -344,13 +345,47 @@ partial class Game
 		if (count == 0) return new JObject { { "rs", RsCreatureBad } };
 		JObject leak = TakePrices(new KeyValuePair<string, int>("CASH", (int)CreatureClient("EquipResetPriceA") * rarity * rarity + (int)CreatureClient("EquipResetPriceB") * rarity * (int)item[8]));
 		if (leak != null) return leak;
-		var rolled = new JArray();
-		foreach (int index in Enumerable.Range(0, options.Count).OrderBy(i => optionDice.Next()).Take(count).OrderBy(i => i))
-			rolled.Add(new JArray(index, optionDice.Next(((JArray)options[index][2]).Count)));
-		item[4] = rolled;
+		item[4] = RollOptions(options, count);
 		item[8] = (int)item[8] + 1;
 		JObject reply = BagReply("Equips", item.DeepClone());
 		reply["Resource"] = new JObject { { "Cash", user["Resource"]["Cash"] } };
 		return reply;
+	}
+
+	// count of the options (INFO_EQUIP [option, "+"/"%", values]), each once: [[option index, value index], ...]
+	JArray RollOptions(JArray options, int count)
+	{
+		var rolled = new JArray();
+		foreach (int index in Enumerable.Range(0, options.Count).OrderBy(i => optionDice.Next()).Take(count).OrderBy(i => i))
+			rolled.Add(new JArray(index, optionDice.Next(((JArray)options[index][2]).Count)));
+		return rolled;
+	}
+
+	// combine_no (INFO_COMBINE): takes one recipe and the materials from the bag and makes the equipment item, its main option and
+	// equip_rand_option_count random options rolled; the reply's Drop shows it (Popup_EquipMakeEffect)
+	JObject EquipMake(Dictionary<string, string> p)
+	{
+		Dictionary<string, string> combine = InfoRows("INFO_COMBINE").FirstOrDefault(r => r["combine_no"] == Get(p, "combine_no"));
+		if (combine == null) return new JObject { { "rs", RsCreatureBad } };
+		var need = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(int.Parse(combine["combine_recipe"]), 1) };
+		need.AddRange(JArray.Parse(combine["combine_material"]).Select(m => new KeyValuePair<int, int>((int)m[0], (int)m[1])));
+		var materials = (JArray)user["Bag"]["Materials"];
+		if (need.Any(n => !materials.Any(m => (int)m[0] == n.Key && (int)m[1] >= n.Value))) return new JObject { { "rs", RsCreatureItemLeak } };
+		if (BagEquips.Count >= (int)user["Bag"]["EquipMax"]) return new JObject { { "rs", 6 } };   // MessageBagFull
+		var changed = new JArray();
+		foreach (KeyValuePair<int, int> n in need)
+		{
+			JToken have = materials.First(m => (int)m[0] == n.Key);
+			have[1] = (int)have[1] - n.Value;
+			changed.Add(have.DeepClone());
+			if ((int)have[1] == 0) have.Remove();
+		}
+		Dictionary<string, string> equip = InfoRows("INFO_EQUIP").First(r => r["equip_no"] == InfoRows("INFO_ITEM").First(i => i["item_no"] == combine["combine_target"])["item_param"]);
+		JArray main = JArray.Parse(equip["equip_main_option"]), random = JArray.Parse(equip["equip_rand_option"]);
+		int tag = BagEquips.Select(e => (int)e[1]).DefaultIfEmpty(0).Max() + 1;
+		var item = new JArray(true, tag, int.Parse(combine["combine_target"]), RollOptions(main, Math.Min(1, main.Count)),
+			RollOptions(random, Math.Min(int.Parse(equip["equip_rand_option_count"]), random.Count)), 0, 0, 0, 0);
+		BagEquips.Add(item);
+		return new JObject { { "Bag", new JObject { { "Materials", changed }, { "Equips", new JArray { item.DeepClone() } }, { "Drop", new JArray { new JArray("EQUIP", tag, 1) } } } } };
 	}
 }
