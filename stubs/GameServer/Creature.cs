@@ -244,11 +244,14 @@ partial class Game
 		return null;
 	}
 
-	// the materials leave the bag; the reply has the target's row, the removed ones and the resources
+	// the materials leave the bag, the items they wore stay in it; the reply has the target's row, the removed ones, those items and the resources
 	JObject CreatureResultReply(List<JArray> list)
 	{
+		var freed = BagEquips.Cast<JArray>().Where(e => (bool)e[0] && list.Skip(1).Any(m => (int)m[1] == (int)e[7])).ToList();
+		foreach (JArray item in freed) item[7] = 0;
 		foreach (JArray material in list.Skip(1)) material.Remove();
 		JObject reply = BagReply("Creatures", new JToken[] { list[0].DeepClone() }.Concat(list.Skip(1).Select(m => (JToken)new JArray(false, m[1]))).ToArray());
+		if (freed.Count > 0) reply["Bag"]["Equips"] = new JArray(freed.Select(e => e.DeepClone()));
 		reply["Resource"] = user["Resource"].DeepClone();
 		return reply;
 	}
