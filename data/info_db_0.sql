@@ -77,6 +77,18 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('BeyondCount', '3'),
 ('BeyondImmediateCash', '5');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('CSkillMaxLevel', '[3,4,5,6,7,8]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('CUpgradeExpValue', '100'), ('CUpgradeExpPerLevel', '0.1'), ('CUpgradeExpPerUpgrade', '0.5'), ('CUpgradeExpPerBeyond', '0.5'), ('CUpgradeBonusExp', '2'),
+('CUpgradeNeedExpPerA', '1.5'), ('CUpgradeNeedExpPerB', '0'), ('CUpgradeNeedExpPerRarity', '1.5'), ('CUpgradeMedalPrice', '0.01'),
+('CUpgradePriceA', '0'), ('CUpgradePriceB', '100'), ('CUpgradePriceC', '200'),
+('CreatureRebirthPrice', '1000'), ('CreatureRebirthPricePerGarnet', '0'),
+('CRebirthSevenTotalNeedExp', '1000'), ('CRebirthSevenMaterialBaseExp', '100'), ('CRebirthSevenWeightA', '10'), ('CRebirthSevenWeightB', '10'), ('CRebirthSevenWeightC', '10'),
+('CRebirthSevenMathPow1', '2'), ('CRebirthSevenMathPow2', '2'), ('CRebirthSevenCostGold', '1000'), ('CRebirthSevenCostGarnet', '10'), ('CRebirthSevenCostMedal', '10'),
+('CLimitBreakLevelUpA', '2'), ('CLimitBreakLevelUpB', '1'), ('CLimitBreakLevelUpC', '1'), ('CLimitBreakLevelPerGarnet', '0'), ('CLimitBreakLevelPerGold', '500'), ('CLimitBreakLevelPerMedal', '1');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('EquipMaxResetCount', '5'), ('EquipResetPriceA', '5'), ('EquipResetPriceB', '5');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -331,7 +343,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemName_creature_extend', 'Creature Slots +5'), ('ItemName_equip_extend', 'Equipment Slots +5'),
 ('ConfirmBuyExtend', 'Extend the bag? It holds up to {0}.'), ('MessageBagExtend', 'Clear area {0} to extend the bag.'),
 ('SquadBagMaxMessage', 'The creature bag is at its largest.'), ('EquipBagMaxMessage', 'The equipment bag is at its largest.'),
-('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'HP'), ('EquipOption3', 'Critical'), ('EquipTitle', 'Equipment'),
+('ItemName_bow_1', 'Hunting Bow'), ('EquipOption2', 'Critical'), ('EquipOption3', 'Block'), ('EquipTitle', 'Equipment'),
 ('Buy', 'Buy'), ('SlotFullCreature', 'The creature bag is full ({0}/{1}).'), ('SlotFullEquip', 'The equipment bag is full ({0}/{1}).');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon');
@@ -362,6 +374,27 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('Beyond_WAITING', 'Empty'), ('Beyond_BEYOND_START', 'Start'), ('Beyond_BEYOND_IMMEDIATE', 'Finish now'), ('Beyond_BEYOND_END', 'Finish'),
 ('BeyondImmediateMessage', 'Finish the beyond now with gems?'), ('BeyondSuccess', 'Success!'), ('BeyondFail', 'Failed'),
 ('UserBeyond', 'Beyond'), ('UserBeyondPoint', 'Beyond points: {0}');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('CreatureSkillPointError', 'No skill points left.'),
+('CreatureSkillName_1001', 'Shield Bash'), ('CreatureSkillName_1103', 'Blade Storm'), ('CreatureSkillName_1403', 'Healing Light'), ('CreatureSkillName_1206', 'Arrow Rain'),
+('CreatureActionName_1001-1', 'Guard'), ('CreatureActionName_1103-1', 'Dash'), ('CreatureActionName_1403-1', 'Blessing'), ('CreatureActionName_1206-1', 'Quick Shot');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('BookName0', 'All'), ('BookName1', 'Knights'), ('BookName2', 'Blades'), ('BookName3', 'Healers'), ('BookName4', 'Goblins'), ('BookName5', 'Orcs'),
+('TargetArea', 'Area {0}'), ('BookComplete', '{0}: complete'), ('BookCompleteError', 'Collect every creature of the area first.'),
+('CreatureBookHave', 'Collected'), ('CreatureBookNotHave', 'Not collected');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('EquipUpgradeNowUpgrade', 'Upgrade {0}'), ('EquipUpgradeUpgradeResult', 'After'), ('EquipUpgradeMaxUpgrade', 'Max {0}'), ('Rebirth', 'Rebirth'), ('UpgradeLimit', 'Limit Break'),
+('CreatureUpgradeMaterialNull', 'Choose the creatures to use first.'), ('CreatureRebirthMaterialNull', 'Choose five creatures of the same rarity first.'),
+('CreatureUpgradeNeedHero', '{0} creatures of the same rarity'), ('CreatureUpgradeRebirthTip', 'The creature is born again one rarity higher, at level 1.'),
+('CreatureInfoRebirthMax', 'The creature is at the highest rarity.'), ('CreatureInfoRebirthLimit', 'Rebirth needs level {0} and upgrade {1}.'),
+('CreatureInfoUpgradeError', 'The creature is fully upgraded.'), ('CreatureUpgradeUpgradeMax', 'These are enough for the last upgrade.'), ('UpgradeLimitReachMax', 'The level limit is at its highest.'),
+('ContentLimitComment', 'This opens once stage {1} is cleared.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('EquipOptionResetRemainCount', 'Resets left: {0}'), ('EquipOptionResetComment', 'The {1} options are rolled again from these {0}.'),
+('EquipOptionResetCountLeak', 'This item has no resets left.'), ('CountFree', 'Free ({0})');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('ItemName_plate_1', 'Iron Plate'), ('ItemName_recipe_plate_1', 'Iron Plate Recipe'), ('ItemName_combine_plate_1', 'Iron Plate'),
+('EquipMakeTitle', 'Equipment Make'), ('EquipMakeRandOptionComment', 'Random options: {0} kinds.'), ('EquipMakeMakeError', 'The recipe and every material are needed.');
 
 -- the prologue movie's lines (PrologueMaker, StringManager.getPrologueString) and its download progress
 INSERT OR IGNORE INTO INFO_STRING VALUES
@@ -445,6 +478,11 @@ INSERT INTO INFO_SCENARIO VALUES
 CREATE TABLE INFO_TUTORIAL (tutorial_no INTEGER PRIMARY KEY, tutorial_limit_key TEXT, tutorial_key TEXT, tutorial_target_data TEXT, tutorial_order INTEGER, tutorial_execute_battle_result INTEGER, tutorial_focus_target TEXT);
 INSERT INTO INFO_TUTORIAL VALUES
 (11, '', '1-3', '{}', 11, 0, '{"focus_target":[[["BattleBtn",0]]]}');
+-- 2, 3, 5: creature upgrade, rebirth and equipment make open once stage 3-1 / 3-2 / 3-3 is cleared (TutorialManager.IsAbleContent; a key is one tutorial's)
+INSERT OR IGNORE INTO INFO_TUTORIAL VALUES
+(2, '', '3-1', '{"creature_no":1206,"material_no":1206}', 2, 0, ''),
+(3, '', '3-2', '{"creature_no":1206,"material_no":1206}', 3, 0, ''),
+(5, '', '3-3', '{"combine_no":1}', 5, 0, '');
 
 -- Quests (ClientDataManager.QuestList, read at login by AccountManager.initDB): titles/comments are INFO_STRING Quest_<key> ({count} = the count to reach),
 -- quest_count [count per step], quest_reward [reward per step]; the player's progress is the User JSON's "Quest": [[quest_no, count, step]].

@@ -42,6 +42,18 @@ public class CreatureTests
 		return user.Replace("\"1\": [3, 0] }", "\"1\": [3, 0], \"2\": [0] }").Replace("\"CreatureMax\": 50, \"EquipMax\": 50", "\"CreatureMax\": 4, \"EquipMax\": 1");
 	}
 
+	// a player past the upgrade and rebirth tutorials with more creatures: Goblins of level 1 (materials), a Goblin at level 60 and
+	// upgrade 5 (for a rebirth), a Lysa of rarity 6 at level 60 and one of rarity 5 (for a limit break). The squad lists the team, then
+	// the rest by power: from the last Goblin, the fourth page right is the rarity 6 Lysa, the fifth the level 60 Goblin.
+	static string Breeder(string user)
+	{
+		string goblin = ", [true, {0}, 1206, 1, 0, 1, 0, 0, 0, {{}}, [1], 0, 0, 0, 0, 100]";
+		string more = string.Concat(new[] { 5, 7, 8, 9 }.Select(tag => string.Format(goblin, tag)))
+			+ ", [true, 6, 1206, 60, 0, 1, 5, 0, 0, {}, [1], 0, 0, 0, 0, 100], [true, 10, 1103, 60, 0, 6, 5, 0, 0, {}, [1], 0, 0, 0, 0, 100], [true, 11, 1103, 1, 0, 5, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]";
+		return user.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"2\", \"3\"]")
+			.Replace("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100]" + more);
+	}
+
 	static string Screen(string output, int fromEnd = 0)
 	{
 		string[] screens = output.Split(new[] { "> screen" }, System.StringSplitOptions.None);
@@ -244,8 +256,8 @@ public class CreatureTests
 		Assert.Contains("scene: GameScene / PlayGameScene", Screen(output));
 	}
 
-	// the equipment screen from the guide of an empty armour slot: the clopedia lists the design data's weapons for dealers;
-	// the bag is not extended before area 2 is cleared
+	// the equipment screen from the guide of an empty armour slot: making waits for its tutorial; the clopedia lists the design
+	// data's weapons for dealers; the bag is not extended before area 2 is cleared
 	[Fact]
 	public void The_equipment_clopedia_lists_the_weapons_and_the_bag_waits_for_area_2()
 	{
@@ -256,17 +268,276 @@ public class CreatureTests
 			"click GuideBtn",
 			"click ButtonGrid/GuideButton#1",
 			"wait 1",
+			"click Cell_EquipMakeInfo/EquipMakeBtn#1",   // the make tab: the Iron Plate's recipe, not open before its tutorial
+			"screen",
+			"call Popup_Message.onClickConfirm",
 			"click ClopediaTab",
 			"wait 1",
 			"screen",
 			"click EquipTab",
 			"click EquipExtendBtn",
 			"screen");
+		Assert.Contains("MessageLabel: This opens once stage 3-3 is cleared.", Screen(output, 2));
+		Assert.DoesNotContain("popup: Popup_EquipMakeDetail", Screen(output, 2));
 		string clopedia = Screen(output, 1);
 		Assert.Contains("NameLabel: Hunting Bow", clopedia);
-		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%", clopedia.Replace("\r", ""));
+		Assert.Contains("OptionLabel: Attack 40 ~ 60\nCritical 1% ~ 3%\nHP 2% ~ 6%", clopedia.Replace("\r", ""));
 		Assert.DoesNotContain("Iron Sword", clopedia);   // a sword is for tankers
 		Assert.Contains("MessageLabel: Clear area 2 to extend the bag.", Screen(output));
 		Assert.Contains("EquipCountLabel: 1/50", Screen(output));
+	}
+
+	// the Goblin (rarity 1: skill levels up to 3) takes all five skill points; the Knight then gets none
+	[Fact]
+	public void Skills_level_up_for_skill_points_until_none_are_left()
+	{
+		string output = Run(
+			"click CreatureSkillBtn",
+			"wait 1",
+			"click SkillUpgradeBtn", "click SkillUpgradeBtn",
+			"click ActionUpgradeBtn", "click ActionUpgradeBtn", "click ActionUpgradeBtn",
+			"wait 1",
+			"screen",
+			"click Popup_CreatureInfoSkillUpgrade/CloseButton",
+			"click RightPageBtn",
+			"click CreatureSkillBtn",
+			"wait 1",
+			"click SkillUpgradeBtn",
+			"screen");
+		string goblin = Screen(output, 1);
+		Assert.Contains("SkillNameLabel: [b]Arrow Rain[/b]", goblin);
+		Assert.Contains("SkillLevelLabel: Lv.3/3", goblin);
+		Assert.Contains("ActionLevelLabel: Lv.3/3", goblin);
+		Assert.Contains("SkillPointLabel: 0/5", goblin);
+		string knight = Screen(output);
+		Assert.Contains("SkillLevelLabel: Lv.1/5", knight);
+		Assert.Contains("MessageLabel: No skill points left.", knight);
+	}
+
+	// the book opens at area 1, whose one creature (the Knight) the player has: its reward is taken once
+	[Fact]
+	public void The_creature_book_shows_its_creatures_and_an_area_reward_is_taken_once()
+	{
+		string output = Run(
+			"call Popup_CreatureInfo.onClickExit",
+			"click CreatureBookTab",
+			"wait 1",
+			"screen",
+			"click BookRewardBtn",
+			"wait 2",
+			"screen",
+			"call Popup_ItemGet.onClickExit",
+			"click BookScroll/Cell_CreatureBook",
+			"wait 1",
+			"screen",
+			"click Popup_CreatureBook/CloseButton",
+			"click Cell_CreatureBookTab/Button#2",   // area 1 again
+			"click BookRewardBtn",
+			"screen");
+		string book = Screen(output, 3);
+		Assert.Contains("BookAreaLabel: Area 1", book);
+		Assert.Contains("BookAreaCompleteLabel: Knights: complete", book);
+		Assert.Contains("PriceLabel: 50", book);
+		string reward = Screen(output, 2);
+		Assert.Contains("popup: Popup_ItemGet", reward);
+		Assert.Contains("UILabel: x50", reward);
+		Assert.Contains("CASHLabel: 150", reward);
+		string creature = Screen(output, 1);
+		Assert.Contains("NameLabel: Aren", creature);
+		Assert.Contains("SkillNameLabel: [b]Shield Bash[/b]", creature);
+		Assert.Contains("error: System.ArgumentException: nothing active at BookRewardBtn", output);   // no reward button once taken
+		Assert.Contains("CASHLabel: 150", Screen(output));
+	}
+
+	// a Goblin of level 1 gives the last Goblin its first upgrade for 300 gold and 3 medals, and leaves the bag
+	[Fact]
+	public void A_creature_is_upgraded_with_another_for_gold_and_medals()
+	{
+		string output = RunAs(Breeder,
+			"click CreatureUpgradeBtn",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#7",   // after the two at upgrade 5, the rarity 5 Lysa and the team: a Goblin
+			"screen",
+			"click Btn_Upgrade",
+			"wait 8",
+			"screen",
+			"click Popup_CreatureUpgradeResult/ExitBtn",
+			"call Popup_CreatureUpgrade.onClickExit",
+			"wait 1",
+			"screen",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		string chosen = Screen(output, 3);
+		Assert.Contains("Label_ResultUpgrade: After :1", chosen);
+		Assert.Contains("PriceLabel: 300", chosen);
+		Assert.Contains("PriceLabel: 3\n", chosen.Replace("\r", ""));
+		string result = Screen(output, 2);
+		Assert.Contains("popup: Popup_CreatureUpgradeReslt", result);
+		Assert.Contains("BeforeAttLabel: 600", result);
+		Assert.Contains("UpgradeAdd: (+60)", result);
+		Assert.Contains("UpgradeLabel: Upgrade: 1", Screen(output, 1));
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 10/50", squad);
+		Assert.Contains("GOLDLabel: 4,700", squad);
+		Assert.Contains("MEDALLabel: 7", squad);
+	}
+
+	// Lysa of the team is refused (level 4); the level 60 Goblin takes the five Goblins of level 1 and 1,000 gold and is reborn at rarity 2, level 1
+	[Fact]
+	public void A_creature_at_its_limits_is_reborn_from_five_of_its_rarity()
+	{
+		string output = RunAs(Breeder,
+			"click RightPageBtn", "click RightPageBtn",
+			"click CreatureRebirthBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"click RightPageBtn", "click RightPageBtn", "click RightPageBtn",
+			"click CreatureRebirthBtn",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1",
+			"click CreatureListScroll/Cell_CreatureInfo#1", "click CreatureListScroll/Cell_CreatureInfo#1",
+			"screen",
+			"click RebirthBtn",
+			"wait 8",
+			"screen",
+			"click Popup_RebirthEffect/ConfirmBtn",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		Assert.Contains("MessageLabel: Rebirth needs level 60 and upgrade 5.", Screen(output, 3));
+		Assert.Contains("PriceLabel: 1,000", Screen(output, 2));
+		string reborn = Screen(output, 1);
+		Assert.Contains("popup: Popup_RebirthEffect", reborn);
+		Assert.Contains("CreatureNameLabel: Goblin", reborn);
+		Assert.Contains("CreatureLevelLabel: Lv.1", reborn);
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 6/50", squad);
+		Assert.Contains("GOLDLabel: 4,000", squad);
+	}
+
+	// the rarity 6 Lysa at level 60 takes the rarity 5 Lysa: her level limit rises by 2 to 62 for 1,000 gold and 2 medals
+	[Fact]
+	public void A_limit_break_raises_the_level_limit_with_the_same_creature()
+	{
+		string output = RunAs(Breeder,
+			"click RightPageBtn", "click RightPageBtn", "click RightPageBtn", "click RightPageBtn",
+			"click upgradeLimitButton",
+			"wait 1",
+			"click CreatureListScroll/Cell_CreatureInfo#1",
+			"screen",
+			"click UpLimitObj/Btn_Upgrade",
+			"wait 8",
+			"screen",
+			"click Popup_CreatureUpgradeLimitResult/ExitBtn",
+			"call Popup_CreatureUpgrade.onClickExit",
+			"call Popup_CreatureInfo.onClickExit",
+			"wait 1",
+			"screen");
+		string chosen = Screen(output, 2);
+		Assert.Contains("Label_NowUpgrade: Lv 60", chosen);
+		Assert.Contains("Label_ResultUpgrade: Lv 62", chosen);
+		Assert.Contains("PriceLabel: 1,000", chosen);
+		Assert.Contains("LvLabel: Lv 62", Screen(output, 1));
+		string squad = Screen(output);
+		Assert.Contains("SquadCreatureCountLabel: 10/50", squad);
+		Assert.Contains("GOLDLabel: 4,000", squad);
+		Assert.Contains("MEDALLabel: 8", squad);
+	}
+
+	// the seeded player has had neither tutorial: each says where it opens
+	[Fact]
+	public void Upgrade_and_rebirth_wait_for_their_tutorials()
+	{
+		string output = Run(
+			"click CreatureUpgradeBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"click CreatureRebirthBtn",
+			"screen");
+		Assert.Contains("MessageLabel: This opens once stage 3-1 is cleared.", Screen(output, 1));
+		Assert.DoesNotContain("popup: Popup_CreatureUpgrade", Screen(output, 1));
+		Assert.Contains("MessageLabel: This opens once stage 3-2 is cleared.", Screen(output));
+	}
+
+	// a player with a Hunting Bow (Critical 1%, HP 6%): its options are rolled again for 45 gems; the next reset costs 60, more than is left
+	[Fact]
+	public void An_items_options_are_reset_for_gems_until_they_run_short()
+	{
+		string output = RunAs(user => user.Replace("[true, 1, 30001, [[0, 0]], [], 0, 0, 0, 0]", "[true, 1, 30001, [[0, 0]], [], 0, 0, 0, 0], [true, 2, 30002, [[0, 1]], [[0, 0], [1, 2]], 0, 0, 0, 0]"),
+			"click RightPageBtn",
+			"click EquipARMOR",
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",
+			"wait 1",
+			"click EquipTab",
+			"wait 1",
+			"click Cell_EquipInfo/EquipOptionChangeBtn#1",   // the bow, of rarity 3, before the sword
+			"wait 1",
+			"screen",
+			"click ResetButton",
+			"wait 2",
+			"screen",
+			"call Popup_SummonResult.onClickExit",
+			"wait 1",
+			"screen",
+			"click ResetButton",
+			"wait 2",
+			"screen");
+		string before = Screen(output, 3);
+		Assert.Contains("PriceLabel: 45", before);
+		Assert.Contains("RemainResetCountLabel: Resets left: 5", before);
+		Assert.Contains("NowOptionLabels0: Critical 1%", before);
+		Assert.Contains("NowOptionLabels1: HP 6%", before);
+		Assert.Contains("ResetOptionLabels2: Attack 2% ~ 6%", before);
+		Assert.Contains("popup: Popup_SummonResult", Screen(output, 2));
+		string after = Screen(output, 1);
+		Assert.Contains("CASHLabel: 55", after);
+		Assert.Contains("PriceLabel: 60", after);
+		Assert.Contains("RemainResetCountLabel: Resets left: 4", after);
+		Assert.DoesNotContain("NowOptionLabels0: Critical 1%\n  NowOptionLabels1: HP 6%", after.Replace("\r", ""));   // rolled again
+		Assert.Contains("MessageLabel: Not enough cash.", Screen(output));
+		Assert.Contains("CASHLabel: 55", Screen(output));
+	}
+
+	// a player past the make tutorial with the Iron Plate's recipe: the plate is made from it and the five Iron Ores; then both are gone
+	[Fact]
+	public void Equipment_is_made_from_a_recipe_and_materials()
+	{
+		string output = RunAs(user => user.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"5\"]").Replace("[40001, 5]", "[40001, 5], [41001, 1]"),
+			"click RightPageBtn",
+			"click EquipARMOR",
+			"wait 1",
+			"click GuideBtn",
+			"click ButtonGrid/GuideButton#1",   // the equipment screen's make tab
+			"wait 1",
+			"click Cell_EquipMakeInfo/EquipMakeBtn#1",
+			"wait 1",
+			"screen",
+			"click Popup_EquipMakeDetail/EquipMakeBtn",
+			"wait 8",
+			"screen",
+			"call Popup_SummonResult.onClickExit",
+			"click Popup_EquipMakeDetail/EquipMakeBtn",
+			"screen",
+			"call Popup_Message.onClickConfirm",
+			"call Popup_EquipMakeDetail.onClickExit",
+			"click EquipTab",
+			"click ArmorTab",
+			"wait 1",
+			"screen");
+		string detail = Screen(output, 3);
+		Assert.Contains("EquipNameLabel: Iron Plate", detail);
+		Assert.Contains("EquipOptionLabel0: Defence", detail);
+		Assert.Contains("ItemCountLabel: [FFFFFF]5[-]/5", detail);
+		string made = Screen(output, 2);
+		Assert.Contains("popup: Popup_SummonResult", made);
+		Assert.Contains("NameLabel: Iron Plate", made.Substring(made.IndexOf("popup: Popup_SummonResult")));
+		Assert.Contains("ItemCountLabel: [FF0000]0[-]/5", made);
+		Assert.Contains("MessageLabel: The recipe and every material are needed.", Screen(output, 1));
+		string armour = Screen(output);
+		Assert.Contains("EquipCountLabel: 2/50", armour);
+		Assert.Contains("EquipNameLabel: Iron Plate", armour);
 	}
 }
