@@ -235,7 +235,7 @@ public static class Program
 			{
 				Items(prefab.GetComponent<GuildLobbyObj>(), "LeftBtns", 8);
 				typeof(GuildLobbyObj).GetField("GuildOrderList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<GuildLobbyObj>(), new List<GuildCellBasic> {
-					Child(prefab, "GuildCell_Lobby", typeof(GuildCell_Lobby)).GetComponent<GuildCellBasic>(), Child(prefab, "GuildCell_BattleMode", typeof(GuildCell_BattleMode)).GetComponent<GuildCellBasic>() });
+					NGUITools.AddChild(prefab, Resources.Load("GuildCell_Lobby") as GameObject).GetComponent<GuildCellBasic>(), NGUITools.AddChild(prefab, Resources.Load("GuildCell_BattleMode") as GameObject).GetComponent<GuildCellBasic>() });
 			}
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
 			{

@@ -85,6 +85,7 @@ public class GuildLobbyObj : SceneObj
 		this.updatePopup();
 		GlobalNavigation.AddParent(NaviParent, GlobalNavigation.ENUM_NAVI_TYPE.GUILD, true,
 			new Item.ENUM_ITEM_BUY_TYPE[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.GUILD_COIN});
+		SocketIO.ChatManager.Instance.ReadyChatNoti(cachedGameObject, new Vector3(0f, 250f, 0f));
 
 		if(LeftMenuBtn != null)
 		{

@@ -170,6 +170,7 @@ public class LobbyObj : SceneObj
 				// NaviVar 지정..
 
                 GlobalNavigation.AddParent( NaviParent, GlobalNavigation.ENUM_NAVI_TYPE.PROFILE , true , new Item.ENUM_ITEM_BUY_TYPE[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH , Item.ENUM_ITEM_BUY_TYPE.MEDAL , Item.ENUM_ITEM_BUY_TYPE.STAMINA });
+                SocketIO.ChatManager.Instance.ReadyChatNoti( cachedGameObject, new Vector3( 0f, 250f, 0f ) );
 
                 if( WorldMapBtn != null )
                 {

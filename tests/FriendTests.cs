@@ -69,4 +69,36 @@ public class FriendTests
 		Assert.Contains("LabelNickName: Elwin", screens[4]);
 		Assert.DoesNotContain("LabelNickName: Dorn", screens[4]);
 	}
+
+	[Fact]
+	public void Another_players_chat_line_shows_as_a_notice_in_the_lobby_and_touching_it_opens_the_chat()
+	{
+		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-save-" + System.Guid.NewGuid().ToString("N"));
+		using (var server = new GameServerProcess())
+		using (var other = new System.Net.Sockets.TcpClient("127.0.0.1", new System.Uri(server.Url).Port))   // another player on the chat, in channel 1
+		using (var example = GameRun.Mono("Example.exe", "--server " + server.Url + " --data \"" + GameRun.DataFolder + "\" --save \"" + save + "\""))
+		{
+			var talk = new System.IO.StreamWriter(other.GetStream()) { AutoFlush = true };
+			talk.WriteLine("[\"join\",{\"user_no\":\"9\",\"user_nick\":\"Cyra\"}]");
+			foreach (string line in StartTests.NewGuest) example.StandardInput.WriteLine(line);
+			example.StandardInput.Flush();
+			while (!example.StandardOutput.ReadLine().StartsWith("> screen")) { }   // in the lobby, the chat connected
+			for (int i = 0; i < 3; i++)   // the other player talks while the player's lobby runs
+			{
+				talk.WriteLine("[\"msg\",{\"msg\":\"Anyone for a raid?\"}]");
+				System.Threading.Thread.Sleep(300);
+				example.StandardInput.WriteLine("wait 1");
+				example.StandardInput.Flush();
+			}
+			foreach (string line in new[] { "screen", "click ChatNoti/textButton", "wait 1", "screen" }) example.StandardInput.WriteLine(line);
+			example.StandardInput.Close();
+			string[] screens = example.StandardOutput.ReadToEnd().Split(new[] { "> screen" }, System.StringSplitOptions.None);
+			example.WaitForExit();
+			System.IO.Directory.Delete(save, true);
+			Assert.Contains("textLabel: Cyra : Anyone for a raid?", screens[1]);
+			Assert.DoesNotContain("popup: Popup_Chat", screens[1]);
+			Assert.Contains("popup: Popup_Chat", screens[2]);
+			Assert.Contains("_nickLabel: Cyra :", screens[2]);
+		}
+	}
 }
