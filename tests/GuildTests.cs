@@ -88,4 +88,18 @@ public class GuildTests
 		Assert.Contains("popup: Popup_Squad", screens[5]);
 		Assert.Contains("SquadCreatureCountLabel: 4/50", screens[5]);
 	}
+
+	[Fact]
+	public void Guild_chat_goes_to_the_guild_tab_and_the_player_keeps_the_guild()
+	{
+		string[] screens = Screens(MakeGuild.Concat(new[] {
+			"click ChatBtn", "type Popup_Chat Hello guild", "call Popup_Chat.InputEnter", "wait 1", "screen", "click ChanelTab", "screen",
+			"call Popup_Chat.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2", "click LobbyDoorButton", "wait 2", "screen",
+		}).ToArray());
+		Assert.Contains("_nickLabel: Hero :", screens[3]);             // the guild tab opens first in the guild lobby
+		Assert.Contains("_textLabel: Hello guild", screens[3]);
+		Assert.DoesNotContain("Hello guild", screens[4]);              // not in the channel's list
+		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[5]);
+		Assert.Contains("guileTitle: Hero Guild", screens[5]);
+	}
 }

@@ -3,7 +3,9 @@
 //   ["join", {user_no, user_nick}] -> ["join", {channel}]                   (everyone starts in channel "1")
 //   ["msg", {msg}]                  -> ["msg", {channel, type: 0, user_no, user_nick, msg}] to everyone in the channel, sender included
 //   ["channel", {channel}]          -> ["channel", {channel}]; channel null when it is not a number 1..999
-//   ["guild"], ["guild_msg", {msg}] -> ["guild_null"]                        (the player has no guild)
+//   ["guild"]                       -> ["guild", {guild_no}], or ["guild_null"] when the player has no guild
+//   ["guild_msg", {msg}]            -> ["guild_msg", {type: 0, user_no, user_nick, msg}] to the connected members of the sender's
+//                                      guild, sender included (GuildOf, the game's guilds); ["guild_null"] to a sender with none
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -19,6 +21,7 @@ class Chat
 	}
 
 	readonly List<Member> members = new List<Member>();
+	public Func<string, string> GuildOf = no => null;   // a user number's guild number, or null
 
 	/// <summary>Serves one chat connection until it closes; first is the line already read.</summary>
 	public void Serve(LineStream conn, string first)
@@ -64,8 +67,17 @@ class Chat
 					Send(me, "channel", new JObject { { "channel", null } });
 				break;
 			case "guild":
+				string guild = GuildOf(me.No);
+				if (guild == null) Send(me, "guild_null", new JObject());
+				else Send(me, "guild", new JObject { { "guild_no", guild } });
+				break;
 			case "guild_msg":
-				Send(me, "guild_null", new JObject());
+				string mine = GuildOf(me.No);
+				if (mine == null) { Send(me, "guild_null", new JObject()); break; }
+				var guildMsg = new JObject { { "type", 0 }, { "user_no", me.No }, { "user_nick", me.Nick }, { "msg", (string)data["msg"] ?? "" } };
+				List<Member> guildMembers;
+				lock (members) guildMembers = members.FindAll(m => m.No != "" && GuildOf(m.No) == mine);
+				foreach (Member m in guildMembers) Send(m, "guild_msg", guildMsg);
 				break;
 			default:
 				Console.Error.WriteLine("chat: unhandled " + name);

@@ -38,6 +38,9 @@ partial class Game
 
 	JObject FindGuild(Dictionary<string, string> p) { return (JObject)guilds.FirstOrDefault(g => (string)g["guild_no"] == Get(p, "guild_no")); }
 
+	/// <summary>The guild number of the player with this user number, or null (for the chat).</summary>
+	public string GuildOf(string no) { JToken g = guilds.FirstOrDefault(o => o["members"].Any(m => (string)m["No"] == no)); return g == null ? null : (string)g["guild_no"]; }
+
 	JObject MyGuild() { return (JObject)guilds.FirstOrDefault(g => g["members"].Any(m => (int)m["No"] == UserNo)); }
 
 	JObject MyUserGuild()

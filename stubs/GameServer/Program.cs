@@ -33,6 +33,7 @@ static class Program
 		}
 
 		game = new Game(data);
+		chat.GuildOf = no => { lock (game) return game.GuildOf(no); };
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/");
