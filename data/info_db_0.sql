@@ -300,7 +300,11 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BattleModeTitle', 'Battle'), ('BattleModeTitle0', 'Giant Battle'), ('BattleModeTitle1', 'Gate Defence'),
 ('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
-('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
+('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.'),
+('ItemName_creature_piece', 'Creature Piece'), ('ItemName_guild_piece_box', 'Box of 10 Creature Pieces'),
+('GuildShop', 'Guild Shop'), ('ShopEnableBuyCount', 'Left to buy'), ('ConfirmBuy', 'Buy it?'), ('ShopEnableBuyCountZero', 'You can buy no more of it.'),
+('GuildShopGradeError1', 'Your guild''s grade is too low for it.'), ('GuildExchabgeShop', 'Guild Exchange'),
+('GuildExchangeShopConfirmTitle', 'Exchange creature pieces for {0}?');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -26,3 +26,14 @@ INSERT INTO INFO_GUILD_ATTEND VALUES
 (7, 3, '["ITEM",10001,800]'),
 (8, 3, '["ITEM",10001,1000]'),
 (9, 3, '["ITEM",10002,30]');
+
+-- The guild shop (Popup_GuildShop): guild_shop_tab a GuildShop.ENUM_GUILD_SHOP_TAB, guild_grade_count how many the player may
+-- buy at guild grade 1, 2, 3. Item 70011 is a box of creature pieces (item_param pieces of item 70001) for guild coins.
+CREATE TABLE INFO_GUILD_SHOP (guild_shop_no INTEGER PRIMARY KEY, guild_shop_tab TEXT, item_no INTEGER, guild_grade_count TEXT);
+INSERT INTO INFO_GUILD_SHOP VALUES
+(1, 'ITEM', 70011, '[5,10,20]');
+
+-- The guild exchange (Popup_GuildExChangeShop): piece_need_count creature pieces (item 70001) make the creature piece_complete_no.
+CREATE TABLE INFO_PIECE (piece_no INTEGER PRIMARY KEY, piece_type TEXT, piece_complete_no INTEGER, piece_need_count INTEGER, activated INTEGER);
+INSERT INTO INFO_PIECE VALUES
+(1, 'CREATURE', 1001, 20, 1);

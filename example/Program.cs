@@ -62,6 +62,7 @@ public static class Program
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
+		Part("exchangeBtn", typeof(UISprite), typeof(UILabel));   // Cell_GuildExchangeShop: the exchange button's sprite and label
 		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
 		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
@@ -109,7 +110,7 @@ public static class Program
 			if (prefab.name == "Popup_GuildShow") // the guild info tab's four buttons (what they do depends on the player's class), their labels and colliders
 				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
-				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA })
+				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GUILD_COIN })
 				{
 					UserResource resource = Child(prefab, type.ToString(), typeof(UserResource)).GetComponent<UserResource>();
 					resource.ResourceType = type;
@@ -231,6 +232,7 @@ public static class Program
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
 			}
+			if (prefab.name == "Popup_GuildShop") Items(prefab.GetComponent<Popup_GuildShop>(), "Curtains", 2);   // the shop's two curtains
 			if (prefab.name == "GuildLobbyScene") // the left menu's eight buttons; the pages the arrows turn: the lobby, then the battle modes
 			{
 				Items(prefab.GetComponent<GuildLobbyObj>(), "LeftBtns", 8);

@@ -22,7 +22,7 @@ public class GuildTests
 	{
 		string[] screens = Screens(new[] { "click LobbyDoorButton", "screen", "click GuildJoinButton", "wait 1", "screen", "call Popup_GuildNew.onClickExit" }
 			.Concat(MakeGuild).Concat(new[] {
-				"click LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1", "screen", "call Popup_GuildShow.onClickExit", "wait 1",
+				"click GuildLobbyScene/LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1", "screen", "call Popup_GuildShow.onClickExit", "wait 1",
 				"click LeftBtns0", "wait 1", "call Popup_GuildDonation.onGoldSlideValueChange 0.5", "click goldDonationBtn", "screen",
 				"call Popup_GuildDonation.onClickExit", "wait 1", "call GuildLobbyObj.OnClickToLobby", "wait 2", "screen",
 			}).ToArray());
@@ -101,5 +101,33 @@ public class GuildTests
 		Assert.DoesNotContain("Hello guild", screens[4]);              // not in the channel's list
 		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[5]);
 		Assert.Contains("guileTitle: Hero Guild", screens[5]);
+	}
+
+	[Fact]
+	public void The_guild_shop_sells_piece_boxes_for_guild_coins_and_the_exchange_turns_pieces_into_a_creature()
+	{
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));   // a player with 25 guild coins
+		System.IO.Directory.CreateDirectory(data);
+		foreach (string file in System.IO.Directory.GetFiles(GameRun.DataFolder)) System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)));
+		System.IO.File.WriteAllText(System.IO.Path.Combine(data, "user.json"), System.IO.File.ReadAllText(System.IO.Path.Combine(data, "user.json")).Replace("\"GuildCoin\": 0", "\"GuildCoin\": 25"));
+		string[] screens;
+		using (var server = new GameServerProcess(data))
+			screens = GameRun.Example(server, StartTests.NewGuest.Concat(MakeGuild).Concat(new[] {
+				"click GuildExChangeButton", "wait 2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
+				"call Popup_Message.onClickExit", "call Popup_GuildExChangeShop.onClickExit", "wait 1", "click LeftBtns1", "wait 2",
+				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
+				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
+				"call Popup_Message.onClickExit", "call Popup_GuildShop.onClickExit", "wait 1", "click GuildExChangeButton", "wait 2",
+				"click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen",
+			}).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
+		System.IO.Directory.Delete(data, true);
+		Assert.Contains("MessageLabel: Not enough items.", screens[3]);     // no pieces yet: 20 make Aren
+		Assert.Contains("GUILD_COINLabel: 5", screens[4]);                  // two boxes of 10 pieces, 10 coins each
+		Assert.Contains("RestBuyCountLabel: Left to buy:3", screens[4]);    // a bronze guild's member buys 5 a week
+		Assert.Contains("MessageLabel: Not enough items.", screens[5]);     // a third is refused: 5 coins
+		Assert.Contains("GUILD_COINLabel: 5", screens[5]);
+		Assert.Contains("pieceCountLabel: 0", screens[6]);                  // 20 pieces made Aren
+		Assert.Contains("popup: Popup_SummonResult", screens[6]);
+		Assert.Contains("NameLabel: Aren", screens[6]);
 	}
 }

@@ -30,6 +30,7 @@ partial class Game
 		handlers.Add("game_guild/guild_make_name_check.php", p => GuildNameError(Get(p, "guild_name")) ?? new JObject());
 		handlers.Add("game_guild/guild_make.php", GuildMake);
 		handlers.Add("game_guild/guild_donation.php", GuildDonate);
+		handlers.Add("game_shop/item_buy_piece.php", BuyPiece);
 	}
 
 	static JObject GuildError(string error) { return new JObject { { "error", error } }; }
@@ -218,5 +219,62 @@ partial class Game
 		JObject reply = GuildReply(g);
 		reply["Resource"] = res.DeepClone();
 		return reply;
+	}
+
+	// a guild shop product (INFO_GUILD_SHOP) bought count times for its guild coin price: the guild's grade allows
+	// guild_grade_count of it; a piece box gives item_param creature pieces a box. User "GuildShop" [[item_no, bought]]
+	JObject BuyGuildShopItem(int no, int count)
+	{
+		JObject g = MyGuild();
+		JArray row = DesignRows("INFO_GUILD_SHOP").First(r => (int)r[2] == no), item = DesignRows("INFO_ITEM").First(r => (int)r[0] == no);
+		if (g == null || count == 0 || (string)item[4] != "CREATURE_PIECE_BOX") return new JObject { { "rs", RsNoProduct } };
+		JArray grades = JArray.Parse((string)row[3]);
+		if (user["GuildShop"] == null) user["GuildShop"] = new JArray();
+		JToken bought = user["GuildShop"].FirstOrDefault(b => (int)b[0] == no);
+		if (bought == null) ((JArray)user["GuildShop"]).Add(bought = new JArray(no, 0));
+		if ((int)bought[1] + count > (int)grades[Math.Min((int)g["guild_grade"], grades.Count) - 1]) return new JObject { { "rs", RsNoProduct } };
+		JObject res = (JObject)user["Resource"];
+		int price = (int)JObject.Parse((string)item[3])["default"][1] * count;
+		if ((int)res["GuildCoin"] < price) return new JObject { { "rs", RsItemLeak } };
+		res["GuildCoin"] = (int)res["GuildCoin"] - price;
+		bought[1] = (int)bought[1] + count;
+		AddPieces(CreaturePieceItem, (int)item[6] * count);
+		return new JObject { { "Resource", res.DeepClone() }, { "Piece", user["Piece"].DeepClone() }, { "GuildShop", user["GuildShop"].DeepClone() } };
+	}
+
+	int CreaturePieceItem { get { return (int)DesignRows("INFO_ITEM").First(r => (string)r[4] == "CREATURE_PIECE")[0]; } }
+
+	// User "Piece" {item_no: count}
+	void AddPieces(int itemNo, int count)
+	{
+		if (user["Piece"] == null) user["Piece"] = new JObject();
+		user["Piece"][itemNo.ToString()] = (int)(user["Piece"][itemNo.ToString()] ?? 0) + count;
+	}
+
+	// piece_no, piece_count: INFO_PIECE piece_need_count creature pieces a time make its creature (into the bag)
+	JObject BuyPiece(Dictionary<string, string> p)
+	{
+		int no, count;
+		int.TryParse(Get(p, "piece_no"), out no);
+		int.TryParse(Get(p, "piece_count"), out count);
+		JArray piece = DesignRows("INFO_PIECE").FirstOrDefault(r => (int)r[0] == no);
+		if (piece == null || (string)piece[1] != "CREATURE" || (int)piece[4] != 1 || count < 1) return new JObject { { "rs", RsNoProduct } };
+		int need = (int)piece[3] * count;
+		if ((int)(user["Piece"]?[CreaturePieceItem.ToString()] ?? 0) < need) return new JObject { { "rs", RsItemLeak } };
+		JObject bag = (JObject)user["Bag"];
+		var creatures = (JArray)bag["Creatures"];
+		if (creatures.Count + count > (int)bag["CreatureMax"]) return new JObject { { "rs", RsCreatureFull } };
+		AddPieces(CreaturePieceItem, -need);
+		var given = new JArray();
+		var drop = new JArray();
+		for (int i = 0; i < count; i++)
+		{
+			int tag = creatures.Select(c => (int)c[1]).DefaultIfEmpty(0).Max() + 1;
+			var creature = new JArray(true, tag, piece[2], 1, 0, 0, 0, 0, 0, new JObject(), new JArray(1), 0, 0, 0, 0, 100);
+			creatures.Add(creature);
+			given.Add(creature.DeepClone());
+			drop.Add(new JArray("CREATURE", tag, 1));
+		}
+		return new JObject { { "Piece", user["Piece"].DeepClone() }, { "Bag", new JObject { { "Creatures", given }, { "Drop", drop } } } };
 	}
 }

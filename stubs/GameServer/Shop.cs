@@ -51,6 +51,7 @@ partial class Game
 		int.TryParse(Get(p, "item_no"), out no);
 		int.TryParse(Get(p, "shop_no"), out shopNo);
 		if (!int.TryParse(Get(p, "buy_count"), out count) || count < 1 || count > 10) count = 0;
+		if (DesignRows("INFO_GUILD_SHOP").Any(r => (int)r[2] == no)) return BuyGuildShopItem(no, count);   // the guild shop's (Guild.cs)
 		JArray item = DesignRows("INFO_ITEM").FirstOrDefault(r => (int)r[0] == no);
 		if (item == null || count == 0 || !ShopItems(shopNo).Contains(no))
 			return new JObject { { "rs", RsNoProduct } };
