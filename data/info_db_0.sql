@@ -304,7 +304,18 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('ItemName_creature_piece', 'Creature Piece'), ('ItemName_guild_piece_box', 'Box of 10 Creature Pieces'),
 ('GuildShop', 'Guild Shop'), ('ShopEnableBuyCount', 'Left to buy'), ('ConfirmBuy', 'Buy it?'), ('ShopEnableBuyCountZero', 'You can buy no more of it.'),
 ('GuildShopGradeError1', 'Your guild''s grade is too low for it.'), ('GuildExchabgeShop', 'Guild Exchange'),
-('GuildExchangeShopConfirmTitle', 'Exchange creature pieces for {0}?');
+('GuildExchangeShopConfirmTitle', 'Exchange creature pieces for {0}?'),
+('GuildRequestUserNone', 'No one has asked to join.'), ('GuildRequestAcceptError4', 'The guild is full.'),
+('GuildSubMasterPromoteSuccess', '{0} is now a sub-master.'), ('GuildSubMasterDemoteSuccess', '{0} is no longer a sub-master.'),
+('GuildWeekDonate', 'Donated this week'), ('GuildVisit', 'Visit'), ('GuildBan', 'Remove'), ('GuildNominateSubMaster', 'Make sub-master'),
+('GuildNominateSubMasterOut', 'End sub-master'), ('GuildMemberBanNoneType', 'Choose a reason.'),
+('GuildBanNoti', 'You were removed from {0}.'), ('GuildBanReason1', 'Not active'), ('GuildBanReason2', 'Did not donate'),
+('GuildBanReason3', 'Bad manners'), ('GuildBanReason4', 'Other'),
+('GuildCloseMessage', 'Close the guild? Its members vote on it for 7 days.'), ('GuildCloseVote', 'The master wants to close the guild in {0} days. Do you agree?'),
+('GuildCloseRemainDate', 'The guild closes in {0} days'), ('GuildCloseCencel', 'Keep the guild?'), ('GuildClosedContent', 'The guild is closing.'),
+('GuildNotMaster', 'Only the guild master can do that.'), ('GuildOutConfirm', 'Leave the guild?'), ('GuildOutDisableBoss', 'The master cannot leave the guild.'),
+('GuildMasterTransferError', 'There is no member to hand the guild to.'),
+('GuildClassChange1', 'You are now the guild master.'), ('GuildClassChange2', 'You are now a sub-master.'), ('GuildClassChange3', 'You are now a member.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -130,4 +130,90 @@ public class GuildTests
 		Assert.Contains("popup: Popup_SummonResult", screens[6]);
 		Assert.Contains("NameLabel: Aren", screens[6]);
 	}
+
+	// the example against a copy of data/ where the new player (user No 2) is in Ironhold with the given class, beside the given
+	// members (guild_class 1 master, 2 sub-master, 3 member), with Dax and Eni asking to join; extra fields for the guild
+	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, string userExtra = "")
+	{
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(data);
+		foreach (string file in System.IO.Directory.GetFiles(GameRun.DataFolder)) System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)));
+		string guilds = System.IO.Path.Combine(data, "guild.json"), user = System.IO.Path.Combine(data, "user.json");
+		if (myClass > 0)
+			System.IO.File.WriteAllText(guilds, System.IO.File.ReadAllText(guilds).Replace("\"guilds\": [", "\"guilds\": [ { \"guild_no\": 3, \"guild_name\": \"Ironhold\", \"guild_notice\": \"Hold fast.\", \"guild_grade\": 1, \"guild_point\": 10, " +
+				"\"guild_coin\": 0, \"guild_nantoo_rank\": 0, \"region_main\": 1, \"region_sub\": 1, \"emblem\": [1, 1, 1], \"guild_closed\": false, \"requests\": [401, 402], " + guildExtra +
+				"\"members\": [ { \"No\": 2, \"guild_class\": " + myClass + " }, " + members + " ] },"));
+		System.IO.File.WriteAllText(user, System.IO.File.ReadAllText(user).Replace("\"Nick\":", userExtra + "\"Nick\":"));
+		try
+		{
+			using (var server = new GameServerProcess(data))
+				return GameRun.Example(server, StartTests.NewGuest.Concat(new[] { "click LobbyDoorButton", "wait 2", "screen" }).Concat(lines).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
+		}
+		finally { System.IO.Directory.Delete(data, true); }
+	}
+
+	static string Member(int no, string nick, int cls) { return "{ \"No\": " + no + ", \"Nick\": \"" + nick + "\", \"Level\": { \"Level\": " + (30 - no % 10) + " }, \"guild_class\": " + cls + " }"; }
+
+	static readonly string[] InfoTab = { "call Popup_GuildAttendReward.onClickExit", "click GuildLobbyScene/LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1" };
+
+	[Fact]
+	public void The_master_writes_the_notice_answers_requests_promotes_removes_hands_over_and_then_leaves()
+	{
+		string[] screens = InIronhold(1, Member(301, "Bram", 3) + ", " + Member(302, "Cora", 3), "", InfoTab.Concat(new[] {
+			"click GuildNotice", "type Popup_GuildNotice/_Input War on Friday", "click Popup_GuildNotice/_ConfirmButton", "wait 2",
+			"click GuildRequestJoinUser", "wait 1", "click _ConfirmButton#1", "wait 1", "click _CancelButton#1", "wait 1", "click GuildRequestJoinUser", "wait 1", "screen",
+			"call Popup_Message.onClickExit", "click CellButton#2", "wait 1", "click GuildNominateSubMaster", "wait 1", "screen",
+			"call Popup_Message.onClickExit", "click CellButton#3", "wait 1", "click GuildBan", "wait 1", "click _CheckBoxButton2", "click Popup_GuildMemberBan/_ConfirmButton", "wait 2", "screen",
+			"click GuildMasterGive", "wait 1", "click Popup_GuildTransferMaster/_UltimateScroll/Cell_GuildMemberSmallData/CellButton#1", "click Popup_GuildTransferMaster/_ConfirmButton", "wait 2", "screen",
+			"click GuildOut", "call Popup_Message.onClickConfirm", "wait 3", "click LobbyDoorButton", "wait 2", "screen",
+		}).ToArray());
+		Assert.Contains("_GuildNotiLabel: War on Friday", screens[3]);
+		Assert.Contains("NickLabel: Dax", screens[3]);                           // Dax accepted, Eni rejected: no one asks any more
+		Assert.DoesNotContain("NickLabel: Eni", screens[3]);
+		Assert.Contains("MessageLabel: No one has asked to join.", screens[3]);
+		Assert.Contains("MessageLabel: Bram is now a sub-master.", screens[4]);
+		Assert.DoesNotContain("NickLabel: Cora", screens[5]);                    // removed
+		Assert.Contains("_MasterNick: Bram", screens[6]);                         // handed over: the player is a member, who may only leave
+		Assert.Contains("_ButtonLabelArr0: Leave", screens[6]);
+		Assert.Contains("popup: Popup_GuildReady", screens[7]);                  // left: no guild
+	}
+
+	[Fact]
+	public void A_full_guild_refuses_a_new_member_and_only_the_master_may_disband_or_hand_over()
+	{
+		string[] full = InIronhold(1, string.Join(", ", Enumerable.Range(0, 29).Select(i => Member(500 + i, "M" + i, 3))), "", InfoTab.Concat(new[] {
+			"click GuildRequestJoinUser", "wait 1", "click _ConfirmButton#1", "wait 1", "screen" }).ToArray());
+		Assert.Contains("MessageLabel: The guild is full.", full[3]);
+		Assert.Contains("humanLabel: [FFF001]30[-]/30", full[3]);
+		string[] member = InIronhold(3, Member(301, "Bram", 1), "", InfoTab.Concat(new[] { "screen" }).ToArray());
+		Assert.Contains("_ButtonLabelArr0: Leave", member[3]);                   // a member's one button
+		Assert.DoesNotContain("Disband", member[3]);
+	}
+
+	[Fact]
+	public void A_guild_of_one_disbands_at_once_a_bigger_one_closes_in_seven_days_unless_kept()
+	{
+		string[] screens = Screens(MakeGuild.Concat(new[] { "click GuildLobbyScene/LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1",
+			"click GuildClosed", "click Popup_GuildClose/ConfirmButton", "wait 2", "screen", "call Popup_Message.onClickConfirm", "wait 2", "click LobbyDoorButton", "wait 2", "screen" }).ToArray());
+		Assert.Contains("MessageLabel: You are no longer in the guild.", screens[3]);
+		Assert.Contains("popup: Popup_GuildReady", screens[4]);
+		string[] big = InIronhold(1, Member(301, "Bram", 3), "", InfoTab.Concat(new[] {
+			"click GuildClosed", "click Popup_GuildClose/ConfirmButton", "wait 2", "screen", "click _guildRankTab", "wait 1", "click _guildInfoTab", "wait 1",
+			"click GuildClosedCancel", "call Popup_Message.onClickConfirm", "wait 2", "call Popup_GuildShow.onClickExit", "wait 2", "screen" }).ToArray());
+		Assert.Contains("GuilcCloseLabel: The guild closes in 6 days", big[3]);
+		Assert.DoesNotContain("GuilcCloseLabel", big[4]);
+	}
+
+	[Fact]
+	public void A_member_votes_on_closing_the_guild_and_a_removed_player_is_told_why()
+	{
+		string[] vote = InIronhold(3, Member(301, "Bram", 1), "\"closed_date\": \"" + System.DateTime.Now.AddDays(3).ToString("yyyy-MM-dd HH:mm:ss") + "\", \"votes\": {}, ",
+			new[] { "call Popup_GuildAttendReward.onClickExit", "wait 1", "screen", "click Popup_GuildCloseAgree/DisagreeButton", "wait 2", "call GuildLobbyObj.OnClickToLobby", "wait 2", "click LobbyDoorButton", "wait 2", "screen" });
+		Assert.Contains("The master wants to close the guild in 3 days. Do you agree?", vote[2] + vote[3]);
+		Assert.DoesNotContain("Popup_GuildCloseAgree", vote[4]);                 // voted down by one of two: the guild stays
+		Assert.DoesNotContain("GuilcCloseLabel", vote[4]);
+		string[] banned = InIronhold(0, "", "", new string[0], "\"GuildBan\": [2, \"Dawnguard\"], ");
+		Assert.Contains("MessageLabel: You were removed from Dawnguard.", banned[2]);
+		Assert.Contains("ReasonLabel: Did not donate", banned[2]);
+	}
 }

@@ -15,11 +15,14 @@ partial class Game
 	const int GuildNameMax = 12;
 
 	JArray guilds;                      // data/guild.json "guilds", with "members" and "requests" (user numbers)
+	JArray guildPlayers;                // data/guild.json "players": players in no guild who ask to join one
 	string attendDate;                  // the day of the player's last guild attendance
 
 	void AddGuildHandlers()
 	{
-		guilds = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "guild.json")))["guilds"];
+		JObject guildSeed = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "guild.json")));
+		guilds = (JArray)guildSeed["guilds"];
+		guildPlayers = (JArray)guildSeed["players"] ?? new JArray();
 		handlers.Add("game_guild/guild_lobby.php", GuildEnter);
 		handlers.Add("game_guild/guild_info.php", p => MyGuild() == null ? GuildError("already_guild_drop") : GuildReply(MyGuild()));
 		handlers.Add("game_guild/guild_top_list.php", p => GuildList(guilds, Get(p, "top_type") == "1"));
@@ -31,6 +34,19 @@ partial class Game
 		handlers.Add("game_guild/guild_make.php", GuildMake);
 		handlers.Add("game_guild/guild_donation.php", GuildDonate);
 		handlers.Add("game_shop/item_buy_piece.php", BuyPiece);
+		handlers.Add("game_guild/guild_notice.php", p => GuildMasterDo(p, 2, g => g["guild_notice"] = (Get(p, "guild_notice") ?? "").Trim(), "guild_no_write"));
+		handlers.Add("game_guild/guild_emblem_change.php", p => GuildMasterDo(p, 1, g => g["emblem"] = new JArray(int.Parse(Get(p, "emblem_no")), int.Parse(Get(p, "emblem_shape_no")), int.Parse(Get(p, "emblem_color_no")))));
+		handlers.Add("game_guild/guild_closed.php", GuildClose);
+		handlers.Add("game_guild/guild_closed_cancel.php", p => (bool)(MyGuild() ?? new JObject { { "guild_closed", true } })["guild_closed"] ? GuildMasterDo(p, 1, g => { g["guild_closed"] = false; g.Remove("closed_date"); g.Remove("votes"); }) : GuildError("none_guild_closing"));
+		handlers.Add("game_guild/guild_closed_vote.php", GuildCloseVote);
+		handlers.Add("game_guild/guild_boss_change.php", p => GuildMasterDo(p, 1, g => { MyMember(g)["guild_class"] = 3; GuildTarget(p, g)["guild_class"] = 1; }));
+		handlers.Add("game_guild/guild_requested_user_list.php", p => GuildMasterDo(p, 2, g => { }));
+		handlers.Add("game_guild/guild_request_accept.php", p => GuildAnswer(p, "accept_user_no", true));
+		handlers.Add("game_guild/guild_request_reject.php", p => GuildAnswer(p, "reject_user_no", false));
+		handlers.Add("game_guild/guild_sub_boss_promote.php", p => GuildMasterDo(p, 1, g => GuildTarget(p, g)["guild_class"] = 2));
+		handlers.Add("game_guild/guild_sub_boss_demote.php", p => GuildMasterDo(p, 1, g => GuildTarget(p, g)["guild_class"] = 3));
+		handlers.Add("game_guild/guild_compulsion_drop.php", p => GuildMasterDo(p, 2, g => GuildTarget(p, g, "drop_user_no").Remove()));
+		handlers.Add("game_guild/guild_drop.php", GuildLeave);
 	}
 
 	static JObject GuildError(string error) { return new JObject { { "error", error } }; }
@@ -82,12 +98,16 @@ partial class Game
 	JObject GuildReply(JObject g)
 	{
 		MyUserGuild()["guild_no"] = g["guild_no"];
+		MyUserGuild()["guild_class"] = MyMember(g)["guild_class"];
 		JArray members = GuildMembers(g);
-		return new JObject {
+		var reply = new JObject {
 			{ "UserGuild", new JObject { { "guild", GuildJson(g) }, { "user_guild", MyUserGuild().DeepClone() } } },
 			{ "guild_top", members },
 			{ "guild_master_user", members.First(m => (int)m["No"] == (int)g["members"].First(x => (int)x["guild_class"] == 1)["No"]) },
+			{ "guild_requested", new JArray(g["requests"].Select(n => (int)n == UserNo ? MemberJson(new JObject { { "No", UserNo } }, g) : GuildPlayer((int)n))) },
 		};
+		if (g["closed_date"] != null) reply["guild_closed_date"] = g["closed_date"];
+		return reply;
 	}
 
 	// guild_list (by points, or by great battle rank), their masters, and the guilds the player asked to join
@@ -108,8 +128,16 @@ partial class Game
 	JObject GuildEnter(Dictionary<string, string> p)
 	{
 		JObject g = MyGuild();
-		if (g == null) return new JObject();
+		if (g == null && user["GuildBan"] != null)   // removed from a guild: its notice, once
+		{
+			var banned = new JObject { { "compulsion_drop", user["GuildBan"] } };
+			user.Remove("GuildBan");
+			return banned;
+		}
+		if (g == null) return new JObject { { "UserGuild", new JObject { { "user_guild", MyUserGuild().DeepClone() } } } };
 		JObject reply = GuildReply(g);
+		if (g["closed_date"] != null && (int)MyMember(g)["guild_class"] != 1 && (g["votes"] == null || g["votes"][UserNo.ToString()] == null))
+			reply["guild_closed_vote"] = Math.Max(0, (int)Math.Ceiling((DateTime.Parse((string)g["closed_date"]) - DateTime.Now).TotalDays));
 		string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
 		if (attendDate != today)
 		{
@@ -276,5 +304,95 @@ partial class Game
 			drop.Add(new JArray("CREATURE", tag, 1));
 		}
 		return new JObject { { "Piece", user["Piece"].DeepClone() }, { "Bag", new JObject { { "Creatures", given }, { "Drop", drop } } } };
+	}
+
+	JToken MyMember(JObject g) { return g["members"].First(m => (int)m["No"] == UserNo); }
+
+	// the member the request names (target_user_no), or null
+	JToken GuildTarget(Dictionary<string, string> p, JObject g, string key = "target_user_no") { return g["members"].FirstOrDefault(m => (string)m["No"] == Get(p, key) && (int)m["No"] != UserNo); }
+
+	// a player outside the guilds who asks to join one (data/guild.json "players"), as User JSON
+	JObject GuildPlayer(int no)
+	{
+		JToken pl = guildPlayers.First(x => (int)x["No"] == no);
+		return new JObject { { "No", no }, { "Nick", pl["Nick"] }, { "Level", pl["Level"].DeepClone() }, { "UserGuild", new JObject { { "user_guild", new JObject { { "guild_no", 0 }, { "guild_class", 0 } } } } } };
+	}
+
+	// what a master (class 1) or also a sub-master (2) may do to the player's guild: no guild -> already_guild_drop, a lower
+	// class -> the given error; a target member that is not there -> already_target_guild_drop; then the guild's reply
+	JObject GuildMasterDo(Dictionary<string, string> p, int maxClass, Action<JObject> change, string classError = "no_guild_boss")
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		if ((int)MyMember(g)["guild_class"] > maxClass) return GuildError(classError);
+		if ((Get(p, "target_user_no") ?? Get(p, "drop_user_no")) != null && GuildTarget(p, g, Get(p, "target_user_no") != null ? "target_user_no" : "drop_user_no") == null)
+			return GuildError("already_target_guild_drop");
+		change(g);
+		return GuildReply(g);
+	}
+
+	// the master asks to close the guild: a guild of the master alone ends at once; else it closes in 7 days unless the
+	// members vote it down (guild_closed_vote) or the master takes it back (guild_closed_cancel)
+	JObject GuildClose(Dictionary<string, string> p)
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		if ((int)MyMember(g)["guild_class"] != 1) return GuildError("no_guild_boss");
+		if (g["members"].Count() == 1)
+		{
+			g.Remove();
+			MyUserGuild()["guild_no"] = 0;
+			MyUserGuild()["guild_class"] = 0;
+			return new JObject();
+		}
+		g["guild_closed"] = true;
+		g["closed_date"] = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss");
+		g["votes"] = new JObject();
+		return GuildReply(g);
+	}
+
+	// is_agree: a member's vote on closing the guild; when half the members or more are against, it stays
+	JObject GuildCloseVote(Dictionary<string, string> p)
+	{
+		JObject g = MyGuild();
+		if (g == null || g["closed_date"] == null) return GuildError("none_guild_closing");
+		g["votes"][UserNo.ToString()] = Get(p, "is_agree") == "1";
+		if (g["votes"].Values().Count(v => !(bool)v) * 2 >= g["members"].Count())
+		{
+			g["guild_closed"] = false;
+			g.Remove("closed_date");
+			g.Remove("votes");
+		}
+		return GuildReply(g);
+	}
+
+	// the master or a sub-master answers a player who asked to join: accepted, the player becomes a member (the guild has room)
+	JObject GuildAnswer(Dictionary<string, string> p, string key, bool accept)
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		if ((int)MyMember(g)["guild_class"] > 2) return GuildError("guild_no_carry");
+		JToken asked = g["requests"].FirstOrDefault(n => (string)n == Get(p, key));
+		if (asked == null) return GuildError("guild_already_cancel");
+		if (accept && g["members"].Count() >= GuildMaxMembers) return GuildError("guild_user_max");
+		asked.Remove();
+		if (accept)
+		{
+			JObject pl = GuildPlayer((int)asked);
+			((JArray)g["members"]).Add(new JObject { { "No", pl["No"] }, { "Nick", pl["Nick"] }, { "Level", pl["Level"] }, { "guild_class", 3 } });
+		}
+		return GuildReply(g);
+	}
+
+	// the player leaves the guild (the master hands it over or closes it instead)
+	JObject GuildLeave(Dictionary<string, string> p)
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		if ((int)MyMember(g)["guild_class"] == 1) return GuildError("guild_boss");
+		MyMember(g).Remove();
+		MyUserGuild()["guild_no"] = 0;
+		MyUserGuild()["guild_class"] = 0;
+		return new JObject();
 	}
 }
