@@ -157,12 +157,15 @@ public class GuildTests
 	static readonly string[] InfoTab = { "call Popup_GuildAttendReward.onClickExit", "click GuildLobbyScene/LobbyBtn", "wait 2", "click _guildInfoTab", "wait 1" };
 
 	[Fact]
-	public void The_master_writes_the_notice_answers_requests_promotes_removes_hands_over_and_then_leaves()
+	public void The_master_writes_the_notice_answers_requests_promotes_demotes_sets_the_emblem_removes_hands_over_and_leaves()
 	{
 		string[] screens = InIronhold(1, Member(301, "Bram", 3) + ", " + Member(302, "Cora", 3), "", InfoTab.Concat(new[] {
 			"click GuildNotice", "type Popup_GuildNotice/_Input War on Friday", "click Popup_GuildNotice/_ConfirmButton", "wait 2",
 			"click GuildRequestJoinUser", "wait 1", "click _ConfirmButton#1", "wait 1", "click _CancelButton#1", "wait 1", "click GuildRequestJoinUser", "wait 1", "screen",
 			"call Popup_Message.onClickExit", "click CellButton#2", "wait 1", "click GuildNominateSubMaster", "wait 1", "screen",
+			"call Popup_Message.onClickExit", "click CellButton#2", "wait 1", "click GuildNominateSubMasterOut", "wait 1", "screen",
+			"call Popup_Message.onClickExit", "click CellButton#2", "wait 1", "click GuildNominateSubMaster", "wait 1", "call Popup_Message.onClickExit",
+			"click _SymbolFixButton", "wait 1", "click _EmblemGrid/5", "click Popup_GuildEmblemCustom/_ConfirmButton", "wait 2", "screen",
 			"call Popup_Message.onClickExit", "click CellButton#3", "wait 1", "click GuildBan", "wait 1", "click _CheckBoxButton2", "click Popup_GuildMemberBan/_ConfirmButton", "wait 2", "screen",
 			"click GuildMasterGive", "wait 1", "click Popup_GuildTransferMaster/_UltimateScroll/Cell_GuildMemberSmallData/CellButton#1", "click Popup_GuildTransferMaster/_ConfirmButton", "wait 2", "screen",
 			"click GuildOut", "call Popup_Message.onClickConfirm", "wait 3", "click LobbyDoorButton", "wait 2", "screen",
@@ -172,10 +175,13 @@ public class GuildTests
 		Assert.DoesNotContain("NickLabel: Eni", screens[3]);
 		Assert.Contains("MessageLabel: No one has asked to join.", screens[3]);
 		Assert.Contains("MessageLabel: Bram is now a sub-master.", screens[4]);
-		Assert.DoesNotContain("NickLabel: Cora", screens[5]);                    // removed
-		Assert.Contains("_MasterNick: Bram", screens[6]);                         // handed over: the player is a member, who may only leave
-		Assert.Contains("_ButtonLabelArr0: Leave", screens[6]);
-		Assert.Contains("popup: Popup_GuildReady", screens[7]);                  // left: no guild
+		Assert.Contains("MessageLabel: Bram is no longer a sub-master.", screens[5]);
+		Assert.DoesNotContain("Popup_GuildEmblemCustom", screens[6]);             // the new emblem taken
+		Assert.DoesNotContain("MessageLabel", screens[6]);
+		Assert.DoesNotContain("NickLabel: Cora", screens[7]);                    // removed
+		Assert.Contains("_MasterNick: Bram", screens[8]);                         // handed over: the player is a member, who may only leave
+		Assert.Contains("_ButtonLabelArr0: Leave", screens[8]);
+		Assert.Contains("popup: Popup_GuildReady", screens[9]);                  // left: no guild
 	}
 
 	[Fact]
