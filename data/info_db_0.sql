@@ -315,7 +315,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GuildCloseRemainDate', 'The guild closes in {0} days'), ('GuildCloseCencel', 'Keep the guild?'), ('GuildClosedContent', 'The guild is closing.'),
 ('GuildNotMaster', 'Only the guild master can do that.'), ('GuildOutConfirm', 'Leave the guild?'), ('GuildOutDisableBoss', 'The master cannot leave the guild.'),
 ('GuildMasterTransferError', 'There is no member to hand the guild to.'),
-('GuildClassChange1', 'You are now the guild master.'), ('GuildClassChange2', 'You are now a sub-master.'), ('GuildClassChange3', 'You are now a member.');
+('GuildClassChange1', 'You are now the guild master.'), ('GuildClassChange2', 'You are now a sub-master.'), ('GuildClassChange3', 'You are now a member.'),
+('GuildJoinGreatBattleReConfirm', 'Sign up for the great battle with this squad?'), ('GuildJoinGreatBattle', 'You signed up for the great battle.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -64,6 +64,8 @@ public static class Program
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
 		Part("exchangeBtn", typeof(UISprite), typeof(UILabel));   // Cell_GuildExchangeShop: the exchange button's sprite and label
 		Part("_UltimateScroll", typeof(UIPanel));   // the guild's join requests and hand-over lists clip to their panels
+		Part("joinButton", typeof(UISprite), typeof(UILabel));   // the great battle's sign-up button and a member cell's creature box (Cell_GuildGreatBattleBasic.CreatureInfo)
+		Part("CreatureInfo", typeof(UISprite));
 		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
 		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
@@ -232,6 +234,12 @@ public static class Program
 				Child(cell.RecommandObj, "Request", typeof(UIButton));
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
+			}
+			if (prefab.name == "GuildCell_BattleMode") // the battle page's gate: the guild great battle
+			{
+				GuildBattleModeGate gate = NGUITools.AddChild(prefab, Resources.Load("GuildBattleModeGate") as GameObject).GetComponent<GuildBattleModeGate>();
+				gate.GateType = GuildCell_BattleMode.ENUM_GUILD_BATTLEMODE.GREAT_BATTLE;
+				prefab.GetComponent<GuildCell_BattleMode>().BattleGateList = new List<GuildBattleModeGate> { gate };
 			}
 			if (prefab.name == "Popup_GuildMember") // a member's three buttons (named by what they do when shown)
 				typeof(Popup_GuildMember).GetField("ButtonList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<Popup_GuildMember>(), Enumerable.Range(0, 3).Select(i => Child(prefab, "ButtonList" + i, typeof(UIButton), typeof(UILabel)).GetComponent<UIButton>()).ToList());

@@ -133,7 +133,7 @@ public class GuildTests
 
 	// the example against a copy of data/ where the new player (user No 2) is in Ironhold with the given class, beside the given
 	// members (guild_class 1 master, 2 sub-master, 3 member), with Dax and Eni asking to join; extra fields for the guild
-	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, string userExtra = "")
+	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, System.Func<string, string> userEdit = null)
 	{
 		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(data);
@@ -143,7 +143,7 @@ public class GuildTests
 			System.IO.File.WriteAllText(guilds, System.IO.File.ReadAllText(guilds).Replace("\"guilds\": [", "\"guilds\": [ { \"guild_no\": 3, \"guild_name\": \"Ironhold\", \"guild_notice\": \"Hold fast.\", \"guild_grade\": 1, \"guild_point\": 10, " +
 				"\"guild_coin\": 0, \"guild_nantoo_rank\": 0, \"region_main\": 1, \"region_sub\": 1, \"emblem\": [1, 1, 1], \"guild_closed\": false, \"requests\": [401, 402], " + guildExtra +
 				"\"members\": [ { \"No\": 2, \"guild_class\": " + myClass + " }, " + members + " ] },"));
-		System.IO.File.WriteAllText(user, System.IO.File.ReadAllText(user).Replace("\"Nick\":", userExtra + "\"Nick\":"));
+		if (userEdit != null) System.IO.File.WriteAllText(user, userEdit(System.IO.File.ReadAllText(user)));
 		try
 		{
 			using (var server = new GameServerProcess(data))
@@ -218,8 +218,24 @@ public class GuildTests
 		Assert.Contains("The master wants to close the guild in 3 days. Do you agree?", vote[2] + vote[3]);
 		Assert.DoesNotContain("Popup_GuildCloseAgree", vote[4]);                 // voted down by one of two: the guild stays
 		Assert.DoesNotContain("GuilcCloseLabel", vote[4]);
-		string[] banned = InIronhold(0, "", "", new string[0], "\"GuildBan\": [2, \"Dawnguard\"], ");
+		string[] banned = InIronhold(0, "", "", new string[0], u => u.Replace("\"Nick\":", "\"GuildBan\": [2, \"Dawnguard\"], \"Nick\":"));
 		Assert.Contains("MessageLabel: You were removed from Dawnguard.", banned[2]);
 		Assert.Contains("ReasonLabel: Did not donate", banned[2]);
+	}
+
+	[Fact]
+	public void The_battle_page_gate_signs_the_player_up_for_the_great_battle_with_a_squad_of_five()
+	{
+		string[] screens = InIronhold(0, "", "", MakeGuild.Concat(new[] { "click RightPageBtn", "wait 2", "click GateButton", "wait 2", "screen" })
+			.Concat(Enumerable.Range(1, 5).Select(i => "click ulScrollView2/Cell_CreatureInfo#" + i)).Concat(new[] {
+			"click joinButton", "wait 1", "call Popup_Confirm.onClickConfirm", "wait 2", "screen", "call Popup_Message.onClickExit", "call Popup_GuildGreatBattleSquad.onClickExit", "wait 1",
+			"click GateButton", "wait 2", "screen" }).ToArray(),
+			u => u.Replace("\"Creatures\": [", "\"Creatures\": [ [true, 5, 2402, 3, 0, 3, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100],"));   // a fifth kind of creature
+		Assert.Contains("popup: Popup_GuildGreatBattleSquad", screens[4]);    // sign-up time: the squad
+		Assert.Contains("joinMemberLabel: [FCFB75]0[-]/30", screens[4]);
+		Assert.Contains("MessageLabel: You signed up for the great battle.", screens[5]);
+		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[5]);
+		Assert.Contains("battlePowerLabel: 5,387", screens[6]);               // the squad kept on the server
+		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[6]);
 	}
 }

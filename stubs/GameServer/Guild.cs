@@ -47,6 +47,9 @@ partial class Game
 		handlers.Add("game_guild/guild_sub_boss_demote.php", p => GuildMasterDo(p, 1, g => GuildTarget(p, g)["guild_class"] = 3));
 		handlers.Add("game_guild/guild_compulsion_drop.php", p => GuildMasterDo(p, 2, g => GuildTarget(p, g, "drop_user_no").Remove()));
 		handlers.Add("game_guild/guild_drop.php", GuildLeave);
+		handlers.Add("game_guild/guild_nantoo_in.php", p => MyGuild() == null ? GuildError("already_guild_drop") : new JObject { { "nantoo_status", "request" } });
+		handlers.Add("game_guild/guild_nantoo_request_list.php", p => GuildNantooList());
+		handlers.Add("game_guild/guild_nantoo_insert.php", p => { if (MyGuild() == null) return GuildError("already_guild_drop"); CreatureTeam(p); return GuildNantooList(); });
 	}
 
 	static JObject GuildError(string error) { return new JObject { { "error", error } }; }
@@ -394,5 +397,18 @@ partial class Game
 		MyUserGuild()["guild_no"] = 0;
 		MyUserGuild()["guild_class"] = 0;
 		return new JObject();
+	}
+
+	// the great battle's sign-up (the only phase this stand-in has; it ends Sunday night): the members whose defender squad
+	// (creature team GUILD_NANTOO_DEFENDER, type 9) has a creature, with their squads
+	JObject GuildNantooList()
+	{
+		JObject g = MyGuild();
+		if (g == null) return GuildError("already_guild_drop");
+		var squad = new JArray(((JArray)user["Bag"]["Creatures"]).Where(c => c[9] is JObject && c[9]["9"] != null).Select(c => c.DeepClone()));
+		JObject me = MemberJson(MyMember(g), g);
+		me["Bag"] = new JObject { { "Creatures", squad } };
+		DateTime end = DateTime.Now.Date.AddDays(((int)DayOfWeek.Sunday - (int)DateTime.Now.DayOfWeek + 7) % 7 + 1).AddSeconds(-1);
+		return new JObject { { "guild_defence_list", squad.Count > 0 ? new JArray(me) : new JArray() }, { "guild_request_end_time", end.ToString("yyyy-MM-dd HH:mm:ss") } };
 	}
 }
