@@ -229,7 +229,7 @@ public class GuildTests
 		string[] screens = InIronhold(0, "", "", MakeGuild.Concat(new[] { "click RightPageBtn", "wait 2", "click GateButton", "wait 2", "screen" })
 			.Concat(Enumerable.Range(1, 5).Select(i => "click ulScrollView2/Cell_CreatureInfo#" + i)).Concat(new[] {
 			"click joinButton", "wait 1", "call Popup_Confirm.onClickConfirm", "wait 2", "screen", "call Popup_Message.onClickExit", "call Popup_GuildGreatBattleSquad.onClickExit", "wait 1",
-			"click GateButton", "wait 2", "screen" }).ToArray(),
+			"click GateButton", "wait 2", "screen", "call Popup_GuildGreatBattleSquad.onClickExit", "wait 1", "click TipButton", "wait 1", "screen" }).ToArray(),
 			u => u.Replace("\"Creatures\": [", "\"Creatures\": [ [true, 5, 2402, 3, 0, 3, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100],"));   // a fifth kind of creature
 		Assert.Contains("popup: Popup_GuildGreatBattleSquad", screens[4]);    // sign-up time: the squad
 		Assert.Contains("joinMemberLabel: [FCFB75]0[-]/30", screens[4]);
@@ -237,5 +237,6 @@ public class GuildTests
 		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[5]);
 		Assert.Contains("battlePowerLabel: 5,387", screens[6]);               // the squad kept on the server
 		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[6]);
+		Assert.Contains("popup: Popup_GuildGreatBattleTip", screens[7]);
 	}
 }

@@ -40,7 +40,7 @@ partial class Game
 		handlers.Add("game_guild/guild_closed_cancel.php", p => (bool)(MyGuild() ?? new JObject { { "guild_closed", true } })["guild_closed"] ? GuildMasterDo(p, 1, g => { g["guild_closed"] = false; g.Remove("closed_date"); g.Remove("votes"); }) : GuildError("none_guild_closing"));
 		handlers.Add("game_guild/guild_closed_vote.php", GuildCloseVote);
 		handlers.Add("game_guild/guild_boss_change.php", p => GuildMasterDo(p, 1, g => { MyMember(g)["guild_class"] = 3; GuildTarget(p, g)["guild_class"] = 1; }));
-		handlers.Add("game_guild/guild_requested_user_list.php", p => GuildMasterDo(p, 2, g => { }));
+		handlers.Add("game_guild/guild_requested_user_list.php", p => { JObject r = GuildMasterDo(p, 2, g => { }); if (r["error"] == null) r["guild_requested"] = new JArray(MyGuild()["requests"].Select(n => (int)n == UserNo ? MemberJson(new JObject { { "No", UserNo } }, MyGuild()) : GuildPlayer((int)n))); return r; });
 		handlers.Add("game_guild/guild_request_accept.php", p => GuildAnswer(p, "accept_user_no", true));
 		handlers.Add("game_guild/guild_request_reject.php", p => GuildAnswer(p, "reject_user_no", false));
 		handlers.Add("game_guild/guild_sub_boss_promote.php", p => GuildMasterDo(p, 1, g => GuildTarget(p, g)["guild_class"] = 2));
@@ -107,7 +107,6 @@ partial class Game
 			{ "UserGuild", new JObject { { "guild", GuildJson(g) }, { "user_guild", MyUserGuild().DeepClone() } } },
 			{ "guild_top", members },
 			{ "guild_master_user", members.First(m => (int)m["No"] == (int)g["members"].First(x => (int)x["guild_class"] == 1)["No"]) },
-			{ "guild_requested", new JArray(g["requests"].Select(n => (int)n == UserNo ? MemberJson(new JObject { { "No", UserNo } }, g) : GuildPlayer((int)n))) },
 		};
 		if (g["closed_date"] != null) reply["guild_closed_date"] = g["closed_date"];
 		return reply;
