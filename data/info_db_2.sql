@@ -28,6 +28,9 @@ INSERT INTO INFO_ITEM VALUES
 (30003, 'plate_1', 3, '{}', 'EQUIP', 'plate_1', 3, 0, 0),
 (41001, 'recipe_plate_1', 2, '{}', 'MATERIAL_RECIPE', 'recipe_plate_1', 0, 0, 0),
 (70011, 'combine_plate_1', 3, '{}', 'COMBINE', 'combine_plate_1', 1, 0, 0);
+INSERT OR IGNORE INTO INFO_ITEM VALUES
+(71001, 'creature_piece', 1, '{}', 'CREATURE_PIECE', 'creature_piece', 0, 0, 0),
+(71011, 'guild_piece_box', 2, '{"default":["GUILD_COIN",10]}', 'CREATURE_PIECE_BOX', 'guild_piece_box', 10, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);

@@ -64,6 +64,10 @@ public static class Program
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
+		Part("exchangeBtn", typeof(UISprite), typeof(UILabel));   // Cell_GuildExchangeShop: the exchange button's sprite and label
+		Part("_UltimateScroll", typeof(UIPanel));   // the guild's join requests and hand-over lists clip to their panels
+		Part("joinButton", typeof(UISprite), typeof(UILabel));   // the great battle's sign-up button and a member cell's creature box (Cell_GuildGreatBattleBasic.CreatureInfo)
+		Part("CreatureInfo", typeof(UISprite));
 		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
 		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
@@ -129,6 +133,7 @@ public static class Program
 				foreach (string buttons in new[] { "_GuildButtonArr", "_ButtonLabelArr", "_ButtonColliderArr" }) Items(prefab.GetComponentInChildren<Area_GuildShowInfo>(true), buttons, 4);
 			if (prefab.name == "GlobalNavigation") // one counter for each resource the navigation shows
 				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, Item.ENUM_ITEM_BUY_TYPE.BEYOND })
+				foreach (Item.ENUM_ITEM_BUY_TYPE type in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.MEDAL, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GUILD_COIN })
 				{
 					UserResource resource = Child(prefab, type.ToString(), typeof(UIButton), typeof(UserResource)).GetComponent<UserResource>();   // touched, it opens the shop
 					resource.ResourceType = type;
@@ -293,11 +298,20 @@ public static class Program
 				Child(cell.RequestObj, "Delete", typeof(UIButton));
 				foreach (string name in new[] { "Accept", "Delete" }) Child(cell.AcceptObj, name, typeof(UIButton));
 			}
+			if (prefab.name == "GuildCell_BattleMode") // the battle page's gate: the guild great battle
+			{
+				GuildBattleModeGate gate = NGUITools.AddChild(prefab, Resources.Load("GuildBattleModeGate") as GameObject).GetComponent<GuildBattleModeGate>();
+				gate.GateType = GuildCell_BattleMode.ENUM_GUILD_BATTLEMODE.GREAT_BATTLE;
+				prefab.GetComponent<GuildCell_BattleMode>().BattleGateList = new List<GuildBattleModeGate> { gate };
+			}
+			if (prefab.name == "Popup_GuildMember") // a member's three buttons (named by what they do when shown)
+				typeof(Popup_GuildMember).GetField("ButtonList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<Popup_GuildMember>(), Enumerable.Range(0, 3).Select(i => Child(prefab, "ButtonList" + i, typeof(UIButton), typeof(UILabel)).GetComponent<UIButton>()).ToList());
+			if (prefab.name == "Popup_GuildShop") Items(prefab.GetComponent<Popup_GuildShop>(), "Curtains", 2);   // the shop's two curtains
 			if (prefab.name == "GuildLobbyScene") // the left menu's eight buttons; the pages the arrows turn: the lobby, then the battle modes
 			{
 				Items(prefab.GetComponent<GuildLobbyObj>(), "LeftBtns", 8);
 				typeof(GuildLobbyObj).GetField("GuildOrderList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<GuildLobbyObj>(), new List<GuildCellBasic> {
-					Child(prefab, "GuildCell_Lobby", typeof(GuildCell_Lobby)).GetComponent<GuildCellBasic>(), Child(prefab, "GuildCell_BattleMode", typeof(GuildCell_BattleMode)).GetComponent<GuildCellBasic>() });
+					NGUITools.AddChild(prefab, Resources.Load("GuildCell_Lobby") as GameObject).GetComponent<GuildCellBasic>(), NGUITools.AddChild(prefab, Resources.Load("GuildCell_BattleMode") as GameObject).GetComponent<GuildCellBasic>() });
 			}
 			if (prefab.name == "SpriteObj" || prefab.name.StartsWith("LabelObj_")) // a prologue picture or line: its widget on the root
 			{

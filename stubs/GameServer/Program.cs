@@ -34,6 +34,7 @@ static class Program
 
 		game = new Game(data);
 		game.Url = "http://127.0.0.1:" + port + "/";
+		chat.GuildOf = no => { lock (game) return game.GuildOf(no); };
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/");
