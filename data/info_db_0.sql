@@ -301,6 +301,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BattleModeDetail0', 'Three squads against the giant.'), ('BattleModeDetail1', 'Hold the gate.'),
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('UserBattleModeTitle', 'User Battle'), ('UserBattleModeTitle0', 'Arena'), ('UserBattleModeTitle1', 'Royal Rumble'),
+('UserBattleModeDetail0', 'Seven knights, round after round.'), ('UserBattleModeDetail1', 'Climb the league.'),
+('RumbleBattleBattleExit', 'Leave the battle? It counts as a loss.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

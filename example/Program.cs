@@ -56,9 +56,11 @@ public static class Program
 		Part("GuildLobbyScene", typeof(GuildLobbyObj));
 		Part("FriendLobbyScene", typeof(FriendLobbySceneUI));
 		Part("PlayGameScene", typeof(SceneControlMaker));
+		Part("StagePause", typeof(StageAutoPause));   // the battle's pause button (its kind set below)
 		Part("ArenaInBtn", typeof(UIButton), typeof(CommonPrice)); Part("PvpArea_Maker", typeof(StageBgEffect));   // Popup_Arena: the entry button carries its price; the arena battle's ground
 		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget), typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
 		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
+		Part("Popup_UserBattleMode", typeof(UltimateScroll)); Part("Cell_UserBattleMode", typeof(Cell_Mode), typeof(UIButton), typeof(UISprite));   // the user battle modes: the mode scroll, a mode cell is a button
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
@@ -126,6 +128,7 @@ public static class Program
 				for (int area = 0; area < 3; area++)
 					ui.interfaceAreaList.Add(Child(ui.gameObject, "InterfaceArea" + area, typeof(InterfaceArea)).GetComponent<InterfaceArea>());
 				Items(prefab.GetComponentInChildren<SceneControlData>(), "DropBoxLabels", 2);   // normal and good boxes
+				prefab.GetComponentInChildren<SceneControlData>().StagePause.GetComponent<StageAutoPause>().buttonKind = StageAutoPause.ButtonKind.PAUSE;
 				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
 				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
 					Items(ui.interfaceGiantArea, skill, 3);   // the giant's two slides and its skill

@@ -712,10 +712,10 @@ public class LobbyObj : SceneObj
 		PopupInstance<Popup_ShopMode>.Show();
 	}
 
-	/// <summary>UserBattleBtn (연결은 프리팹): 난투장 (로열 럼블)</summary>
-	public void onClickRumbleBattle()
+	/// <summary>UserBattleBtn (연결은 프리팹): 유저 전투 모드 (아레나, 로열 럼블)</summary>
+	public void onClickUserBattle()
 	{
-		PopupInstance<Popup_RumbleBattle>.Show();
+		PopupInstance<Popup_UserBattleMode>.Show();
 	}
 
 	private IEnumerator AlphaRoutine()

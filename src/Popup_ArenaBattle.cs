@@ -80,8 +80,9 @@ public class Popup_ArenaBattle : Popup_SquadSetting<Popup_ArenaBattle>
 			PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("ArenaBattleTeamError"));
 			return;
 		}
-		if (!UpdateTeamData(BattleStart))
-			BattleStart();
+		// 팀을 저장하고 팝업을 닫으며 전투 시작
+		exitCallback = BattleStart;
+		onClickExit();
 	}
 
 	void BattleStart()

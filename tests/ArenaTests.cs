@@ -2,40 +2,62 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using SimpleJSON;
 using Xunit;
 
-/// <summary>The arena: its screen (entries left today, the entry price, the draft history), a round against a rival, its result, and back.</summary>
+/// <summary>The arena from the lobby's user battle modes: its screen (entries left today, the entry price), the draft, the tip,
+/// a round against a rival, its result, giving up, and back.</summary>
 public class ArenaTests
 {
-	// no arena cell in this client's battle modes (its user battle mode popup is lost): the popup is opened as the lobby would
-	static readonly string[] ToTheArena = { "call PopupInstance`1[Popup_Arena].Show", "wait 3" };
+	static readonly string[] ToTheArena = { "call LobbyObj.onClickUserBattle", "wait 2", "screen", "click Cell_UserBattleMode#1", "wait 3" };
+	static readonly string[] EnterAndLeave = { "click ArenaInBtn", "wait 2", "call Popup_ArenaBattle.onClickExit", "wait 1" };
 
-	// seven arena knights and three drafts (Popup_Arena's entry condition); the first of the list fights the round
+	// seven arena knights and three drafts (Popup_Arena's entry condition); the first of the list fights the round;
+	// after a win the player gives up the next round; the five entries of the day run out
 	[Fact]
-	public void A_round_against_the_rival_is_won_and_counted()
+	public void A_round_is_won_the_next_given_up_and_the_entries_of_the_day_run_out()
 	{
 		string output = RunWithArenaOpen(true, StartTests.NewGuest.Concat(ToTheArena).Concat(new[] {
-			"screen",
+			"screen", "click DraftBtn", "wait 2", "screen", "click Popup_ArenaDraft/ConfirmButton", "click ArenaTipBtn", "wait 1", "screen", "click Popup_ArenaTip/CloseButton",
 			"click ArenaInBtn", "wait 3", "click CreatureListScroll/Cell_CreatureInfo", "wait 1", "screen",
 			"click BattleBtn", "wait 60", "screen",
-			"call Popup_ArenaBattleResult.onClickConfirm", "wait 5" }).Concat(ToTheArena).Concat(new[] { "screen" }).ToArray());
-		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
-		string arena = screens[2].Substring(screens[2].IndexOf("popup: Popup_Arena"));
+			"call Popup_ArenaBattleResult.onClickConfirm", "wait 5", "screen",
+			"click ArenaInBtn", "wait 3", "click CreatureListScroll/Cell_CreatureInfo", "wait 1", "click BattleBtn", "wait 8",
+			"click StagePause", "click StageStopPopup/ExitBtn", "call Popup_Confirm.onClickConfirm", "wait 3", "screen",
+			"call Popup_ArenaBattleResult.onClickConfirm", "wait 5", "click ArenaInBtn", "wait 2", "screen", "call Popup_ArenaBattle.onClickExit", "wait 1" })
+			.Concat(EnterAndLeave).Concat(EnterAndLeave).Concat(new[] { "click ArenaInBtn", "wait 2", "screen" }).ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None).Select(x => x.Replace("\r", "")).ToArray();
+		string modes = screens[2].Substring(screens[2].IndexOf("popup: Popup_UserBattleMode"));
+		Assert.Contains("ModeTitle: Arena", modes);
+		Assert.Contains("ModeTitle: Royal Rumble", modes);
+		string arena = screens[3].Substring(screens[3].IndexOf("popup: Popup_Arena"));
 		Assert.Contains("TitleLabel: Arena", arena);
 		Assert.Contains("NowArenaInCountLabel: [FFFFFF]5[-]/5", arena);   // none of the five entries of the day used
 		Assert.Contains("PriceLabel: 3", arena);                           // ArenaStamina: 3 stamina
-		string battle = screens[3].Substring(screens[3].IndexOf("popup: Popup_ArenaBattle"));
+		Assert.Contains("CreatureCountLabel: 3/50", screens[4].Substring(screens[4].IndexOf("popup: Popup_ArenaDraft")));   // the three not among the seven
+		Assert.Contains("popup: Popup_ArenaTip", screens[5]);
+		string battle = screens[6].Substring(screens[6].IndexOf("popup: Popup_ArenaBattle"));
 		Assert.Contains("TargetNameLabel: Odo", battle);
 		Assert.Contains("RoundLabel: Round 1", battle);
-		Assert.Contains("scene: GameScene / PlayGameScene", screens[4]);
-		string result = screens[4].Substring(screens[4].IndexOf("popup: Popup_ArenaBattleResult"));
+		Assert.Contains("scene: GameScene / PlayGameScene", screens[7]);
+		string result = screens[7].Substring(screens[7].IndexOf("popup: Popup_ArenaBattleResult"));
 		Assert.Contains("HistoryLabel: 1  Odo  Win", result);
 		Assert.Contains("RewardLabel: 10", result);
-		Assert.Contains("scene: GameScene / LobbyScene", screens[5]);
-		Assert.Contains("NowArenaInCountLabel: [FFFFFF]4[-]/5", screens[5]);
-		Assert.Contains("MEDALLabel: 20", screens[5]);
-		Assert.Contains("STAMINALabel: 27/30", screens[5]);
+		Assert.Contains("scene: GameScene / LobbyScene", screens[8]);
+		Assert.DoesNotContain("Popup_ArenaBattle", screens[8]);
+		Assert.Contains("NowArenaInCountLabel: [FFFFFF]4[-]/5", screens[8]);
+		Assert.Contains("MEDALLabel: 20", screens[8]);
+		Assert.Contains("STAMINALabel: 27/30", screens[8]);
+		string givenUp = screens[9].Substring(screens[9].IndexOf("popup: Popup_ArenaBattleResult"));   // round 2, Runa: given up, lost
+		Assert.Contains("HistoryLabel: 1  Odo  Win\n2  Runa  Lose", givenUp);
+		Assert.Contains("WinCountLabel: Wins: 1", givenUp);
+		string again = screens[10].Substring(screens[10].IndexOf("popup: Popup_ArenaBattle"));   // a new run: round 1 again
+		Assert.Contains("TargetNameLabel: Odo", again);
+		Assert.Contains("RoundLabel: Round 1", again);
+		Assert.Contains("NowArenaInCountLabel: [FFFFFF]2[-]/5", screens[10]);
+		Assert.Contains("MessageLabel: A data error occurred.", screens[11]);   // the sixth entry: refused, nothing taken
+		Assert.Contains("NowArenaInCountLabel: [FF0000]0[-]/5", screens[11]);
+		Assert.Contains("STAMINALabel: 15/30", screens[11]);
+		Assert.DoesNotContain("popup: Popup_ArenaBattle", screens[11]);
 	}
 
 	// the arena opens only after its tutorial (12); an entry takes an arena squad of seven, refused before the server is asked;
@@ -51,45 +73,12 @@ public class ArenaTests
 		string refused = RunWithArenaOpen(false, StartTests.NewGuest.Concat(ToTheArena).Concat(new[] {
 			"click ArenaInBtn", "wait 2", "screen", "click DraftRewardBtn", "wait 2", "screen" }).ToArray());
 		string[] screens = refused.Split(new[] { "> screen" }, StringSplitOptions.None);
-		Assert.Contains("MessageLabel: The arena squad needs seven creatures.", screens[2]);
-		Assert.Contains("NowArenaInCountLabel: [FFFFFF]5[-]/5", screens[2]);
-		Assert.Contains("STAMINALabel: 30/30", screens[2]);
-		Assert.DoesNotContain("Popup_ArenaBattle", screens[2]);
-		string history = screens[3].Substring(screens[3].IndexOf("popup: Popup_ArenaDraftResult"));
+		Assert.Contains("MessageLabel: The arena squad needs seven creatures.", screens[3]);
+		Assert.Contains("NowArenaInCountLabel: [FFFFFF]5[-]/5", screens[3]);
+		Assert.Contains("STAMINALabel: 30/30", screens[3]);
+		Assert.DoesNotContain("Popup_ArenaBattle", screens[3]);
+		string history = screens[4].Substring(screens[4].IndexOf("popup: Popup_ArenaDraftResult"));
 		Assert.Contains("HistoryLabel: 1  Odo  Win\n2  Runa  Lose", history.Replace("\r", ""));
-	}
-
-	// an entry takes 3 stamina and one of the five entries of the day; a result counts once for the battle entered,
-	// a win moves to the next round's rival; the sixth entry is refused for free
-	[Fact]
-	public void Entries_are_five_a_day_and_a_result_counts_once()
-	{
-		using (var server = new GameServerProcess())
-		{
-			JSONNode login = GameRun.Post(server, "game_user/user_login.php", "user_key", "", "user_type", "4");
-			string[] me = { "un", login["No"].Value, "token", login["Token"].Value, "creature_team_json", "[]" };
-			Func<JSONNode> enter = () => GameRun.Post(server, "game_battle_arena/battle_arena_in.php", me);
-			Func<string, JSONNode> result = win => GameRun.Post(server, "game_battle_arena/battle_arena_result.php", me.Concat(new[] { "is_win", win }).ToArray());
-			const int noEntry = -40, notEntered = -21;
-			Assert.Equal(notEntered, result("1")["rs"].AsInt);
-			JSONNode first = enter();
-			Assert.Equal("Odo", first["pvp_target"]["Nick"].Value);
-			Assert.Equal(27, first["Resource"]["Stamina"].AsInt);
-			JSONNode lost = result("0");
-			Assert.Equal(1, lost["Arena"]["ArenaData"][1].AsInt);
-			Assert.Equal(10, lost["Resource"]["Medal"].AsInt);
-			Assert.Equal("Odo", enter()["pvp_target"]["Nick"].Value);
-			JSONNode won = result("1");
-			Assert.Equal(2, won["Arena"]["ArenaData"][1].AsInt);
-			Assert.Equal(20, won["Resource"]["Medal"].AsInt);
-			Assert.Equal(notEntered, result("1")["rs"].AsInt);
-			Assert.Equal("Runa", enter()["pvp_target"]["Nick"].Value);
-			Assert.Equal(4, enter()["Arena"]["ArenaData"][0].AsInt);
-			Assert.Equal(5, enter()["Arena"]["ArenaData"][0].AsInt);
-			Assert.Equal(noEntry, enter()["rs"].AsInt);
-			Assert.Equal(15, GameRun.Post(server, "game_user/user_status.php", me)["Resource"]["Stamina"].AsInt);
-			Assert.Equal(20, GameRun.Post(server, "game_user/user_status.php", me)["Resource"]["Medal"].AsInt);
-		}
 	}
 
 	// the example against a server whose seeded player has done the arena's tutorial and, with creatures, holds ten

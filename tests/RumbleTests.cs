@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The royal rumble from the lobby: the player's league and its ranks, the rivals to fight, the defender squad.</summary>
 public class RumbleTests
 {
-	static readonly string[] OpenRumble = { "call LobbyObj.onClickRumbleBattle", "wait 3", "screen" };
+	static readonly string[] OpenRumble = { "call LobbyObj.onClickUserBattle", "wait 2", "click Cell_UserBattleMode#2", "wait 3", "screen" };
 
 	static string[] Screens(params string[] lines)
 	{

@@ -2,7 +2,9 @@
 // (User.setArenaData), set on the first view from data/arena.json "start": today's entries, the round, the draft history,
 // the rivals. An entry (battle_arena_in) takes the ArenaStamina price and one of the ArenaMaxCount entries of the day,
 // and hands out the rival of the round (pvp_target, its arena squad); the result of that battle (battle_arena_result) goes
-// into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals.
+// into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals. Giving up
+// (battle_arena_end) loses the battle entered and ends the run: the reply is the run's history and medals, the next
+// run starts at round 1.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,7 @@ partial class Game
 		handlers.Add("game_battle_arena/battle_arena_draft_history.php", p => new JObject { { "Arena", MyArena().DeepClone() } });
 		handlers.Add("game_battle_arena/battle_arena_in.php", ArenaIn);
 		handlers.Add("game_battle_arena/battle_arena_result.php", ArenaResult);
+		handlers.Add("game_battle_arena/battle_arena_end.php", ArenaEnd);
 	}
 
 	JToken arenaRival;               // the rival of the battle entered, until its result
@@ -68,5 +71,17 @@ partial class Game
 			res["Medal"] = (int)res["Medal"] + medals;
 		}
 		return new JObject { { "Arena", arena.DeepClone() }, { "Resource", res.DeepClone() } };
+	}
+
+	// the battle entered is lost; the run ends: its history and medals answered, the next run from round 1
+	JObject ArenaEnd(Dictionary<string, string> p)
+	{
+		JObject arena = MyArena();
+		if (arenaRival != null) ArenaResult(new Dictionary<string, string> { { "is_win", "0" } });
+		var run = (JObject)arena.DeepClone();
+		arena["ArenaData"][1] = 1;
+		arena["Arena_Battle_History"] = new JArray();
+		arena["ArenaBattleReward"] = 0;
+		return new JObject { { "Arena", run }, { "Resource", user["Resource"].DeepClone() } };
 	}
 }
