@@ -58,7 +58,8 @@ public static class Program
 		Part("PlayGameScene", typeof(SceneControlMaker));
 		Part("StagePause", typeof(StageAutoPause));   // the battle's pause button (its kind set below)
 		Part("ArenaInBtn", typeof(UIButton), typeof(CommonPrice)); Part("PvpArea_Maker", typeof(StageBgEffect));   // Popup_Arena: the entry button carries its price; the arena battle's ground
-		Part("SwitchBtn", typeof(UILabel)); Part("TabButtonsContainer", typeof(UIButton), typeof(UILabel)); Part("BattleTargetTween", typeof(Cell_RumbleBattleTarget), typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, one league tab, one rival's cell with its fight price; a squad place's box sprite
+		Part("SwitchBtn", typeof(UILabel)); Part("Cell_RumbleBattleTarget", typeof(CommonPrice)); Part("Cell_CreatureThum", typeof(UISprite));   // Popup_RumbleBattle: the switch's label, a rival's cell with its fight price (the cells and league tabs below); a squad place's box sprite
+		Part("Cell_RumbleBattleCreatureThum", typeof(UISprite)); Part("UserBattleElectricEffect", typeof(ParticleControl)); Part("Rumble_Interface_Area", typeof(Rumble_Interface)); Part("RumbleArea_Maker", typeof(StageBgEffect));   // Popup_RumbleBattleFight: a place's box sprite, the spark between the squads; the rumble battle's counters and ground
 		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("Popup_UserBattleMode", typeof(UltimateScroll)); Part("Cell_UserBattleMode", typeof(Cell_Mode), typeof(UIButton), typeof(UISprite));   // the user battle modes: the mode scroll, a mode cell is a button
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
@@ -101,7 +102,26 @@ public static class Program
 		Part("StageNameBg", typeof(UILabel));
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
-			if (prefab.name == "PvpArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena ground's grid (StageBgEffect.SetStageInfo)
+			if (prefab.name == "PvpArea_Maker" || prefab.name == "RumbleArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena's and the rumble's ground grid (StageBgEffect.SetStageInfo)
+			if (prefab.name == "Popup_RumbleBattle") // the five league tabs (wired to onClickLeagueTabButton) and three rivals' cells
+			{
+				Popup_RumbleBattle rumble = prefab.GetComponent<Popup_RumbleBattle>();
+				for (int league = 1; league <= 5; league++)
+				{
+					UIButton tab = Child(rumble.TabButtonsContainer, "LeagueTab" + league, typeof(UIButton), typeof(UILabel)).GetComponent<UIButton>();
+					var click = new EventDelegate(rumble, "onClickLeagueTabButton");
+					click.parameters[0].obj = tab;
+					tab.onClick.Add(click);
+				}
+				for (int i = 0; i < 3; i++) NGUITools.AddChild(rumble.BattleTargetTween.gameObject, Resources.Load("Cell_RumbleBattleTarget") as GameObject);
+			}
+			if (prefab.name == "Popup_RumbleBattleFight") // the five match lines between the squads' places, the fight button's label; no up-down animation (its flags move in)
+			{
+				UnityEngine.Object.DestroyImmediate(prefab.GetComponent<Popup_RumbleBattleFight>().AnimationObj);
+				prefab.GetComponent<Popup_RumbleBattleFight>().AnimationObj = null;
+				for (int line = 1; line <= 5; line++) Child(prefab.GetComponent<Popup_RumbleBattleFight>().LineGrid.gameObject, "Line" + line, typeof(UISprite));
+				Child(prefab.GetComponent<Popup_RumbleBattleFight>().BattleBtn.gameObject, "BattleBtnLabel", typeof(UILabel));
+			}
 			if (prefab.name == "Popup_Setting") // the setting tabs (account, game, environment) and their pages, the six language buttons, the leave button's label
 			{ Popup_Setting setting = prefab.GetComponent<Popup_Setting>(); Items(setting, "SettingTabs", 3); Items(setting, "SettingObjs", 3); Items(setting, "LangBtns", 6); Child(setting.DropBtn.gameObject, "Label", typeof(UILabel)); }
 			foreach (GuildEmblem emblem in prefab.GetComponentsInChildren<GuildEmblem>(true)) // guild emblems sit deeper than the placeholders' fields are filled
