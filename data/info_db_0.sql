@@ -306,7 +306,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('UserBattleModeDetail0', 'Seven knights, round after round.'), ('UserBattleModeDetail1', 'Climb the league.'),
 ('RumbleBattleBattleExit', 'Leave the battle? It counts as a loss.'),
 ('RumbleBattleWait', 'Wait'), ('RumbleBattleFight', 'Fight'), ('RumbleBattleFightError', 'Place a creature against each of the rival''s.'),
-('RumbleBattleTeamErrorMessage', 'This creature is already placed.'), ('RumbleBattleBeforeBatchError1', 'No squad from the last fight.'), ('RumbleBattleBeforeBatchError2', 'Only before the first place is set.');
+('RumbleBattleTeamErrorMessage', 'This creature is already placed.'), ('RumbleBattleBeforeBatchError1', 'No squad from the last fight.'), ('RumbleBattleBeforeBatchError2', 'Only before the first place is set.'),
+('GateDefenceTitle', 'Gate Defence'), ('GateDefenceWeekCount', 'Gates held this week: {0}'), ('GateDefenceTeamError', 'The squad needs a creature.'),
+('GateDefenceEnterError', 'The gate cannot be entered now.'), ('GateDefenceDailyRessetErrorMessage', 'The gates were reset. Try again.'), ('RewardItemNotExist', 'No reward.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -62,6 +62,7 @@ public static class Program
 		Part("Cell_RumbleBattleCreatureThum", typeof(UISprite)); Part("UserBattleElectricEffect", typeof(ParticleControl)); Part("Rumble_Interface_Area", typeof(Rumble_Interface)); Part("RumbleArea_Maker", typeof(StageBgEffect));   // Popup_RumbleBattleFight: a place's box sprite, the spark between the squads; the rumble battle's counters and ground
 		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("Popup_UserBattleMode", typeof(UltimateScroll)); Part("Cell_UserBattleMode", typeof(Cell_Mode), typeof(UIButton), typeof(UISprite));   // the user battle modes: the mode scroll, a mode cell is a button
+		foreach (int bg in new[] { 1, 2, 3 }) Part("GateDefenseArea_1_" + bg + "_Maker", typeof(StageBgEffect)); Part("GateDefenseInterface", typeof(GateDefenseInterface)); Part("stageParentObj", typeof(UIPanel));   // gate defence: its grounds (by gate), its interface; the grounds' panel (blacked out in gate defence)
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
 		Part("_UlScrollView", typeof(UIPanel)); Part("Cell_GuildMemberSmallData", typeof(Cell_GuildMemberData));   // the guild info tab's member list
@@ -103,6 +104,7 @@ public static class Program
 		Part("StageListBg", typeof(TweenPosition), typeof(UltimateScroll));
 		EngineHost.PrefabBuilt = prefab => {
 			if (prefab.name == "PvpArea_Maker" || prefab.name == "RumbleArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena's and the rumble's ground grid (StageBgEffect.SetStageInfo)
+			if (prefab.name == "Popup_GateDefenseResult") Items(prefab.GetComponent<Popup_GateDefenseResult>(), "DecoSprite", 2);   // the result's two deco sprites
 			if (prefab.name == "Popup_RumbleBattle") // the five league tabs (wired to onClickLeagueTabButton) and three rivals' cells
 			{
 				Popup_RumbleBattle rumble = prefab.GetComponent<Popup_RumbleBattle>();
