@@ -412,6 +412,14 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GuildMasterTransferError', 'There is no member to hand the guild to.'),
 ('GuildClassChange1', 'You are now the guild master.'), ('GuildClassChange2', 'You are now a sub-master.'), ('GuildClassChange3', 'You are now a member.'),
 ('GuildJoinGreatBattleReConfirm', 'Sign up for the great battle with this squad?'), ('GuildJoinGreatBattle', 'You signed up for the great battle.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('UserBattleModeTitle', 'User Battle'), ('UserBattleModeTitle0', 'Arena'), ('UserBattleModeTitle1', 'Royal Rumble'),
+('UserBattleModeDetail0', 'Seven knights, round after round.'), ('UserBattleModeDetail1', 'Climb the league.'),
+('RumbleBattleBattleExit', 'Leave the battle? It counts as a loss.'),
+('RumbleBattleWait', 'Wait'), ('RumbleBattleFight', 'Fight'), ('RumbleBattleFightError', 'Place a creature against each of the rival''s.'),
+('RumbleBattleTeamErrorMessage', 'This creature is already placed.'), ('RumbleBattleBeforeBatchError1', 'No squad from the last fight.'), ('RumbleBattleBeforeBatchError2', 'Only before the first place is set.'),
+('GateDefenceTitle', 'Gate Defence'), ('GateDefenceWeekCount', 'Gates held this week: {0}'), ('GateDefenceTeamError', 'The squad needs a creature.'),
+('GateDefenceEnterError', 'The gate cannot be entered now.'), ('GateDefenceDailyRessetErrorMessage', 'The gates were reset. Try again.'), ('RewardItemNotExist', 'No reward.');
 
 -- the prologue movie's lines (PrologueMaker, StringManager.getPrologueString) and its download progress
 INSERT OR IGNORE INTO INFO_STRING VALUES
