@@ -67,6 +67,8 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('GiantBattleStamina', '5'),
 ('GiantBattleKillReward', '[["ITEM",10003,10],["ITEM",10004,30]]');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('PvpEquipBonusDef', '0.1');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -302,7 +304,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 INSERT OR IGNORE INTO INFO_STRING VALUES
-('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon');
+('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon'),
+('PxMarketTitle', 'PX Market'), ('PxMarketPvpEquipBonusDef', 'PvP equipment: +{0}% defence against players.'), ('ItemName_px_sword_1', 'Arena Sword'), ('PxMarketEquipRandOption', 'Random options: {0}'),
+('BlackMarketTitle', 'Black Market'), ('ConfirmBuy', 'Buy it?'), ('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon:'),
+('CreatureInfoEquipGuideWeaponCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX Market');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -1,5 +1,6 @@
 -- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of area 1.
--- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages.
+-- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages
+-- and sold in the black market; 30002: a PvP sword sold in the PX market.
 
 -- item_buy: {"count": [buy type, price]} (shop products: "default"); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
 CREATE TABLE INFO_ITEM (item_no INTEGER PRIMARY KEY, item_name_key TEXT, item_rarity INTEGER, item_buy TEXT, item_type TEXT, item_img TEXT, item_param INTEGER, item_pay_key INTEGER, item_is_event INTEGER);
@@ -9,7 +10,7 @@ INSERT INTO INFO_ITEM VALUES
 (10003, 'garnet', 1, '{}', 'GARNET', 'garnet', 0, 0, 0),
 (10004, 'giant_point', 1, '{}', 'GIANT_POINT', 'giant_point', 0, 0, 0),
 (30001, 'sword_1', 2, '{}', 'EQUIP', 'sword_1', 1, 0, 0),
-(40001, 'stone_1', 1, '{}', 'MATERIAL', 'stone_1', 0, 0, 0),
+(40001, 'stone_1', 1, '{"default":["GOLD",200]}', 'MATERIAL', 'stone_1', 0, 0, 0),
 (20001, 'creature_exp', 1, '{}', 'CREATURE_EXP', 'creature_exp', 50, 0, 0),
 (50001, 'shop_cash_1', 1, '{"default":["MONEY",0]}', 'SHOP_CASH', 'shop_cash_1', 100, 1, 0),
 (50011, 'shop_gold_1', 1, '{"default":["CASH",10]}', 'SHOP_GOLD', 'shop_gold_1', 1000, 0, 0),
@@ -17,12 +18,14 @@ INSERT INTO INFO_ITEM VALUES
 (50021, 'shop_stamina_1', 1, '{"default":["CASH",20]}', 'SHOP_STAMINA', 'shop_stamina_1', 30, 0, 0),
 (60001, 'summon_gold', 3, '{"default":["GOLD",1000]}', 'CREATURE_PULL', 'summon_gold', 1, 0, 0),
 (60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0),
-(60011, 'summon_weapon', 2, '{"default":["GOLD",2000]}', 'EQUIP_PULL', 'summon_weapon', 3, 0, 0);
+(60011, 'summon_weapon', 2, '{"default":["GOLD",2000]}', 'EQUIP_PULL', 'summon_weapon', 3, 0, 0),
+(30002, 'px_sword_1', 2, '{"default":["MEDAL",5]}', 'EQUIP', 'px_sword_1', 2, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
 INSERT INTO INFO_EQUIP VALUES
-(1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]');
+(1, 'WEAPON', 'SWORD', 1, 0, '[["ATT","+",[30,40,50]]]', '[]'),
+(2, 'WEAPON', 'SWORD', 2, 0, '[["ATT","+",[40,50,60]]]', '[]');
 
 -- Stages by area (stage_main_no) and number (stage_sub_no).
 CREATE TABLE INFO_STAGE (stage_main_no INTEGER, stage_sub_no INTEGER, stage_area_info TEXT);

@@ -3,11 +3,14 @@
 -- for gems (item_param = the amount given), 60001/60002 hero summons (CREATURE_PULL, item_param = pull_no),
 -- 60011 the weapon summon (EQUIP_PULL).
 
--- shop_data: [{"item_no": item_no or [first, last]}, ...]; shop 1 = the resource shop (Popup_Shop), 2 = the summons.
+-- shop_data: [{"item_no": item_no or [first, last]}, ...]; shop 1 = the resource shop (Popup_Shop), 2 = the summons,
+-- 3 = the black market (Popup_BlackMarket), 4 = the PX market (Popup_PxMarket).
 CREATE TABLE INFO_SHOP (shop_no INTEGER PRIMARY KEY, shop_data TEXT);
 INSERT INTO INFO_SHOP VALUES
 (1, '[{"item_no":50001},{"item_no":[50011,50012]},{"item_no":50021}]'),
-(2, '[{"item_no":60002},{"item_no":60001},{"item_no":60011}]');
+(2, '[{"item_no":60002},{"item_no":60001},{"item_no":60011}]'),
+(3, '[{"item_no":40001}]'),
+(4, '[{"item_no":30002}]');
 
 -- A summon gives a creature of pull_result_type whose creature_rarity is in pull_rarity_data [min, max];
 -- pull_result_type EQUIP: equipment (INFO_ITEM of item_type EQUIP) whose equip_type is pull_result_detail_type.

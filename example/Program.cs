@@ -77,6 +77,7 @@ public static class Program
 		Part("ChaSkeletonAnimation", typeof(SkeletonAnimation), typeof(NGUIDepth));   // a creature's Spine (SpineManager.CreateCharacterSpine)
 		Part("BgIllustTouchLabel", typeof(TweenAlpha)); Part("BgCommentSprite", typeof(TweenAlpha)); Part("IllustSprite", typeof(TweenAlpha));
 		Part("MarkBg", typeof(UILabel));   // Cell_Quest: the mark's label
+		Part("Cell_PxMarket", typeof(UIButton));   // the PX market's cell turns over when touched
 		Part("Cell_ItemGet", typeof(UISprite));   // Cell_ItemDefaultInfo's box sprite (BgSprite) on the root
 		Part("WorldMapMapObj", typeof(SkeletonAnimation));
 		Part("MapWidget", typeof(UIButton));

@@ -82,12 +82,40 @@ public class ShopTests
 			.Concat(new[] { "click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 2", "screen" }).ToArray());
 		Assert.Contains("NameLabel: Weapon Summon", Popup(screens[2], "Popup_SummonEquip"));
 		Assert.Contains("PriceLabel: 2,000", Popup(screens[2], "Popup_SummonEquip"));
-		Assert.Contains("NameLabel: Iron Sword", Popup(screens[3], "Popup_SummonResult"));
+		Assert.Matches("NameLabel: (Iron|Arena) Sword", Popup(screens[3], "Popup_SummonResult"));   // a weapon of 1 to 2 stars
 		Assert.Contains("GOLDLabel: 3,000", screens[3]);
-		Assert.Contains("NameLabel: Iron Sword", Popup(screens[4], "Popup_SummonResult"));
+		Assert.Matches("NameLabel: (Iron|Arena) Sword", Popup(screens[4], "Popup_SummonResult"));
 		Assert.Contains("GOLDLabel: 1,000", screens[4]);
 		Assert.Contains("MessageLabel: Not enough gold.", screens[5]);
 		Assert.DoesNotContain("popup: Popup_SummonResult", screens[5]);
 		Assert.Contains("GOLDLabel: 1,000", screens[5]);
+	}
+
+	// the knight's weapon guide leads to the PX market: the Arena Sword for 5 medals (the player has 10), bought twice, then refused
+	[Fact]
+	public void The_px_market_sells_a_pvp_sword_for_medals()
+	{
+		string[] buy = { "click Cell_PxMarket/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen", "click Popup_SummonResult/ConfirmButton" };
+		string[] screens = Screens(new[] { "call LobbyObj.onClickSquad", "wait 2", "click CreatureScroll/Cell_CreatureInfo", "wait 1", "click RightPageBtn",
+			"click EquipWEAPON", "wait 1", "click GuideBtn", "click GuideButton#2", "wait 1", "screen" }.Concat(buy).Concat(buy).Concat(buy.Take(4)).ToArray());
+		string market = Popup(screens[2], "Popup_PxMarket");
+		Assert.Contains("ItemNameLabel: Arena Sword\n  PriceLabel: 5", market);
+		Assert.Contains("TipLabel: PvP equipment: +10% defence against players.", market);
+		Assert.Contains("NameLabel: Arena Sword", Popup(screens[3], "Popup_SummonResult"));
+		Assert.Contains("MEDALLabel: 5", screens[3]);
+		Assert.Contains("MEDALLabel: 0", screens[4]);
+		Assert.Contains("MessageLabel: Not enough medals.", screens[5]);
+		Assert.DoesNotContain("popup: Popup_SummonResult", screens[5]);
+	}
+
+	// the battle modes' shop button opens the black market: Iron Ore for 200 gold, into the bag
+	[Fact]
+	public void The_black_market_sells_iron_ore_for_gold()
+	{
+		string[] screens = Screens("call LobbyObj.onClickBattleMode", "wait 2", "click ShopBtn", "wait 1", "screen",
+			"click Cell_Market/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen");
+		Assert.Contains("ItemNameLabel: Iron Ore\n  PriceLabel: 200", Popup(screens[2], "Popup_BlackMarket"));
+		Assert.Contains("ItemNameLabel: Iron Ore", Popup(screens[3], "Popup_ItemGet"));
+		Assert.Contains("GOLDLabel: 4,800", screens[3]);
 	}
 }

@@ -45,7 +45,7 @@ partial class Game
 	// item_no, item_type, buy_count, shop_no, is_ticket (+ is_free for a free summon): the price is taken (none for a free
 	// summon, which then waits its free time again) and the product given: SHOP_<resource> adds item_param of it per count,
 	// CREATURE_PULL puts count new creatures of its rarity range into the bag, EQUIP_PULL count new equipment of its
-	// rarity range and equip_type (the reply's Drop lists them)
+	// rarity range and equip_type (the reply's Drop lists them); a market's EQUIP or MATERIAL goes into the bag
 	JObject BuyShopItem(Dictionary<string, string> p)
 	{
 		int no, count, shopNo;
@@ -62,8 +62,8 @@ partial class Game
 		JObject res = (JObject)user["Resource"], bag = (JObject)user["Bag"];
 
 		JArray pull = type.EndsWith("_PULL") ? DesignRows("INFO_RARITY_PULL").FirstOrDefault(r => (int)r[0] == (int)item[6]) : null;
-		bool free = Get(p, "is_ticket") == "1";
-		if (type.EndsWith("_PULL") ? pull == null : !type.StartsWith("SHOP_") || !ResourceKeys.ContainsKey(type.Substring(5)))
+		bool free = Get(p, "is_ticket") == "1", bagItem = type == "EQUIP" || type == "MATERIAL";
+		if (type.EndsWith("_PULL") ? pull == null : !bagItem && (!type.StartsWith("SHOP_") || !ResourceKeys.ContainsKey(type.Substring(5))))
 			return new JObject { { "rs", RsNoProduct } };
 		if (free && (pull == null || (int)pull[1] <= 0 || count != 1 || FreeSummonTime(no) > Now))
 			return new JObject { { "rs", RsItemLeak } };
@@ -74,7 +74,7 @@ partial class Game
 		var creatures = (JArray)bag["Creatures"];
 		if (type == "CREATURE_PULL" && creatures.Count + count > (int)bag["CreatureMax"])
 			return new JObject { { "rs", RsCreatureFull } };
-		if (type == "EQUIP_PULL" && ((JArray)bag["Equips"]).Count + count > (int)bag["EquipMax"])
+		if ((type == "EQUIP_PULL" || type == "EQUIP") && ((JArray)bag["Equips"]).Count + count > (int)bag["EquipMax"])
 			return new JObject { { "rs", RsEquipFull } };
 		JArray rarity = pull == null ? null : JArray.Parse((string)pull[4]);
 		// equipment of the summon's equip_type (INFO_EQUIP of the item's item_param) and a rarity in the range
@@ -87,11 +87,12 @@ partial class Game
 		else res[ResourceKeys[buyType]] = (int)res[ResourceKeys[buyType]] - price;
 		var given = new JArray();
 		var drop = new JArray();
-		if (equipPool != null)
+		var changed = new HashSet<int>();
+		if (equipPool != null || bagItem)
 		{
-			for (int i = 0; i < count; i++)
-				GiveReward(new JArray("ITEM", equipPool[summonDice.Next(equipPool.Count)][0], 1), drop, new HashSet<int>());
-			return RewardReply(drop, new HashSet<int>());
+			for (int i = 0; i < (bagItem ? 1 : count); i++)
+				GiveReward(new JArray("ITEM", bagItem ? no : equipPool[summonDice.Next(equipPool.Count)][0], bagItem ? count : 1), drop, changed);
+			return RewardReply(drop, changed);
 		}
 		if (pull == null)
 		{
