@@ -5,3 +5,12 @@ CREATE TABLE INFO_MAIL (mail_type_no INTEGER, mail_lang TEXT, mail_message TEXT,
 INSERT INTO INFO_MAIL VALUES
 (1, 'en', 'A welcome gift: {r}', 0),
 (2, 'en', 'Reward of the {p} event', 0);
+
+-- Attendance rewards, one a day in attend_no order, given at the day's first login (Popup_AttendReward).
+CREATE TABLE INFO_ATTEND (attend_no INTEGER PRIMARY KEY, attend_reward TEXT);
+INSERT INTO INFO_ATTEND VALUES
+(1, '["ITEM",40001,2]'),
+(2, '["ITEM",10001,1000]'),
+(3, '["ITEM",10001,2000]'),
+(4, '["ITEM",40001,5]'),
+(5, '["ITEM",10002,30]');

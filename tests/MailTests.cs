@@ -89,8 +89,8 @@ public class MailTests
 		}
 	}
 
-	// the example against a server whose seeded player is data/user.json changed by edit (a copy of data/)
-	static string RunWithUser(Func<string, string> edit, params string[] lines)
+	// runs of the example against one server whose seeded player is data/user.json changed by edit (a copy of data/)
+	static string[] RunWithUser(Func<string, string> edit, params string[][] runs)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "mail-data-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
@@ -99,7 +99,7 @@ public class MailTests
 		try
 		{
 			using (var server = new GameServerProcess(data))
-				return GameRun.Example(server, StartTests.NewGuest.Concat(lines).ToArray());
+				return runs.Select(run => GameRun.Example(server, run)).ToArray();
 		}
 		finally { Directory.Delete(data, true); }
 	}
@@ -109,13 +109,47 @@ public class MailTests
 	public void An_equipment_mail_puts_the_item_into_the_bag()
 	{
 		string output = RunWithUser(user => user.Replace("\"MailList\": [", "\"MailList\": [[true, 5, 0, [\"ITEM\", 30001, 1], 1999999999, 1, []],"),
-			"click MailBtn", "wait 2", "click Cell_Mail/RewardBtn#1", "wait 1", "screen",
+			StartTests.NewGuest.Concat(new[] { "click MailBtn", "wait 2", "click Cell_Mail/RewardBtn#1", "wait 1", "screen",
 			"call Popup_SummonResult.onClickExit", "call Popup_Mail.onClickExit", "call LobbyObj.onClickSquad", "wait 2",
-			"click CreatureScroll/Cell_CreatureInfo", "wait 1", "click RightPageBtn", "click EquipWEAPON", "wait 1", "screen");
+			"click CreatureScroll/Cell_CreatureInfo", "wait 1", "click RightPageBtn", "click EquipWEAPON", "wait 1", "screen" }).ToArray())[0];
 		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
 		Assert.Contains("MailCountLabel: 4/100", screens[2]);
 		Assert.Contains("popup: Popup_SummonResult\n  NameLabel: Iron Sword", screens[2]);
 		string list = screens[3].Substring(screens[3].IndexOf("popup: Popup_CreatureInfoEquip"));
 		Assert.Equal(2, list.Split(new[] { "EquipNameLabel: Iron Sword" }, StringSplitOptions.None).Length - 1);
+	}
+
+	// two hero summons (the free one, then 1,000 gold) are counted for the daily quest "Summon a hero 2 times"
+	[Fact]
+	public void Hero_summons_advance_the_daily_summon_quest()
+	{
+		string[] summon = { "click Cell_SummonItem/SummonBtn", "click Popup_SummonConfirm/SummonBtn", "wait 3", "click Popup_SummonResult/ConfirmButton" };
+		string output;
+		using (var server = new GameServerProcess())
+			output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] { "click QuestBtn", "wait 2", "click PeriodRequestTab", "screen",
+				"call Popup_Quest.onClickExit", "call LobbyObj.onClickShop", "wait 2", "click Cell_ShopMode#2" }).Concat(summon).Concat(summon)
+				.Concat(new[] { "call Popup_SummonCreature.onClickExit", "call Popup_ShopMode.onClickExit", "wait 1", "click QuestBtn", "wait 2", "click PeriodRequestTab", "screen" }).ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Contains("CommentLabel: [FFC000]Summon a hero 2 times[-] ([FF0000]0[-]/2)\n  MarkBg: In progress", screens[2]);
+		Assert.Contains("CommentLabel: [FFC000]Summon a hero 2 times[-] ([FF0000]2[-]/2)", screens[3]);
+		Assert.DoesNotContain("MarkBg: In progress", screens[3].Substring(screens[3].IndexOf("popup: Popup_Quest")));
+	}
+
+	// the seeded player attended yesterday (day 1): today's first login gives day 2 (1,000 gold) and shows it; a second login gives nothing
+	[Fact]
+	public void Attendance_gives_the_days_reward_once_a_day()
+	{
+		string[] login = { "click AgreeButton", "call Intro_Animation.requestDataUser" };
+		string[] outputs = RunWithUser(user => user.Replace("\"Quest\": [", "\"Attend\": [false, 1], \"Quest\": ["),
+			login.Concat(StartTests.NewGuest.Skip(4)).Concat(new[] { "click AttendReward/Button#2", "wait 2", "screen" }).ToArray(),
+			login.Concat(new[] { "wait 5", "screen" }).ToArray());
+		string[] first = outputs[0].Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Contains("AttendDayLabel: Day 2", first[1]);
+		Assert.Contains("GOLDLabel: 6,000", first[1]);
+		Assert.Contains("popup: Popup_ItemGet\n  ItemNameLabel: Gold", first[2]);
+		string again = outputs[1].Substring(outputs[1].LastIndexOf("> screen"));
+		Assert.Contains("scene: GameScene / LobbyScene", again);
+		Assert.DoesNotContain("Popup_AttendReward", again);
+		Assert.Contains("GOLDLabel: 6,000", again);
 	}
 }

@@ -200,14 +200,9 @@ partial class Game
 				user["Stage"]["Stage"][(main + 1).ToString()] = new JArray(1, 0);
 		}
 
-		// the stage-clear quests count the clear (INFO_QUEST quest_target_type STAGE_CLEAR; progress [quest_no, count, step])
-		var quests = new JArray();
-		foreach (Dictionary<string, string> quest in InfoRows("INFO_QUEST").Where(q => q["quest_target_type"] == "STAGE_CLEAR"))
-			foreach (JToken count in (user["Quest"] ?? new JArray()).Where(q => (string)q[0] == quest["quest_no"]))
-			{
-				count[1] = (int)count[1] + 1;
-				quests.Add(count.DeepClone());
-			}
+		// the stage-clear quests count the clear, the level quests the player's level
+		var quests = CountQuests("STAGE_CLEAR", 1);
+		foreach (JToken reached in CountQuests("USER_LEVEL", userLevel, true)) quests.Add(reached);
 
 		JObject reply = RewardReply(drop, changed);
 		((JObject)reply["Bag"])["Creatures"] = team;

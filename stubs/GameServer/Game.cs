@@ -152,6 +152,7 @@ partial class Game
 			userKey = string.IsNullOrEmpty(key) ? NewKey() : key;
 		}
 		user["Token"] = NewKey();
+		DailyLogin();   // the day's attendance and daily quests (Mail.cs)
 
 		JObject reply = (JObject)user.DeepClone();
 		if (Get(p, "user_type") == GuestType.ToString())

@@ -1,4 +1,4 @@
-// The game server's stand-in: the mailbox (game_mail/*) and the quests (game_quest/*). The mails are the player's
+// The game server's stand-in: the mailbox (game_mail/*), the quests (game_quest/*) and the daily attendance at login. The mails are the player's
 // User JSON "Mail" (seeded from data/user.json), the quests' progress its "Quest" [[quest_no, count, step]], the quests'
 // design the INFO_QUEST rows of data/info_db_*.sql. A reward goes into "Resource" (GOLD, CASH) or the bag (MATERIAL, EQUIP)
 // and comes back as the bag's "Drop", which the client shows as got.
@@ -146,6 +146,47 @@ partial class Game
 	}
 
 	JArray QuestRow(int no) { return DesignRows("INFO_QUEST").FirstOrDefault(r => (int)r[0] == no); }
+
+	string loginDay;   // the player and the day of the last login that was the first of its day
+
+	// the first login of a day: the daily quests start again and the login quests count it; the attendance gives the next
+	// day's INFO_ATTEND reward (round the table again after the last) and "Attend" is [given at this login, day]
+	void DailyLogin()
+	{
+		string day = user["No"] + " " + DateTime.UtcNow.ToString("yyyy-MM-dd");
+		if (loginDay == day)
+		{
+			if (user["Attend"] != null) user["Attend"][0] = false;
+			return;
+		}
+		loginDay = day;
+		foreach (JToken progress in user["Quest"] ?? new JArray())
+			if (QuestRow((int)progress[0]) != null && (string)QuestRow((int)progress[0])[5] == "DAILY")
+			{
+				progress[1] = 0;
+				progress[2] = 0;
+			}
+		CountQuests("LOGIN", 1);
+		var rewards = DesignRows("INFO_ATTEND").OrderBy(r => (int)r[0]).ToList();
+		if (rewards.Count == 0) return;
+		int next = user["Attend"] == null ? 1 : (int)user["Attend"][1] % rewards.Count + 1;
+		user["Attend"] = new JArray(true, next);
+		GiveReward(JArray.Parse((string)rewards[next - 1][1]), new JArray(), new HashSet<int>());
+	}
+
+	// the player's quests of a target type (INFO_QUEST quest_target_type: STAGE_CLEAR, USER_LEVEL, LOGIN, SUMMON) count an
+	// action: count more, or (reach) the count reached; the changed progress [quest_no, count, step] for the reply's "Quest"
+	JArray CountQuests(string target, int count, bool reach = false)
+	{
+		var quests = new JArray();
+		foreach (JArray row in DesignRows("INFO_QUEST").Where(q => (string)q[6] == target))
+			foreach (JToken progress in (user["Quest"] ?? new JArray()).Where(q => (int)q[0] == (int)row[0]))
+			{
+				progress[1] = reach ? count : (int)progress[1] + count;
+				quests.Add(progress.DeepClone());
+			}
+		return quests;
+	}
 
 	// the rows of a design table (InfoRows) as arrays in column order, numbers as numbers
 	IEnumerable<JArray> DesignRows(string table)

@@ -115,6 +115,7 @@ partial class Game
 			}
 		}
 		var reply = new JObject { { "Resource", res.DeepClone() }, { "Bag", new JObject { { "Creatures", given }, { "Drop", drop } } } };
+		if (pull != null) reply["Quest"] = CountQuests("SUMMON", count);   // "Summon a hero {count} times"
 		if (user["PullData"] != null) reply["PullData"] = user["PullData"].DeepClone();
 		return reply;
 	}
