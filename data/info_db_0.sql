@@ -52,7 +52,7 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('InviteUserMax', '30'),
 ('InviteCouponReward', '[[["ITEM",10002,50]],[["ITEM",10002,100]],[["ITEM",10002,200],["ITEM",10001,5000]]]');
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
-('FixedSummonItemNo', '0'),
+('FixedSummonItemNo', '60002'),
 ('SummonUnLuckyItemNo', '0'),
 ('SummonUnLuckyMaxCount', '10'),
 ('Summon10FixedRarity', '[4,1]'),
@@ -307,7 +307,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('SummonEquipTitle', 'Equipment Summon'), ('ItemName_summon_weapon', 'Weapon Summon'),
 ('PxMarketTitle', 'PX Market'), ('PxMarketPvpEquipBonusDef', 'PvP equipment: +{0}% defence against players.'), ('ItemName_px_sword_1', 'Arena Sword'), ('PxMarketEquipRandOption', 'Random options: {0}'),
 ('BlackMarketTitle', 'Black Market'), ('ConfirmBuy', 'Buy it?'), ('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon:'),
-('CreatureInfoEquipGuideWeaponCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX Market');
+('CreatureInfoEquipGuideWeaponCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX Market'),
+('FixedSummonDetail', 'Featured: a {0}-star hero guaranteed.'), ('FixedSummonChangeError', 'The featured hero has changed.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

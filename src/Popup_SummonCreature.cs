@@ -29,6 +29,7 @@ public class Popup_SummonCreature : Popup_Summon<Popup_SummonCreature>
 		base.UIUpdate();
 		popupScript.AddGlobalNavi(SingleInstance<StringManager>.Instance.getString("SummonTitle"), GlobalNavigation.ENUM_NAVI_TYPE.TEXT, true, Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH);
 		setPullList(SingleInstance<ClientDataManager>.Instance.SummonPullList.getShopData(Item_Pull.ENUM_SUMMON_TYPE.CREATURE), true);
+		setFixedSummon(MonoSingleInstance<AccountManager>.Instance.Player.SummonFixedData.NowFixedCreature);
 		SingleInstance<TutorialManager>.Instance.CheckTutorial(string.Empty);
 	}
 

@@ -118,4 +118,19 @@ public class ShopTests
 		Assert.Contains("ItemNameLabel: Iron Ore", Popup(screens[3], "Popup_ItemGet"));
 		Assert.Contains("GOLDLabel: 4,800", screens[3]);
 	}
+
+	// the premium summon (50 gems) features Mira (the seeded "SummonFixed") until the feature ends: each summon gives her
+	[Fact]
+	public void The_featured_summon_gives_its_hero()
+	{
+		string[] summon = { "click Cell_SummonItem/SummonBtn#1", "click Popup_SummonConfirm/SummonBtn", "wait 3", "screen", "click Popup_SummonResult/ConfirmButton" };
+		string[] screens = Screens(new[] { "call LobbyObj.onClickShop", "wait 2", "click Cell_ShopMode#2", "screen" }.Concat(summon).Concat(summon).ToArray());
+		string shop = Popup(screens[2], "Popup_SummonCreature");
+		Assert.Contains("NameLabel: Premium Hero Summon\n  RarityLabel: 3 to 4 stars\n  PriceLabel: 50\n  FixedCreatureLabel: Featured: a 3-star hero guaranteed.", shop);
+		Assert.DoesNotContain("PriceLabel: Free\n  FixedCreatureLabel", shop);   // not the gold summon
+		Assert.Contains("NameLabel: Mira", Popup(screens[3], "Popup_SummonResult"));
+		Assert.Contains("CASHLabel: 50", screens[3]);
+		Assert.Contains("NameLabel: Mira", Popup(screens[4], "Popup_SummonResult"));
+		Assert.Contains("CASHLabel: 0", screens[4]);
+	}
 }

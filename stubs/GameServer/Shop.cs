@@ -82,6 +82,12 @@ partial class Game
 			&& DesignRows("INFO_EQUIP").Any(e => (int)e[0] == (int)i[6] && (string)e[1] == (string)pull[3])).ToList();
 		if (equipPool != null && equipPool.Count == 0)
 			return new JObject { { "rs", RsNoProduct } };
+		// the featured summon (User "SummonFixed" [creature_no, end time], INFO_CLIENT FixedSummonItemNo) gives its creature until
+		// its end; is_fixed_check is the creature the player saw, refused when it is no longer the featured one
+		JToken featured = user["SummonFixed"];
+		if (featured != null && ((long)featured[1] <= Now || no != ClientSettingInt("FixedSummonItemNo", 0))) featured = null;
+		if (Get(p, "is_fixed_check") != null && (featured == null || Get(p, "is_fixed_check") != (string)featured[0]))
+			return new JObject { { "error", "summon_fixed_change" } };
 
 		if (free) SetFreeSummonTime(no, Now + (int)pull[1]);
 		else res[ResourceKeys[buyType]] = (int)res[ResourceKeys[buyType]] - price;
@@ -108,7 +114,7 @@ partial class Game
 			for (int i = 0; i < count; i++)
 			{
 				int tag = creatures.Select(c => (int)c[1]).DefaultIfEmpty(0).Max() + 1;
-				var creature = new JArray(true, tag, pool[summonDice.Next(pool.Count)][0], 1, 0, 0, 0, 0, 0, new JObject(), new JArray(1), 0, 0, 0, 0, 100);
+				var creature = new JArray(true, tag, featured != null ? featured[0] : pool[summonDice.Next(pool.Count)][0], 1, 0, 0, 0, 0, 0, new JObject(), new JArray(1), 0, 0, 0, 0, 100);
 				creatures.Add(creature);
 				given.Add(creature.DeepClone());
 				drop.Add(new JArray("CREATURE", tag, 1));
