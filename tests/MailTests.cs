@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>The mailbox and the quests, from the lobby's navigation (MailBtn, QuestBtn).</summary>
+/// <summary>The mailbox and the quests, from the lobby's navigation (MailBtn, QuestBtn), and the daily attendance at login.</summary>
 public class MailTests
 {
 	static string Last(string output) { return output.Substring(output.LastIndexOf("> screen")); }
@@ -135,18 +135,21 @@ public class MailTests
 		Assert.DoesNotContain("MarkBg: In progress", screens[3].Substring(screens[3].IndexOf("popup: Popup_Quest")));
 	}
 
-	// the seeded player attended yesterday (day 1): today's first login gives day 2 (1,000 gold) and shows it; a second login gives nothing
+	// the seeded player attended yesterday (day 1) and summoned twice: today's first login gives day 2 (1,000 gold) and shows
+	// it, and the daily summon quest starts again; a second login gives nothing
 	[Fact]
 	public void Attendance_gives_the_days_reward_once_a_day()
 	{
 		string[] login = { "click AgreeButton", "call Intro_Animation.requestDataUser" };
-		string[] outputs = RunWithUser(user => user.Replace("\"Quest\": [", "\"Attend\": [false, 1], \"Quest\": ["),
-			login.Concat(StartTests.NewGuest.Skip(4)).Concat(new[] { "click AttendReward/Button#2", "wait 2", "screen" }).ToArray(),
+		string[] outputs = RunWithUser(user => user.Replace("\"Quest\": [", "\"Attend\": [false, 1], \"Quest\": [").Replace("[2002, 0, 0]", "[2002, 2, 1]"),
+			login.Concat(StartTests.NewGuest.Skip(4)).Concat(new[] { "click AttendReward/Button#2", "wait 2", "screen", "call Popup_ItemGet.onClickExit",
+				"call Popup_AttendReward.onClickExit", "click QuestBtn", "wait 2", "click PeriodRequestTab", "screen" }).ToArray(),
 			login.Concat(new[] { "wait 5", "screen" }).ToArray());
 		string[] first = outputs[0].Split(new[] { "> screen" }, StringSplitOptions.None);
 		Assert.Contains("AttendDayLabel: Day 2", first[1]);
 		Assert.Contains("GOLDLabel: 6,000", first[1]);
 		Assert.Contains("popup: Popup_ItemGet\n  ItemNameLabel: Gold", first[2]);
+		Assert.Contains("Summon a hero 2 times[-] ([FF0000]0[-]/2)\n  MarkBg: In progress", first[3]);
 		string again = outputs[1].Substring(outputs[1].LastIndexOf("> screen"));
 		Assert.Contains("scene: GameScene / LobbyScene", again);
 		Assert.DoesNotContain("Popup_AttendReward", again);

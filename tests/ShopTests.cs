@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-/// <summary>The shop, from the navigation's resource counters.</summary>
+/// <summary>The shop (from the navigation's resource counters), the summons and the markets.</summary>
 public class ShopTests
 {
 	static string[] Screens(params string[] lines)
