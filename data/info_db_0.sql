@@ -52,7 +52,7 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('InviteUserMax', '30'),
 ('InviteCouponReward', '[[["ITEM",10002,50]],[["ITEM",10002,100]],[["ITEM",10002,200],["ITEM",10001,5000]]]');
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
-('FixedSummonItemNo', '0'),
+('FixedSummonItemNo', '60002'),
 ('SummonUnLuckyItemNo', '0'),
 ('SummonUnLuckyMaxCount', '10'),
 ('Summon10FixedRarity', '[4,1]'),
@@ -89,6 +89,8 @@ INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('CLimitBreakLevelUpA', '2'), ('CLimitBreakLevelUpB', '1'), ('CLimitBreakLevelUpC', '1'), ('CLimitBreakLevelPerGarnet', '0'), ('CLimitBreakLevelPerGold', '500'), ('CLimitBreakLevelPerMedal', '1');
 INSERT OR IGNORE INTO INFO_CLIENT VALUES
 ('EquipMaxResetCount', '5'), ('EquipResetPriceA', '5'), ('EquipResetPriceB', '5');
+INSERT OR IGNORE INTO INFO_CLIENT VALUES
+('PvpEquipBonusDef', '0.1');
 
 -- Texts by key (StringManager), English.
 CREATE TABLE INFO_STRING (string_key TEXT PRIMARY KEY, string_value TEXT);
@@ -331,12 +333,10 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('StageFailGiantMessage', 'Summon the giant in battle to turn the fight.'),
 ('SquadSettingExcludeError', 'A squad needs at least one creature.'), ('SquadSettingAlreadyCreatureError', 'This creature is already in the squad.'),
 ('EquipAllSellComment', 'Sell {0} items?'),
-('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon from the equipment summon or the PX market.'),
 ('CreatureInfoEquipGuideArmorMessage', 'Make armour or buy it in the PX market.'),
 ('CreatureInfoEquipGuideAccMessage', 'Get an accessory from the equipment summon or the PX market.'),
-('CreatureInfoEquipGuideWeaponCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX market'),
-('CreatureInfoEquipGuideArmorCallback1', 'Make equipment'), ('CreatureInfoEquipGuideArmorCallback2', 'PX market'),
-('CreatureInfoEquipGuideAccCallback1', 'Equipment summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX market');
+('CreatureInfoEquipGuideArmorCallback1', 'Equipment Make'), ('CreatureInfoEquipGuideArmorCallback2', 'PX Market'),
+('CreatureInfoEquipGuideAccCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideAccCallback2', 'PX Market');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureInfoLock', 'Lock this creature? A locked creature cannot be sold.'), ('CreatureInfoUnLock', 'Unlock this creature?');
 INSERT OR IGNORE INTO INFO_STRING VALUES
@@ -420,6 +420,11 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('RumbleBattleTeamErrorMessage', 'This creature is already placed.'), ('RumbleBattleBeforeBatchError1', 'No squad from the last fight.'), ('RumbleBattleBeforeBatchError2', 'Only before the first place is set.'),
 ('GateDefenceTitle', 'Gate Defence'), ('GateDefenceWeekCount', 'Gates held this week: {0}'), ('GateDefenceTeamError', 'The squad needs a creature.'),
 ('GateDefenceEnterError', 'The gate cannot be entered now.'), ('GateDefenceDailyRessetErrorMessage', 'The gates were reset. Try again.'), ('RewardItemNotExist', 'No reward.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('PxMarketTitle', 'PX Market'), ('PxMarketPvpEquipBonusDef', 'PvP equipment: +{0}% defence against players.'), ('ItemName_px_sword_1', 'Arena Sword'), ('PxMarketEquipRandOption', 'Random options: {0}'),
+('BlackMarketTitle', 'Black Market'), ('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon:'),
+('CreatureInfoEquipGuideWeaponCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX Market'),
+('FixedSummonDetail', 'Featured: a {0}-star hero guaranteed.'), ('FixedSummonChangeError', 'The featured hero has changed.');
 
 -- the prologue movie's lines (PrologueMaker, StringManager.getPrologueString) and its download progress
 INSERT OR IGNORE INTO INFO_STRING VALUES

@@ -7,3 +7,12 @@ INSERT INTO INFO_MAIL VALUES
 (2, 'en', 'Reward of the {p} event', 0);
 INSERT INTO INFO_MAIL VALUES
 (3, 'en', 'Coupon reward: {r}', 0);
+
+-- Attendance rewards, one a day in attend_no order, given at the day's first login (Popup_AttendReward).
+CREATE TABLE INFO_ATTEND (attend_no INTEGER PRIMARY KEY, attend_reward TEXT);
+INSERT INTO INFO_ATTEND VALUES
+(1, '["ITEM",40001,2]'),
+(2, '["ITEM",10001,1000]'),
+(3, '["ITEM",10001,2000]'),
+(4, '["ITEM",40001,5]'),
+(5, '["ITEM",10002,30]');
