@@ -530,11 +530,11 @@ public class CreatureTests
 		string detail = Screen(output, 3);
 		Assert.Contains("EquipNameLabel: Iron Plate", detail);
 		Assert.Contains("EquipOptionLabel0: Defence", detail);
-		Assert.Contains("ItemCountLabel: [FFFFFF]5[-]/5", detail);
+		Assert.Contains("ItemCountLabel: [FFFFFF]7[-]/5", detail);   // 5, and 2 of the day's attendance
 		string made = Screen(output, 2);
 		Assert.Contains("popup: Popup_SummonResult", made);
 		Assert.Contains("NameLabel: Iron Plate", made.Substring(made.IndexOf("popup: Popup_SummonResult")));
-		Assert.Contains("ItemCountLabel: [FF0000]0[-]/5", made);
+		Assert.Contains("ItemCountLabel: [FF0000]2[-]/5", made);
 		Assert.Contains("MessageLabel: The recipe and every material are needed.", Screen(output, 1));
 		string armour = Screen(output);
 		Assert.Contains("EquipCountLabel: 2/50", armour);

@@ -113,7 +113,7 @@ public class GuildTests
 		string[] screens;
 		using (var server = new GameServerProcess(data))
 			screens = GameRun.Example(server, StartTests.NewGuest.Concat(MakeGuild).Concat(new[] {
-				"click GuildExChangeButton", "wait 2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
+				"click GuildExChangeButton", "wait 2", "click Cell_GuildExchangeShopCatTap/Button#2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
 				"call Popup_Message.onClickExit", "call Popup_GuildExChangeShop.onClickExit", "wait 1", "click LeftBtns1", "wait 2",
 				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
 				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
