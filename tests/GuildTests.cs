@@ -118,7 +118,7 @@ public class GuildTests
 				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
 				"click Cell_GuildShopItem/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
 				"call Popup_Message.onClickExit", "call Popup_GuildShop.onClickExit", "wait 1", "click GuildExChangeButton", "wait 2",
-				"click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen",
+				"click Cell_GuildExchangeShopCatTap/Button#2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen",
 			}).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
 		System.IO.Directory.Delete(data, true);
 		Assert.Contains("MessageLabel: Not enough items.", screens[3]);     // no pieces yet: 20 make Aren
