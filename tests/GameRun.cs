@@ -75,16 +75,4 @@ public static class GameRun
 			return output;
 		}
 	}
-
-	// the server's reply to a request as the client sends it (form fields; the reply decrypted as NetworkManager does)
-	public static SimpleJSON.JSONNode Post(GameServerProcess server, string api, params string[] keyValues)
-	{
-		var form = new System.Collections.Specialized.NameValueCollection();
-		for (int i = 0; i + 1 < keyValues.Length; i += 2) form.Add(keyValues[i], keyValues[i + 1]);
-		using (var web = new System.Net.WebClient())
-		{
-			SimpleJSON.JSONNode enc = SimpleJSON.JSON.Parse(System.Text.Encoding.UTF8.GetString(web.UploadValues(server.Url + api, form)));
-			return SimpleJSON.JSON.Parse(Crypto.AES_decrypt(enc["enc1"], enc["enc2"]));
-		}
-	}
 }

@@ -4,7 +4,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the start rests on: the client's encrypted requests and replies, and the server's error codes.</summary>
+/// <summary>The rules the start rests on: the client's encrypted requests and replies, the server's error codes, and an API it has no handler for.</summary>
 public class ServerReplyTests
 {
 	[Fact]
@@ -26,8 +26,14 @@ public class ServerReplyTests
 			Assert.Equal(0, reply["rs"].AsInt);
 			Assert.True(reply["ti"].AsDouble > 0);
 
-			// a call that needs a login answers rs -3: no callback, the token message instead
+			// an API the server has no handler for answers an error, never an empty success: no callback, the data-error message
 			bool called = false;
+			SingleInstance<NetworkManager>.Instance.requestApi("game_user/user_unknown.php", null, data => called = true);
+			EngineHost.Run(3f);
+			Assert.False(called);
+			Assert.Equal(SingleInstance<StringManager>.Instance.getString("MessageDataError"), PopupInstance<Popup_Message>.Popup().MessageLabel.text);
+
+			// a call that needs a login answers rs -3: no callback, the token message instead
 			SingleInstance<NetworkManager>.Instance.requestApi("game_user/user_status.php", null, data => called = true);
 			EngineHost.Run(3f);
 			Assert.False(called);
