@@ -173,6 +173,7 @@ public static class Program
 			}
 			if (prefab.name == "GiantArea1_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer5, "StarEffectArea");   // the giant's area: its stars
 			if (prefab.name == "Popup_Squad") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_Squad>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));
+			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too
 			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
 			{
 				Popup_Squad squad = prefab.GetComponent<Popup_Squad>();

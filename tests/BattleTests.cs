@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using SimpleJSON;
 using Xunit;
@@ -97,6 +98,44 @@ public class BattleTests
 			Assert.Contains("scene: GameScene / WorldMapScene", screens[4]);
 			Assert.Contains("GOLDLabel: 5,000", screens[4]);
 			Assert.Contains("STAMINALabel: 26/30", screens[4]);
+		}
+	}
+
+	// a copy of data/ whose seeded player (user.json) is changed, and the server stand-in on it
+	sealed class ServerWith : IDisposable
+	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "battle-data-" + Guid.NewGuid().ToString("N"));
+		public readonly GameServerProcess Server;
+		public ServerWith(string from, string to)
+		{
+			Directory.CreateDirectory(data);
+			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+			string user = File.ReadAllText(Path.Combine(data, "user.json"));
+			Assert.Contains(from, user);
+			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace(from, to));
+			Server = new GameServerProcess(data);
+		}
+		public void Dispose() { Server.Dispose(); Directory.Delete(data, true); }
+	}
+
+	// the entry's team tabs: team 2 (the goblin alone) is rated from its own power and is the one that fights
+	[Fact]
+	public void The_team_chosen_in_the_stage_entry_is_rated_and_fights()
+	{
+		using (var at = new ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }"))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
+				"click StageInBtn", "wait 2", "screen", "click TeamTab2", "screen", "click BattleStartBtn", "wait 60", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("TeamBattlePoint: 3,500", screens[2]);
+			Assert.Contains("StageLevelLabel: Fair", screens[2]);
+			Assert.Contains("TeamBattlePoint: 600", screens[3]);
+			Assert.Contains("StageLevelLabel: Very hard", screens[3]);
+			string result = screens[4].Substring(screens[4].IndexOf("popup: Popup_StageResult"));
+			Assert.Contains("levelLabel: Lv.1", result);
+			Assert.DoesNotContain("levelLabel: Lv.5", result);
 		}
 	}
 

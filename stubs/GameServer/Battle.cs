@@ -121,7 +121,11 @@ partial class Game
 		int boss = int.Parse(row["stage_boss"]);
 		if (boss != 0) { var wave = new JArray(); add(wave, boss, 1); waves.Add(wave); }
 
-		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items } };
+		// the team that fights: creature_team_json [{"creature_team_type", "creature_team": "tag,tag,tag"}]
+		var team = new JArray();
+		foreach (JObject t in JArray.Parse(Get(p, "creature_team_json") ?? "[]"))
+			foreach (string tag in ((string)t["creature_team"]).Split(',').Where(tag => tag != "0")) team.Add(int.Parse(tag));
+		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items }, { "team", team } };
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", user["Resource"].DeepClone() },
@@ -142,6 +146,7 @@ partial class Game
 			return new JObject { { "rs", RsNoBattle } };
 		int main = (int)battle["main"], sub = (int)battle["sub"], level = (int)battle["level"];
 		JArray items = (JArray)battle["items"];
+		var fought = battle["team"].Select(t => (int)t).ToList();
 		battle = null;
 		Dictionary<string, string> row = StageRow(main, sub, level);
 		int stamina = int.Parse(row["stage_stamina"]);
@@ -178,10 +183,10 @@ partial class Game
 		lv["Level"] = userLevel;
 		lv["Exp"] = exp;
 
-		// the team's creatures (creature_team_json of the entry is the team in the bag: team position set) get exp
+		// the team that fought (creature_team_json of the entry) gets exp
 		var team = new JArray();
 		int creatureExp = stamina * (int)rules["CreatureExpPerStamina"];
-		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => c[9] is JObject && ((JObject)c[9]).Count > 0))
+		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => fought.Contains((int)c[1])))
 		{
 			int cLevel = (int)creature[3], cExp = (int)creature[4] + creatureExp;
 			for (int need = CreatureNeedExp(cLevel, (int)creature[5]); cExp >= need && cLevel < ClientSettingInt("CMaxLevel", 99); need = CreatureNeedExp(cLevel, (int)creature[5])) { cExp -= need; cLevel++; }
