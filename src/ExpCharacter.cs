@@ -37,6 +37,11 @@ public class ExpCharacter : Common_Cached
 		targetAbility = ability;
 		finishDelegate = callback;
 		Ability.LevelStruct level = ability.mLevel;
+		if (!SingleInstance<BattleDataManager>.Instance.IsBattleWin)   // 진 전투는 경험치가 없다 (전/후 값은 이긴 결과 응답만 준다)
+		{
+			level.BeforeLevel = level.NowLevel;
+			level.BeforeExp = level.NowExp;
+		}
 		if (level.NowLevel == level.BeforeLevel)
 			gainExp = level.NowExp - level.BeforeExp;
 		else

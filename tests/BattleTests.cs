@@ -26,7 +26,7 @@ public class BattleTests
 			Assert.Contains("StageNameBg: 1-3 Orc Fort", screens[2]);
 			string result = screens[3].Substring(screens[3].IndexOf("popup: Popup_StageResult"));
 			Assert.Contains("scene: GameScene / PlayGameScene", screens[3]);
-			Assert.Contains("resultLabel: BattleWin", result);
+			Assert.Contains("resultLabel: Victory", result);
 			Assert.Contains("ExpValueLabel: +40", result);
 			Assert.Contains("GoldValueLabel: +200", result);
 			Assert.Contains("UILabel: X5", result);              // the clear reward, Iron Ore x5, with the drops
@@ -136,6 +136,30 @@ public class BattleTests
 			string result = screens[4].Substring(screens[4].IndexOf("popup: Popup_StageResult"));
 			Assert.Contains("levelLabel: Lv.1", result);
 			Assert.DoesNotContain("levelLabel: Lv.5", result);
+		}
+	}
+
+	// a lost stage: the goblin (level 3, team 2) falls; no exp, gold or clear, the stamina is spent, the beginner's fail message
+	[Fact]
+	public void A_lost_stage_gives_nothing_and_shows_the_fail_message()
+	{
+		using (var at = new ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 3, 0, 1, 0, 0, 0, { \"1\": 1 }"))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
+				"click StageInBtn", "wait 2", "click TeamTab2", "click BattleStartBtn", "wait 60", "screen",
+				"click Popup_StageFailBeginer/ConfirmButton", "click HomeButton", "wait 5", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			string result = screens[2].Substring(screens[2].IndexOf("popup: Popup_StageResult"));
+			Assert.Contains("resultLabel: Defeat", result);
+			Assert.Contains("levelLabel: Lv.3", result);
+			Assert.Contains("expLabel: +0", result);
+			Assert.Contains("GoldValueLabel: +0", result);
+			Assert.Contains("Cleared 0 times", result);
+			Assert.Contains("MessageLabel: Defeated! Level up your creatures", screens[2]);
+			Assert.Contains("GOLDLabel: 5,000", screens[3]);
+			Assert.Contains("STAMINALabel: 26/30", screens[3]);
 		}
 	}
 
