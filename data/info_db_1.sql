@@ -1,5 +1,5 @@
 -- Design data, part 1 (gamedata/load_info_db.php info_no=1): creatures, the tables ClientDataManager.getCreatureData joins.
--- 1001, 1103, 1403: the seeded player's heroes; 1206, 2402: the monsters of stages 1-1 .. 1-3.
+-- 1001, 1103, 1403: the seeded player's heroes; 1206, 2402: the monsters of stages 1-1 .. 1-3; 1002: the creature demo battle's dummy.
 -- creature_type: ENUM_CREATURE_TYPE (0 tanker, 1 melee dealer, 3 buffer, 2 ranged dealer); creature_attribute: 0 fire, 1 water, 2 earth;
 -- creature_enable: 1 enabled; creature_info_json: per attack/action/skill timing and damage (CreatureInfoJsonParse).
 
@@ -10,7 +10,8 @@ INSERT INTO INFO_CREATURE VALUES
 (1403, 3, 3, 3, 2, 0, 1, 0, '{"attack":{"animation_duration":0.9,"damage_rate":0.8,"cooldown":1.2},"skill":{"animation_duration":1.5,"damage_rate":1.5,"cooldown":14,"soul":100}}'),
 (1206, 2, 4, 1, 2, 0, 1, 0, '{"attack":{"animation_duration":0.8,"damage_rate":1.0,"cooldown":1.2},"skill":{"animation_duration":1.2,"damage_rate":1.5,"cooldown":15,"soul":100}}'),
 (2402, 1, 5, 2, 0, 0, 1, 0, '{"attack":{"animation_duration":1.0,"damage_rate":1.2,"cooldown":1.5},"skill":{"animation_duration":1.6,"damage_rate":2.0,"cooldown":15,"soul":100}}'),
-(901, 5, 0, 5, 0, 0, 1, 0, '{"attack":{"animation_duration":1.2,"damage_rate":1.5,"cooldown":2.0},"skill":{"animation_duration":2.0,"damage_rate":3.0,"cooldown":20,"soul":100}}');
+(901, 5, 0, 5, 0, 0, 1, 0, '{"attack":{"animation_duration":1.2,"damage_rate":1.5,"cooldown":2.0},"skill":{"animation_duration":2.0,"damage_rate":3.0,"cooldown":20,"soul":100}}'),
+(1002, 0, 0, 1, 0, 0, 0, 0, '{"attack":{"animation_duration":0.8,"damage_rate":1.0,"cooldown":1.0},"skill":{"animation_duration":1.5,"damage_rate":1.0,"cooldown":12,"soul":100}}');
 
 -- Base power and attack/defence/hp rates, critical and block rates (%).
 CREATE TABLE INFO_CREATURE_STATUS (creature_no INTEGER PRIMARY KEY, creature_power INTEGER, creature_att_rate REAL, creature_def_rate REAL, creature_hp_rate REAL, creature_critical_rate INTEGER, creature_block_rate INTEGER);
@@ -20,12 +21,14 @@ INSERT INTO INFO_CREATURE_STATUS VALUES
 (1403, 1000, 0.9, 0.9, 4.5, 5, 5),
 (1206, 600, 1.0, 0.8, 3.5, 5, 0),
 (2402, 900, 1.2, 1.0, 5.0, 5, 10),
-(901, 1000, 1.5, 1.2, 8.0, 5, 10);
+(901, 1000, 1.5, 1.2, 8.0, 5, 10),
+(1002, 1000, 0.8, 1.2, 6.0, 0, 0);
 
 -- Skill image number.
 CREATE TABLE INFO_CREATURE_SKILL (creature_no INTEGER PRIMARY KEY, skill_type INTEGER);
 INSERT INTO INFO_CREATURE_SKILL VALUES
-(1001, 1001), (1103, 1103), (1403, 1403), (1206, 1206), (2402, 2402), (901, 901);
+(1001, 1001), (1103, 1103), (1403, 1403), (1206, 1206), (2402, 2402), (901, 901),
+(1002, 1001);
 
 -- Slide actions, passives and combination passives; none.
 CREATE TABLE INFO_CREATURE_ACTION (creature_no INTEGER, action_kind INTEGER, action_type INTEGER, action_interface_text TEXT);

@@ -87,6 +87,7 @@ public static class Program
 		Part("MapScroll", typeof(UIPanel));
 		Part("StageBg1_1_Maker", typeof(StageBgEffect));
 		Part("StageBg1_2_Maker", typeof(StageBgEffect));
+		Part("StageBg1_3_Maker", typeof(StageBgEffect));   // the creature demo battle's ground
 		Part("BattleTextEvent_Spine", typeof(SkeletonAnimation));
 		Part("BattleResultParticle", typeof(ParticleControl));
 		Part("BattleFinishTextParticle", typeof(ParticleControl));

@@ -163,6 +163,26 @@ public class BattleTests
 		}
 	}
 
+	// creature info -> TestBtn: the creature fights the demo dummies on its ground; the pause button (exit here) goes back
+	[Fact]
+	public void The_creature_demo_battle_runs_and_returns_to_the_creature()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickSquad", "wait 2", "click CreatureScroll/Cell_CreatureInfo", "wait 1",
+				"click TestBtn", "wait 10", "screen", "click StagePause", "wait 5", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("scene: GameScene / PlayGameScene", screens[2]);
+			Assert.Contains("demoCreatureInfoLabel: Goblin", screens[2]);
+			Assert.Contains("timeLabel: 02:55", screens[2]);
+			Assert.DoesNotContain("popup: Popup_Prevent", screens[2]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[3]);
+			Assert.Contains("popup: Popup_CreatureInfo", screens[3]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
