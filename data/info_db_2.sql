@@ -16,7 +16,11 @@ INSERT INTO INFO_ITEM VALUES
 (50012, 'shop_gold_2', 1, '{"default":["CASH",50]}', 'SHOP_GOLD', 'shop_gold_2', 6000, 0, 0),
 (50021, 'shop_stamina_1', 1, '{"default":["CASH",20]}', 'SHOP_STAMINA', 'shop_stamina_1', 30, 0, 0),
 (60001, 'summon_gold', 3, '{"default":["GOLD",1000]}', 'CREATURE_PULL', 'summon_gold', 1, 0, 0),
-(60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0);
+(60002, 'summon_cash', 4, '{"default":["CASH",50]}', 'CREATURE_PULL', 'summon_cash', 2, 0, 0),
+(70001, 'buff_att', 1, '{"default":["GOLD",200]}', 'BUFF', 'buff_att', 1, 0, 0),
+(70002, 'buff_def', 1, '{"default":["GOLD",200]}', 'BUFF', 'buff_def', 2, 0, 0),
+(70003, 'potion_heal', 1, '{"default":["GOLD",100]}', 'BUFF', 'potion_heal', 3, 0, 0),
+(70004, 'potion_revive', 1, '{"default":["GOLD",200]}', 'BUFF', 'potion_revive', 4, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);

@@ -106,13 +106,17 @@ public class BattleTests
 	{
 		readonly string data = Path.Combine(Path.GetTempPath(), "battle-data-" + Guid.NewGuid().ToString("N"));
 		public readonly GameServerProcess Server;
-		public ServerWith(string from, string to)
+		public ServerWith(params string[] fromTo)
 		{
 			Directory.CreateDirectory(data);
 			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			string user = File.ReadAllText(Path.Combine(data, "user.json"));
-			Assert.Contains(from, user);
-			File.WriteAllText(Path.Combine(data, "user.json"), user.Replace(from, to));
+			for (int i = 0; i < fromTo.Length; i += 2)
+			{
+				Assert.Contains(fromTo[i], user);
+				user = user.Replace(fromTo[i], fromTo[i + 1]);
+			}
+			File.WriteAllText(Path.Combine(data, "user.json"), user);
 			Server = new GameServerProcess(data);
 		}
 		public void Dispose() { Server.Dispose(); Directory.Delete(data, true); }
@@ -180,6 +184,50 @@ public class BattleTests
 			Assert.DoesNotContain("popup: Popup_Prevent", screens[2]);
 			Assert.Contains("scene: GameScene / LobbyScene", screens[3]);
 			Assert.Contains("popup: Popup_CreatureInfo", screens[3]);
+		}
+	}
+
+	// the entry's buffs and potions: at 1-4 a revive potion (300 gold at its price level) is bought; team 2's goblin falls first
+	// and a tap on its interface revives it; left through the pause button, the gold shows the price taken
+	[Fact]
+	public void A_bought_revive_potion_revives_a_fallen_creature()
+	{
+		using (var at = new ServerWith("\"1\": [3, 0]", "\"1\": [4, 0]", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }",
+			"[true, 3, 1403, 4, 0, 3, 0, 0, 0, { \"0\": 3 }", "[true, 3, 1403, 4, 0, 3, 0, 0, 0, { \"0\": 3, \"1\": 2 }"))
+		{
+			var input = StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2", "screen",
+				"click TeamTab2", "click PotionBg/Cell_BattleBuff/Button#2", "click BattleStartBtn", "wait 5", "screen",
+			}).ToList();
+			for (int i = 0; i < 4; i++)   // taps the team's two creatures: the one that has fallen is revived
+				input.AddRange(new[] { "click InterfaceArea0/InterfaceCreature/reviveButton#1", "click InterfaceArea0/InterfaceCreature/reviveButton#2" });
+			input.AddRange(new[] { "screen", "click StagePause", "click StageStopPopup/ExitBtn", "wait 5", "screen" });
+			string[] screens = GameRun.Example(at.Server, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("NameLabel: Revive Potion", screens[2]);
+			Assert.Contains("PriceLabel: 300", screens[2]);
+			Assert.Contains("NameLabel: Attack Up", screens[2]);
+			Assert.Contains("revivePotionLabel: x 1", screens[3]);
+			Assert.Contains("revivePotionLabel: x 0", screens[4]);
+			Assert.Contains("GOLDLabel: 4,700", screens[5]);
+			Assert.Contains("STAMINALabel: 26/30", screens[5]);
+		}
+	}
+
+	// a buff the player can't pay for: the entry refuses it with the gold message, no battle, nothing taken
+	[Fact]
+	public void A_buff_short_of_gold_is_refused()
+	{
+		using (var at = new ServerWith("\"Gold\": 5000", "\"Gold\": 250"))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2",
+				"click PotionBg/Cell_BattleBuff/Button#2", "click BattleStartBtn", "wait 3", "screen",
+			}).ToArray());
+			string last = output.Substring(output.LastIndexOf("> screen"));
+			Assert.Contains("scene: GameScene / WorldMapScene", last);
+			Assert.Contains("popup: Popup_Message", last);
+			Assert.Contains("GOLDLabel: 250", last);
+			Assert.Contains("STAMINALabel: 30/30", last);
 		}
 	}
 

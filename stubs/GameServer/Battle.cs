@@ -13,6 +13,7 @@ partial class Game
 {
 	const int RsNoStage = -20;       // no such stage, or not open to the player
 	const int RsNoStamina = 4;       // NetworkManager: not enough stamina
+	const int RsBuffNoGold = 1;          // NetworkManager: not enough gold (the buffs' price)
 	const int RsNoBattle = -21;      // a clear of a battle that was not entered (or of monsters not handed out)
 
 	JObject battle;                  // the battle entered: {main, sub, level, tags[]}
@@ -92,8 +93,21 @@ partial class Game
 		if (row == null || row["stage_type"] != "IN" || !StageOpen(main, sub, level))
 			return new JObject { { "rs", RsNoStage } };
 		int stamina = int.Parse(row["stage_stamina"]);
+		// buff_list [item_no..]: a buff the bag holds is used up, the others are bought with gold at the stage's price level
+		var bagBuffs = (JArray)(user["Bag"]["Buff"] ?? (user["Bag"]["Buff"] = new JArray()));
+		var buffs = JArray.Parse(Get(p, "buff_list") ?? "[]").Select(t => (int)t).ToList();
+		int buffPrice = 0, priceLevel = Math.Max(main - 2, 0) + main + level;
+		foreach (int no in buffs.Where(no => !bagBuffs.Any(b => (int)b[0] == no && (int)b[1] > 0)))
+		{
+			Dictionary<string, string> item = InfoRows("INFO_ITEM").First(r => r["item_no"] == no.ToString() && r["item_type"] == "BUFF");
+			buffPrice += (int)JObject.Parse(item["item_buy"])["default"][1] + int.Parse(InfoRows("INFO_BUFF").First(r => r["buff_no"] == item["item_param"])["buff_increase_price"]) * priceLevel;
+		}
+		if ((int)user["Resource"]["Gold"] < buffPrice)
+			return new JObject { { "rs", RsBuffNoGold } };
 		if (!SpendStamina(stamina))
 			return new JObject { { "rs", RsNoStamina } };
+		user["Resource"]["Gold"] = (int)user["Resource"]["Gold"] - buffPrice;
+		foreach (JToken held in bagBuffs.Where(b => buffs.Contains((int)b[0]) && (int)b[1] > 0)) held[1] = (int)held[1] - 1;
 
 		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave; each monster
 		// [tag, the item it carries, creature_no, ENUM_MONSTER_TYPE, power: a third of the stage's battle point, start hp -1 = full]
@@ -129,6 +143,7 @@ partial class Game
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", user["Resource"].DeepClone() },
+			{ "Bag", new JObject { { "Buff", bagBuffs.DeepClone() } } },
 		};   // weight: the att/def/hp rates by monster type (BattleStageManager.responseBattleData)
 	}
 
