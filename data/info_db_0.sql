@@ -309,7 +309,9 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('StageFailGuideTitle_SUMMON', 'New creatures'), ('StageFailGuideMessage_SUMMON', 'Summon stronger creatures in the shop.'),
 ('StageFailGuideTitle_USER_BATTLE', 'Fight players'), ('StageFailGuideMessage_USER_BATTLE', 'The arena and the rumble reward you with creatures and gear.'),
 ('CreatureName_1002', 'Dummy'),
-('ItemName_buff_att', 'Attack Up'), ('ItemName_buff_def', 'Defence Up'), ('ItemName_potion_heal', 'Heal Potion'), ('ItemName_potion_revive', 'Revive Potion');
+('ItemName_buff_att', 'Attack Up'), ('ItemName_buff_def', 'Defence Up'), ('ItemName_potion_heal', 'Heal Potion'), ('ItemName_potion_revive', 'Revive Potion'),
+('WorldMapArea2', 'Plains'), ('StageName2-1', 'Plain Road'), ('StageName2-2', 'Orc Camp'), ('StageInfoLevel1', 'Hard'),
+('StageInfoLevelOpen', '{0} open'), ('PlayGameAutoStop', 'Stop'), ('PlayStageRepeatMessage', 'Stop repeating this stage after this battle?');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

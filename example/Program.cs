@@ -128,6 +128,7 @@ public static class Program
 				for (int area = 0; area < 3; area++)
 					ui.interfaceAreaList.Add(Child(ui.gameObject, "InterfaceArea" + area, typeof(InterfaceArea)).GetComponent<InterfaceArea>());
 				Items(prefab.GetComponentInChildren<SceneControlData>(), "DropBoxLabels", 2);   // normal and good boxes
+				NGUITools.AddChild(prefab, Resources.Load("StageAutoRepeatButton") as GameObject).name = "StageAutoRepeatButton";   // the auto-repeat's stop button
 				prefab.GetComponentInChildren<SceneControlData>().StagePause.GetComponent<StageAutoPause>().buttonKind = StageAutoPause.ButtonKind.PAUSE;
 				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
 				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
@@ -174,6 +175,9 @@ public static class Program
 			}
 			if (prefab.name == "GiantArea1_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer5, "StarEffectArea");   // the giant's area: its stars
 			if (prefab.name == "Popup_Squad") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_Squad>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));
+			if (prefab.name == "StageAutoRepeatButton") Child(prefab, "Label", typeof(UILabel));
+			if (prefab.name == "Popup_StageRepeat") // the auto-repeat's six stop conditions (StageRepeat.ENUM_REPEAT_GOAL_TYPE)
+				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = NGUITools.AddChild(prefab, Resources.Load("BtnCheck") as GameObject); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
 			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too
 			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
 			{

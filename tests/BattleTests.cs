@@ -231,6 +231,50 @@ public class BattleTests
 		}
 	}
 
+	// a player at area 2's hard level with 2-1 (hard) cleared with all stars: the gate of the auto-repeat lets it through
+	static ServerWith AtArea2(int stamina)
+	{
+		long full = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + (30 - stamina) * 300;   // User.Stamina: full again at StaminaTime
+		return new ServerWith("\"Stamina\": 30,", "\"Stamina\": " + stamina + ",", "\"StaminaTime\": 0,", "\"StaminaTime\": " + full + ",",
+			"\"Stage\": { \"Stage\": { \"1\": [3, 0] }, \"RepeatCount\": 0 },", "\"Stage\": { \"Stage\": { \"1\": [4, 0], \"2\": [1, 1] }, \"RepeatCount\": 0 }, \"StageHistory\": [[\"1-2-1\", 1, 1, 3]],");
+	}
+
+	static readonly string[] StartRepeat = { "call LobbyObj.onClickWorldMap", "wait 2", "click Area2/MapWidget", "wait 3", "click StageInBtn", "wait 2",
+		"click StageRepeatBtn", "wait 1", "screen", "click StartBtn" };
+
+	// the auto-repeat enters 2-1 again by itself (the server counts its entries); the battle's stop button ends the run
+	[Fact]
+	public void The_auto_repeat_enters_again_until_its_stop_button()
+	{
+		using (var at = AtArea2(30))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] {
+				"wait 30", "screen", "wait 5", "click StageAutoRepeatButton", "call Popup_Confirm.onClickConfirm", "wait 40", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("popup: Popup_StageRepeat", screens[2]);
+			Assert.Contains("StageRepeatCountLabel: ([FFFFFF]2[-]/5)", screens[3]);   // the second entry, by itself
+			Assert.Contains("Label: Stop", screens[3]);
+			Assert.Contains("popup: Popup_StageResult", screens[4]);
+			Assert.DoesNotContain("Popup_StageEnter", screens[4]);   // no third entry
+			Assert.DoesNotContain("StageRepeatCountLabel", screens[4]);   // the stop button is gone
+		}
+	}
+
+	// with 9 stamina the run enters 2-1 (3 stamina) three times, then stops with the stamina message
+	[Fact]
+	public void The_auto_repeat_stops_when_the_stamina_runs_out()
+	{
+		using (var at = AtArea2(9))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] { "wait 120", "screen" }).ToArray());
+			string last = output.Substring(output.LastIndexOf("> screen"));
+			Assert.Contains("MessageLabel: Not enough stamina.", last);
+			Assert.Contains("STAMINALabel: 0/30", last);
+			Assert.Contains("StageRepeatCountLabel: ([FFFFFF]3[-]/5)", last);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()

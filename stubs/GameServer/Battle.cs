@@ -139,11 +139,14 @@ partial class Game
 		var team = new JArray();
 		foreach (JObject t in JArray.Parse(Get(p, "creature_team_json") ?? "[]"))
 			foreach (string tag in ((string)t["creature_team"]).Split(',').Where(tag => tag != "0")) team.Add(int.Parse(tag));
+		if (Get(p, "stage_auto") == "1")   // an auto-repeat's entry counts
+			user["Stage"]["RepeatCount"] = (int)user["Stage"]["RepeatCount"] + 1;
 		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items }, { "team", team } };
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", user["Resource"].DeepClone() },
 			{ "Bag", new JObject { { "Buff", bagBuffs.DeepClone() } } },
+			{ "Stage", new JObject { { "RepeatCount", user["Stage"]["RepeatCount"] } } },
 		};   // weight: the att/def/hp rates by monster type (BattleStageManager.responseBattleData)
 	}
 
