@@ -33,6 +33,7 @@ INSERT INTO INFO_CREATURE_SKILL VALUES
 -- Slide actions, passives and combination passives; none.
 CREATE TABLE INFO_CREATURE_ACTION (creature_no INTEGER, action_kind INTEGER, action_type INTEGER, action_interface_text TEXT);
 INSERT INTO INFO_CREATURE_ACTION VALUES
-(1001, 1, 1001, ''), (1103, 1, 1103, ''), (1403, 1, 1403, ''), (1206, 1, 1206, ''), (901, 1, 901, ''), (901, 2, 902, '');
+(1001, 1, 1001, ''), (1103, 1, 1103, ''), (1403, 1, 1403, ''), (1206, 1, 1206, ''), (901, 1, 901, ''), (901, 2, 902, ''),
+(2402, 1, 2402, '');
 CREATE TABLE INFO_CREATURE_PASSIVE (creature_no INTEGER, creature_passive_no INTEGER, creature_passive_type INTEGER);
 CREATE TABLE INFO_CREATURE_COMBI (creature_no INTEGER, creature_combi_no INTEGER);

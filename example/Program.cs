@@ -82,6 +82,8 @@ public static class Program
 		Part("WorldMapMapObj", typeof(SkeletonAnimation));
 		Part("MapWidget", typeof(UIButton));
 		Part("Cell_ItemDefault", typeof(Cell_ItemDefaultInfo), typeof(UISprite));
+		Part("CreatureInfo", typeof(UISprite));   // Popup_CreatureRare's creature cell: its box sprite on the root
+		Part("Cell_SkillIconDetail", typeof(UISprite), typeof(UIButton));   // Popup_CreatureBook's skill cells, like Cell_SkillIcon
 		Part("Cell_StageDropItem", typeof(UISprite));
 		Part("Cell_StageClearReward", typeof(UISprite));
 		Part("MapScroll", typeof(UIPanel));
@@ -163,7 +165,7 @@ public static class Program
 			if (prefab.name == "WorldMapScene") // the map's areas under its scroll view: 0 the lobby, then Act 1 and 2
 				for (int area = 0; area < 3; area++)
 				{
-					GameObject areaObj = NGUITools.AddChild(prefab.GetComponent<WorldMapObj>().MapScroll.gameObject, Resources.Load("WorldMapMapObj") as GameObject);
+					GameObject areaObj = UnityEngine.Object.Instantiate(Resources.Load("WorldMapMapObj") as GameObject, prefab.GetComponent<WorldMapObj>().MapScroll.transform);   // made under the prefab: not woken before the scene is
 					areaObj.name = "Area" + area;
 					areaObj.GetComponent<WorldMapMapObj>().AreaNo = area;
 				}

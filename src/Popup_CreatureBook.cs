@@ -87,7 +87,13 @@ public class Popup_CreatureBook : PopupInstance<Popup_CreatureBook>
 		GradeGrid.Reposition();
 
 		for (int i = 0; i < SkillCells.Count; i++)
-			SkillCells[i].setUserCreatureSkill(UserCreature, SkillTypes[i], false, true);
+		{
+			// 크리처에게 있는 스킬만 보여 준다 (스킬, 액션, 패시브 0~2)
+			bool IsHave = i == 0 || (i == 1 ? UserCreature.mSlideList.Count > 0 : UserCreature.mPassiveList.Count > i - 2);
+			SkillCells[i].cachedGameObject.SetActive(IsHave);
+			if (IsHave)
+				SkillCells[i].setUserCreatureSkill(UserCreature, SkillTypes[i], false, true);
+		}
 		SkillGrid.Reposition();
 
 		CollectLabel.cachedGameObject.SetActive(IsViewCollect);

@@ -275,6 +275,29 @@ public class BattleTests
 		}
 	}
 
+	// area 1's rare monsters (the login's StageRareMonster): the map shows their drop rate; the orc's cell opens its info, and
+	// its book button the creature book
+	[Fact]
+	public void The_maps_rare_monster_shows_its_info_and_book()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "screen", "click Area1/RareDropBg/Cell_ItemDefault#1", "wait 1", "screen",
+				"click BookButton", "wait 2", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("DropPercentLabel: 1.50%", screens[2]);
+			string rare = screens[3].Substring(screens[3].IndexOf("popup: Popup_CreatureRare"));
+			Assert.Contains("NameLabel: Orc", rare);
+			Assert.Contains("DungeonLabel: Found in Forest", rare);
+			string book = screens[4].Substring(screens[4].IndexOf("popup: Popup_CreatureBook"));
+			Assert.Contains("NameLabel: Orc", book);
+			Assert.Contains("SkillNameLabel: [b]Orc Smash[/b]", book);
+			Assert.Contains("CollectLabel: Not collected yet", book);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
