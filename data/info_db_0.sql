@@ -313,7 +313,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('WorldMapArea2', 'Plains'), ('StageName2-1', 'Plain Road'), ('StageName2-2', 'Orc Camp'), ('StageInfoLevel1', 'Hard'),
 ('StageInfoLevelOpen', '{0} open'), ('PlayGameAutoStop', 'Stop'), ('PlayStageRepeatMessage', 'Stop repeating this stage after this battle?'),
 ('CreatureRareDungeon', 'Found in {0}'),
-('CoolTime', 'Cooldown'), ('Sec', '{0}s'), ('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge');
+('CoolTime', 'Cooldown'), ('Sec', '{0}s'), ('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge'),
+('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

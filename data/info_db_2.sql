@@ -1,4 +1,4 @@
--- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of areas 1 and 2 (area 2 at two levels).
+-- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of areas 1 and 2 (area 2 at levels 0, 1 and the champion level 3).
 -- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages.
 
 -- item_buy: {"count": [buy type, price]} (shop products: "default"); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
@@ -48,4 +48,6 @@ INSERT INTO INFO_STAGE_DATA VALUES
 (2, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
 (2, 2, 0, '1_2', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
 (2, 1, 1, '1_1', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
-(2, 2, 1, '1_2', 3, 10, 0, 2500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,3]');
+(2, 2, 1, '1_2', 3, 10, 0, 2500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(2, 1, 3, '1_1', 3, 10, 0, 3000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[]', NULL),
+(2, 2, 3, '1_2', 3, 10, 0, 3500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[]', NULL);

@@ -298,6 +298,29 @@ public class BattleTests
 		}
 	}
 
+	// area 2's champion level: the stage info shows the best record the server ranks from its players (Dorn, 2:45 left); the
+	// player's faster clear then takes the first place
+	[Fact]
+	public void The_champion_level_shows_the_best_record_and_a_faster_clear_takes_it()
+	{
+		using (var at = new ServerWith("\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0], \"2\": [1, 3] }"))
+		{
+			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area2/MapWidget", "wait 3", "screen",
+				"click StageInBtn", "wait 2", "click BattleStartBtn", "wait 60", "screen", "click ExitButton", "wait 5",
+				"click Area2/MapWidget", "wait 3", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("StageLevelLabel: Champion", screens[2]);
+			Assert.Contains("StageNameBg: 2-1 Plain Road", screens[2]);
+			Assert.Contains("BestRecordNickLabel: Dorn", screens[2]);
+			Assert.Contains("BestRecordTimeLabel: 02:45", screens[2]);
+			string left = screens[3].Substring(screens[3].IndexOf("TimeLabel: TIME ") + "TimeLabel: TIME ".Length, 5);
+			Assert.Contains("BestRecordNickLabel: Hero", screens[4]);
+			Assert.Contains("BestRecordTimeLabel: " + left, screens[4]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()

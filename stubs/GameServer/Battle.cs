@@ -20,9 +20,30 @@ partial class Game
 
 	void AddBattleHandlers()
 	{
-		handlers.Add("game_battle/battle_champion_list.php", p => new JObject { { "stage_champion", new JArray(1, new JArray()) } });
+		handlers.Add("game_battle/battle_champion_list.php", ChampionList);
 		handlers.Add("game_battle/battle_stage.php", BattleStage);
 		handlers.Add("game_battle/battle_stage_end.php", BattleStageEnd);
+	}
+
+	const int ChampionLevel = 3;     // Stage.IsChampionLevel: above VERYHARD
+	readonly JArray championClears = new JArray();   // the player's clears at the champion level [No, main, sub, clear_time]
+
+	// area_no: the best record of each champion-level stage of the area, from the other players' (battle.json) and the player's
+	// clears: [season, [[main, sub, "mm:ss" left, the recorder's User JSON (Nick, Bag.Creatures)]]]
+	JObject ChampionList(Dictionary<string, string> p)
+	{
+		var best = new JArray();
+		JArray players = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "friend.json")))["players"];
+		IEnumerable<JToken> records = ((JArray)BattleRules["ChampionRecords"]).Concat(championClears);
+		foreach (Dictionary<string, string> row in InfoRows("INFO_STAGE_DATA").Where(r => r["stage_main_no"] == Get(p, "area_no") && r["stage_level"] == ChampionLevel.ToString()))
+		{
+			JToken top = records.Where(r => (string)r[1] == row["stage_main_no"] && (string)r[2] == row["stage_sub_no"]).OrderByDescending(r => (int)r[3]).FirstOrDefault();
+			if (top == null) continue;
+			JToken who = (int)top[0] == (int)user["No"] ? user : players.First(pl => (int)pl["No"] == (int)top[0]);
+			best.Add(new JArray(top[1], top[2], string.Format("{0:00}:{1:00}", (int)top[3] / 60, (int)top[3] % 60),
+				new JObject { { "Nick", who["Nick"] }, { "Bag", new JObject { { "Creatures", who["Bag"]["Creatures"].DeepClone() } } } }));
+		}
+		return new JObject { { "stage_champion", new JArray(1, best) } };
 	}
 
 	JObject BattleRules { get { return JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "battle.json"))); } }
@@ -183,6 +204,8 @@ partial class Game
 		JToken history = user["StageHistory"].FirstOrDefault(h => (string)h[0] == key);
 		if (history == null) ((JArray)user["StageHistory"]).Add(history = new JArray(key, 0, 0, 0));
 		history[1] = (int)history[1] + 1;
+		if (level == ChampionLevel)
+			championClears.Add(new JArray(user["No"], main, sub, (int)data["clear_time"]));
 		int stars = Math.Min(3, ((JArray)data["clear_grade"] ?? new JArray()).Count);
 		if ((int)history[3] < 3 && stars == 3)   // all the stars, the first time: StageClearAllStarReward ["CASH", count]
 			res["Cash"] = (int)res["Cash"] + (int)JArray.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == "StageClearAllStarReward")["info_data"])[1];
