@@ -314,7 +314,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('StageInfoLevelOpen', '{0} open'), ('PlayGameAutoStop', 'Stop'), ('PlayStageRepeatMessage', 'Stop repeating this stage after this battle?'),
 ('CreatureRareDungeon', 'Found in {0}'),
 ('CoolTime', 'Cooldown'), ('Sec', '{0}s'), ('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge'),
-('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion');
+('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion'),
+('CreatureActionName_901-1', 'Stomp'), ('CreatureActionName_901-2', 'Sweep'), ('CreatureSkillName_901', 'Giant Roar');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);

@@ -178,6 +178,7 @@ public static class Program
 			if (prefab.name == "GiantArea1_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer5, "StarEffectArea");   // the giant's area: its stars
 			if (prefab.name == "Popup_Squad") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_Squad>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));
 			if (prefab.name == "StageAutoRepeatButton") Child(prefab, "Label", typeof(UILabel));
+			if (prefab.name == "GiantSummonMaker") prefab.GetComponent<GiantSummonMaker>().passButton.onClick.Add(new EventDelegate(prefab.GetComponent<GiantSummonMaker>(), "ClickPass"));   // the summon scene's skip button
 			if (prefab.name == "Popup_StageRepeat") // the auto-repeat's six stop conditions (StageRepeat.ENUM_REPEAT_GOAL_TYPE)
 				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = NGUITools.AddChild(prefab, Resources.Load("BtnCheck") as GameObject); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
 			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too

@@ -321,6 +321,25 @@ public class BattleTests
 		}
 	}
 
+	// past scenario step 33 the giant fights in stage battles: taps on its button fill its gauge and summon it (its summon scene
+	// skipped), its skill shows, and its action (Stomp) is used
+	[Fact]
+	public void Past_step_33_the_giant_is_summoned_in_a_stage_battle_and_acts()
+	{
+		using (var at = new ServerWith("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 33]", "\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0] }"))
+		{
+			var input = StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2", "click BattleStartBtn", "wait 4",
+			}).Concat(Enumerable.Repeat("click giantButton", 40)).Concat(new[] {
+				"click passButton", "wait 1", "screen", "call InterfaceGiantArea.ClickGiantSkill ActionButton1", "screen", "wait 40", "screen",
+			});
+			string[] screens = GameRun.Example(at.Server, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("skillCoolDownLabel: 20", screens[2]);   // the giant's skill, on its interface
+			Assert.Contains("nowLabel: Stomp", screens[3]);
+			Assert.Contains("resultLabel: Victory", screens[4]);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
