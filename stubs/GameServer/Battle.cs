@@ -2,7 +2,8 @@
 // (data/info_db_2*.sql); the player's progress is the User JSON "Stage" {"Stage": {area: [open stage_sub_no, level]}}.
 // Entering takes the stage's stamina and hands out its waves (boss last); a clear is accepted only for the stage entered,
 // with every monster handed out cleared, and gives the rewards of data/battle.json, the drops and, at the stage's
-// clear count, its clear reward, and opens the next stage.
+// clear count, its clear reward, and opens the next stage. The entry's buffs are paid in gold (or used from the bag), an
+// auto-repeat's entry is counted (Stage.RepeatCount); the champion list ranks the champion level's best clears.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,10 +14,10 @@ partial class Game
 {
 	const int RsNoStage = -20;       // no such stage, or not open to the player
 	const int RsNoStamina = 4;       // NetworkManager: not enough stamina
-	const int RsBuffNoGold = 1;          // NetworkManager: not enough gold (the buffs' price)
+	const int RsBuffNoGold = 1;      // NetworkManager: not enough gold (the buffs' price)
 	const int RsNoBattle = -21;      // a clear of a battle that was not entered (or of monsters not handed out)
 
-	JObject battle;                  // the battle entered: {main, sub, level, tags[]}
+	JObject battle;                  // the battle entered: {main, sub, level, tags[], items[], team[]}
 
 	void AddBattleHandlers()
 	{
