@@ -181,6 +181,8 @@ public static class Program
 			if (prefab.name == "GiantSummonMaker") prefab.GetComponent<GiantSummonMaker>().passButton.onClick.Add(new EventDelegate(prefab.GetComponent<GiantSummonMaker>(), "ClickPass"));   // the summon scene's skip button
 			if (prefab.name == "Popup_StageRepeat") // the auto-repeat's six stop conditions (StageRepeat.ENUM_REPEAT_GOAL_TYPE)
 				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = NGUITools.AddChild(prefab, Resources.Load("BtnCheck") as GameObject); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
+			if (prefab.name == "Popup_StageEnter") // no slide (Popup_UpDownAnimation.AnimationObj empty): it is closed before the battle's scene hides the map
+			{ UnityEngine.Object.DestroyImmediate(prefab.GetComponent<Popup_StageEnter>().AnimationObj); prefab.GetComponent<Popup_StageEnter>().AnimationObj = null; }
 			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too
 			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
 			{

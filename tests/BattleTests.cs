@@ -340,6 +340,26 @@ public class BattleTests
 		}
 	}
 
+	// back on the map from a won 1-3 (the result's exit), the stage list shows its three stars and its clear at once
+	[Fact]
+	public void The_stage_list_shows_the_new_clear_on_return_from_the_battle()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "screen",
+				"click StageInBtn", "wait 2", "click BattleStartBtn", "wait 60", "click ExitButton", "wait 5", "screen",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("ClearCountLabel: Clears: 0/1", screens[2]);
+			Assert.DoesNotContain("StarLabel: 3", screens[2]);
+			string list = screens[3].Substring(screens[3].IndexOf("popup: Popup_StageInfo"));
+			Assert.Contains("scene: GameScene / WorldMapScene", screens[3]);
+			Assert.Contains("StageNameLabel: Orc Fort\n  StarLabel: 3", list);
+			Assert.Contains("ClearCountLabel: Clears: 1/1", list);
+		}
+	}
+
 	// stage 1-4 shows in the list but is not open yet: the server refuses it, no stamina is taken and no battle starts
 	[Fact]
 	public void A_stage_not_yet_open_is_refused()
