@@ -315,7 +315,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('CreatureRareDungeon', 'Found in {0}'),
 ('CoolTime', 'Cooldown'), ('Sec', '{0}s'), ('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge'),
 ('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion'),
-('CreatureActionName_901-1', 'Stomp'), ('CreatureActionName_901-2', 'Sweep'), ('CreatureSkillName_901', 'Giant Roar');
+('CreatureActionName_901-1', 'Stomp'), ('CreatureActionName_901-2', 'Sweep'), ('CreatureSkillName_901', 'Giant Roar'),
+('WorldMapAreaClearMessage', 'Clear Act.{0} {1} at [{2}]{3}[-] to open this area.');
 
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
