@@ -1,5 +1,5 @@
 -- Design data, part 1 (gamedata/load_info_db.php info_no=1): creatures, the tables ClientDataManager.getCreatureData joins.
--- 1001, 1103, 1403: the seeded player's heroes; 1206, 2402: the monsters of stages 1-1 .. 1-3; 1002: the creature demo battle's dummy.
+-- 1001, 1103, 1403: the seeded player's heroes; 1206, 2402: the monsters of stages 1-1 .. 1-3.
 -- creature_type: ENUM_CREATURE_TYPE (0 tanker, 1 melee dealer, 3 buffer, 2 ranged dealer); creature_attribute: 0 fire, 1 water, 2 earth;
 -- creature_enable: 1 enabled; creature_info_json: per attack/action/skill timing and damage (CreatureInfoJsonParse).
 

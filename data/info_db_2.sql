@@ -1,4 +1,4 @@
--- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of areas 1 and 2 (area 2 at levels 0, 1 and the champion level 3).
+-- Design data, part 2 (gamedata/load_info_db.php info_no=2): items, equipment and the stages of area 1.
 -- 30001: the seeded player's sword (item_param = its INFO_EQUIP equip_no); 40001: the material in the bag, dropped by the stages.
 
 -- item_buy: {"count": [buy type, price]} (shop products: "default"); item_type: Item.ENUM_ITEM_TYPE name; item_name_key -> INFO_STRING ItemName_<key>.
