@@ -130,7 +130,7 @@ public static class Program
 				for (int area = 0; area < 3; area++)
 					ui.interfaceAreaList.Add(Child(ui.gameObject, "InterfaceArea" + area, typeof(InterfaceArea)).GetComponent<InterfaceArea>());
 				Items(prefab.GetComponentInChildren<SceneControlData>(), "DropBoxLabels", 2);   // normal and good boxes
-				NGUITools.AddChild(prefab, Resources.Load("StageAutoRepeatButton") as GameObject).name = "StageAutoRepeatButton";   // the auto-repeat's stop button
+				UnityEngine.Object.Instantiate(Resources.Load("StageAutoRepeatButton") as GameObject, prefab.transform).name = "StageAutoRepeatButton";   // the auto-repeat's stop button
 				prefab.GetComponentInChildren<SceneControlData>().StagePause.GetComponent<StageAutoPause>().buttonKind = StageAutoPause.ButtonKind.PAUSE;
 				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
 				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
@@ -180,7 +180,7 @@ public static class Program
 			if (prefab.name == "StageAutoRepeatButton") Child(prefab, "Label", typeof(UILabel));
 			if (prefab.name == "GiantSummonMaker") prefab.GetComponent<GiantSummonMaker>().passButton.onClick.Add(new EventDelegate(prefab.GetComponent<GiantSummonMaker>(), "ClickPass"));   // the summon scene's skip button
 			if (prefab.name == "Popup_StageRepeat") // the auto-repeat's six stop conditions (StageRepeat.ENUM_REPEAT_GOAL_TYPE)
-				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = NGUITools.AddChild(prefab, Resources.Load("BtnCheck") as GameObject); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
+				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = UnityEngine.Object.Instantiate(Resources.Load("BtnCheck") as GameObject, prefab.transform); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
 			if (prefab.name == "Popup_StageEnter") // no slide (Popup_UpDownAnimation.AnimationObj empty): it is closed before the battle's scene hides the map
 			{ UnityEngine.Object.DestroyImmediate(prefab.GetComponent<Popup_StageEnter>().AnimationObj); prefab.GetComponent<Popup_StageEnter>().AnimationObj = null; }
 			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too
