@@ -326,11 +326,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('GiantBattleTeamError1', 'Every squad needs a creature.'), ('GiantBattleTeamError2', 'A creature can fight in one squad only.'),
 ('GiantBattleGiantError', 'The giant has fallen.'), ('GiantBattleNewGiantNoti', 'The giant has gone. A new giant comes.');
 INSERT OR IGNORE INTO INFO_STRING VALUES
-('WorldMapArea0', 'Lobby'), ('WorldMapArea2', 'Desert'), ('WorldMapAreaNotOpen', 'This area is not open yet.'),
-('WorldMapAreaClearMessage', 'Clear act {0}, {1}, at [{2}]{3}[-] first.'),
-('BattleWin', 'Victory'), ('BattleLose', 'Defeat'),
-('StageFailBeginerMessage', 'Level up your creatures and equip them, then try again.'),
-('StageFailGiantMessage', 'Summon the giant in battle to turn the fight.'),
+('WorldMapAreaNotOpen', 'This area is not open yet.'),
 ('SquadSettingExcludeError', 'A squad needs at least one creature.'), ('SquadSettingAlreadyCreatureError', 'This creature is already in the squad.'),
 ('EquipAllSellComment', 'Sell {0} items?'),
 ('CreatureInfoEquipGuideArmorMessage', 'Make armour or buy it in the PX market.'),
@@ -381,7 +377,7 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BookName0', 'All'), ('BookName1', 'Knights'), ('BookName2', 'Blades'), ('BookName3', 'Healers'), ('BookName4', 'Goblins'), ('BookName5', 'Orcs'),
 ('TargetArea', 'Area {0}'), ('BookComplete', '{0}: complete'), ('BookCompleteError', 'Collect every creature of the area first.'),
-('CreatureBookHave', 'Collected'), ('CreatureBookNotHave', 'Not collected');
+('CreatureBookHave', 'Collected');
 INSERT OR IGNORE INTO INFO_STRING VALUES
 ('EquipUpgradeNowUpgrade', 'Upgrade {0}'), ('EquipUpgradeUpgradeResult', 'After'), ('EquipUpgradeMaxUpgrade', 'Max {0}'), ('Rebirth', 'Rebirth'), ('UpgradeLimit', 'Limit Break'),
 ('CreatureUpgradeMaterialNull', 'Choose the creatures to use first.'), ('CreatureRebirthMaterialNull', 'Choose five creatures of the same rarity first.'),
@@ -425,6 +421,22 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('BlackMarketTitle', 'Black Market'), ('CreatureInfoEquipGuideWeaponMessage', 'Get a weapon:'),
 ('CreatureInfoEquipGuideWeaponCallback1', 'Equipment Summon'), ('CreatureInfoEquipGuideWeaponCallback2', 'PX Market'),
 ('FixedSummonDetail', 'Featured: a {0}-star hero guaranteed.'), ('FixedSummonChangeError', 'The featured hero has changed.');
+INSERT OR IGNORE INTO INFO_STRING VALUES
+('WorldMapArea0', 'Lobby'), ('BattleWin', 'Victory'), ('BattleLose', 'Defeat'),
+('StageFailBeginerMessage', 'Defeated! Level up your creatures and equip them, then try again.'),
+('StageFailGiantMessage', 'Defeated! Summon your giant in battle when its gauge is full.'),
+('StageFailGuideTitle_BATTLE', 'Grow stronger'), ('StageFailGuideMessage_BATTLE', 'Win other battles to raise your creatures.'),
+('StageFailGuideTitle_SUMMON', 'New creatures'), ('StageFailGuideMessage_SUMMON', 'Summon stronger creatures in the shop.'),
+('StageFailGuideTitle_USER_BATTLE', 'Fight players'), ('StageFailGuideMessage_USER_BATTLE', 'The arena and the rumble reward you with creatures and gear.'),
+('CreatureName_1002', 'Dummy'),
+('ItemName_buff_att', 'Attack Up'), ('ItemName_buff_def', 'Defence Up'), ('ItemName_potion_heal', 'Heal Potion'), ('ItemName_potion_revive', 'Revive Potion'),
+('WorldMapArea2', 'Plains'), ('StageName2-1', 'Plain Road'), ('StageName2-2', 'Orc Camp'), ('StageInfoLevel1', 'Hard'),
+('StageInfoLevelOpen', '{0} open'), ('PlayGameAutoStop', 'Stop'), ('PlayStageRepeatMessage', 'Stop repeating this stage after this battle?'),
+('CreatureRareDungeon', 'Found in {0}'),
+('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge'),
+('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion'),
+('CreatureActionName_901-1', 'Stomp'), ('CreatureActionName_901-2', 'Sweep'),
+('WorldMapAreaClearMessage', 'Clear Act.{0} {1} at [{2}]{3}[-] to open this area.');
 
 -- the prologue movie's lines (PrologueMaker, StringManager.getPrologueString) and its download progress
 INSERT OR IGNORE INTO INFO_STRING VALUES

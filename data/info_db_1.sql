@@ -21,6 +21,8 @@ INSERT INTO INFO_CREATURE VALUES
 (3006, 1, 0, 4, 1, 0, 0, 0, '{"attack":{"animation_duration":0.7,"damage_rate":1.2,"cooldown":1.0},"skill":{"animation_duration":1.5,"damage_rate":2.5,"cooldown":8,"soul":100}}'),
 (3003, 1, 0, 1, 0, 0, 0, 0, '{"attack":{"animation_duration":0.8,"damage_rate":1.0,"cooldown":1.2},"skill":{"animation_duration":1.2,"damage_rate":1.5,"cooldown":15,"soul":100}}'),
 (3, 1, 0, 3, 0, 0, 0, 0, '{"attack":{"animation_duration":1.0,"damage_rate":1.5,"cooldown":1.5},"skill":{"animation_duration":1.6,"damage_rate":2.0,"cooldown":15,"soul":100}}');
+INSERT OR IGNORE INTO INFO_CREATURE VALUES
+(1002, 0, 0, 1, 0, 0, 0, 0, '{"attack":{"animation_duration":0.8,"damage_rate":1.0,"cooldown":1.0},"skill":{"animation_duration":1.5,"damage_rate":1.0,"cooldown":12,"soul":100}}');
 
 -- Base power and attack/defence/hp rates, critical and block rates (%).
 CREATE TABLE INFO_CREATURE_STATUS (creature_no INTEGER PRIMARY KEY, creature_power INTEGER, creature_att_rate REAL, creature_def_rate REAL, creature_hp_rate REAL, creature_critical_rate INTEGER, creature_block_rate INTEGER);
@@ -39,6 +41,8 @@ INSERT OR IGNORE INTO INFO_CREATURE_STATUS VALUES
 (3006, 1000, 0.2, 0.9, 4.5, 15, 5),
 (3003, 500, 0.8, 0.8, 3.0, 5, 0),
 (3, 800, 1.0, 1.0, 8.0, 5, 10);
+INSERT OR IGNORE INTO INFO_CREATURE_STATUS VALUES
+(1002, 1000, 0.8, 1.2, 6.0, 0, 0);
 
 -- Skill image number.
 CREATE TABLE INFO_CREATURE_SKILL (creature_no INTEGER PRIMARY KEY, skill_type INTEGER);
@@ -47,6 +51,8 @@ INSERT INTO INFO_CREATURE_SKILL VALUES
 INSERT INTO INFO_CREATURE_SKILL VALUES (902, 902);
 INSERT INTO INFO_CREATURE_SKILL VALUES
 (4, 4), (5, 5), (3006, 3006), (3003, 3003), (3, 3);
+INSERT OR IGNORE INTO INFO_CREATURE_SKILL VALUES
+(1002, 1001);
 
 -- Slide actions, passives and combination passives; none.
 CREATE TABLE INFO_CREATURE_ACTION (creature_no INTEGER, action_kind INTEGER, action_type INTEGER, action_interface_text TEXT);
@@ -55,6 +61,8 @@ INSERT INTO INFO_CREATURE_ACTION VALUES
 INSERT INTO INFO_CREATURE_ACTION VALUES (902, 1, 903, ''), (902, 2, 904, '');
 INSERT INTO INFO_CREATURE_ACTION VALUES
 (4, 1, 4, ''), (5, 1, 5, ''), (3006, 1, 3006, ''), (3003, 1, 3003, ''), (3, 1, 3, '');
+INSERT OR IGNORE INTO INFO_CREATURE_ACTION VALUES
+(2402, 1, 2402, '');
 CREATE TABLE INFO_CREATURE_PASSIVE (creature_no INTEGER, creature_passive_no INTEGER, creature_passive_type INTEGER);
 INSERT INTO INFO_CREATURE_PASSIVE VALUES (901, 1, 901), (902, 1, 902);
 CREATE TABLE INFO_CREATURE_COMBI (creature_no INTEGER, creature_combi_no INTEGER);

@@ -34,6 +34,11 @@ INSERT OR IGNORE INTO INFO_ITEM VALUES
 (71011, 'guild_piece_box', 2, '{"default":["GUILD_COIN",10]}', 'CREATURE_PIECE_BOX', 'guild_piece_box', 10, 0, 0);
 INSERT INTO INFO_ITEM VALUES
 (30004, 'px_sword_1', 2, '{"default":["MEDAL",5]}', 'EQUIP', 'px_sword_1', 4, 0, 0);
+INSERT OR IGNORE INTO INFO_ITEM VALUES
+(72001, 'buff_att', 1, '{"default":["GOLD",200]}', 'BUFF', 'buff_att', 1, 0, 0),
+(72002, 'buff_def', 1, '{"default":["GOLD",200]}', 'BUFF', 'buff_def', 2, 0, 0),
+(72003, 'potion_heal', 1, '{"default":["GOLD",100]}', 'BUFF', 'potion_heal', 3, 0, 0),
+(72004, 'potion_revive', 1, '{"default":["GOLD",200]}', 'BUFF', 'potion_revive', 4, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
@@ -52,7 +57,9 @@ INSERT INTO INFO_STAGE VALUES
 (1, 1, '1'),
 (1, 2, '1'),
 (1, 3, '1'),
-(1, 4, '1');
+(1, 4, '1'),
+(2, 1, '2'),
+(2, 2, '2');
 
 -- A stage at a level (DUNGEON_LEVEL, 0 normal): map "world_map", stamina, clears for the clear reward, monsters (creature_no), drops (item_no),
 -- clear reward ["ITEM", item_no, count]; stage_limit_scenario NULL = no scenario limit.
@@ -61,4 +68,10 @@ INSERT INTO INFO_STAGE_DATA VALUES
 (1, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
 (1, 2, 0, '1_1', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
 (1, 3, 0, '1_2', 4, 1, 0, 2500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,5]'),
-(1, 4, 0, '1_2', 4, 10, 0, 3000, NULL, 'IN', 'NONE', 2402, '[1206,1206]', '[]', '[40001]', '["ITEM",40001,5]');
+(1, 4, 0, '1_2', 4, 10, 0, 3000, NULL, 'IN', 'NONE', 2402, '[1206,1206]', '[]', '[40001]', '["ITEM",40001,5]'),
+(2, 1, 0, '1_1', 3, 10, 0, 1500, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(2, 2, 0, '1_2', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(2, 1, 1, '1_1', 3, 10, 0, 2000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(2, 2, 1, '1_2', 3, 10, 0, 2500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[40001]', '["ITEM",40001,3]'),
+(2, 1, 3, '1_1', 3, 10, 0, 3000, NULL, 'IN', 'NONE', 0, '[1206]', '[]', '[]', NULL),
+(2, 2, 3, '1_2', 3, 10, 0, 3500, NULL, 'IN', 'NONE', 2402, '[1206]', '[]', '[]', NULL);

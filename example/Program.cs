@@ -98,11 +98,14 @@ public static class Program
 		Part("WorldMapMapObj", typeof(SkeletonAnimation));
 		Part("MapWidget", typeof(UIButton));
 		Part("Cell_ItemDefault", typeof(Cell_ItemDefaultInfo), typeof(UISprite));
+		Part("CreatureInfo", typeof(UISprite));   // Popup_CreatureRare's creature cell: its box sprite on the root
+		Part("Cell_SkillIconDetail", typeof(UISprite), typeof(UIButton));   // Popup_CreatureBook's skill cells, like Cell_SkillIcon
 		Part("Cell_StageDropItem", typeof(UISprite));
 		Part("Cell_StageClearReward", typeof(UISprite));
 		Part("MapScroll", typeof(UIPanel));
 		Part("StageBg1_1_Maker", typeof(StageBgEffect));
 		Part("StageBg1_2_Maker", typeof(StageBgEffect));
+		Part("StageBg1_3_Maker", typeof(StageBgEffect));   // the creature demo battle's ground
 		Part("BattleTextEvent_Spine", typeof(SkeletonAnimation));
 		Part("BattleResultParticle", typeof(ParticleControl));
 		Part("BattleFinishTextParticle", typeof(ParticleControl));
@@ -173,6 +176,7 @@ public static class Program
 				for (int area = 0; area < 3; area++)
 					ui.interfaceAreaList.Add(Child(ui.gameObject, "InterfaceArea" + area, typeof(InterfaceArea)).GetComponent<InterfaceArea>());
 				Items(prefab.GetComponentInChildren<SceneControlData>(), "DropBoxLabels", 2);   // normal and good boxes
+				UnityEngine.Object.Instantiate(Resources.Load("StageAutoRepeatButton") as GameObject, prefab.transform).name = "StageAutoRepeatButton";   // the auto-repeat's stop button
 				prefab.GetComponentInChildren<SceneControlData>().StagePause.GetComponent<StageAutoPause>().buttonKind = StageAutoPause.ButtonKind.PAUSE;
 				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
 				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
@@ -207,7 +211,7 @@ public static class Program
 			if (prefab.name == "WorldMapScene") // the map's areas under its scroll view: 0 the lobby, then Act 1 and 2
 				for (int area = 0; area < 3; area++)
 				{
-					GameObject areaObj = NGUITools.AddChild(prefab.GetComponent<WorldMapObj>().MapScroll.gameObject, Resources.Load("WorldMapMapObj") as GameObject);
+					GameObject areaObj = UnityEngine.Object.Instantiate(Resources.Load("WorldMapMapObj") as GameObject, prefab.GetComponent<WorldMapObj>().MapScroll.transform);   // made under the prefab: not woken before the scene is
 					areaObj.name = "Area" + area;
 					areaObj.GetComponent<WorldMapMapObj>().AreaNo = area;
 				}
@@ -219,6 +223,13 @@ public static class Program
 			}
 			if (prefab.name == "GiantArea1_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer5, "StarEffectArea");   // the giant's area: its stars
 			if (prefab.name == "Popup_Squad") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_Squad>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));
+			if (prefab.name == "StageAutoRepeatButton") Child(prefab, "Label", typeof(UILabel));
+			if (prefab.name == "GiantSummonMaker") prefab.GetComponent<GiantSummonMaker>().passButton.onClick.Add(new EventDelegate(prefab.GetComponent<GiantSummonMaker>(), "ClickPass"));   // the summon scene's skip button
+			if (prefab.name == "Popup_StageRepeat") // the auto-repeat's six stop conditions (StageRepeat.ENUM_REPEAT_GOAL_TYPE)
+				prefab.GetComponent<Popup_StageRepeat>().RepeatCheckArray = Enumerable.Range(0, 6).Select(i => { GameObject check = UnityEngine.Object.Instantiate(Resources.Load("BtnCheck") as GameObject, prefab.transform); check.name = "RepeatCheck" + i; return check.GetComponent<BtnCheck>(); }).ToArray();
+			if (prefab.name == "Popup_StageEnter") // no slide (Popup_UpDownAnimation.AnimationObj empty): it is closed before the battle's scene hides the map
+			{ UnityEngine.Object.DestroyImmediate(prefab.GetComponent<Popup_StageEnter>().AnimationObj); prefab.GetComponent<Popup_StageEnter>().AnimationObj = null; }
+			if (prefab.name == "Popup_StageEnter") for (int team = 1; team <= 3; team++) Child(prefab.GetComponent<Popup_StageEnter>().TeamTypeTabObj, "TeamTab" + team, typeof(UIButton), typeof(UILabel));   // its team tabs too
 			if (prefab.name == "Popup_Squad") // the squad's backgrounds (the creature list's scroll on one), the top tabs, the book's scroll
 			{
 				Popup_Squad squad = prefab.GetComponent<Popup_Squad>();

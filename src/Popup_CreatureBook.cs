@@ -88,9 +88,10 @@ public class Popup_CreatureBook : PopupInstance<Popup_CreatureBook>
 
 		for (int i = 0; i < SkillCells.Count; i++)
 		{
-			bool IsSkill = i < 2 || UserCreature.mPassiveList.Count > i - 2;   // the passives only that the creature has
-			SkillCells[i].cachedGameObject.SetActive(IsSkill);
-			if (IsSkill)
+			// 크리처에게 있는 스킬만 보여 준다 (스킬, 액션, 패시브 0~2)
+			bool IsHave = i == 0 || (i == 1 ? UserCreature.mSlideList.Count > 0 : UserCreature.mPassiveList.Count > i - 2);
+			SkillCells[i].cachedGameObject.SetActive(IsHave);
+			if (IsHave)
 				SkillCells[i].setUserCreatureSkill(UserCreature, SkillTypes[i], false, true);
 		}
 		SkillGrid.Reposition();

@@ -2,7 +2,8 @@
 // (data/info_db_2*.sql); the player's progress is the User JSON "Stage" {"Stage": {area: [open stage_sub_no, level]}}.
 // Entering takes the stage's stamina and hands out its waves (boss last); a clear is accepted only for the stage entered,
 // with every monster handed out cleared, and gives the rewards of data/battle.json, the drops and, at the stage's
-// clear count, its clear reward, and opens the next stage.
+// clear count, its clear reward, and opens the next stage. The entry's buffs are paid in gold (or used from the bag), an
+// auto-repeat's entry is counted (Stage.RepeatCount); the champion list ranks the champion level's best clears.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,15 +14,37 @@ partial class Game
 {
 	const int RsNoStage = -20;       // no such stage, or not open to the player
 	const int RsNoStamina = 4;       // NetworkManager: not enough stamina
+	const int RsBuffNoGold = 1;      // NetworkManager: not enough gold (the buffs' price)
 	const int RsNoBattle = -21;      // a clear of a battle that was not entered (or of monsters not handed out)
 
-	JObject battle;                  // the battle entered: {main, sub, level, tags[]}
+	JObject battle;                  // the battle entered: {main, sub, level, tags[], items[], team[]}
 
 	void AddBattleHandlers()
 	{
-		handlers.Add("game_battle/battle_champion_list.php", p => new JObject { { "stage_champion", new JArray(1, new JArray()) } });
+		handlers.Add("game_battle/battle_champion_list.php", ChampionList);
 		handlers.Add("game_battle/battle_stage.php", BattleStage);
 		handlers.Add("game_battle/battle_stage_end.php", BattleStageEnd);
+	}
+
+	const int ChampionLevel = 3;     // Stage.IsChampionLevel: above VERYHARD
+	readonly JArray championClears = new JArray();   // the player's clears at the champion level [No, main, sub, clear_time]
+
+	// area_no: the best record of each champion-level stage of the area, from the other players' (battle.json) and the player's
+	// clears: [season, [[main, sub, "mm:ss" left, the recorder's User JSON (Nick, Bag.Creatures)]]]
+	JObject ChampionList(Dictionary<string, string> p)
+	{
+		var best = new JArray();
+		JArray players = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "friend.json")))["players"];
+		IEnumerable<JToken> records = ((JArray)BattleRules["ChampionRecords"]).Concat(championClears);
+		foreach (Dictionary<string, string> row in InfoRows("INFO_STAGE_DATA").Where(r => r["stage_main_no"] == Get(p, "area_no") && r["stage_level"] == ChampionLevel.ToString()))
+		{
+			JToken top = records.Where(r => (string)r[1] == row["stage_main_no"] && (string)r[2] == row["stage_sub_no"]).OrderByDescending(r => (int)r[3]).FirstOrDefault();
+			if (top == null) continue;
+			JToken who = (int)top[0] == (int)user["No"] ? user : players.First(pl => (int)pl["No"] == (int)top[0]);
+			best.Add(new JArray(top[1], top[2], string.Format("{0:00}:{1:00}", (int)top[3] / 60, (int)top[3] % 60),
+				new JObject { { "Nick", who["Nick"] }, { "Bag", new JObject { { "Creatures", who["Bag"]["Creatures"].DeepClone() } } } }));
+		}
+		return new JObject { { "stage_champion", new JArray(1, best) } };
 	}
 
 	JObject BattleRules { get { return JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "battle.json"))); } }
@@ -92,8 +115,21 @@ partial class Game
 		if (row == null || row["stage_type"] != "IN" || !StageOpen(main, sub, level))
 			return new JObject { { "rs", RsNoStage } };
 		int stamina = int.Parse(row["stage_stamina"]);
+		// buff_list [item_no..]: a buff the bag holds is used up, the others are bought with gold at the stage's price level
+		var bagBuffs = (JArray)(user["Bag"]["Buff"] ?? (user["Bag"]["Buff"] = new JArray()));
+		var buffs = JArray.Parse(Get(p, "buff_list") ?? "[]").Select(t => (int)t).ToList();
+		int buffPrice = 0, priceLevel = Math.Max(main - 2, 0) + main + level;
+		foreach (int no in buffs.Where(no => !bagBuffs.Any(b => (int)b[0] == no && (int)b[1] > 0)))
+		{
+			Dictionary<string, string> item = InfoRows("INFO_ITEM").First(r => r["item_no"] == no.ToString() && r["item_type"] == "BUFF");
+			buffPrice += (int)JObject.Parse(item["item_buy"])["default"][1] + int.Parse(InfoRows("INFO_BUFF").First(r => r["buff_no"] == item["item_param"])["buff_increase_price"]) * priceLevel;
+		}
+		if ((int)user["Resource"]["Gold"] < buffPrice)
+			return new JObject { { "rs", RsBuffNoGold } };
 		if (!SpendStamina(stamina))
 			return new JObject { { "rs", RsNoStamina } };
+		user["Resource"]["Gold"] = (int)user["Resource"]["Gold"] - buffPrice;
+		foreach (JToken held in bagBuffs.Where(b => buffs.Contains((int)b[0]) && (int)b[1] > 0)) held[1] = (int)held[1] - 1;
 
 		// the normal monsters in waves of up to three, the minions with the first, the boss alone in the last wave; each monster
 		// [tag, the item it carries, creature_no, ENUM_MONSTER_TYPE, power: a third of the stage's battle point, start hp -1 = full]
@@ -121,10 +157,18 @@ partial class Game
 		int boss = int.Parse(row["stage_boss"]);
 		if (boss != 0) { var wave = new JArray(); add(wave, boss, 1); waves.Add(wave); }
 
-		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items } };
+		// the team that fights: creature_team_json [{"creature_team_type", "creature_team": "tag,tag,tag"}]
+		var team = new JArray();
+		foreach (JObject t in JArray.Parse(Get(p, "creature_team_json") ?? "[]"))
+			foreach (string tag in ((string)t["creature_team"]).Split(',').Where(tag => tag != "0")) team.Add(int.Parse(tag));
+		if (Get(p, "stage_auto") == "1")   // an auto-repeat's entry counts
+			user["Stage"]["RepeatCount"] = (int)user["Stage"]["RepeatCount"] + 1;
+		battle = new JObject { { "main", main }, { "sub", sub }, { "level", level }, { "tags", tags }, { "items", items }, { "team", team } };
 		return new JObject {
 			{ "stage", new JObject { { "stages", waves }, { "weight", new JArray(new JArray(1, 1, 1), new JArray(1, 1, 1), new JArray(1, 1, 1)) } } },
 			{ "Resource", user["Resource"].DeepClone() },
+			{ "Bag", new JObject { { "Buff", bagBuffs.DeepClone() } } },
+			{ "Stage", new JObject { { "RepeatCount", user["Stage"]["RepeatCount"] } } },
 		};   // weight: the att/def/hp rates by monster type (BattleStageManager.responseBattleData)
 	}
 
@@ -142,6 +186,7 @@ partial class Game
 			return new JObject { { "rs", RsNoBattle } };
 		int main = (int)battle["main"], sub = (int)battle["sub"], level = (int)battle["level"];
 		JArray items = (JArray)battle["items"];
+		var fought = battle["team"].Select(t => (int)t).ToList();
 		battle = null;
 		Dictionary<string, string> row = StageRow(main, sub, level);
 		int stamina = int.Parse(row["stage_stamina"]);
@@ -160,6 +205,8 @@ partial class Game
 		JToken history = user["StageHistory"].FirstOrDefault(h => (string)h[0] == key);
 		if (history == null) ((JArray)user["StageHistory"]).Add(history = new JArray(key, 0, 0, 0));
 		history[1] = (int)history[1] + 1;
+		if (level == ChampionLevel)
+			championClears.Add(new JArray(user["No"], main, sub, (int)data["clear_time"]));
 		int stars = Math.Min(3, ((JArray)data["clear_grade"] ?? new JArray()).Count);
 		if ((int)history[3] < 3 && stars == 3)   // all the stars, the first time: StageClearAllStarReward ["CASH", count]
 			res["Cash"] = (int)res["Cash"] + (int)JArray.Parse(InfoRows("INFO_CLIENT").First(r => r["info_name"] == "StageClearAllStarReward")["info_data"])[1];
@@ -178,10 +225,10 @@ partial class Game
 		lv["Level"] = userLevel;
 		lv["Exp"] = exp;
 
-		// the team's creatures (creature_team_json of the entry is the team in the bag: team position set) get exp
+		// the team that fought (creature_team_json of the entry) gets exp
 		var team = new JArray();
 		int creatureExp = stamina * (int)rules["CreatureExpPerStamina"];
-		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => c[9] is JObject && ((JObject)c[9]).Count > 0))
+		foreach (JArray creature in ((JArray)user["Bag"]["Creatures"]).Cast<JArray>().Where(c => fought.Contains((int)c[1])))
 		{
 			int cLevel = (int)creature[3], cExp = (int)creature[4] + creatureExp;
 			for (int need = CreatureNeedExp(cLevel, (int)creature[5]); cExp >= need && cLevel < ClientSettingInt("CMaxLevel", 99); need = CreatureNeedExp(cLevel, (int)creature[5])) { cExp -= need; cLevel++; }
