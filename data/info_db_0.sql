@@ -484,7 +484,19 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('Prologue_comment59', 'Your story starts here.'),
 ('Prologue_comment60', 'Commander,'),
 ('Prologue_comment61', 'the heroes await your word.'),
-('PrologueProgress1', 'Downloading {0}/{1} ({2}%)'), ('PrologueProgress2', 'Download complete');
+('PrologueProgress1', 'Downloading {0}/{1} ({2}%)'), ('PrologueProgress2', 'Download complete'),
+('GuildGreatBattleTitle', 'Great Battle'), ('GuildGreatBattleResult', 'Battle Result'), ('GuildGreatBattleTitle1', 'Battle ends in'), ('GuildGreatBattleTitle2', 'Battle starts in'),
+('GuildGreatBattleRemainReadyTime', 'Time to get ready'), ('GuildGreatBattleReadyTimeOut', 'Your time to get ready is over.'), ('GuildGreatBattleFinish', 'The great battle is over.'),
+('GuildGreatBattleNoAttackCount', 'You have no attacks left.'), ('GUildGreatBattleNotReady', 'The great battle has not started yet.'),
+('GuildGreatBattleUserNotReady', 'This member is already in a fight.'), ('GuildGreatBattleVSUserNoLife', 'This member has no badges left.'),
+('GuildGreatBattleUserSquadNotFull', 'Put five creatures in your squad.'), ('GuildGreatBattleNoPreSquad', 'You have no previous squad.'), ('GuildBattleTimeOut', 'The time to fight is over.'),
+('GuildGreatBattleError_AlreadyBattleUser', 'Someone else is fighting this member.'), ('GuildGreatBattleError_BattleAttackCountLeak', 'You have no attacks left.'),
+('GuildGreatBattleError_NoBattleStatus', 'The great battle is not on.'), ('GuildGreatBattleError_GuildDrop', 'You are no longer in the guild.'),
+('GuildGreatBattleError_NoBattleRecord', 'You did not take part in the great battle.'),
+('GuildGreatBattleJoinEndMessage', 'The sign-up is over.'), ('GuildGreatBattleNoneMessage', 'There is no great battle now.'),
+('GuildGreatBattleJoinFailMessage', 'Your guild could not join the great battle.'), ('GuildGreatBattlePlayEndMessage', 'The great battle is over. The result comes soon.'),
+('GuildGreatBattleWeakTip', 'A weak point adds to your attacks.'), ('GuildGreatBattleWeakButtonTip', 'weak points'), ('GuildGreatBattleWeakResultTip', 'weak points'),
+('GuildRemainUpdragePoint', 'To the next grade');
 -- Scenario steps by scenario (ScenarioManager.initDatas). The player is past the prologue battle (ScenarioData [1, 0]: scenario 0 is the prologue, which the battle code treats apart); no step is due for it.
 CREATE TABLE INFO_SCENARIO (scenario_no INTEGER PRIMARY KEY, scenario_level INTEGER, scenario_condition TEXT);
 -- scenario_condition: the steps [{"step", "scene", "talk" (ScenarioMaker's Scenario_<talk>_Scenario_<lang>/Scenario_<talk> in data/), "save_point" [no, step] (the server's

@@ -31,6 +31,8 @@ INSERT INTO INFO_ITEM VALUES
 INSERT OR IGNORE INTO INFO_ITEM VALUES
 (71001, 'creature_piece', 1, '{}', 'CREATURE_PIECE', 'creature_piece', 0, 0, 0),
 (71011, 'guild_piece_box', 2, '{"default":["GUILD_COIN",10]}', 'CREATURE_PIECE_BOX', 'guild_piece_box', 10, 0, 0);
+INSERT OR IGNORE INTO INFO_ITEM VALUES
+(10005, 'guild_coin', 1, '{}', 'GUILD_COIN', 'guild_coin', 0, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);

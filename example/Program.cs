@@ -63,6 +63,7 @@ public static class Program
 		Part("Cell_RumbleBattleCreatureThum", typeof(UISprite)); Part("UserBattleElectricEffect", typeof(ParticleControl)); Part("Rumble_Interface_Area", typeof(Rumble_Interface)); Part("RumbleArea_Maker", typeof(StageBgEffect));   // Popup_RumbleBattleFight: a place's box sprite, the spark between the squads; the rumble battle's counters and ground
 		Part("Popup_BattleMode", typeof(UltimateScroll)); Part("Cell_battleMode", typeof(Cell_BattleMode), typeof(UIButton), typeof(UISprite)); Part("GiantArea1_Maker", typeof(StageBgEffect));   // the battle modes: the mode scroll, a mode cell is a button (prefab named Cell_battleMode)
 		Part("Popup_UserBattleMode", typeof(UltimateScroll)); Part("Cell_UserBattleMode", typeof(Cell_Mode), typeof(UIButton), typeof(UISprite));   // the user battle modes: the mode scroll, a mode cell is a button
+		Part("GuildGreatBattle_Maker", typeof(StageBgEffect));   // the guild great battle's ground
 		foreach (int bg in new[] { 1, 2, 3 }) Part("GateDefenseArea_1_" + bg + "_Maker", typeof(StageBgEffect)); Part("GateDefenseInterface", typeof(GateDefenseInterface)); Part("stageParentObj", typeof(UIPanel));   // gate defence: its grounds (by gate), its interface; the grounds' panel (blacked out in gate defence)
 		Part("GuildJoinScroll", typeof(UIPanel));   // guilds: Cell_GuildList's scroll is a panel
 		Part("_RankButton", typeof(UILabel)); Part("_BattleRankButton", typeof(UILabel));   // Area_GuildShowRank's tabs are labelled
@@ -126,6 +127,12 @@ public static class Program
 				foreach (string type in Enum.GetNames(typeof(Cell_GiantInfoSkillInfo.ENUM_GIANTSKILL_TYPE))) NGUITools.AddChild(prefab, Resources.Load("Cell_GiantInfoSkillInfo") as GameObject).name = type;
 			if (prefab.name == "Cell_Beyond") prefab.GetComponent<Cell_Beyond>().CreatureInfo.gameObject.AddComponent<UISprite>();   // a beyond slot's creature card is its box sprite
 			if (prefab.name == "PvpArea_Maker" || prefab.name == "RumbleArea_Maker") Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");   // the arena's and the rumble's ground grid (StageBgEffect.SetStageInfo)
+			if (prefab.name == "GuildGreatBattle_Maker") // the great battle's ground grid and the two guilds' crowds
+			{
+				Child(prefab.GetComponent<StageBgEffect>().Layer1, "Ground_Grid");
+				foreach (string side in new[] { "LeftArea", "RightArea" }) { GameObject area = Child(prefab.GetComponent<StageBgEffect>().Layer2, side); Child(area, "PeopleObj1", typeof(UISprite)); Child(area, "PeopleObj2", typeof(UISprite)); }
+			}
+			if (prefab.name == "Popup_GuildGreatBattleReady") foreach (string badges in new[] { "badges1", "badges2", "resultBadgeArr" }) Items(prefab.GetComponent<Popup_GuildGreatBattleReady>(), badges, badges == "resultBadgeArr" ? 4 : 2);   // each side's two badges; the result's four
 			if (prefab.name == "Popup_GateDefenseResult") Items(prefab.GetComponent<Popup_GateDefenseResult>(), "DecoSprite", 2);   // the result's two deco sprites
 			if (prefab.name == "Popup_RumbleBattle") // the five league tabs (wired to onClickLeagueTabButton) and three rivals' cells
 			{
@@ -325,6 +332,16 @@ public static class Program
 				GuildBattleModeGate gate = NGUITools.AddChild(prefab, Resources.Load("GuildBattleModeGate") as GameObject).GetComponent<GuildBattleModeGate>();
 				gate.GateType = GuildCell_BattleMode.ENUM_GUILD_BATTLEMODE.GREAT_BATTLE;
 				prefab.GetComponent<GuildCell_BattleMode>().BattleGateList = new List<GuildBattleModeGate> { gate };
+			}
+			if (prefab.name == "Popup_GuildGreatBattle") // each guild's record (wins, its mark, losses, its mark); the two lists' and the result's containers
+			{
+				foreach (string records in new[] { "recordsParent1", "recordsParent2" }) for (int i = 0; i < 4; i++) Child(prefab.transform.Find(records).gameObject, records + "_" + i, typeof(UILabel));
+				foreach (string[] box in new[] { new[] { "LeftContainer", "ulScrollView1" }, new[] { "RightContainer", "ulScrollView2" }, new[] { "ResultContainer", "resultTextSprite", "resultGuildGradeSprite", "resultGuildGradeLabel",
+					"resultGuildGradeTitleLabel", "resultPointLabel", "resultRestPointLabel", "resultGauge", "resultMoneyLabel", "resultMyRewardTitleSprite", "rewardItemGrid", "resultWeakButton", "resultWeakMsgLabel" } })
+				{
+					GameObject container = Child(prefab, box[0], typeof(UIWidget));
+					foreach (string part in box.Skip(1)) prefab.transform.Find(part).SetParent(container.transform, false);
+				}
 			}
 			if (prefab.name == "Popup_GuildMember") // a member's three buttons (named by what they do when shown)
 				typeof(Popup_GuildMember).GetField("ButtonList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab.GetComponent<Popup_GuildMember>(), Enumerable.Range(0, 3).Select(i => Child(prefab, "ButtonList" + i, typeof(UIButton), typeof(UILabel)).GetComponent<UIButton>()).ToList());

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// 길드 난투전 : 상대 길드원의 방어 팀과 자동 전투. 결과를 서버에 보내고 알림 뒤 로비로 돌아간다
+/// 길드 난투전 : 상대 길드원의 방어 팀과 자동 전투. 결과를 서버에 보내고 대기 화면에서 결과를 보여준다
 /// </summary>
 public class SceneControlGuildGreatBattle : SceneControl
 {
@@ -101,19 +101,14 @@ public class SceneControlGuildGreatBattle : SceneControl
 	}
 
 	/// <summary>
-	/// 승패 알림을 보여주고 닫으면 로비로 돌아간다
+	/// The result on the ready screen (Popup_GuildGreatBattleReady.setResult): its OK button goes back to the guild lobby
 	/// </summary>
 	protected void responseModeFinishNetwork()
 	{
 		StartCoroutine("setUiOut");
-		bool isWin = SingleInstance<BattleDataManager>.Instance.IsBattleWin;
-		Popup_Message popup = PopupInstance<Popup_Message>.Show();
-		popup.setMessage(SingleInstance<StringManager>.Instance.getString(isWin ? "GuildGreatBattleWin" : "GuildGreatBattleLose"));
-		popup.exitCallback = ExitToLobby;
-	}
-
-	void ExitToLobby()
-	{
-		SingleInstance<PlayGameManager>.Instance.SetPlayGameExit(true);
+		List<Ability> squad = MonoSingleInstance<AccountManager>.Instance.Player.Bag.SelectCreatureList(ENUM_TEAM_TYPE.GUILD_NANTOO_BATTLE);
+		PopupInstance<Popup_GuildGreatBattleReady>.Popup().setResult(SingleInstance<BattleDataManager>.Instance.IsBattleWin, squad,
+			SingleInstance<BattleStageManager>.Instance.userPvpPlayer, SingleInstance<PlayGameManager>.Instance.jsonNode);
+		PopupInstance<Popup_GuildGreatBattleReady>.Show();
 	}
 }

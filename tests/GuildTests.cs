@@ -132,8 +132,8 @@ public class GuildTests
 	}
 
 	// the example against a copy of data/ where the new player (user No 2) is in Ironhold with the given class, beside the given
-	// members (guild_class 1 master, 2 sub-master, 3 member), with Dax and Eni asking to join; extra fields for the guild
-	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, System.Func<string, string> userEdit = null)
+	// members (guild_class 1 master, 2 sub-master, 3 member), with Dax and Eni asking to join; extra fields for the guild and the player's entry
+	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, System.Func<string, string> userEdit = null, string myExtra = "")
 	{
 		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(data);
@@ -142,7 +142,7 @@ public class GuildTests
 		if (myClass > 0)
 			System.IO.File.WriteAllText(guilds, System.IO.File.ReadAllText(guilds).Replace("\"guilds\": [", "\"guilds\": [ { \"guild_no\": 3, \"guild_name\": \"Ironhold\", \"guild_notice\": \"Hold fast.\", \"guild_grade\": 1, \"guild_point\": 10, " +
 				"\"guild_coin\": 0, \"guild_nantoo_rank\": 0, \"region_main\": 1, \"region_sub\": 1, \"emblem\": [1, 1, 1], \"guild_closed\": false, \"requests\": [401, 402], " + guildExtra +
-				"\"members\": [ { \"No\": 2, \"guild_class\": " + myClass + " }, " + members + " ] },"));
+				"\"members\": [ { \"No\": 2, " + myExtra + "\"guild_class\": " + myClass + " }, " + members + " ] },"));
 		if (userEdit != null) System.IO.File.WriteAllText(user, userEdit(System.IO.File.ReadAllText(user)));
 		try
 		{
@@ -239,4 +239,45 @@ public class GuildTests
 		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[6]);
 		Assert.Contains("popup: Popup_GuildGreatBattleTip", screens[7]);
 	}
+
+	[Fact]
+	public void A_great_battle_fight_takes_a_rivals_badge_to_its_result_and_back_and_a_player_with_no_attacks_left_is_refused()
+	{
+		string rival = "click ulScrollView2/Cell_GuildGreatBattleBasic/cellButton";
+		string[] screens = InIronhold(1, "", "\"nantoo\": { \"target\": 1, \"end\": \"" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") + "\" }, ", new[] {
+			"call Popup_GuildAttendReward.onClickExit", "click RightPageBtn", "wait 2", "click GateButton", "wait 3", "screen", rival, "wait 2", "screen",
+			"click autoSquadButton", "wait 1", "click startBattleButton", "wait 60", "screen", "click resultOkButton", "wait 3", "screen", rival, "wait 1", "screen" },
+			u => u.Replace("\"Creatures\": [", "\"Creatures\": [ [true, 5, 2402, 3, 0, 3, 0, 0, 0, {}, [1], 0, 0, 0, 0, 100],").Replace("{ \"0\": 1 }", "{ \"0\": 1, \"9\": 1 }"),
+			"\"nantoo\": { \"a_count\": 1 }, ");   // Ironhold against Dawnguard till tomorrow; the player signed up, one attack left
+		Assert.Contains("popup: Popup_GuildGreatBattle", screens[3]);        // the battle screen: both guilds, their fighters, Dawnguard's record 4-2
+		Assert.Contains("guildNameLabel2: Dawnguard\n  recordsParent1_0: 0\n  recordsParent1_2: 0\n  recordsParent2_0: 4\n  recordsParent2_2: 2", screens[3].Replace("\r", ""));
+		Assert.Contains("NickLabel: Valka", screens[3]);
+		Assert.Contains("remainAttackCountLabel: 1", screens[3]);
+		Assert.Contains("popup: Popup_GuildGreatBattleReady", screens[4]);   // Valka's defender squad
+		Assert.Contains("battlePowerLabel2: 5,184", screens[4]);
+		Assert.Contains("scene: GameScene / PlayGameScene", screens[5]);     // won: a badge and two guild points, ten guild coins
+		Assert.Contains("resultRewardLabel1: +1", screens[5]);
+		Assert.Contains("resultGuildPointLabel1: +2", screens[5]);
+		Assert.Contains("GUILD_COINLabel: 10", screens[5]);
+		Assert.Contains("scene: GameScene / GuildLobbyScene", screens[6]);   // back: the badge counted, no attack left
+		Assert.Contains("badgeCountLabel1: 1", screens[6]);
+		Assert.Contains("remainAttackCountLabel: 0", screens[6]);
+		Assert.Contains("MessageLabel: You have no attacks left.", screens[7]);
+		Assert.DoesNotContain("Popup_GuildGreatBattleReady", screens[7]);
+	}
+
+	[Fact]
+	public void After_the_great_battle_the_gate_shows_its_result_and_pays_its_guild_coins_once()
+	{
+		string[] screens = InIronhold(1, "", "\"nantoo\": { \"target\": 1, \"end\": \"2020-01-01 00:00:00\", \"point\": 3 }, ", new[] {
+			"call Popup_GuildAttendReward.onClickExit", "click RightPageBtn", "wait 2", "click GateButton", "wait 5", "screen",
+			"call Popup_GuildGreatBattle.onClickExit", "wait 2", "click GateButton", "wait 5", "screen" },
+			u => u.Replace("{ \"0\": 1 }", "{ \"0\": 1, \"9\": 1 }"));   // the battle is over: Ironhold took three badges, Dawnguard none
+		Assert.Contains("badgeCountLabel1: 3", screens[3]);
+		Assert.Contains("resultMoneyLabel: x 30", screens[3]);            // won: 30 guild coins
+		Assert.Contains("GUILD_COINLabel: 30", screens[3]);
+		Assert.Contains("popup: Popup_GuildGreatBattle", screens[4]);
+		Assert.Contains("GUILD_COINLabel: 30", screens[4]);                // not paid again
+	}
 }
+

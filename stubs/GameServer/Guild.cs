@@ -47,7 +47,7 @@ partial class Game
 		handlers.Add("game_guild/guild_sub_boss_demote.php", p => GuildMasterDo(p, 1, g => GuildTarget(p, g)["guild_class"] = 3));
 		handlers.Add("game_guild/guild_compulsion_drop.php", p => GuildMasterDo(p, 2, g => GuildTarget(p, g, "drop_user_no").Remove()));
 		handlers.Add("game_guild/guild_drop.php", GuildLeave);
-		handlers.Add("game_guild/guild_nantoo_in.php", p => MyGuild() == null ? GuildError("already_guild_drop") : new JObject { { "nantoo_status", "request" } });
+		handlers.Add("game_guild/guild_nantoo_in.php", p => MyGuild() == null ? GuildError("already_guild_drop") : new JObject { { "nantoo_status", NantooPhase(MyGuild()) } });
 		handlers.Add("game_guild/guild_nantoo_request_list.php", p => GuildNantooList());
 		handlers.Add("game_guild/guild_nantoo_insert.php", p => { if (MyGuild() == null) return GuildError("already_guild_drop"); CreatureTeam(p); return GuildNantooList(); });
 	}
@@ -398,7 +398,7 @@ partial class Game
 		return new JObject();
 	}
 
-	// the great battle's sign-up (the only phase this stand-in has; it ends Sunday night): the members whose defender squad
+	// the great battle's sign-up (while the guild has no rival, GuildBattle.cs; it ends Sunday night): the members whose defender squad
 	// (creature team GUILD_NANTOO_DEFENDER, type 9) has a creature, with their squads
 	JObject GuildNantooList()
 	{
