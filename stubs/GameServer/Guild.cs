@@ -77,6 +77,7 @@ partial class Game
 		var json = (JObject)g.DeepClone();
 		json.Remove("members");
 		json.Remove("requests");
+		json.Remove("nantoo");
 		json["guild_rank"] = guilds.Count(o => (int)o["guild_point"] > (int)g["guild_point"] || (int)o["guild_point"] == (int)g["guild_point"] && (int)o["guild_no"] < (int)g["guild_no"]) + 1;
 		json["guild_member_count"] = g["members"].Count();
 		json["guild_master_no"] = g["members"].First(m => (int)m["guild_class"] == 1)["No"];

@@ -33,11 +33,11 @@ partial class Game
 
 	JObject NantooRival(JObject g)
 	{
-		if (g == null || g["nantoo"] == null) return null;
-		return (JObject)guilds.FirstOrDefault(o => (int)o["guild_no"] == (int)(g["nantoo"]["target"] ?? 0) || (int)(o["nantoo"]?["target"] ?? 0) == (int)g["guild_no"]);
+		if (g == null) return null;
+		return (JObject)guilds.FirstOrDefault(o => (int)o["guild_no"] == (int)(g["nantoo"]?["target"] ?? 0) || (int)(o["nantoo"]?["target"] ?? 0) == (int)g["guild_no"]);
 	}
 
-	DateTime NantooEndTime(JObject g) { return DateTime.Parse((string)(g["nantoo"]["end"] ?? NantooRival(g)["nantoo"]["end"])); }
+	DateTime NantooEndTime(JObject g) { return DateTime.Parse((string)(g["nantoo"]?["end"] ?? NantooRival(g)["nantoo"]["end"])); }
 
 	// the player's guild's phase (guild_nantoo_in)
 	string NantooPhase(JObject g) { return NantooRival(g) == null ? "request" : DateTime.Now < NantooEndTime(g) ? "play" : "result"; }
@@ -95,13 +95,13 @@ partial class Game
 			{ "user_nantoo", NantooSide(g, list) }, { "target_nantoo", NantooSide(NantooRival(g), list) } };
 	}
 
-	// battle_target_no, a fighter of the rival guild: the player (with an attack left) holds them for the ready screen's time
+	// battle_target_no, a fighter of the rival guild: the player (a fighter with an attack left) holds them for the ready screen's time
 	JObject NantooStart(Dictionary<string, string> p)
 	{
 		return NantooPlay(p, g => {
 			JToken target = NantooRival(g)["members"].FirstOrDefault(m => (string)m["No"] == Get(p, "battle_target_no") && NantooSquad(m).Count > 0);
 			if (target == null) return GuildError("no_battle_status");
-			if ((int)NantooRecord(MyMember(g))["a_count"] <= 0) return GuildError("battle_attack_count_leak");
+			if (NantooSquad(MyMember(g)).Count == 0 || (int)NantooRecord(MyMember(g))["a_count"] <= 0) return GuildError("battle_attack_count_leak");
 			JObject r = NantooRecord(target);
 			if ((int)r["b_status"] == 1 && (int)r["b_user"] != UserNo) return GuildError("already_battle_user");
 			NantooFree();
