@@ -11,8 +11,8 @@ using Newtonsoft.Json.Linq;
 
 partial class Game
 {
-	const int NantooAttacks = 2;        // a fighter's attacks, and its badges (Popup_GuildGreatBattle: two badges)
-	const int NantooBadges = 2;
+	const int NantooAttacks = 2;        // a fighter's attacks
+	const int NantooBadges = 2;         // a fighter's badges (Popup_GuildGreatBattle: two)
 	const int NantooMinutes = 3;        // the ready screen's time, then the battle's (SceneControlGuildGreatBattle: 3:00)
 	const int NantooWinPoint = 2;       // guild points for the winner's guild (user_reward / target_reward [0])
 	const int NantooCoin = 10;          // the attacker's guild coins (Popup_GuildGreatBattleReady: +10)
