@@ -39,6 +39,8 @@ INSERT OR IGNORE INTO INFO_ITEM VALUES
 (72002, 'buff_def', 1, '{"default":["GOLD",200]}', 'BUFF', 'buff_def', 2, 0, 0),
 (72003, 'potion_heal', 1, '{"default":["GOLD",100]}', 'BUFF', 'potion_heal', 3, 0, 0),
 (72004, 'potion_revive', 1, '{"default":["GOLD",200]}', 'BUFF', 'potion_revive', 4, 0, 0);
+INSERT OR IGNORE INTO INFO_ITEM VALUES
+(10005, 'guild_coin', 1, '{}', 'GUILD_COIN', 'guild_coin', 0, 0, 0);
 
 -- Options: [option, "+" or "%", values by option grade]; equip_group > 1 is PvP equipment.
 CREATE TABLE INFO_EQUIP (equip_no INTEGER PRIMARY KEY, equip_type TEXT, equip_detail_type TEXT, equip_group INTEGER, equip_rand_option_count INTEGER, equip_main_option TEXT, equip_rand_option TEXT);
