@@ -176,6 +176,9 @@ public static class Program
 				prefab.GetComponentInChildren<SceneControlData>().monsterAlertInfo.KindSprite.atlas = Resources.Load("UI_Battle_Atlas", typeof(UIAtlas)) as UIAtlas;
 				foreach (string skill in new[] { "SkillSpriteArr", "SkillCoolSpriteArr", "SkillCoolDownLabelArr", "skillButtonObj", "skillParticleControlArr", "SkillBoxColliderArr", "minimiPowerParticleControlArr" })
 					Items(ui.interfaceGiantArea, skill, 3);   // the giant's two slides and its skill
+				SceneControlData data = prefab.GetComponentInChildren<SceneControlData>();   // the scene's giant button is the interface's
+				UnityEngine.Object.DestroyImmediate(data.giantButton.gameObject);
+				data.giantButton = ui.interfaceGiantArea.GiantButton;
 			}
 			if (prefab.name == "Popup_StageResult") // the win/fail title, its atlas and the win sprite
 			{
@@ -258,6 +261,10 @@ public static class Program
 				for (int light = 1; light <= 3; light++) effect.skeletonDataAsset.GetSkeletonData(false).FindAnimation("animation").Events.Add(new KeyValuePair<float, string>(0.2f * light, "light_on" + light));
 				effect.Reset();
 			}
+			if (prefab.name == "GiantSummonMaker") // the giant summon's effects (SpineManager.ChangeSpine gives them): the start opens the eye, the pupil shows the giant's face, whose end calls the giant
+				foreach (string[] key in new[] { new[] { "GiantSummonEffect_StartEffect/StartEffect", "event1" }, new[] { "GiantSummonEffect_SteinPupill/SteinPupill", "event1" },
+					new[] { "GiantSummonEffect_GiantFace_1/GiantSummonSkeletonData", "actFinish" }, new[] { "GiantSummonEffect_GiantFace_2/GiantSummonSkeletonData", "actFinish" } })
+					((SkeletonDataAsset)Resources.Load(key[0], typeof(SkeletonDataAsset))).GetSkeletonData(false).FindAnimation("play").Events.Add(new KeyValuePair<float, string>(0.5f, key[1]));
 			if (prefab.name == "Popup_RebirthEffect") prefab.GetComponent<Popup_RebirthEffect>().ConfirmBtn.onClick.Add(new EventDelegate(prefab.GetComponent<Popup_RebirthEffect>(), "onClickExit"));   // its confirm button closes it
 			if (prefab.name == "Popup_CreatureUpgradeResult") // each stat's value after the upgrade and its rise, the exit button's sprite
 			{

@@ -135,14 +135,18 @@ public class ScenarioTests
 	}
 
 	[Fact]
-	public void The_prologue_battle_of_a_player_at_scenario_0_starts_and_guides_the_skill_and_the_giant()
+	public void The_prologue_battle_of_a_player_at_scenario_0_runs_to_the_lobby_and_is_saved()
 	{
 		using (var at = new ServerAtStep("0, 0"))   // step 0 starts the battle scene, then each guide waits for its touch
 		{
+			string[] giantAgain = Enumerable.Repeat(new[] { "click GiantButton", "wait 2" }, 6).SelectMany(x => x).ToArray();   // its touches fill the gauge
 			string[] parts = at.Example(FirstLogin.Concat(new[] { "wait 5", "screen",
 				"call ScenarioMaker.SetClickNext", "wait 30", "screen", "call ScenarioMaker.SetClickNext", "wait 5", "screen",
 				"click FocusPanel/skillButton", "wait 40", "screen", "call ScenarioMaker.SetClickNext", "wait 20", "screen",
-				"call ScenarioMaker.SetClickNext", "wait 5", "screen" }).ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+				"call ScenarioMaker.SetClickNext", "wait 5", "screen", "click FocusPanel/GiantButton", "wait 25", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 5" }).Concat(giantAgain).Concat(new[] { "wait 5", "screen",
+				"call ScenarioMaker.SetClickNext", "wait 20", "screen", "call ScenarioMaker.SetClickNext", "wait 20", "screen",
+				"click FriendBtn", "wait 3" }).ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);   // the save goes with friend_list
 			Assert.Contains("scene: GameScene / PlayGameScene", parts[2]);
 			Assert.Contains("commentLabel: Monsters at the gate! Hold the line, [FFDF33]Hero[-]!", parts[2]);
 			Assert.Contains("commentLabel: The fighter's strength is ready. Touch the skill to unleash it!", parts[3]);
@@ -150,6 +154,15 @@ public class ScenarioTests
 			Assert.Contains("commentLabel: More are coming, and their captain is with them.", parts[5]);   // wave 1 won, wave 2 begun
 			Assert.Contains("commentLabel: Our giant has woken. Touch it to call it into battle!", parts[6]);
 			Assert.Contains("popup: Popup_ScenarioFocus", parts[7]);   // on the giant button
+			Assert.Contains("commentLabel: Their giant answers! Call ours again and stand firm!", parts[8]);   // our giant won wave 2
+			Assert.Contains("commentLabel: The captain falls back into the dark.", parts[9]);   // our giant beat theirs
+			Assert.Contains("commentLabel: The gate holds. Come, the village awaits you.", parts[10]);
+			Assert.Contains("scene: GameScene / LobbyScene", parts[11]);
+			Assert.DoesNotContain("ScenarioMaker", parts[11]);
+
+			string again = Last(at.Example(NextLogin));   // saved at [1, 0]: no prologue
+			Assert.Contains("scene: GameScene / LobbyScene", again);
+			Assert.DoesNotContain("ScenarioMaker", again);
 		}
 	}
 }
