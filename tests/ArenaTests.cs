@@ -85,20 +85,14 @@ public class ArenaTests
 	// level 5 creatures: seven arena knights (team 5), three drafts (team 4) (a copy of data/)
 	static string RunWithArenaOpen(bool creatures, string[] input)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "arena-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		string path = Path.Combine(data, "user.json"), user = File.ReadAllText(path).Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"12\"]");
 		int[] kinds = { 1001, 1103, 1403, 1206 };
 		string ten = string.Join(",", Enumerable.Range(0, 10).Select(i =>
 			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"{2}\": {3} }}, [1], 0, 0, 0, 0, 100]", i + 1, kinds[i % 4], i < 7 ? 5 : 4, i < 7 ? i + 1 : i - 6)));
-		if (creatures) user = Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + ten + "]", RegexOptions.Singleline);
-		File.WriteAllText(path, user);
-		try
+		using (var server = new GameServerProcess(player =>
 		{
-			using (var server = new GameServerProcess(data))
-				return GameRun.Example(server, input);
-		}
-		finally { Directory.Delete(data, true); }
+			string user = player.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [\"9\", \"11\", \"12\"]");
+			return creatures ? Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + ten + "]", RegexOptions.Singleline) : user;
+		}))
+			return GameRun.Example(server, input);
 	}
 }

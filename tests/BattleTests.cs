@@ -100,34 +100,27 @@ public class BattleTests
 		}
 	}
 
-	// a copy of data/ whose seeded player (user.json) is changed, and the server stand-in on it
-	sealed class ServerWith : IDisposable
+	// the server stand-in on a copy of data/ whose seeded player (user.json) is changed, each from into its to
+	static GameServerProcess ServerWith(params string[] fromTo)
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "battle-data-" + Guid.NewGuid().ToString("N"));
-		public readonly GameServerProcess Server;
-		public ServerWith(params string[] fromTo)
+		return new GameServerProcess(user =>
 		{
-			Directory.CreateDirectory(data);
-			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
-			string user = File.ReadAllText(Path.Combine(data, "user.json"));
 			for (int i = 0; i < fromTo.Length; i += 2)
 			{
 				Assert.Contains(fromTo[i], user);
 				user = user.Replace(fromTo[i], fromTo[i + 1]);
 			}
-			File.WriteAllText(Path.Combine(data, "user.json"), user);
-			Server = new GameServerProcess(data);
-		}
-		public void Dispose() { Server.Dispose(); Directory.Delete(data, true); }
+			return user;
+		});
 	}
 
 	// the entry's team tabs: team 2 (the goblin alone) is rated from its own power and is the one that fights
 	[Fact]
 	public void The_team_chosen_in_the_stage_entry_is_rated_and_fights()
 	{
-		using (var at = new ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }"))
+		using (var at = ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }"))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
 				"click StageInBtn", "wait 2", "screen", "click TeamTab2", "screen", "click BattleStartBtn", "wait 60", "screen",
 			}).ToArray());
@@ -146,9 +139,9 @@ public class BattleTests
 	[Fact]
 	public void A_lost_stage_gives_nothing_and_shows_the_fail_message()
 	{
-		using (var at = new ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 3, 0, 1, 0, 0, 0, { \"1\": 1 }"))
+		using (var at = ServerWith("[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 3, 0, 1, 0, 0, 0, { \"1\": 1 }"))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3",
 				"click StageInBtn", "wait 2", "click TeamTab2", "click BattleStartBtn", "wait 60", "screen",
 				"click Popup_StageFailBeginer/ConfirmButton", "click HomeButton", "wait 5", "screen",
@@ -191,7 +184,7 @@ public class BattleTests
 	[Fact]
 	public void A_bought_revive_potion_revives_a_fallen_creature()
 	{
-		using (var at = new ServerWith("\"1\": [3, 0]", "\"1\": [4, 0]", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }",
+		using (var at = ServerWith("\"1\": [3, 0]", "\"1\": [4, 0]", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, {}", "[true, 4, 1206, 1, 0, 1, 0, 0, 0, { \"1\": 1 }",
 			"[true, 3, 1403, 4, 0, 3, 0, 0, 0, { \"0\": 3 }", "[true, 3, 1403, 4, 0, 3, 0, 0, 0, { \"0\": 3, \"1\": 2 }"))
 		{
 			var input = StartTests.NewGuest.Concat(new[] {
@@ -201,7 +194,7 @@ public class BattleTests
 			for (int i = 0; i < 4; i++)   // taps the team's two creatures: the one that has fallen is revived
 				input.AddRange(new[] { "click InterfaceArea0/InterfaceCreature/reviveButton#1", "click InterfaceArea0/InterfaceCreature/reviveButton#2" });
 			input.AddRange(new[] { "screen", "click StagePause", "click StageStopPopup/ExitBtn", "wait 5", "screen" });
-			string[] screens = GameRun.Example(at.Server, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			string[] screens = GameRun.Example(at, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
 			Assert.Contains("NameLabel: Revive Potion", screens[2]);
 			Assert.Contains("PriceLabel: 300", screens[2]);
 			Assert.Contains("NameLabel: Attack Up", screens[2]);
@@ -216,9 +209,9 @@ public class BattleTests
 	[Fact]
 	public void A_buff_short_of_gold_is_refused()
 	{
-		using (var at = new ServerWith("\"Gold\": 5000", "\"Gold\": 250"))
+		using (var at = ServerWith("\"Gold\": 5000", "\"Gold\": 250"))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2",
 				"click PotionBg/Cell_BattleBuff/Button#2", "click BattleStartBtn", "wait 3", "screen",
 			}).ToArray());
@@ -231,10 +224,10 @@ public class BattleTests
 	}
 
 	// a player at area 2's hard level with 2-1 (hard) cleared with all stars: the gate of the auto-repeat lets it through
-	static ServerWith AtArea2(int stamina)
+	static GameServerProcess AtArea2(int stamina)
 	{
 		long full = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + (30 - stamina) * 300;   // User.Stamina: full again at StaminaTime
-		return new ServerWith("\"Stamina\": 30,", "\"Stamina\": " + stamina + ",", "\"StaminaTime\": 0,", "\"StaminaTime\": " + full + ",",
+		return ServerWith("\"Stamina\": 30,", "\"Stamina\": " + stamina + ",", "\"StaminaTime\": 0,", "\"StaminaTime\": " + full + ",",
 			"\"Stage\": { \"Stage\": { \"1\": [3, 0] }, \"RepeatCount\": 0 },", "\"Stage\": { \"Stage\": { \"1\": [4, 0], \"2\": [1, 1] }, \"RepeatCount\": 0 }, \"StageHistory\": [[\"1-2-1\", 1, 1, 3]],");
 	}
 
@@ -247,7 +240,7 @@ public class BattleTests
 	{
 		using (var at = AtArea2(30))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] {
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] {
 				"wait 30", "screen", "wait 5", "click StageAutoRepeatButton", "call Popup_Confirm.onClickConfirm", "wait 40", "screen",
 			}).ToArray());
 			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
@@ -266,7 +259,7 @@ public class BattleTests
 	{
 		using (var at = AtArea2(9))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] { "wait 120", "screen" }).ToArray());
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(StartRepeat).Concat(new[] { "wait 120", "screen" }).ToArray());
 			string last = output.Substring(output.LastIndexOf("> screen"));
 			Assert.Contains("MessageLabel: Not enough stamina.", last);
 			Assert.Contains("STAMINALabel: 0/30", last);
@@ -302,9 +295,9 @@ public class BattleTests
 	[Fact]
 	public void The_champion_level_shows_the_best_record_and_a_faster_clear_takes_it()
 	{
-		using (var at = new ServerWith("\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0], \"2\": [1, 3] }"))
+		using (var at = ServerWith("\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0], \"2\": [1, 3] }"))
 		{
-			string output = GameRun.Example(at.Server, StartTests.NewGuest.Concat(new[] {
+			string output = GameRun.Example(at, StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area2/MapWidget", "wait 3", "screen",
 				"click StageInBtn", "wait 2", "click BattleStartBtn", "wait 60", "screen", "click ExitButton", "wait 5",
 				"click Area2/MapWidget", "wait 3", "screen",
@@ -325,14 +318,14 @@ public class BattleTests
 	[Fact]
 	public void Past_step_33_the_giant_is_summoned_in_a_stage_battle_and_acts()
 	{
-		using (var at = new ServerWith("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 33]", "\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0] }"))
+		using (var at = ServerWith("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [1, 33]", "\"Stage\": { \"Stage\": { \"1\": [3, 0] }", "\"Stage\": { \"Stage\": { \"1\": [4, 0] }"))
 		{
 			var input = StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2", "click BattleStartBtn", "wait 4",
 			}).Concat(Enumerable.Repeat("click giantButton", 40)).Concat(new[] {
 				"click passButton", "wait 1", "screen", "call InterfaceGiantArea.ClickGiantSkill ActionButton1", "screen", "wait 40", "screen",
 			});
-			string[] screens = GameRun.Example(at.Server, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+			string[] screens = GameRun.Example(at, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
 			Assert.Contains("skillCoolDownLabel: 20", screens[2]);   // the giant's skill, on its interface
 			Assert.Contains("nowLabel: Stomp", screens[3]);
 			Assert.Contains("resultLabel: Victory", screens[4]);

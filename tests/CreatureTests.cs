@@ -24,16 +24,8 @@ public class CreatureTests
 	// the same on a copy of data/ whose user.json is changed by edit (another player)
 	static string RunAs(Func<string, string> edit, params string[] lines)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		File.WriteAllText(Path.Combine(data, "user.json"), edit(File.ReadAllText(Path.Combine(data, "user.json"))));
-		try
-		{
-			using (var server = new GameServerProcess(data))
-				return GameRun.Example(server, StartTests.NewGuest.Concat(OpenGoblin).Concat(lines).ToArray());
-		}
-		finally { Directory.Delete(data, true); }
+		using (var server = new GameServerProcess(edit))
+			return GameRun.Example(server, StartTests.NewGuest.Concat(OpenGoblin).Concat(lines).ToArray());
 	}
 
 	// a player past area 2 (where the bags can be extended) whose bags are full: 4 creatures in 4 places, 1 item in 1

@@ -12,22 +12,35 @@ public sealed class GameServerProcess : IDisposable
 {
 	readonly Process process;
 	public readonly string Url;
+	public readonly string Data;   // the data folder it serves: data/, or a copy of its own that edit changed (another player), deleted with it
 
-	public GameServerProcess(string dataFolder = null)
+	public GameServerProcess(Action<string> edit = null)
 	{
+		Data = GameRun.DataFolder;
+		if (edit != null)
+		{
+			Data = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Data);
+			foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(Data, Path.GetFileName(file)));
+			edit(Data);
+		}
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + (dataFolder ?? GameRun.DataFolder) + "\"");
+		process = GameRun.Mono("GameServer.exe", "--port " + port + " --data \"" + Data + "\"");
 		Assert.StartsWith("GameServer listening", process.StandardOutput.ReadLine());
 		Url = "http://127.0.0.1:" + port + "/";
 	}
+
+	/// <summary>The server on a copy of data/ whose user.json (the seeded player) is changed by user.</summary>
+	public GameServerProcess(Func<string, string> user) : this(data => GameRun.Edit(data, "user.json", user)) { }
 
 	public void Dispose()
 	{
 		if (!process.HasExited) process.Kill();
 		process.Dispose();
+		if (Data != GameRun.DataFolder) Directory.Delete(Data, true);
 	}
 }
 
@@ -41,6 +54,13 @@ public static class GameRun
 			while (!File.Exists(Path.Combine(dir, "data", "schema.sql"))) dir = Path.GetDirectoryName(dir);
 			return Path.Combine(dir, "data");
 		}
+	}
+
+	/// <summary>Changes a file of a data folder.</summary>
+	public static void Edit(string data, string file, Func<string, string> edit)
+	{
+		string path = Path.Combine(data, file);
+		File.WriteAllText(path, edit(File.ReadAllText(path)));
 	}
 
 	public static Process Mono(string exe, string arguments)

@@ -36,22 +36,13 @@ public class GateDefenceTests
 	[Fact]
 	public void An_empty_squad_cannot_defend_the_gate()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "gate-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		string path = Path.Combine(data, "user.json");
-		File.WriteAllText(path, string.Join("{}", File.ReadAllText(path).Split(new[] { "{ \"0\": 1 }", "{ \"0\": 2 }", "{ \"0\": 3 }" }, StringSplitOptions.None)));
-		try
+		using (var server = new GameServerProcess(user => string.Join("{}", user.Split(new[] { "{ \"0\": 1 }", "{ \"0\": 2 }", "{ \"0\": 3 }" }, StringSplitOptions.None))))
 		{
-			using (var server = new GameServerProcess(data))
-			{
-				string output = GameRun.Example(server, StartTests.NewGuest.Concat(ToTheGate).Concat(new[] { "click BattleStartBtn", "wait 2", "screen" }).ToArray());
-				string last = output.Substring(output.LastIndexOf("> screen"));
-				Assert.Contains("MessageLabel: The squad needs a creature.", last);
-				Assert.Contains("GateLabel: 1/3", last);
-				Assert.DoesNotContain("PlayGameScene", last);
-			}
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(ToTheGate).Concat(new[] { "click BattleStartBtn", "wait 2", "screen" }).ToArray());
+			string last = output.Substring(output.LastIndexOf("> screen"));
+			Assert.Contains("MessageLabel: The squad needs a creature.", last);
+			Assert.Contains("GateLabel: 1/3", last);
+			Assert.DoesNotContain("PlayGameScene", last);
 		}
-		finally { Directory.Delete(data, true); }
 	}
 }

@@ -113,16 +113,7 @@ public class GiantTests
 	// the example against a server whose seeded player is data/user.json changed so, and its giant data/giant.json (a copy of data/)
 	internal static string RunWithPlayer(Func<string, string> player, string[] input, Func<string, string> giant = null)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "giant-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		File.WriteAllText(Path.Combine(data, "user.json"), player(File.ReadAllText(Path.Combine(data, "user.json"))));
-		if (giant != null) File.WriteAllText(Path.Combine(data, "giant.json"), giant(File.ReadAllText(Path.Combine(data, "giant.json"))));
-		try
-		{
-			using (var server = new GameServerProcess(data))
-				return GameRun.Example(server, input);
-		}
-		finally { Directory.Delete(data, true); }
+		using (var server = new GameServerProcess(data => { GameRun.Edit(data, "user.json", player); if (giant != null) GameRun.Edit(data, "giant.json", giant); }))
+			return GameRun.Example(server, input);
 	}
 }

@@ -106,12 +106,8 @@ public class GuildTests
 	[Fact]
 	public void The_guild_shop_sells_piece_boxes_for_guild_coins_and_the_exchange_turns_pieces_into_a_creature()
 	{
-		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));   // a player with 25 guild coins
-		System.IO.Directory.CreateDirectory(data);
-		foreach (string file in System.IO.Directory.GetFiles(GameRun.DataFolder)) System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)));
-		System.IO.File.WriteAllText(System.IO.Path.Combine(data, "user.json"), System.IO.File.ReadAllText(System.IO.Path.Combine(data, "user.json")).Replace("\"GuildCoin\": 0", "\"GuildCoin\": 25"));
 		string[] screens;
-		using (var server = new GameServerProcess(data))
+		using (var server = new GameServerProcess(user => user.Replace("\"GuildCoin\": 0", "\"GuildCoin\": 25")))   // a player with 25 guild coins
 			screens = GameRun.Example(server, StartTests.NewGuest.Concat(MakeGuild).Concat(new[] {
 				"click GuildExChangeButton", "wait 2", "click Cell_GuildExchangeShopCatTap/Button#2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 1", "screen",
 				"call Popup_Message.onClickExit", "call Popup_GuildExChangeShop.onClickExit", "wait 1", "click LeftBtns1", "wait 2",
@@ -120,7 +116,6 @@ public class GuildTests
 				"call Popup_Message.onClickExit", "call Popup_GuildShop.onClickExit", "wait 1", "click GuildExChangeButton", "wait 2",
 				"click Cell_GuildExchangeShopCatTap/Button#2", "click Cell_GuildExchangeShop/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen",
 			}).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
-		System.IO.Directory.Delete(data, true);
 		Assert.Contains("MessageLabel: Not enough items.", screens[3]);     // no pieces yet: 20 make Aren
 		Assert.Contains("GUILD_COINLabel: 5", screens[4]);                  // two boxes of 10 pieces, 10 coins each
 		Assert.Contains("RestBuyCountLabel: Left to buy:3", screens[4]);    // a bronze guild's member buys 5 a week
@@ -135,21 +130,15 @@ public class GuildTests
 	// members (guild_class 1 master, 2 sub-master, 3 member), with Dax and Eni asking to join; extra fields for the guild and the player's entry
 	static string[] InIronhold(int myClass, string members, string guildExtra, string[] lines, System.Func<string, string> userEdit = null, string myExtra = "")
 	{
-		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guild-data-" + System.Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(data);
-		foreach (string file in System.IO.Directory.GetFiles(GameRun.DataFolder)) System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)));
-		string guilds = System.IO.Path.Combine(data, "guild.json"), user = System.IO.Path.Combine(data, "user.json");
-		if (myClass > 0)
-			System.IO.File.WriteAllText(guilds, System.IO.File.ReadAllText(guilds).Replace("\"guilds\": [", "\"guilds\": [ { \"guild_no\": 3, \"guild_name\": \"Ironhold\", \"guild_notice\": \"Hold fast.\", \"guild_grade\": 1, \"guild_point\": 10, " +
+		using (var server = new GameServerProcess(data =>
+		{
+			if (myClass > 0)
+				GameRun.Edit(data, "guild.json", guilds => guilds.Replace("\"guilds\": [", "\"guilds\": [ { \"guild_no\": 3, \"guild_name\": \"Ironhold\", \"guild_notice\": \"Hold fast.\", \"guild_grade\": 1, \"guild_point\": 10, " +
 				"\"guild_coin\": 0, \"guild_nantoo_rank\": 0, \"region_main\": 1, \"region_sub\": 1, \"emblem\": [1, 1, 1], \"guild_closed\": false, \"requests\": [401, 402], " + guildExtra +
 				"\"members\": [ { \"No\": 2, " + myExtra + "\"guild_class\": " + myClass + " }, " + members + " ] },"));
-		if (userEdit != null) System.IO.File.WriteAllText(user, userEdit(System.IO.File.ReadAllText(user)));
-		try
-		{
-			using (var server = new GameServerProcess(data))
-				return GameRun.Example(server, StartTests.NewGuest.Concat(new[] { "click LobbyDoorButton", "wait 2", "screen" }).Concat(lines).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
-		}
-		finally { System.IO.Directory.Delete(data, true); }
+			if (userEdit != null) GameRun.Edit(data, "user.json", userEdit);
+		}))
+			return GameRun.Example(server, StartTests.NewGuest.Concat(new[] { "click LobbyDoorButton", "wait 2", "screen" }).Concat(lines).ToArray()).Split(new[] { "> screen" }, System.StringSplitOptions.None);
 	}
 
 	static string Member(int no, string nick, int cls) { return "{ \"No\": " + no + ", \"Nick\": \"" + nick + "\", \"Level\": { \"Level\": " + (30 - no % 10) + " }, \"guild_class\": " + cls + " }"; }

@@ -92,16 +92,8 @@ public class MailTests
 	// runs of the example against one server whose seeded player is data/user.json changed by edit (a copy of data/)
 	static string[] RunWithUser(Func<string, string> edit, params string[][] runs)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "mail-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		File.WriteAllText(Path.Combine(data, "user.json"), edit(File.ReadAllText(Path.Combine(data, "user.json"))));
-		try
-		{
-			using (var server = new GameServerProcess(data))
-				return runs.Select(run => GameRun.Example(server, run)).ToArray();
-		}
-		finally { Directory.Delete(data, true); }
+		using (var server = new GameServerProcess(edit))
+			return runs.Select(run => GameRun.Example(server, run)).ToArray();
 	}
 
 	// a mail with an Iron Sword: received, the sword is shown and is the second in the knight's list of weapons

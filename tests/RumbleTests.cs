@@ -15,22 +15,14 @@ public class RumbleTests
 	// (a copy of data/)
 	static string[] Screens(bool fiveDefenders, string[] lines)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "rumble-data-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(GameRun.DataFolder)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 		int[] kinds = { 1001, 1103, 1403, 1206, 2402 };
-		string user = File.ReadAllText(Path.Combine(data, "user.json")), five = string.Join(",", kinds.Select((kind, i) =>
+		string five = string.Join(",", kinds.Select((kind, i) =>
 			string.Format("[true, {0}, {1}, 5, 0, 3, 0, 0, 0, {{ \"11\": {0} }}, [1], 0, 0, 0, 0, 100]", i + 1, kind)));
-		if (fiveDefenders) File.WriteAllText(Path.Combine(data, "user.json"), Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + five + "]", RegexOptions.Singleline));
-		try
+		using (var server = new GameServerProcess(user => fiveDefenders ? Regex.Replace(user, @"""Creatures"": \[.*?\]\s*\]", "\"Creatures\": [" + five + "]", RegexOptions.Singleline) : user))
 		{
-			using (var server = new GameServerProcess(data))
-			{
-				string output = GameRun.Example(server, StartTests.NewGuest.Concat(OpenRumble).Concat(lines).ToArray());
-				return output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(2).Select(x => x.Replace("\r", "")).ToArray();
-			}
+			string output = GameRun.Example(server, StartTests.NewGuest.Concat(OpenRumble).Concat(lines).ToArray());
+			return output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(2).Select(x => x.Replace("\r", "")).ToArray();
 		}
-		finally { Directory.Delete(data, true); }
 	}
 
 	static readonly string[] FightAndLeave = { "click Cell_RumbleBattleTarget/BattleBtn#1", "wait 3", "call Popup_RumbleBattleFight.onClickExit", "call Popup_Confirm.onClickConfirm", "wait 2" };

@@ -11,21 +11,19 @@ public class ScenarioTests
 	// the server stand-in as GameServerProcess starts it, on a copy of data/ with that user.json
 	sealed class ServerAtStep : IDisposable
 	{
-		public readonly string Data = Path.Combine(Path.GetTempPath(), "scenario-data-" + Guid.NewGuid().ToString("N"));
 		readonly GameServerProcess server;
+		public string Data { get { return server.Data; } }
 		public ServerAtStep(string step = "1, 1", string tutorials = "\"9\", \"11\"")
 		{
-			Directory.CreateDirectory(Data);
-			foreach (string f in Directory.GetFiles(GameRun.DataFolder)) File.Copy(f, Path.Combine(Data, Path.GetFileName(f)));
-			string user = File.ReadAllText(Path.Combine(Data, "user.json"));
-			Assert.Contains("\"ScenarioData\": [1, 0]", user);
-			File.WriteAllText(Path.Combine(Data, "user.json"), user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]")
-				.Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [" + tutorials + "]"));
-			server = new GameServerProcess(Data);
+			server = new GameServerProcess(user =>
+			{
+				Assert.Contains("\"ScenarioData\": [1, 0]", user);
+				return user.Replace("\"ScenarioData\": [1, 0]", "\"ScenarioData\": [" + step + "]").Replace("\"Tutorial\": [\"9\", \"11\"]", "\"Tutorial\": [" + tutorials + "]");
+			});
 		}
 		public string Example(params string[] input) { return GameRun.Example(server, input); }
 		public string Example(string save, params string[] input) { return GameRun.Example(save, server, input); }
-		public void Dispose() { server.Dispose(); Directory.Delete(Data, true); }
+		public void Dispose() { server.Dispose(); }
 	}
 
 	// the platform login keeps one account on the server, so a second run logs the same player in again
