@@ -314,7 +314,7 @@ public class BattleTests
 	}
 
 	// past scenario step 33 the giant fights in stage battles: taps on its button fill its gauge and summon it (its summon scene
-	// skipped), its skill shows, and its action (Stomp) is used
+	// plays to its Spine events), its skill shows, and its action (Stomp) is used
 	[Fact]
 	public void Past_step_33_the_giant_is_summoned_in_a_stage_battle_and_acts()
 	{
@@ -322,8 +322,8 @@ public class BattleTests
 		{
 			var input = StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2", "click BattleStartBtn", "wait 4",
-			}).Concat(Enumerable.Repeat("click giantButton", 40)).Concat(new[] {
-				"click passButton", "wait 1", "screen", "call InterfaceGiantArea.ClickGiantSkill ActionButton1", "screen", "wait 40", "screen",
+			}).Concat(Enumerable.Repeat("click GiantButton", 30)).Concat(new[] {
+				"wait 1", "screen", "call InterfaceGiantArea.ClickGiantSkill ActionButton1", "screen", "wait 40", "screen",
 			});
 			string[] screens = GameRun.Example(at, input.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
 			Assert.Contains("skillCoolDownLabel: 20", screens[2]);   // the giant's skill, on its interface
