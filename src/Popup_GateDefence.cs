@@ -110,6 +110,8 @@ public class Popup_GateDefence : Popup_Battle<Popup_GateDefence>
 	void BattleStart(JSONNode data)
 	{
 		MonoSingleInstance<AccountManager>.Instance.Player.SelectPveTeamType = ENUM_TEAM_TYPE.PVE_1;
+		foreach (Ability creature in MonoSingleInstance<AccountManager>.Instance.Player.Bag.SelectCreatureList(ENUM_TEAM_TYPE.PVE_1))
+			creature.NowHpPercent = 100;   // 새 런 : 지난 런에서 쓰러진 크리처도 다시 싸운다
 		SingleInstance<PlayGameManager>.Instance.ReadyPlayGame(BattleStageMode.GATE_DEFENSE, data, BuffList, true, true);
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using SimpleJSON;
 
 /// <summary>
 /// 게이트 디펜스 : 몰려오는 적을 막는다. 몬스터 소개 없이 바로 시작하고,
@@ -66,13 +67,38 @@ public class SceneControlGateDefense : SceneControl
 		NoneCustomEnemyDeadStatus(deadCreature);
 	}
 
+	/// <summary>
+	/// 지킨 관문만 결과를 보낸다. 진 관문은 보상 없이 그 관문에 남고 런이 끝난다
+	/// </summary>
 	protected override void requestModeFinishNetwork(BattleStageMode mode, BattleStageStatus status)
 	{
 		base.requestModeFinishNetwork(mode, status);
-		SingleInstance<BattleStageManager>.Instance.RequestGateDefenseFinishNetwork(responseModeFinishNetwork);
+		if (status == BattleStageStatus.Success)
+			SingleInstance<BattleStageManager>.Instance.RequestGateDefenseFinishNetwork(responseModeFinishNetwork);
+		else
+			ShowResult();
 	}
 
+	/// <summary>
+	/// 다음 관문이 있으면 (is_next) 서버가 그 전투를 준다 : 쓰러진 크리처와 쓴 포션은 그대로 이어서 싸운다
+	/// </summary>
 	protected void responseModeFinishNetwork()
+	{
+		JSONNode data = SingleInstance<PlayGameManager>.Instance.jsonNode;
+		if (data["stage"] == null)
+		{
+			ShowResult();
+			return;
+		}
+		foreach (CreatureBasic creature in SingleInstance<CreateCharacterManager>.Instance.getKindCreatures(true))
+		{
+			if (creature != null && !creature.isGiantCreature && creature.IsDead)
+				creature.ability.NowHpPercent = 0;
+		}
+		SingleInstance<PlayGameManager>.Instance.ReadyPlayGame(BattleStageMode.GATE_DEFENSE, data, SingleInstance<PlayGameManager>.Instance.buffList, false, false);
+	}
+
+	void ShowResult()
 	{
 		StartCoroutine("setUiOut");
 		PopupInstance<Popup_GateDefenseResult>.Show().setResultData(SingleInstance<PlayGameManager>.Instance.jsonNode);
