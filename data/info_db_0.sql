@@ -440,6 +440,8 @@ INSERT OR IGNORE INTO INFO_STRING VALUES
 ('WorldMapArea2', 'Plains'), ('StageName2-1', 'Plain Road'), ('StageName2-2', 'Orc Camp'), ('StageInfoLevel1', 'Hard'),
 ('StageInfoLevelOpen', '{0} open'), ('PlayGameAutoStop', 'Stop'), ('PlayStageRepeatMessage', 'Stop repeating this stage after this battle?'),
 ('StageRepeatRepeatCountComplete', 'The auto-repeat stops: the repeat count is used up.'), ('GiantLimitComment', 'The giant cannot be summoned in this battle.'),
+('StageRepeatMaxLevelComplete', 'The auto-repeat stops: every creature of the squad is at its highest level.'),
+('StageRepeatRepeatRewardComplete', 'The auto-repeat stops: the stage''s repeat reward has been taken.'), ('GiantLimitBattleModeComment', 'The giant cannot be summoned in this battle mode.'),
 ('CreatureRareDungeon', 'Found in {0}'),
 ('CreatureBookNotHave', 'Not collected yet'), ('CreatureSkillName_2402', 'Orc Smash'), ('CreatureActionName_2402-1', 'Charge'),
 ('StageInfoLevel2', 'Very hard'), ('StageInfoLevel3', 'Champion'),
