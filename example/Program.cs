@@ -384,6 +384,27 @@ public static class Program
 			{ EyeEffect eye = prefab.GetComponent<EyeEffect>(); Child(eye.blackArea, "BlackSprite", typeof(UISprite)); Child(eye.eyeArea, "EyeTop", typeof(UISprite)); Child(eye.eyeArea, "EyeBottom", typeof(UISprite)); Child(eye.labelArea, "Label1", typeof(UILabel)); Child(eye.labelArea, "Label2", typeof(UILabel)); }
 			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target
 			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; }
+			if (prefab.name == "LobbyScene") prefab.GetComponent<LobbyObj>().UserBattleBtn.onClick.Add(new EventDelegate(prefab.GetComponent<LobbyObj>(), "onClickUserBattle"));   // the user battle button calls its handler
+			if (prefab.name == "Popup_Confirm") // its confirm and cancel buttons call their handlers
+			{ Popup_Confirm confirm = prefab.GetComponent<Popup_Confirm>(); confirm.ConfirmButton.onClick.Add(new EventDelegate(confirm, "onClickConfirm")); confirm.CancelButton.onClick.Add(new EventDelegate(confirm, "onClickExit")); }
+			if (prefab.name == "Popup_Equip") // the clopedia's toggles: one for each equipment type and each job, in two groups whose marker moves to the chosen one; the dealers' weapons at first
+			{
+				Equip_ClopediaMgr clopedia = prefab.GetComponent<Popup_Equip>().ClopediaArea;
+				foreach (string name in new[] { "WEAPON", "ARMOR", "ACC", "TANKER", "DEALER", "SUPPORTER" })
+				{
+					EquipTypeToggleCtrl.TabType tab = Enum.IsDefined(typeof(Equip.ENUM_EQUIP_TYPE), name) ? EquipTypeToggleCtrl.TabType.EquipType : EquipTypeToggleCtrl.TabType.JobType;
+					EquipTypeToggleCtrl ctrl = Child(clopedia.gameObject, tab + "_" + name, typeof(UIToggle), typeof(EquipTypeToggleCtrl)).GetComponent<EquipTypeToggleCtrl>();
+					ctrl.tabType = tab;
+					if (tab == EquipTypeToggleCtrl.TabType.EquipType) ctrl.equipType = (Equip.ENUM_EQUIP_TYPE)Enum.Parse(typeof(Equip.ENUM_EQUIP_TYPE), name);
+					else ctrl.jobType = (ENUM_CREATURE_SIMPLE_TYPE)Enum.Parse(typeof(ENUM_CREATURE_SIMPLE_TYPE), name);
+					ctrl.equipClopediaMgr = clopedia;
+					ctrl.trBtn = clopedia.transform.Find(tab + "Marker") ?? Child(clopedia.gameObject, tab + "Marker", typeof(UISprite)).transform;
+					UIToggle toggle = ctrl.GetComponent<UIToggle>();
+					toggle.group = (int)tab + 1;
+					toggle.startsActive = name == "WEAPON" || name == "DEALER";
+					toggle.onChange.Add(new EventDelegate(ctrl, "SendCurrentJobType"));
+				}
+			}
 			if (prefab.name == "FriendLobbyScene") // the lobby's part shows the visited friend, its navigation's exit leaves the scene
 			{
 				LobbyObj lobby = prefab.GetComponent<LobbyObj>();

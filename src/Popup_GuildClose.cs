@@ -43,6 +43,7 @@ public class Popup_GuildClose : PopupInstance<Popup_GuildClose>
 		onClickExit();
 		if (!SingleInstance<GuildManager>.Instance.ResponseGuildJson(json))
 			return;
+		SingleInstance<GuildManager>.Instance.AreaGuildShowInfo.GuildShowType = MonoSingleInstance<AccountManager>.Instance.Player.UserGuildData.GuildClass;
 
 		if (json["error"] != null)
 			PopupInstance<Popup_Message>.Show().setPopupCencel(SingleInstance<StringManager>.Instance.getString("GuildNotMaster"), SingleInstance<GuildManager>.Instance.ExitGuildScene);
