@@ -8,7 +8,8 @@ public class LegendTests
 {
 	static string[] Screens(string output) { return output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(2).ToArray(); }
 
-	// the seeded player (level 5, no legend, no cash charged, scenario 1) sees the legend's steps; beyond is not open to it yet
+	// the seeded player (level 5, no legend, no cash charged, scenario 1) sees the legend's steps; beyond is not open to it yet.
+	// A player of legend 1 logs in to the lobby and sees its step.
 	[Fact]
 	public void The_legend_shows_the_players_step_and_pages_through_the_steps()
 	{
@@ -31,6 +32,12 @@ public class LegendTests
 			Assert.DoesNotContain("BeyondPointLabel", screens[3]);       // not past the highest level
 			Assert.Contains("MessageLabel: This opens later in the story.", screens[4]);
 			Assert.DoesNotContain("Popup_Beyond", screens[4]);
+		}
+		using (var server = new GameServerProcess(user => user.Replace("\"Legend\": [0, 0, 0, 0]", "\"Legend\": [1, 100, 0, 0]")))
+		{
+			string legend = Screens(GameRun.Example(server, StartTests.NewGuest.Concat(new[] { "click LegendBtn", "wait 2", "screen" }).ToArray()))[0];
+			Assert.Contains("scene: GameScene / LobbyScene", legend);
+			Assert.Contains("NowLegenLabel: Legend 1", legend);
 		}
 	}
 

@@ -1,5 +1,5 @@
 // The game server's stand-in: the arena (game_battle_arena/*). The player's arena is the User JSON "Arena"
-// (User.setArenaData), set on the first view from data/arena.json "start": today's entries, the round, the draft history,
+// (User.setArenaData), set at the login from data/arena.json "start": today's entries, the round, the draft history,
 // the rivals. An entry (battle_arena_in) takes the ArenaStamina price and one of the ArenaMaxCount entries of the day,
 // and hands out the rival of the round (pvp_target, its arena squad); the result of that battle (battle_arena_result) goes
 // into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals. Giving up

@@ -137,7 +137,8 @@ partial class Game
 
 	#region user
 	// user_key + user_type: the known key logs the player in again; an empty key (new guest) or an unknown one makes a new
-	// player from the seed with no nickname. The reply is the User JSON at the root, plus "user_key" for guests.
+	// player from the seed with no nickname. The reply is the User JSON at the root (with the player's arena, Arena.cs),
+	// plus "user_key" for guests.
 	JObject Login(Dictionary<string, string> p)
 	{
 		string key = Get(p, "user_key");
@@ -153,6 +154,7 @@ partial class Game
 		}
 		user["Token"] = NewKey();
 		DailyLogin();   // the day's attendance and daily quests (Mail.cs)
+		MyArena();      // User.setLegend adds to the arena's entries
 
 		JObject reply = (JObject)user.DeepClone();
 		if (Get(p, "user_type") == GuestType.ToString())
