@@ -12,7 +12,8 @@ public class ArenaTests
 	static readonly string[] EnterAndLeave = { "click ArenaInBtn", "wait 2", "call Popup_ArenaBattle.onClickExit", "wait 1" };
 
 	// seven arena knights and three drafts (Popup_Arena's entry condition); the first of the list fights the round;
-	// after a win the player gives up the next round; the five entries of the day run out
+	// after a win the player gives up the next round, which ends the run: its battles are the draft history; the five entries
+	// of the day run out
 	[Fact]
 	public void A_round_is_won_the_next_given_up_and_the_entries_of_the_day_run_out()
 	{
@@ -24,7 +25,8 @@ public class ArenaTests
 			"click ArenaInBtn", "wait 3", "click CreatureListScroll/Cell_CreatureInfo", "wait 1", "click BattleBtn", "wait 8",
 			"click StagePause", "click StageStopPopup/ExitBtn", "call Popup_Confirm.onClickConfirm", "wait 3", "screen",
 			"call Popup_ArenaBattleResult.onClickConfirm", "wait 5", "click ArenaInBtn", "wait 2", "screen", "call Popup_ArenaBattle.onClickExit", "wait 1" })
-			.Concat(EnterAndLeave).Concat(EnterAndLeave).Concat(new[] { "click ArenaInBtn", "wait 2", "screen" }).ToArray());
+			.Concat(EnterAndLeave).Concat(EnterAndLeave).Concat(new[] { "click ArenaInBtn", "wait 2", "screen",
+			"call Popup_Message.onClickExit", "click DraftRewardBtn", "wait 2", "screen" }).ToArray());
 		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None).Select(x => x.Replace("\r", "")).ToArray();
 		string modes = screens[2].Substring(screens[2].IndexOf("popup: Popup_UserBattleMode"));
 		Assert.Contains("ModeTitle: Arena", modes);
@@ -58,10 +60,11 @@ public class ArenaTests
 		Assert.Contains("NowArenaInCountLabel: [FF0000]0[-]/5", screens[11]);
 		Assert.Contains("STAMINALabel: 15/30", screens[11]);
 		Assert.DoesNotContain("popup: Popup_ArenaBattle", screens[11]);
+		Assert.Contains("HistoryLabel: 1  Odo  Win\n2  Runa  Lose", screens[12].Substring(screens[12].IndexOf("popup: Popup_ArenaDraftResult")));   // the run given up
 	}
 
 	// the arena opens only after its tutorial (12); an entry takes an arena squad of seven, refused before the server is asked;
-	// the draft history names the rivals met
+	// the draft history names the rivals met (data/arena.json's seeded run)
 	[Fact]
 	public void The_arena_is_locked_before_its_tutorial_and_a_short_squad_cannot_enter()
 	{
@@ -78,7 +81,7 @@ public class ArenaTests
 		Assert.Contains("STAMINALabel: 30/30", screens[3]);
 		Assert.DoesNotContain("Popup_ArenaBattle", screens[3]);
 		string history = screens[4].Substring(screens[4].IndexOf("popup: Popup_ArenaDraftResult"));
-		Assert.Contains("HistoryLabel: 1  Odo  Win\n2  Runa  Lose", history.Replace("\r", ""));
+		Assert.Contains("HistoryLabel: 1  Odo  Win\n2  Runa  Win\n3  Odo  Lose", history.Replace("\r", ""));
 	}
 
 	// the example against a server whose seeded player has done the arena's tutorial and, with creatures, holds ten

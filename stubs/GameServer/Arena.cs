@@ -2,9 +2,10 @@
 // (User.setArenaData), set at the login from data/arena.json "start": today's entries, the round, the draft history,
 // the rivals. An entry (battle_arena_in) takes the ArenaStamina price and one of the ArenaMaxCount entries of the day,
 // and hands out the rival of the round (pvp_target, its arena squad); the result of that battle (battle_arena_result) goes
-// into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals. Giving up
-// (battle_arena_end) loses the battle entered and ends the run: the reply is the run's history and medals, the next
-// run starts at round 1.
+// into the battle history, and a win moves to the next round and gives data/arena.json "reward" medals. A battle not won
+// ends the run, and so does giving up (battle_arena_end), which loses the battle entered: the reply is the run's history
+// and medals, the run's battles become the draft history, marked new (IsArenaDraftHistory), the next run starts at
+// round 1. Viewing the draft history (battle_arena_draft_history) takes it: no longer new.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ partial class Game
 	void AddArenaHandlers()
 	{
 		handlers.Add("game_battle_arena/battle_arena_init.php", p => new JObject { { "Arena", MyArena().DeepClone() } });
-		handlers.Add("game_battle_arena/battle_arena_draft_history.php", p => new JObject { { "Arena", MyArena().DeepClone() } });
+		handlers.Add("game_battle_arena/battle_arena_draft_history.php", p => { MyArena()["IsArenaDraftHistory"] = 0; return new JObject { { "Arena", MyArena().DeepClone() } }; });
 		handlers.Add("game_battle_arena/battle_arena_in.php", ArenaIn);
 		handlers.Add("game_battle_arena/battle_arena_result.php", ArenaResult);
 		handlers.Add("game_battle_arena/battle_arena_end.php", ArenaEnd);
@@ -53,7 +54,8 @@ partial class Game
 		return new JObject { { "pvp_target", arenaRival.DeepClone() }, { "Arena", arena.DeepClone() }, { "Resource", user["Resource"].DeepClone() } };
 	}
 
-	// is_win (1 won, 2 draw): the battle entered goes into the history; a win moves to the next round and gives its medals
+	// is_win (1 won, 2 draw): the battle entered goes into the history; a win moves to the next round and gives its medals,
+	// anything else ends the run
 	JObject ArenaResult(Dictionary<string, string> p)
 	{
 		if (arenaRival == null)
@@ -70,18 +72,25 @@ partial class Game
 			arena["ArenaBattleReward"] = (int)(arena["ArenaBattleReward"] ?? 0) + medals;
 			res["Medal"] = (int)res["Medal"] + medals;
 		}
-		return new JObject { { "Arena", arena.DeepClone() }, { "Resource", res.DeepClone() } };
+		return new JObject { { "Arena", won ? arena.DeepClone() : EndArenaRun(arena) }, { "Resource", res.DeepClone() } };
 	}
 
-	// the battle entered is lost; the run ends: its history and medals answered, the next run from round 1
+	// giving up ends the run, the battle entered lost
 	JObject ArenaEnd(Dictionary<string, string> p)
 	{
-		JObject arena = MyArena();
-		if (arenaRival != null) ArenaResult(new Dictionary<string, string> { { "is_win", "0" } });
+		if (arenaRival != null) return ArenaResult(new Dictionary<string, string> { { "is_win", "0" } });
+		return new JObject { { "Arena", EndArenaRun(MyArena()) }, { "Resource", user["Resource"].DeepClone() } };
+	}
+
+	// the run's battles become the draft history, marked new; answered: the run (its history and medals); the next run from round 1
+	JObject EndArenaRun(JObject arena)
+	{
+		arena["Arena_Draft_History"] = arena["Arena_Battle_History"].DeepClone();
+		arena["IsArenaDraftHistory"] = 1;
 		var run = (JObject)arena.DeepClone();
 		arena["ArenaData"][1] = 1;
 		arena["Arena_Battle_History"] = new JArray();
 		arena["ArenaBattleReward"] = 0;
-		return new JObject { { "Arena", run }, { "Resource", user["Resource"].DeepClone() } };
+		return run;
 	}
 }
