@@ -46,6 +46,7 @@ public static class Program
 			Part("Sernario" + t.Name.Substring("Scenario".Length), t, typeof(UISprite));
 		Part("Popup_Panel", typeof(PopupScript), typeof(UIPanel));
 		Part("Popup_Bg", typeof(UISprite));
+		Part("Popup_InfoTooltip", typeof(UILabel));   // the tooltip's text
 		Part("GAv4", typeof(GoogleAnalyticsV4));
 		Part("Popup_UserNickName", typeof(UIInput));
 		Part("ConfirmButton", typeof(UILabel));
