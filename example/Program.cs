@@ -383,9 +383,8 @@ public static class Program
 			{ PrologueMaker prologue = prefab.GetComponent<PrologueMaker>(); prologue.PassButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(prologue, "OnClickPassButton")); }
 			if (prefab.name == "EyeEffect") // the black cover, the two eyelids, the two lines of text
 			{ EyeEffect eye = prefab.GetComponent<EyeEffect>(); Child(eye.blackArea, "BlackSprite", typeof(UISprite)); Child(eye.eyeArea, "EyeTop", typeof(UISprite)); Child(eye.eyeArea, "EyeBottom", typeof(UISprite)); Child(eye.labelArea, "Label1", typeof(UILabel)); Child(eye.labelArea, "Label2", typeof(UILabel)); }
-			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target
-			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; }
-			if (prefab.name == "LobbyScene") prefab.GetComponent<LobbyObj>().UserBattleBtn.onClick.Add(new EventDelegate(prefab.GetComponent<LobbyObj>(), "onClickUserBattle"));   // the user battle button calls its handler
+			if (prefab.name == "LobbyScene") // the battle button calls its handler and is a guide's focus target; the user battle button calls its handler
+			{ LobbyObj lobby = prefab.GetComponent<LobbyObj>(); lobby.BattleBtn.onClick.Add(new EventDelegate(lobby, "onClickBattleMode")); lobby.BattleBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "BattleBtn" }; lobby.UserBattleBtn.onClick.Add(new EventDelegate(lobby, "onClickUserBattle")); }
 			if (prefab.name == "Popup_Confirm") // its confirm and cancel buttons call their handlers
 			{ Popup_Confirm confirm = prefab.GetComponent<Popup_Confirm>(); confirm.ConfirmButton.onClick.Add(new EventDelegate(confirm, "onClickConfirm")); confirm.CancelButton.onClick.Add(new EventDelegate(confirm, "onClickExit")); }
 			if (prefab.name == "Popup_Equip") // the clopedia's toggles: one for each equipment type and each job, in two groups whose marker moves to the chosen one; the dealers' weapons at first
