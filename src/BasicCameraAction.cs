@@ -139,12 +139,11 @@ public class BasicCameraAction : MonoBehaviour
     }
     protected virtual bool CheckAllActionFinish()
     {
-        ClearSkeletonRate();
-
         bool result = false;
 
         if (CameraMoveList.Count == 0 && CameraZoomList.Count == 0 && ViewShakeList.Count == 0 && TimeScaleList.Count == 0)
         {
+            ClearSkeletonRate();
             result = true;
         }
 
@@ -288,7 +287,7 @@ public class BasicCameraAction : MonoBehaviour
 
         if (CreatureBasic.Is3DConverting)
         {
-            toPos.y = (toPos.y * 0.27f) + cameraTransform.localPosition.y;
+            toPos.y = (moveData.movePos.y * 0.27f) + cameraTransform.localPosition.y;
         }
 
         Vector3 finishPos = toPos;
