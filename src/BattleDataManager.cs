@@ -210,7 +210,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
 		if (creature.CreatureCol != null)
 		{
 			pos.x += creature.CreatureCol.offset.x;
-			pos.y += creature.CreatureCol.offset.y + creature.CreatureCol.size.y * 0.5f;
+			pos.y += creature.CreatureCol.offset.y;
 		}
 		return pos;
 	}
