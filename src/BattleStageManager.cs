@@ -96,7 +96,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager> {
     #region User vs User
     public void ReadyBattleDataForUser(BattleStageMode battleMode, User TargetUser, List<Buff> buffList = null) {
         SingleInstance<BattleStageManager>.Instance.userPvpPlayer = TargetUser;
-        ReadyBattleData(battleMode, null);
+        ReadyBattleData(battleMode, null, buffList);
     }
     #endregion
 
@@ -107,6 +107,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager> {
         BigStageNo = 1;
         SubStageNo = 1;
         battleWaveNo = 1;
+        totalWaveCount = 0;
         userBuffList = buffList;
 
         if (SingleInstance<PlayGameManager>.Instance.TargetStage != null) {
