@@ -92,7 +92,7 @@ public class Ability : CommonObj, ProductInterface
 	private static float ClientFloat(string key)
 	{
 		string value = SingleInstance<ClientDataManager>.Instance.getClientData(key);
-		return string.IsNullOrEmpty(value) ? 0f : float.Parse(value);
+		return string.IsNullOrEmpty(value) ? 0f : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	public static int MaxLevel { get { return ClientInt("CMaxLevel", ref _MaxLevel); } }
 	public static int MaxUpgrade { get { return ClientInt("CMaxUpgrade", ref _MaxUpgrade); } }

@@ -134,11 +134,11 @@ public class Cell_CreatureRebirth : Common_Init
 		Cell_CreatureUpgradeMaterial Cell;
 		sevenNeedExp = int.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenTotalNeedExp"));
 		materialBaseExp = int.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenMaterialBaseExp"));
-		weightA = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightA"));
-		weightB = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightB"));
-		weightC = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightC"));
-		mathPow1 = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenMathPow1"));
-		mathPow2 = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenMathPow2"));
+		weightA = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightA"), System.Globalization.CultureInfo.InvariantCulture);
+		weightB = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightB"), System.Globalization.CultureInfo.InvariantCulture);
+		weightC = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenWeightC"), System.Globalization.CultureInfo.InvariantCulture);
+		mathPow1 = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenMathPow1"), System.Globalization.CultureInfo.InvariantCulture);
+		mathPow2 = float.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenMathPow2"), System.Globalization.CultureInfo.InvariantCulture);
 		
 		sevenPriceGold = int.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenCostGold"));
 		sevenPriceGarnet = int.Parse(ClientDataManager.Instance.getClientData("CRebirthSevenCostGarnet"));
@@ -174,7 +174,7 @@ public class Cell_CreatureRebirth : Common_Init
 		bottomTipLabel.text = StringManager.Instance.getString("CreatureUpgradeRebirthTip");
 
 		RebirthPrice = int.Parse(ClientDataManager.Instance.getClientData("CreatureRebirthPrice"));
-		RebirthPricePerGarnet = float.Parse(ClientDataManager.Instance.getClientData("CreatureRebirthPricePerGarnet"));
+		RebirthPricePerGarnet = float.Parse(ClientDataManager.Instance.getClientData("CreatureRebirthPricePerGarnet"), System.Globalization.CultureInfo.InvariantCulture);
 		UpgradeEffectPanel = NGUITools.AddChild<UIPanel>(TargetCell.cachedGameObject);
 		GameObject SResource = MonoSingleInstance<AssetBundleManager>.Instance.getBundleObject<GameObject>("UI_CreatureUpgrade_Effect", "UI_CreatureUpgrade_Effect");
 		UpgradeEffectSpine = NGUITools.AddChild(UpgradeEffectPanel.cachedGameObject, SResource).GetComponent<SkeletonAnimation>();

@@ -78,15 +78,15 @@ public class Cell_CreatureUpgrade:Common_Init,UserEventInterface
 		base.onInit ();
 		
 		UpgradeExpValue = int.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpValue"));
-		UpgradeExpPerLevel = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerLevel"));
-		UpgradeExpPerUpgrade = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerUpgrade"));
-		UpgradeExpPerBeyond = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerBeyond"));
+		UpgradeExpPerLevel = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerLevel"), System.Globalization.CultureInfo.InvariantCulture);
+		UpgradeExpPerUpgrade = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerUpgrade"), System.Globalization.CultureInfo.InvariantCulture);
+		UpgradeExpPerBeyond = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeExpPerBeyond"), System.Globalization.CultureInfo.InvariantCulture);
 		UpgradeBonusCreatureExp = int.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeBonusExp"));
 
-		UpgradeNeedExpPerA = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerA"));
-		UpgradeNeedExpPerB = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerB"));
-		UpgradeNeedExpPerRarity = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerRarity"));
-		UpgradeMedalPrice = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeMedalPrice"));
+		UpgradeNeedExpPerA = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerA"), System.Globalization.CultureInfo.InvariantCulture);
+		UpgradeNeedExpPerB = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerB"), System.Globalization.CultureInfo.InvariantCulture);
+		UpgradeNeedExpPerRarity = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeNeedExpPerRarity"), System.Globalization.CultureInfo.InvariantCulture);
+		UpgradeMedalPrice = float.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradeMedalPrice"), System.Globalization.CultureInfo.InvariantCulture);
 		UpgradePriceA = int.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradePriceA"));
 		UpgradePriceB = int.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradePriceB"));
 		UpgradePriceC = int.Parse (SingleInstance<ClientDataManager>.Instance.getClientData ("CUpgradePriceC"));

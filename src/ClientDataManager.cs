@@ -123,7 +123,7 @@ public class ClientDataManager : SingleInstance<ClientDataManager>
         {
             if (_ProvokeDamageReduceRate == -float.MaxValue)
             {
-                _ProvokeDamageReduceRate = float.Parse(getClientData("ProvokeDamageReduceRate"));
+                _ProvokeDamageReduceRate = float.Parse(getClientData("ProvokeDamageReduceRate"), System.Globalization.CultureInfo.InvariantCulture);
             }
             return _ProvokeDamageReduceRate;
         }
@@ -134,7 +134,7 @@ public class ClientDataManager : SingleInstance<ClientDataManager>
         {
             if (_PvpBonusDef == -float.MaxValue)
             {
-                _PvpBonusDef = float.Parse(getClientData("PvpEquipBonusDef"));
+                _PvpBonusDef = float.Parse(getClientData("PvpEquipBonusDef"), System.Globalization.CultureInfo.InvariantCulture);
             }
             return _PvpBonusDef;
         }

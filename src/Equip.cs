@@ -174,7 +174,7 @@ public class Equip : Item
         {
             if (_EquipClearPrice == float.MinValue)
             {
-                _EquipClearPrice = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipClearCashValue"));
+                _EquipClearPrice = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipClearCashValue"), System.Globalization.CultureInfo.InvariantCulture);
             }
             return NGUIManager.RoundToInt((Mathf.Pow(ItemRarity, 2) * 10) / _EquipClearPrice);
         }
@@ -509,7 +509,7 @@ public class Equip : Item
                 {
                     if (UpgradePerPower == float.MinValue)
                     {
-                        UpgradePerPower = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipUpgradePower"));
+                        UpgradePerPower = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipUpgradePower"), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Value = NGUIManager.RoundToInt(Value * (1.0f + UpgradePerPower * Parent.Upgrade));
                 }

@@ -248,7 +248,7 @@ public class GameManager : SingleInstance<GameManager>
 	/// <returns>The giant minimi soul power info.</returns>
 	public float GiantMinimiSoulPowerInfo()
 	{
-		return float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("GiantMinimiSoulPower"));
+		return float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("GiantMinimiSoulPower"), System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	public Item makeItem(int itemNo)

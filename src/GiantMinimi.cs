@@ -42,7 +42,7 @@ public class GiantMinimi : Common_Cached
 		get
 		{
 			string value = SingleInstance<ClientDataManager>.Instance.getClientData("GiantMinimiSoulPower");
-			return string.IsNullOrEmpty(value) ? 10f : float.Parse(value);
+			return string.IsNullOrEmpty(value) ? 10f : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 

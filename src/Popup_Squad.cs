@@ -166,7 +166,7 @@ public class Popup_Squad : Popup_SquadSetting<Popup_Squad>
 
         //계류증폭할 다음 스테지 번호
         ExtendStageNo = int.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("BagExtendStage"));
-        float winRatio = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("AttributeWin")) * 100f;
+        float winRatio = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("AttributeWin"), System.Globalization.CultureInfo.InvariantCulture) * 100f;
         AttributeWinLabel.text = StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("SquadCreatureAttributeWin"), winRatio).ToString();
     }
 

@@ -124,7 +124,7 @@ public class Popup_StageEnter : Popup_Battle<Popup_StageEnter>
             for (int Index = 0; Index < 4; ++Index)
             {
                 string Levelkey = CommonNew.StrBuilder.AppendFormat("StageLevel{0}", Index + 1).ToString();
-                float LevelData = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData(Levelkey));
+                float LevelData = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData(Levelkey), System.Globalization.CultureInfo.InvariantCulture);
                 StageLevelList.Add(LevelData);
             }
         }

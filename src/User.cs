@@ -1687,8 +1687,8 @@ public class User
 	private static int getNeedExp(int Level)
 	{
 		int UserNeedExp = int.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("UserNeedExp"));
-		float UserNeedExpPerLevelA = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("UserNeedExpPerLevelA"));
-		float UserNeedExpPerLevelB = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("UserNeedExpPerLevelB"));
+		float UserNeedExpPerLevelA = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("UserNeedExpPerLevelA"), System.Globalization.CultureInfo.InvariantCulture);
+		float UserNeedExpPerLevelB = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("UserNeedExpPerLevelB"), System.Globalization.CultureInfo.InvariantCulture);
 
 		//유저 레벨에 따른 다음 레벨 EXP
 		float NeedExpTemp = UserNeedExp;
