@@ -148,8 +148,8 @@ public class Cell_GuildInfo : Common_Init
                 if (guildData != null)
                     guildData.IsRequestJoinStatus = true;
 
-                if (userRequestedGuildData != null)
-                    SingleInstance<GuildManager>.Instance.GuildNew_UserRequestedGuildList.Remove(userRequestedGuildData);
+                if (userRequestedGuildData == null && guildData != null)
+                    SingleInstance<GuildManager>.Instance.GuildNew_UserRequestedGuildList.Add(guildData);
 
                 // 리스트 받아서 처리
                 switch (SingleInstance<GuildManager>.Instance.Cell_GuildListArea.SelectSortType)
