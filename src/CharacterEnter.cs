@@ -400,7 +400,7 @@ public class CharacterEnter : Common_Cached
                             ability.setData(pvpCreatureNo, pvpCreatureNo, abilityPower, 1f, 1f, 1f, -1);
                             ability.mAbility.nKind = BattleInfos.EnumCharacterKind.kindMonster;
                             CreatureBasic targetCreature = SingleInstance<CreateCharacterManager>.Instance.CreateCreature(ability, 0);
-                            ability.mSkill1.Level = MonoSingleInstance<AccountManager>.Instance.Player.SelectedGiant.UserCreature.mSkill1.Level;
+                            ability.mSkill1.Level = SingleInstance<BattleStageManager>.Instance.userPvpPlayer.SelectedGiant.UserCreature.mSkill1.Level;
                             battleDataSetting(targetCreature, ability);
                             targetCreature.Flip(false);
                         }
