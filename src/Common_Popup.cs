@@ -153,6 +153,7 @@ public abstract class Common_Popup : UIParent {
 
                 BgWidget.cachedTransform.localScale = new Vector3(scaletoX, scaletoY, 1);
             }
+            BgWidget.cachedTransform.localScale = new Vector3(info.x, info.y, 1);
             currentLerpTime = 0;
         }
     }

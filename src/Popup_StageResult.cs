@@ -1764,6 +1764,7 @@ public class Popup_StageResult : PopupInstance<Popup_StageResult>
                 float scaletoY = Mathf.Lerp(startY, info.y, t);
                 targetTransform.localScale = new Vector3(scaletoX, scaletoY, 1.0f);
             }
+            targetTransform.localScale = new Vector3(info.x, info.y, 1.0f);
             currentLerpTime = 0f;
         }
     }
