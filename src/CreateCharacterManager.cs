@@ -240,7 +240,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 				this.m_GiantCreatureList.Remove(item);
 			}
 		}
-		else if (obj.isOriginAliance())
+		if (obj.isOriginAliance())
 		{
 			item = this.m_CharacterList.Find((CreatureBasic target) => target == obj);
 			if (item != null)
@@ -250,7 +250,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 			List<CreatureBasic> list = null;
 			if (this.m_CharacterDic.TryGetValue(obj.IncomeStageInfo, out list))
 			{
-				this.m_CharacterDic.Remove(obj.IncomeStageInfo);
+				list.Remove(obj);
 			}
 		}
 		else
@@ -266,6 +266,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager>
 				this.m_MonsterDic.Remove(obj.IncomeStageInfo);
 			}
 		}
+		this.m_SummonList.Remove(obj);
 		if (this.m_AllCreatureList.ContainsKey(obj.CreatureCol))
 		{
 			this.m_AllCreatureList.Remove(obj.CreatureCol);
