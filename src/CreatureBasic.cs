@@ -780,6 +780,7 @@ public class CreatureBasic : CreatureBasicInfo
 			activeAction = SingleInstance<BattleDataManager>.Instance.NewNoteActionInfo();
 			activeAction.action = action;
 			isActing = true;
+			isActDoneReceived = false;
 		}
 		skeletonAnimation.state.SetAnimation(trackIndex, aniName, isLoop);
 	}
