@@ -28,9 +28,7 @@ public class Creature_Thum : Common_Init {
 
 
                 for( int i = 0 ; i < GradeSprites.Length ; i ++ ){
-                    if( UserCreature.CharRarity <= i){
-                        GradeSprites[i].cachedGameObject.SetActive( false );
-                    }
+                    GradeSprites[i].cachedGameObject.SetActive( UserCreature.CharRarity > i );
                 }
                 GradeGrid.Reposition();
 
