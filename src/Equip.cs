@@ -211,7 +211,9 @@ public class Equip : Item
         List<Option> cloneOptionList = new List<Option>();
         for (int i = 0; i < cloneEquip.OptionList.Count; i++)
         {
-            cloneOptionList.Add(cloneEquip.OptionList[i].Clone() as Option);
+            Option cloneOption = cloneEquip.OptionList[i].Clone() as Option;
+            cloneOption.Parent = cloneEquip;
+            cloneOptionList.Add(cloneOption);
         }
         cloneEquip._OptionList = cloneOptionList;
         return cloneEquip;
