@@ -53,7 +53,10 @@ public class InterfaceArea : Common_Cached
 		for (int i = 0; i < interfaceCreature.Count; i++)
 		{
 			if (interfaceCreature[i] != null)
+			{
+				interfaceCreature[i].isReadyLock = isReady;
 				interfaceCreature[i].SetButtonPushStatus(!isReady);
+			}
 		}
 	}
 

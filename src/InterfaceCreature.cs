@@ -13,10 +13,12 @@ public class InterfaceCreature : InterfaceBasic
 	public UILabel textLabel;
 	public UILabel revivePotionLabel;
 	public UIButton reviveButton;
+	public bool isReadyLock;
 
 	protected virtual void Start()
 	{
 		InitDatas();
+		StopCoroutine("UpdateRator");
 		StartCoroutine("UpdateRator");
 	}
 
@@ -40,6 +42,8 @@ public class InterfaceCreature : InterfaceBasic
 				if (deadSprite != null)
 					deadSprite.cachedGameObject.SetActive(targetCreature.IsDead);
 				setAbleStatus();
+				if (isReadyLock && skillButton != null)
+					skillButton.isEnabled = false;
 				setCooldownStatus();
 			}
 			yield return null;
@@ -52,6 +56,8 @@ public class InterfaceCreature : InterfaceBasic
 		cachedGameObject.SetActive(checkCreature != null);
 		if (checkCreature == null)
 			return;
+		StopCoroutine("UpdateRator");
+		StartCoroutine("UpdateRator");
 		if (thumbSprite != null)
 			SingleInstance<GameManager>.Instance.setThumImage(thumbSprite, checkCreature.ability, false);
 		if (hpSprite != null)
