@@ -81,6 +81,8 @@ public class NGUIManager
         float _float = value - (int)value;
         if (_float >= 0.5)
             value += 1;
+        else if (_float <= -0.5)
+            value -= 1;
         return (int)value;
     }
 
