@@ -38,8 +38,6 @@ public class PLWebViewPlugin : MonoBehaviour {
         }
 		_url = url;
 
-		setMargin(0);
-
 		// WebView에 표시할 Url을 받아와서 Activity 로 넘겨줍니다.
 		AndroidJavaClass playerClass = new AndroidJavaClass("com.selberix.webview.WebPlugin");
 
