@@ -297,8 +297,8 @@ public class Popup_CreatureInfoEquip : PopupInstance<Popup_CreatureInfoEquip>
             Popup_Guide.GuideBtnData[] ClearBtn = new Popup_Guide.GuideBtnData[2];
             ClearBtn[0] = new Popup_Guide.GuideBtnData(StringManager.Instance.getString("CreatureInfoEquipEquippedGuideBtn1"), delegate
             {
-                clearAndEquip = true;
                 onClickClear();
+                clearAndEquip = true;
             });
             ClearBtn[1] = new Popup_Guide.GuideBtnData(StringManager.Instance.getString("CreatureInfoEquipEquippedGuideBtn2"), delegate
             {
@@ -313,6 +313,7 @@ public class Popup_CreatureInfoEquip : PopupInstance<Popup_CreatureInfoEquip>
 
     void onClickClear()
     {
+        clearAndEquip = false;
         var equipedEquip = UserCreature.getEquipedEquip(SelectedEquipType);
         bool isFree = AccountManager.Instance.Player.RemainFreeEquipClearCount > 0;
 
