@@ -230,7 +230,7 @@ public class Popup_CreatureUpgradeReslt : PopupInstance<Popup_CreatureUpgradeRes
 		iTweenObj.Add("onupdatetarget", cachedGameObject);
 		iTweenObj.Add("onupdate", "onUpdateEffect");
 		iTweenObj.Add("from", 225.0f);
-		iTweenObj.Add("to", 495);
+		iTweenObj.Add("to", 495.0f);
 		iTween.ValueTo(cachedGameObject, iTweenObj);
 
 		// onUpdateWhiteEffect를 불러오는 ValueTo - 업그레이드 스파인의 흰색 지수가 작아지는 Act

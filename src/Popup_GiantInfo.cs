@@ -305,7 +305,7 @@ public class Popup_GiantInfo : PopupInstance<Popup_GiantInfo>
 		hashtable.Add("oncompletetarget", this.cachedGameObject);
 		hashtable.Add("oncomplete", "ReturnSpineUpgrade");
 		hashtable.Add("from", this.Spine.WhiteValue);
-		hashtable.Add("to", 1);
+		hashtable.Add("to", 1f);
 		iTween.ValueTo(this.cachedGameObject, hashtable);
 	}
 	private void UpdateSpineUpgrade(float Value)

@@ -154,7 +154,7 @@ public class Popup_RebirthEffect : PopupInstance<Popup_RebirthEffect>
 		ValueTo.Add("onupdatetarget", cachedGameObject);
 		ValueTo.Add("onupdate", "onUpdateEffect");
 		ValueTo.Add("from", 225.0f);
-		ValueTo.Add("to", 495);
+		ValueTo.Add("to", 495.0f);
 		iTween.ValueTo(cachedGameObject, ValueTo);
 	}
 	
