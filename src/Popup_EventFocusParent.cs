@@ -87,16 +87,18 @@ public class Popup_EventFocusParent<T> : PopupInstance<T> where T : Popup_EventF
         class EventObjectPanel
         {
             int _PanelOriginDepth;
+            int _PanelOriginSortingOrder;
             UIPanel _panel;
             public EventObjectPanel(UIPanel panel)
             {
                 _panel = panel;
-                _PanelOriginDepth = panel.sortingOrder;
+                _PanelOriginDepth = panel.depth;
+                _PanelOriginSortingOrder = panel.sortingOrder;
             }
 
             public void Rollback()
             {
-                _panel.sortingOrder = _PanelOriginDepth;
+                _panel.sortingOrder = _PanelOriginSortingOrder;
                 _panel.depth = _PanelOriginDepth;
             }
         }
