@@ -547,6 +547,7 @@ public class Popup_Friend : Popup_UpDownAnimation<Popup_Friend>
                 if (Type == Cell_Friend.ENUM_FRIEND_CELL_TYPE.FRIEND && MonoSingleInstance<AccountManager>.Instance.Player.FriendDailyDeleteCount >= DailyMaxDeleteCount)
                 {
                     Popup_Message.Show().setMessage(StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("FriendDailyMaxDelete"), DailyMaxDeleteCount).ToString());
+                    return;
                 }
 
                 Dictionary<string, string> param2 = new Dictionary<string, string>();
@@ -559,6 +560,7 @@ public class Popup_Friend : Popup_UpDownAnimation<Popup_Friend>
                 if (MonoSingleInstance<AccountManager>.Instance.Player.FriendDailyRequestCount >= DailyMaxRequestCount)
                 {
                     Popup_Message.Show().setMessage(StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("FriendDailyMaxRequest"), DailyMaxRequestCount).ToString());
+                    return;
                 }
 
                 Dictionary<string, string> param3 = new Dictionary<string, string>();
