@@ -594,7 +594,11 @@ public class Popup_GuildGreatBattleReady : PopupInstance<Popup_GuildGreatBattleR
 		this.squadAbilityList.Clear();
 		for (int j = 0; j < SingleInstance<GuildManager>.Instance.GreatBattleLastAttackSquad.Count; j++)
 		{
-			this.squadAbilityList.Add(dictionary[SingleInstance<GuildManager>.Instance.GreatBattleLastAttackSquad[j]]);
+			Ability ability;
+			if (dictionary.TryGetValue(SingleInstance<GuildManager>.Instance.GreatBattleLastAttackSquad[j], out ability))
+			{
+				this.squadAbilityList.Add(ability);
+			}
 		}
 		for (int k = 0; k < this.squadCellList1.Count; k++)
 		{
