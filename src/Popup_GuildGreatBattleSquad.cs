@@ -735,22 +735,22 @@ public class Popup_GuildGreatBattleSquad : PopupInstance<Popup_GuildGreatBattleS
 
         SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_nantoo_insert.php", param, (obj) =>
         {
-            var popup = PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildJoinGreatBattle"));
             if (obj["error"] != null)
             {
                 switch (obj["error"].Value)
                 {
                     case "request_end":
-                        popup = PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildGreatBattleSquadJoinEnd"));
+                        PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildGreatBattleSquadJoinEnd"));
                         break;
 
                     case "guild_closing":
-                        popup = PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildClosedContent"));
+                        PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildClosedContent"));
                         break;
                 }
             }
             else
             {
+                PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildJoinGreatBattle"));
                 setGuildGreatBattleData(obj);
                 initUI();
                 setGuildMembers();
