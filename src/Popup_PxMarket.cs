@@ -215,7 +215,7 @@ public class Popup_PxMarket : Popup_ShopIndex<Popup_PxMarket, Equip>
 			
 		}
 
-		if(Ability.IsEqualType( EquipList[0].TargetItem.EquipEnableCreatureType ))
+		if(EquipList != null && EquipList.Count > 0 && Ability.IsEqualType( EquipList[0].TargetItem.EquipEnableCreatureType ))
 		{
 			FocusEquipList = EquipList.FindAll( target => target.TargetItem.EquipEnableCreatureType.Contains( CreatureType ));
 		}
@@ -244,7 +244,7 @@ public class Popup_PxMarket : Popup_ShopIndex<Popup_PxMarket, Equip>
 			break;
 		}
 		
-		FocusEquipList = EquipList.FindAll( target => target.TargetItem.EquipDetailType == EquipType );
+		FocusEquipList = EquipList == null ? null : EquipList.FindAll( target => target.TargetItem.EquipDetailType == EquipType );
 
 		setEquipList ();
 	}
