@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using static CommonNew;
 using System.Collections;
@@ -172,8 +173,8 @@ public class Popup_StageResult : PopupInstance<Popup_StageResult>
             if (history != null)
             {
 
-                float maxDecreaseRate = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("StageBonusDropPerRate"));
-                float maxDecreaseRateMax = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("StageBonusDropPerRateMax"));
+                float maxDecreaseRate = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("StageBonusDropPerRate"), CultureInfo.InvariantCulture);
+                float maxDecreaseRateMax = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("StageBonusDropPerRateMax"), CultureInfo.InvariantCulture);
 
                 int bonusRate = 0;
                 bonusRate = (int)(Mathf.Min(maxDecreaseRate * history.StageClearCount,maxDecreaseRateMax) * 100);
