@@ -28,7 +28,7 @@ public class RandomBox : Item
 				int countSt = targetList[1].AsInt;
 				int countEd = targetList[2].AsInt;
 
-				Item item = null;
+				List<Item> items = new List<Item>();
 				for(int j = 0; j < idNode.Count; j++)
 				{
 					if(idNode[j].AsArray != null)
@@ -42,16 +42,17 @@ public class RandomBox : Item
 							{
 								DataRow inRow = dataTable.Rows[k];
 								int itemNo = (int)inRow["item_no"];
-								item = SingleInstance<GameManager>.Instance.makeItem(itemNo);
+								items.Add(SingleInstance<GameManager>.Instance.makeItem(itemNo));
 							}
 						}
 					}
 					else
 					{
-						item = SingleInstance<GameManager>.Instance.makeItem(idNode[j].AsInt);
+						items.Add(SingleInstance<GameManager>.Instance.makeItem(idNode[j].AsInt));
 					}
 				}
 
+				foreach(Item item in items)
 				if(item != null)
 				{
 					_RandomItemList.Add(item);
