@@ -38,7 +38,7 @@ public class ScenarioCharacterEvent_2_22 : ScenarioCharacterEvent
     public static bool EventFunc(int talkCount, string strEventInfo)
     {
         int mainNo = 2;
-        int subNo = 14;
+        int subNo = 22;
         bool bFase = true;
 
         switch (talkCount)
