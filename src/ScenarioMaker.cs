@@ -1418,7 +1418,7 @@ public class ScenarioMaker : PopupInstance<ScenarioMaker>
 		makerInfo.scenarioNo = scenarioNo;
 		makerInfo.scenarioStep = scenarioStep;
 
-		if (nowTalkCount == scenarioMakerList.Count)
+		if (nowTalkCount > scenarioMakerList.Count)
 		{
 			scenarioMakerList.Add(makerInfo);
 		}
@@ -1435,6 +1435,13 @@ public class ScenarioMaker : PopupInstance<ScenarioMaker>
 		}
 	}
 
+	private static string EscapeJson(string value)
+	{
+		if (value == null)
+			return null;
+		return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
+	}
+
 	public void InfoParseToJson()
 	{
 		StringBuilder jsonString = CommonNew.StrBuilder;
@@ -1445,8 +1452,8 @@ public class ScenarioMaker : PopupInstance<ScenarioMaker>
 		{
 			jsonString.AppendFormat("\"tutorial_talk_no\":\"{0}\",", tutorialTalkNo);
 		}
-		jsonString.AppendFormat("\"scenario_title\":\"{0}\",", scenarioTitle);
-		jsonString.AppendFormat("\"scenario_finish_title\":\"{0}\",", scenarioFinishTitle);
+		jsonString.AppendFormat("\"scenario_title\":\"{0}\",", EscapeJson(scenarioTitle));
+		jsonString.AppendFormat("\"scenario_finish_title\":\"{0}\",", EscapeJson(scenarioFinishTitle));
 
 		jsonString.AppendFormat("\"scenario_start_sound_bg_bundle\":\"{0}\",", scenarioStartSoundBgBundle);
 		jsonString.AppendFormat("\"scenario_start_sound_bg_file\":\"{0}\",", scenarioStartSoundBgFile);
@@ -1463,11 +1470,11 @@ public class ScenarioMaker : PopupInstance<ScenarioMaker>
 			ScenarioMakerInfo info = scenarioMakerList[ix];
 			jsonString.Append("{");
 			jsonString.AppendFormat("\"talker_no\":\"{0}\",", info.scenarioTalkerNo);
-			jsonString.AppendFormat("\"talker_name\":\"{0}\",", info.scenarioTalkerName);
+			jsonString.AppendFormat("\"talker_name\":\"{0}\",", EscapeJson(info.scenarioTalkerName));
 
 			// /n/n은 저장이 제대로 되지 않아 /\n으로 임시 변경 후 저장
 			info.textComment = info.textComment.Replace(Environment.NewLine, "\\n");
-			jsonString.AppendFormat("\"comment\":\"{0}\",", (info.textComment == null ? "\"None Comment\"" : info.textComment));
+			jsonString.AppendFormat("\"comment\":\"{0}\",", (info.textComment == null ? "\"None Comment\"" : EscapeJson(info.textComment).Replace("\\\\n", "\\n")));
 			
 			jsonString.AppendFormat("\"emotion\":\"{0}\",", info.talkerEmotion);
 			jsonString.AppendFormat("\"pos\":\"{0}\",", info.talkerPosKind);
