@@ -188,7 +188,7 @@ public class Scene : Common_Init
 
 			if(IsDestroy)
 			{
-				if(SceneDic[TargetScene.SceneName] == TargetScene)
+				if(SceneDic.ContainsKey(TargetScene.SceneName) && SceneDic[TargetScene.SceneName] == TargetScene)
 					SceneDic.Remove(TargetScene.SceneName);
 
 				SceneList.Remove(TargetScene);
