@@ -2085,6 +2085,7 @@ public abstract class SceneControl : SceneObj {
 	}
 	public void SetChackBattleDurationTimer(bool isOn){
 		if (isOn) {
+			StopCoroutine ("ChackBattleDurationTimer");
 			StartCoroutine ("ChackBattleDurationTimer");
 		} else {
 			StopCoroutine ("ChackBattleDurationTimer");
