@@ -16,6 +16,11 @@ public class ShakeAnimation : MonoBehaviour {
         if(playTime < duration)
         {
             playTime += Time.deltaTime;            
+            if(playTime >= duration)
+            {
+                gameObject.transform.localPosition = originPos;
+                return;
+            }
 
             float range_x = Random.Range(0, range + addRange * playTime);
             float range_y = Random.Range(0, range + addRange * playTime);
