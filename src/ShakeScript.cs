@@ -33,7 +33,7 @@ public class ShakeScript : Common_Cached
         if (isSaveStartPos == false)
         {
             isSaveStartPos = true;
-            transform.localPosition = shakeStartPos;
+            shakeStartPos = transform.localPosition;
         } 
 
         transform.localPosition = shakeStartPos;
@@ -46,6 +46,7 @@ public class ShakeScript : Common_Cached
         StopCoroutine("TraceTransformPosRator");
         StopCoroutine("shakeAct");
         StopCoroutine("shakeDelay");
+        StopCoroutine("increaseShakeActRator");
     }
 
     public void setShake(float duration, float amount = 0.7f, bool isForce = false, bool autoRemove = false, float increaseShakeTime = 0)
@@ -132,6 +133,7 @@ public class ShakeScript : Common_Cached
             if (timer > duration)
             {
                 timer = duration;
+                isFinish = true;
             }
 
             t = timer / (float)duration;
