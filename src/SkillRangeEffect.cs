@@ -23,7 +23,7 @@ public class SkillRangeEffect : MonoBehaviour
         if (targetCreature == null || targetCreature.IsDead)
             return;
         
-        SetSkillRangeListClear();
+        SetStopView();
 
         attackerCreature = targetCreature;
         int skillRange = targetCreature.actionDector.actionDistance.SkillMaxRange;
@@ -71,8 +71,19 @@ public class SkillRangeEffect : MonoBehaviour
 
     private void SetSkillRangeListClear()
     {
-        skillRangeTargetList.Clear();
+        if (skillRangeTargetList != null)
+            skillRangeTargetList.Clear();
         attackerCreature = null;
+    }
+
+    private bool ContainsTarget(List<DistanceCreature> list, DistanceCreature item)
+    {
+        if (list == null) return false;
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].targetCreature == item.targetCreature) return true;
+        }
+        return false;
     }
 
     IEnumerator UpdateSearchTarget(CreatureBasic attackerCreature)
@@ -83,7 +94,18 @@ public class SkillRangeEffect : MonoBehaviour
         {
             thisTransform.localPosition = attackerCreature.cachedTransform.localPosition;
 
+            List<DistanceCreature> prevTargetList = skillRangeTargetList != null ? new List<DistanceCreature>(skillRangeTargetList) : null;
+
             skillRangeTargetList = attackerCreature.actionDector.SkillTargetSearch();
+
+            if (prevTargetList != null)
+            {
+                for (int i = 0; i < prevTargetList.Count; i++)
+                {
+                    if (!ContainsTarget(skillRangeTargetList, prevTargetList[i]))
+                        prevTargetList[i].targetCreature.SetSkillTargetEffect(attackerCreature, false);
+                }
+            }
 
             if (skillRangeTargetList != null)
             {
