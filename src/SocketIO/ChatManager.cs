@@ -301,7 +301,7 @@ namespace SocketIO {
 
                         this.Close();
 
-                        if ((this._isConnectIng == true) && (cachedGameObject.activeSelf))
+                        if (cachedGameObject.activeSelf)
                         {
                             this.StopCoroutine("DisconnectCheck");
                             this.StartCoroutine("DisconnectCheck");
@@ -333,7 +333,7 @@ namespace SocketIO {
                             default: CheckMsgData(chatType, ChatTabType.Channel, data, false); break;
                         }
 
-                        PopupChat.setChatList(true);
+                        if (PopupChat != null) PopupChat.setChatList(true);
 
                         if (string.IsNullOrEmpty(jsonChannel) == false)
                             _lastChannel = jsonChannel;
@@ -391,7 +391,7 @@ namespace SocketIO {
                             default: CheckMsgData(chatType, ChatTabType.Guild, data, false); break;
                         }
 
-                        PopupChat.setChatList(true);
+                        if (PopupChat != null) PopupChat.setChatList(true);
 
                         if (string.IsNullOrEmpty(jsonChannel) == false)
                             _lastChannel = jsonChannel;
@@ -448,12 +448,10 @@ namespace SocketIO {
                 string key = string.Empty;
                 if (Msgs.Count > 1)
                 {
-                    if (_allChatDic[TabType].Count >= MAX_CELL_COUNT)
+                    if (_allChatDic[TabType].Count + Msgs.Count > MAX_CELL_COUNT)
                     {
-                        for (int i = 1;i <= Msgs.Count;i++)
-                        {
-                            _allChatDic[TabType].RemoveAt(MAX_CELL_COUNT - i);
-                        }
+                        _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
+                        _allChatDic[TabType].RemoveRange(Math.Max(0, MAX_CELL_COUNT - Msgs.Count), _allChatDic[TabType].Count - Math.Max(0, MAX_CELL_COUNT - Msgs.Count));
                     }
 
                     for ( int i =0; i < Msgs.Count; i++)
@@ -474,7 +472,8 @@ namespace SocketIO {
                 {
                     if (_allChatDic[TabType].Count >= MAX_CELL_COUNT)
                     {
-                        _allChatDic[TabType].RemoveAt(MAX_CELL_COUNT - 1);
+                        _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
+                        _allChatDic[TabType].RemoveRange(MAX_CELL_COUNT - 1, _allChatDic[TabType].Count - MAX_CELL_COUNT + 1);
                     }
                     Chat newChat = new Chat(msgType, msgData, AddTime(Msgs[0]), this._cellOrder++, 0);
                     key = newChat.ChatUserTalkData.strTalkerNick;
@@ -488,7 +487,8 @@ namespace SocketIO {
             {
                 if (_allChatDic[TabType].Count >= MAX_CELL_COUNT)
                 {
-                    _allChatDic[TabType].RemoveAt(MAX_CELL_COUNT - 1);
+                    _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
+                    _allChatDic[TabType].RemoveRange(MAX_CELL_COUNT - 1, _allChatDic[TabType].Count - MAX_CELL_COUNT + 1);
                 }
                 Chat newChat = new Chat(msgType, msgData, string.Empty, this._cellOrder++, 0);
                 _allChatDic[TabType].Add(newChat);
@@ -544,8 +544,11 @@ namespace SocketIO {
                 this._lastChannel = toChannel;
             }
 
-            this.PopupChat.UpdatelChannelTitle(_lastChannel);
-            PopupChat.setChatList(true);
+            if (this.PopupChat != null)
+            {
+                this.PopupChat.UpdatelChannelTitle(_lastChannel);
+                PopupChat.setChatList(true);
+            }
         }
 
         #endregion
