@@ -250,13 +250,13 @@ public class SoundManager : SingleInstance<SoundManager>
             return;
         }
 
-        AudioSource source = setListener(ENUM_SOUND_TYPE.EFFECT, true);
-        if (source.clip == clip)
+        AudioSource source = setListener(ENUM_SOUND_TYPE.EFFECT);
+        if (source == null || EffectSource.Exists(target => target.clip == clip && target.isPlaying))
         {
             return;
         }
 
-        playSoundEffect(source, clip, volume, true);
+        playSoundEffect(source, clip, volume);
     }
 
     /// <summary>
