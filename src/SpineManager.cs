@@ -81,7 +81,7 @@ public class SpineManager : SingleInstance<SpineManager>
         string bundlePath = string.Empty;
         if (skinNo != 0)
         {
-            bundlePath = CommonNew.StrBuilder2.AppendFormat("CharacterData_{0}_Skin_{1}", chaNo, userRarity).ToString();
+            bundlePath = CommonNew.StrBuilder2.AppendFormat("CharacterData_{0}_Skin_{1}", chaNo, skinNo).ToString();
         }
         else
         {
@@ -100,7 +100,7 @@ public class SpineManager : SingleInstance<SpineManager>
         string bundlePath = string.Empty;
         if (skinNo != 0)
         {
-            bundlePath = CommonNew.StrBuilder2.AppendFormat("ThrowEffect_{0}_Skin_{1}", chaNo, userRarity).ToString();
+            bundlePath = CommonNew.StrBuilder2.AppendFormat("ThrowEffect_{0}_Skin_{1}", chaNo, skinNo).ToString();
         }
         else
         {
