@@ -26,6 +26,7 @@ public class StaticCoroutine : MonoBehaviour
 
 	// 진행 중인 PingPong (같은 오브젝트는 새것으로 바꾼다)
 	private Dictionary<GameObject, IEnumerator> PingPongDic = new Dictionary<GameObject, IEnumerator>();
+	private Dictionary<GameObject, Vector3> PingPongOriginDic = new Dictionary<GameObject, Vector3>();
 
 	public void startStaticCoroutine(IEnumerator routine)
 	{
@@ -53,7 +54,11 @@ public class StaticCoroutine : MonoBehaviour
 		{
 			StopCoroutine(before);
 			PingPongDic.Remove(Target);
+			Vector3 originScale;
+			if (PingPongOriginDic.TryGetValue(Target, out originScale))
+				Target.transform.localScale = originScale;
 		}
+		PingPongOriginDic[Target] = Target.transform.localScale;
 
 		float peak = (isBigScale && ScaleValue > 0f) ? ScaleValue : 1.1f;
 		IEnumerator routine = PingPongRoutine(Target, Delay, isLoop, peak, FinishCallback);
@@ -95,7 +100,10 @@ public class StaticCoroutine : MonoBehaviour
 		while (isLoop && Target != null && Target.activeInHierarchy);
 
 		if (Target != null)
+		{
 			PingPongDic.Remove(Target);
+			PingPongOriginDic.Remove(Target);
+		}
 		if (FinishCallback != null)
 			FinishCallback();
 	}
