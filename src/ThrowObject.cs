@@ -768,14 +768,14 @@ public class ThrowObject : PrefabBasic
 			boxCol.enabled = true;
 			if (isAutoOff) {
 				if (cachedGameObject.activeSelf) {
-					StartCoroutine ("TriggerAutoOff", boxCol);
+					StartCoroutine (TriggerAutoOff (boxCol));
 				}
 			}
 		} else {
 			circleCol.enabled = true;
 			if (isAutoOff) {
 				if (cachedGameObject.activeSelf) {
-					StartCoroutine ("TriggerAutoOff", circleCol);
+					StartCoroutine (TriggerAutoOff (circleCol));
 				}
 			}
 		}
