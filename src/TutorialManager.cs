@@ -721,7 +721,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                 {
                     case 1:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 8, 1, ExecuteTutorialStep);
                         break;
                     case 2://1972
                         ShowFocusPopup(6, _executeTutoData);
@@ -731,7 +731,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                         break;
                     case 5:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 8, 2, ExecuteTutorialStep);
                         break;
                     case 6://1972
                         ShowFocusPopup(2, _executeTutoData);
@@ -741,7 +741,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                         break;
                     case 8:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 8, 3, ExecuteTutorialStep);
                         break;
                     case 9://1972
                         ShowFocusPopup(4, _executeTutoData);
@@ -751,7 +751,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                         break;
                     case 11:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 8, 4, ExecuteTutorialStep);
                         break;
                     case 12://1972
                         FinishTutorialInfo();
@@ -794,7 +794,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                         break;
                     case 2:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 10, 1, ExecuteTutorialStep);
                         break;
                     case 3://1974
                         ShowFocusPopup(3, _executeTutoData);
@@ -807,7 +807,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
                         break;
                     case 7:
                         _lastScenarioMaker = PopupInstance<ScenarioMaker>.Show();
-                        _lastScenarioMaker.SetTutorialTalk(1, 1, 1, ExecuteTutorialStep);
+                        _lastScenarioMaker.SetTutorialTalk(1, 10, 2, ExecuteTutorialStep);
                         break;
                     case 8:
                         FinishTutorialInfo();
