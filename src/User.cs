@@ -929,6 +929,7 @@ public class User
 		{
 			_StageChampionSeasonNo = SeasonNo;
 			_StageChampionUserRecordDic.Clear();
+			_StageChampionBestRecordDic.Clear();
 		}
 	}
 
@@ -1354,7 +1355,7 @@ public class User
 					_FreeEquipResetCount = (int)target.getValue("equip_reset");
 					_MysticShopAddBuyCount = Mathf.Max((int)target.getValue("mystic_product"),_MysticShopAddBuyCount);
 
-					if (IsNewDataCheck)
+					if (IsNewDataCheck && target.LegendNo == Legend)
 					{
                         string ClearRepeatMessage = CommonNew.StrBuilder.AppendFormat(SingleInstance<StringManager>.Instance.getString("QuestClearLegendMessage"), target.LegendNo).ToString();
 						_CompleteQuestClearList.Add(new QuestClearData(Popup_QuestClear.ENUM_CLEAR_TYPE.LEGEND, ClearRepeatMessage));
@@ -1551,7 +1552,8 @@ public class User
 
 	public int StageChampionSeasonNo
 	{
-		get;set;
+		get { return _StageChampionSeasonNo; }
+		set { _StageChampionSeasonNo = value; }
 	}
 	
 	public UserBag Bag
