@@ -44,7 +44,8 @@ public class UserEventManager : MonoSingleInstance<UserEventManager>
 			list.Add(Obj);
 
 		bool status = IsEventOn(Key);
-		EventStatusDic[Key] = status;
+		if (!EventStatusDic.ContainsKey(Key))
+			EventStatusDic[Key] = status;
 		Obj.CallEvent(status);
 	}
 
