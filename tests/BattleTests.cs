@@ -38,7 +38,7 @@ public class BattleTests
 		}
 	}
 
-	// the map's lobby spot (area 0) is open and takes the player back to the lobby
+	// the map's lobby spot (area 0) is open and takes the player back to the lobby; a battle after it still returns home
 	[Fact]
 	public void The_maps_lobby_spot_returns_to_the_lobby()
 	{
@@ -46,11 +46,15 @@ public class BattleTests
 		{
 			string output = GameRun.Example(server, StartTests.NewGuest.Concat(new[] {
 				"call LobbyObj.onClickWorldMap", "wait 2", "screen", "click Area0/MapWidget", "wait 3", "screen",
+				"call LobbyObj.onClickWorldMap", "wait 2", "click Area1/MapWidget", "wait 3", "click StageInBtn", "wait 2",
+				"click BattleStartBtn", "wait 60", "call Popup_StageResult.onClickHome", "wait 5", "screen",
 			}).ToArray());
 			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
 			Assert.Contains("ActLabel: Lobby", screens[2]);
 			Assert.Contains("NameLabel: Lobby", screens[2]);
 			Assert.Contains("scene: GameScene / LobbyScene", screens[3]);
+			Assert.Contains("scene: GameScene / LobbyScene", screens[4]);   // the lobby stands twice in the scene list
+			Assert.Contains("GOLDLabel: 5,200", screens[4]);
 		}
 	}
 
