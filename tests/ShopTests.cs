@@ -91,13 +91,15 @@ public class ShopTests
 		Assert.Contains("GOLDLabel: 1,000", screens[5]);
 	}
 
-	// the knight's weapon guide leads to the PX market: the Arena Sword for 5 medals (the player has 10), bought twice, then refused
+	// the knight's weapon guide leads to the PX market: the Arena Sword for 5 medals (the player has 10), bought twice, then refused;
+	// the armour and accessory tabs, which the market has nothing for, list nothing
 	[Fact]
 	public void The_px_market_sells_a_pvp_sword_for_medals()
 	{
 		string[] buy = { "click Cell_PxMarket/Button", "call Popup_Confirm.onClickConfirm", "wait 2", "screen", "click Popup_SummonResult/ConfirmButton" };
 		string[] screens = Screens(new[] { "call LobbyObj.onClickSquad", "wait 2", "click CreatureScroll/Cell_CreatureInfo", "wait 1", "click RightPageBtn",
-			"click EquipWEAPON", "wait 1", "click GuideBtn", "click GuideButton#2", "wait 1", "screen" }.Concat(buy).Concat(buy).Concat(buy.Take(4)).ToArray());
+			"click EquipWEAPON", "wait 1", "click GuideBtn", "click GuideButton#2", "wait 1", "screen" }.Concat(buy).Concat(buy).Concat(buy.Take(4))
+			.Concat(new[] { "click TabArmor", "wait 1", "screen", "click TabAcc", "wait 1", "screen" }).ToArray());
 		string market = Popup(screens[2], "Popup_PxMarket");
 		Assert.Contains("ItemNameLabel: Arena Sword\n  PriceLabel: 5", market);
 		Assert.Contains("TipLabel: PvP equipment: +10% defence against players.", market);
@@ -106,6 +108,8 @@ public class ShopTests
 		Assert.Contains("MEDALLabel: 0", screens[4]);
 		Assert.Contains("MessageLabel: Not enough medals.", screens[5]);
 		Assert.DoesNotContain("popup: Popup_SummonResult", screens[5]);
+		Assert.DoesNotContain("Arena Sword", Popup(screens[6], "Popup_PxMarket"));
+		Assert.DoesNotContain("Arena Sword", Popup(screens[7], "Popup_PxMarket"));
 	}
 
 	// the battle modes' shop button opens the black market: Iron Ore for 200 gold, into the bag
