@@ -174,7 +174,7 @@ public class Equip : Item
         {
             if (_EquipClearPrice == float.MinValue)
             {
-                _EquipClearPrice = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipClearCashValue"));
+                _EquipClearPrice = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipClearCashValue"), System.Globalization.CultureInfo.InvariantCulture);
             }
             return NGUIManager.RoundToInt((Mathf.Pow(ItemRarity, 2) * 10) / _EquipClearPrice);
         }
@@ -211,7 +211,9 @@ public class Equip : Item
         List<Option> cloneOptionList = new List<Option>();
         for (int i = 0; i < cloneEquip.OptionList.Count; i++)
         {
-            cloneOptionList.Add(cloneEquip.OptionList[i].Clone() as Option);
+            Option cloneOption = cloneEquip.OptionList[i].Clone() as Option;
+            cloneOption.Parent = cloneEquip;
+            cloneOptionList.Add(cloneOption);
         }
         cloneEquip._OptionList = cloneOptionList;
         return cloneEquip;
@@ -509,7 +511,7 @@ public class Equip : Item
                 {
                     if (UpgradePerPower == float.MinValue)
                     {
-                        UpgradePerPower = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipUpgradePower"));
+                        UpgradePerPower = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("EquipUpgradePower"), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Value = NGUIManager.RoundToInt(Value * (1.0f + UpgradePerPower * Parent.Upgrade));
                 }
