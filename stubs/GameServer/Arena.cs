@@ -33,20 +33,14 @@ partial class Game
 		return (JObject)user["Arena"];
 	}
 
-	// an INFO_CLIENT row of data/info_db_0.sql
-	string ArenaSetting(string name)
-	{
-		return InfoRows("INFO_CLIENT").First(r => r["info_name"] == name)["info_data"];
-	}
-
 	// creature_team_json: the entry of the day is counted, the stamina taken, the rival of the round handed out
 	JObject ArenaIn(Dictionary<string, string> p)
 	{
 		JObject arena = MyArena();
 		JArray counts = (JArray)arena["ArenaData"], rivals = (JArray)arena["UserList"];
-		if ((int)counts[0] >= int.Parse(ArenaSetting("ArenaMaxCount")))
+		if ((int)counts[0] >= int.Parse(ClientValue("ArenaMaxCount")))
 			return new JObject { { "rs", RsArenaNoEntry } };
-		JArray price = JArray.Parse(ArenaSetting("ArenaStamina"));
+		JArray price = JArray.Parse(ClientValue("ArenaStamina"));
 		if (!SpendStamina((int)price[1] + (int)price[2] * (int)user["Level"]["Level"]))
 			return new JObject { { "rs", RsNoStamina } };
 		counts[0] = (int)counts[0] + 1;

@@ -69,6 +69,7 @@ partial class Game
 		return (JObject)user["UserGuild"]["user_guild"];
 	}
 
+	// an INFO_CLIENT row of data/info_db_0.sql
 	string ClientValue(string name) { return (string)DesignRows("INFO_CLIENT").First(r => (string)r[0] == name)[1]; }
 
 	// the guild as Guild.setJsonData reads it: rank by points, member count and master from the members

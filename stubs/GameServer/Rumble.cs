@@ -106,7 +106,7 @@ partial class Game
 		int fights = (int)(mine["battle_count"] ?? 0);
 		if (fights >= ClientSettingInt("RumbleBattleMaxCount", 5))
 			return new JObject { { "rs", RsRumbleNoFight } };
-		JArray price = JArray.Parse(ArenaSetting("RumbleBattleStamina"));
+		JArray price = JArray.Parse(ClientValue("RumbleBattleStamina"));
 		if (!SpendStamina((int)price[1] + (int)price[2] * (int)user["Level"]["Level"]))
 			return new JObject { { "rs", RsNoStamina } };
 		mine["battle_count"] = fights + 1;
