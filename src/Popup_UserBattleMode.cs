@@ -40,7 +40,7 @@ public class Popup_UserBattleMode : PopupInstance<Popup_UserBattleMode> {
 
 	#region Scroll
 	void setUserBattleModeCell(int CellIndex , int index) {
-		UserBattleModeCellList[CellIndex].Mode = (CommonMode)UserBattleMode.UserBattleModeList[index];
+		UserBattleModeCellList[CellIndex].Mode = UserBattleMode.UserBattleModeList[index];
 	}
 
 	int getUserBattleModeCount() {

@@ -52,7 +52,7 @@ public class PrefabManager : SingleInstance<PrefabManager>
 	private T CreateObj<T>(string path) where T : Component
 	{
 		GameObject prefab = Resources.Load(path) as GameObject;
-		GameObject obj = (GameObject)Object.Instantiate(prefab);
+		GameObject obj = Object.Instantiate(prefab);
 		Transform parent = PoolParent;
 		if (parent != null)
 			obj.transform.parent = parent;

@@ -374,7 +374,7 @@ partial class Game
 		need.AddRange(JArray.Parse(combine["combine_material"]).Select(m => new KeyValuePair<int, int>((int)m[0], (int)m[1])));
 		var materials = (JArray)user["Bag"]["Materials"];
 		if (need.Any(n => !materials.Any(m => (int)m[0] == n.Key && (int)m[1] >= n.Value))) return new JObject { { "rs", RsCreatureItemLeak } };
-		if (BagEquips.Count >= (int)user["Bag"]["EquipMax"]) return new JObject { { "rs", 6 } };   // MessageBagFull
+		if (BagEquips.Count >= (int)user["Bag"]["EquipMax"]) return new JObject { { "rs", RsEquipFull } };
 		var changed = new JArray();
 		foreach (KeyValuePair<int, int> n in need)
 		{

@@ -11,7 +11,7 @@ public static class NGUITools {
 
 	/// <summary>An instance of the prefab under the parent: parent's layer, position zero, scale one (name keeps "(Clone)").</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab) {
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		if (go != null) Attach(parent, go);
 		return go;
 	}

@@ -80,7 +80,7 @@ namespace SocketIO
 			list.Add(obj ?? new JSONObject());
 		}
 		public void AddField(string name, string val) { AddField(name, new JSONObject(val, true)); }
-		public void AddField(string name, int val) { AddField(name, new JSONObject((long)val)); }
+		public void AddField(string name, int val) { AddField(name, new JSONObject(val)); }
 		public void AddField(string name, long val) { AddField(name, new JSONObject(val)); }
 		public void AddField(string name, float val) { AddField(name, new JSONObject((double)val)); }
 		public void AddField(string name, bool val) { AddField(name, new JSONObject(val)); }

@@ -4,7 +4,7 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random rng = new System.Random();
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static float value { get { return (float)rng.Next(0, 16777217) / 16777216f; } }
+		public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }
 		public static int Range(int min, int max) { return max > min ? rng.Next(min, max) : max < min ? rng.Next(max + 1, min + 1) : min; }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
