@@ -72,7 +72,7 @@ public static class Program
 		Part("exchangeBtn", typeof(UISprite), typeof(UILabel));   // Cell_GuildExchangeShop: the exchange button's sprite and label
 		Part("_UltimateScroll", typeof(UIPanel));   // the guild's join requests and hand-over lists clip to their panels
 		Part("joinButton", typeof(UISprite), typeof(UILabel));   // the great battle's sign-up button and a member cell's creature box (Cell_GuildGreatBattleBasic.CreatureInfo)
-		Part("CreatureInfo", typeof(UISprite));
+		Part("CreatureInfo", typeof(UISprite));   // and Popup_CreatureRare's creature cell: its box sprite on the root
 		Part("AttendReward", typeof(UISprite));   // an attendance day's cell is its background sprite
 		Part("FriendLobbyScene", typeof(LobbyObj));   // a friend's lobby shows the friend's team (LobbyObj.Type FRIEND, below)
 		Part("Popup_ShopMode", typeof(UltimateScroll)); Part("Cell_ShopMode", typeof(UIButton), typeof(UISprite)); Part("Cell_Shop", typeof(Cell_ShopItem), typeof(UIButton), typeof(UISprite)); Part("Cell_SummonItem", typeof(UISprite)); foreach (string n in new[] { "CreatureEventObj", "EquipEventObj", "SummonEventObj", "EquipSummonEventObj" }) Part(n, typeof(UISprite)); Part("ItemInfo", typeof(UISprite));   // shop: the mode scroll, cells as buttons on their sprites, UserEventObj's and the result card's (Cell_ItemDefaultInfo) own sprite
@@ -100,8 +100,6 @@ public static class Program
 		Part("WorldMapMapObj", typeof(SkeletonAnimation));
 		Part("MapWidget", typeof(UIButton));
 		Part("Cell_ItemDefault", typeof(Cell_ItemDefaultInfo), typeof(UISprite));
-		Part("CreatureInfo", typeof(UISprite));   // Popup_CreatureRare's creature cell: its box sprite on the root
-		Part("Cell_SkillIconDetail", typeof(UISprite), typeof(UIButton));   // Popup_CreatureBook's skill cells, like Cell_SkillIcon
 		Part("Cell_StageDropItem", typeof(UISprite));
 		Part("Cell_StageClearReward", typeof(UISprite));
 		Part("MapScroll", typeof(UIPanel));

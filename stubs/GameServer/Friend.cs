@@ -94,7 +94,7 @@ partial class Game
 		return reply;
 	}
 
-	// friend_no: the player asks another player to be friendNos
+	// friend_no: the player asks another player to be friends
 	JObject FriendRequest(Dictionary<string, string> p)
 	{
 		FriendState();
@@ -144,7 +144,7 @@ partial class Game
 		return FriendReply();
 	}
 
-	// friend_no: a JSON array of friendNos, each given a medal unless they had one from the player within the day
+	// friend_no: a JSON array of friends' numbers, each given a medal unless they had one from the player within the day
 	JObject FriendMedal(Dictionary<string, string> p)
 	{
 		FriendState();
