@@ -14,6 +14,8 @@ public class InterfaceBasic : Common_Cached
 	public CreatureBasic targetCreature { get; set; }
 	protected bool deadStatus;
 	protected bool isSoulFull;
+	/// <summary>대기 모드의 팀 (InterfaceArea.SetInterfaceReadyMode) : 스킬 버튼 잠금</summary>
+	public bool isReadyLock;
 
 	/// <summary>
 	/// 스킬 버튼을 누르면 크리처가 스킬을 쓴다
@@ -59,7 +61,7 @@ public class InterfaceBasic : Common_Cached
 	{
 		if (skillButton == null)
 			return;
-		bool isAble = targetCreature != null && targetCreature.isAbleStatusSkill && SingleInstance<BattleDataManager>.Instance.isBattleStatus;
+		bool isAble = !isReadyLock && targetCreature != null && targetCreature.isAbleStatusSkill && SingleInstance<BattleDataManager>.Instance.isBattleStatus;
 		if (targetCreature != null && targetCreature.isGiantCreature)
 			isAble = isAble && targetCreature.isGiantModeOn;
 		skillButton.isEnabled = isAble;

@@ -13,7 +13,6 @@ public class InterfaceCreature : InterfaceBasic
 	public UILabel textLabel;
 	public UILabel revivePotionLabel;
 	public UIButton reviveButton;
-	public bool isReadyLock;
 
 	protected virtual void Start()
 	{
@@ -42,8 +41,6 @@ public class InterfaceCreature : InterfaceBasic
 				if (deadSprite != null)
 					deadSprite.cachedGameObject.SetActive(targetCreature.IsDead);
 				setAbleStatus();
-				if (isReadyLock && skillButton != null)
-					skillButton.isEnabled = false;
 				setCooldownStatus();
 			}
 			yield return null;
