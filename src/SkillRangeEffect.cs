@@ -71,19 +71,8 @@ public class SkillRangeEffect : MonoBehaviour
 
     private void SetSkillRangeListClear()
     {
-        if (skillRangeTargetList != null)
-            skillRangeTargetList.Clear();
+        skillRangeTargetList.Clear();
         attackerCreature = null;
-    }
-
-    private bool ContainsTarget(List<DistanceCreature> list, DistanceCreature item)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i].targetCreature == item.targetCreature) return true;
-        }
-        return false;
     }
 
     IEnumerator UpdateSearchTarget(CreatureBasic attackerCreature)
@@ -102,8 +91,9 @@ public class SkillRangeEffect : MonoBehaviour
             {
                 for (int i = 0; i < prevTargetList.Count; i++)
                 {
-                    if (!ContainsTarget(skillRangeTargetList, prevTargetList[i]))
-                        prevTargetList[i].targetCreature.SetSkillTargetEffect(attackerCreature, false);
+                    CreatureBasic prevTarget = prevTargetList[i].targetCreature;
+                    if (skillRangeTargetList == null || !skillRangeTargetList.Exists(target => target.targetCreature == prevTarget))
+                        prevTarget.SetSkillTargetEffect(attackerCreature, false);
                 }
             }
 
