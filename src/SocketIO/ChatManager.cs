@@ -430,6 +430,13 @@ namespace SocketIO {
             return returnStrs;
         }
 
+        // 최신 순으로 정렬해 (Popup_Chat 과 같은 순서) 앞의 keepCount 개만 남긴다
+        void KeepNewest(List<Chat> chatList, int keepCount)
+        {
+            chatList.Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
+            chatList.RemoveRange(keepCount, chatList.Count - keepCount);
+        }
+
         void CheckMsgData(ChatType msgType, ChatTabType TabType, JSONObject msgData, bool isLineCheck = true)
         {
             string nickname = string.Empty;
@@ -450,8 +457,7 @@ namespace SocketIO {
                 {
                     if (_allChatDic[TabType].Count + Msgs.Count > MAX_CELL_COUNT)
                     {
-                        _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
-                        _allChatDic[TabType].RemoveRange(Math.Max(0, MAX_CELL_COUNT - Msgs.Count), _allChatDic[TabType].Count - Math.Max(0, MAX_CELL_COUNT - Msgs.Count));
+                        KeepNewest(_allChatDic[TabType], Math.Max(0, MAX_CELL_COUNT - Msgs.Count));
                     }
 
                     for ( int i =0; i < Msgs.Count; i++)
@@ -472,8 +478,7 @@ namespace SocketIO {
                 {
                     if (_allChatDic[TabType].Count >= MAX_CELL_COUNT)
                     {
-                        _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
-                        _allChatDic[TabType].RemoveRange(MAX_CELL_COUNT - 1, _allChatDic[TabType].Count - MAX_CELL_COUNT + 1);
+                        KeepNewest(_allChatDic[TabType], MAX_CELL_COUNT - 1);
                     }
                     Chat newChat = new Chat(msgType, msgData, AddTime(Msgs[0]), this._cellOrder++, 0);
                     key = newChat.ChatUserTalkData.strTalkerNick;
@@ -487,8 +492,7 @@ namespace SocketIO {
             {
                 if (_allChatDic[TabType].Count >= MAX_CELL_COUNT)
                 {
-                    _allChatDic[TabType].Sort((x, y) => y.ChetNo.CompareTo(x.ChetNo));
-                    _allChatDic[TabType].RemoveRange(MAX_CELL_COUNT - 1, _allChatDic[TabType].Count - MAX_CELL_COUNT + 1);
+                    KeepNewest(_allChatDic[TabType], MAX_CELL_COUNT - 1);
                 }
                 Chat newChat = new Chat(msgType, msgData, string.Empty, this._cellOrder++, 0);
                 _allChatDic[TabType].Add(newChat);
