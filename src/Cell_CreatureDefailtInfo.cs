@@ -7,16 +7,15 @@ public class Cell_CreatureDefailtInfo : Cell_CreatureRarity
     public UISprite CreatureBgIn;
     public string BgInSpriteName { get; set; }
     protected bool IsThumActive;
-    ENUM_TEAM_TYPE _TeamType;
-    public virtual ENUM_TEAM_TYPE TeamType
+    public override ENUM_TEAM_TYPE TeamType
     {
         get
         {
-            return this._TeamType;
+            return base.TeamType;
         }
         set
         {
-            this._TeamType = value;
+            base.TeamType = value;
         }
     }
     public override Ability UserCreature

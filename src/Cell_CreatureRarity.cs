@@ -20,7 +20,7 @@ public class Cell_CreatureRarity : Cell_Creature
     protected BoxCollider _collider;
     public int AddGradeDepth { get; set; }
     public float GradeScale { get; set; }
-    public ENUM_TEAM_TYPE TeamType { get; set; }
+    public virtual ENUM_TEAM_TYPE TeamType { get; set; }
     public bool IsLastCell { get; set; }
 
     public override Ability UserCreature
