@@ -543,11 +543,19 @@ public class NetworkManager : SingleInstance<NetworkManager>
         }
 
         thread.Join();
+        bool isFail = zip.isFail;
         zip.Dispose();
         thread = null;
         zip = null;
 
         yield return null;
+
+        //못 푼 리소스는 버전을 저장하지 않는다 (다음 실행에 다시 받는다)
+        if (isFail)
+        {
+            PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("MessageServerError"));
+            yield break;
+        }
 
         IntroScript.checkResourceVersion();
 

@@ -4,13 +4,14 @@ using System.IO.Compression;
 using System.Text;
 
 /// <summary>
-/// 받은 리소스 zip(메모리)을 폴더에 푸는 작업. 스레드에서 unZip 을 돌리고 isEnd, Progress 로 본다
+/// 받은 리소스 zip(메모리)을 폴더에 푸는 작업. 스레드에서 unZip 을 돌리고 isEnd, isFail, Progress 로 본다
 /// </summary>
 public class ZipThread : IDisposable
 {
 	private MemoryStream ZipStream;
 	private string TargetPath;
 	private volatile bool _isEnd;
+	private volatile bool _isFail;
 	private float _Progress;
 
 	public ZipThread(MemoryStream zipStream, string targetPath)
@@ -22,6 +23,14 @@ public class ZipThread : IDisposable
 	public bool isEnd
 	{
 		get { return _isEnd; }
+	}
+
+	/// <summary>
+	/// 풀다가 실패했는지 (깨진 zip, 저장 공간 부족 등). isEnd 뒤에 본다
+	/// </summary>
+	public bool isFail
+	{
+		get { return _isFail; }
 	}
 
 	/// <summary>
@@ -42,14 +51,14 @@ public class ZipThread : IDisposable
 			byte[] data = ZipStream.ToArray();
 			int end = FindEndOfCentralDirectory(data);
 			if (end < 0)
-				return;
+				throw new InvalidDataException("no end of central directory");
 
 			int count = BitConverter.ToUInt16(data, end + 10);
 			int offset = BitConverter.ToInt32(data, end + 16);
 			for (int i = 0; i < count; i++)
 			{
 				if (BitConverter.ToUInt32(data, offset) != 0x02014b50)
-					break;
+					throw new InvalidDataException("bad central directory entry");
 				int method = BitConverter.ToUInt16(data, offset + 10);
 				int compressedSize = BitConverter.ToInt32(data, offset + 20);
 				int nameLength = BitConverter.ToUInt16(data, offset + 28);
@@ -89,6 +98,7 @@ public class ZipThread : IDisposable
 		catch (Exception e)
 		{
 			UnityEngine.Debug.LogError("ZipThread.unZip : " + e.Message);
+			_isFail = true;
 		}
 		finally
 		{

@@ -132,6 +132,30 @@ public class ScenarioTests
 		Directory.Delete(save, true);
 	}
 
+	// the offered resource's entry is damaged: the unzip ends in the error message, and the download is offered again at the next start
+	[Fact]
+	public void A_damaged_resource_download_is_refused_and_offered_again()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "scenario-save-" + Guid.NewGuid().ToString("N"));
+		using (var at = new ServerAtStep("1, 0"))
+		{
+			at.Example(save, FirstLogin);
+			Directory.CreateDirectory(Path.Combine(at.Data, "resource"));
+			string zipPath = Path.Combine(at.Data, "resource", "1.zip");
+			using (var zip = new System.IO.Compression.ZipArchive(File.Create(zipPath), System.IO.Compression.ZipArchiveMode.Create))
+			using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
+				entry.Write("the prologue's pictures");
+			byte[] bytes = File.ReadAllBytes(zipPath);
+			bytes[30 + BitConverter.ToUInt16(bytes, 26) + BitConverter.ToUInt16(bytes, 28)] = 0xFF;   // the entry's first deflate block: a reserved type
+			File.WriteAllBytes(zipPath, bytes);
+			string[] parts = at.Example(save, "click ConfirmButton", "wait 2", "screen").Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("MessageLabel: A server error occurred.", parts[1]);
+
+			Assert.Contains("MessageLabel: Download 1.0MB of resources?", at.Example(save, "screen"));
+		}
+		Directory.Delete(save, true);
+	}
+
 	[Fact]
 	public void The_prologue_battle_of_a_player_at_scenario_0_runs_to_the_lobby_and_is_saved()
 	{
