@@ -7,17 +7,6 @@ public class Cell_CreatureDefailtInfo : Cell_CreatureRarity
     public UISprite CreatureBgIn;
     public string BgInSpriteName { get; set; }
     protected bool IsThumActive;
-    public override ENUM_TEAM_TYPE TeamType
-    {
-        get
-        {
-            return base.TeamType;
-        }
-        set
-        {
-            base.TeamType = value;
-        }
-    }
     public override Ability UserCreature
     {
         get
