@@ -106,6 +106,17 @@ public class ScenarioTests
 		}
 	}
 
+	// the server offers resource version 1: a zip of the prologue's pictures in its data's resource folder; returns the zip's path
+	static string OfferResource(ServerAtStep at)
+	{
+		Directory.CreateDirectory(Path.Combine(at.Data, "resource"));
+		string zipPath = Path.Combine(at.Data, "resource", "1.zip");
+		using (var zip = new System.IO.Compression.ZipArchive(File.Create(zipPath), System.IO.Compression.ZipArchiveMode.Create))
+		using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
+			entry.Write("the prologue's pictures");
+		return zipPath;
+	}
+
 	[Fact]
 	public void A_resource_download_offered_at_the_start_plays_the_prologue_once()
 	{
@@ -113,10 +124,7 @@ public class ScenarioTests
 		using (var at = new ServerAtStep("1, 0"))
 		{
 			at.Example(save, FirstLogin);   // nothing to download yet: the design data and their texts come in
-			Directory.CreateDirectory(Path.Combine(at.Data, "resource"));   // then the server offers resource version 1
-			using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(at.Data, "resource", "1.zip")), System.IO.Compression.ZipArchiveMode.Create))
-			using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
-				entry.Write("the prologue's pictures");
+			OfferResource(at);   // then the server offers resource version 1
 			string[] parts = at.Example(save, "screen", "click ConfirmButton", "wait 2", "screen", "click PassButton", "wait 3",
 				"call Intro_Animation.requestDataUser", "wait 5", "screen").Split(new[] { "> screen" }, StringSplitOptions.None);
 			Assert.Contains("MessageLabel: Download 1.0MB of resources?", parts[1]);
@@ -140,11 +148,7 @@ public class ScenarioTests
 		using (var at = new ServerAtStep("1, 0"))
 		{
 			at.Example(save, FirstLogin);
-			Directory.CreateDirectory(Path.Combine(at.Data, "resource"));
-			string zipPath = Path.Combine(at.Data, "resource", "1.zip");
-			using (var zip = new System.IO.Compression.ZipArchive(File.Create(zipPath), System.IO.Compression.ZipArchiveMode.Create))
-			using (var entry = new StreamWriter(zip.CreateEntry("Prologue/Prologue_1_Atlas.txt").Open()))
-				entry.Write("the prologue's pictures");
+			string zipPath = OfferResource(at);
 			byte[] bytes = File.ReadAllBytes(zipPath);
 			bytes[30 + BitConverter.ToUInt16(bytes, 26) + BitConverter.ToUInt16(bytes, 28)] = 0xFF;   // the entry's first deflate block: a reserved type
 			File.WriteAllBytes(zipPath, bytes);
